@@ -1,0 +1,6 @@
+using System.Diagnostics.CodeAnalysis;
+
+[assembly: SuppressMessage("Usage", "CA2211:Non-constant fields should not be visible", Justification = "We can't have constant value because it gets updated as feed name changes ", Scope = "member", Target = "~F:Galsarel.Outlook.FolderBase.FolderType")]
+[assembly: SuppressMessage("StyleCop.CSharp.MaintainabilityRules", "SA1116:SplitParametersMustStartOnLineAfterDeclaration", Justification = "Custom code compliant format", Scope = "member", Target = "~M:Galsarel.Outlook.FolderHandler.UpdateFolder(async.System.Collections.Generic.List`1<Galsarel.General.Contact>,Galsarel.General.AsyncDelegate,System.Collections.Generic.List`1<Galsarel.General.AsyncDelegate>,System.Collections.Generic.Dictionary`2<async.System.String,async.System.IAsyncResult>,MWMLIBRARY.CMailWallCOMAssy,System.Int32,System.String)~System.Int32")]
+[assembly: SuppressMessage("Reliability", "CA2007:Consider calling ConfigureAwait on the awaited task", Justification = "<Pending>", Scope = "member", Target = "~M:Galsarel.AddIn.MyAddIn.MyAddIn_Startup(System.Object,System.EventArgs)")]
+[assembly: SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1602:EnumerationItemsMustBeDocumented", Justification = "<Pending>", Scope = "type", Target = "~T:Galsarel.AddIn.PrivillageType")]

@@ -1,0 +1,21 @@
+using Newtonsoft.Json;
+using Galsarel.General.Configuration;
+using Galsarel.Diagnostics.Client;
+using Galsarel.General.Utilities;
+
+namespace Galsarel.Direct.CEC
+{
+    /// <summary>
+    /// Deserialized device family record; names match JSON keys.
+    /// </summary>
+    public class CECDeviceFamily
+    {
+        public string id { get; set; }
+        public string name { get; set; }
+        public bool isReportingDevice { get; set; }
+
+        public CECDeviceFamily()
+        {
+        }
+    }
+}

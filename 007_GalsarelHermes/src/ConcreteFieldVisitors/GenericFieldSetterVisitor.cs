@@ -1,0 +1,33 @@
+using System;
+using Galsarel.General.Interfaces;
+using ZenvoLin;
+
+
+namespace Galsarel.Hermes.ConcreteFieldVisitors
+{
+    /// <summary>
+    /// Sets one named string field to a fixed value; string fields whose display name does not
+    /// match are left untouched.
+    /// </summary>
+    public class GenericFieldSetterVisitor: IFieldVisitor
+    {
+        private string _fieldName;
+        private string _fieldValue;
+
+        public GenericFieldSetterVisitor(string fieldName, string fieldValue)
+        {
+            _fieldName = fieldName;
+            _fieldValue = fieldValue;
+        }
+
+        public override void visitStringField(IStringField field)
+        {
+		    // Only the display name is lowercased, so _fieldName must already be lowercase or
+		    // nothing matches.
+		    if(field.getDisplayName().std_str().ToLowerInvariant() == _fieldName)
+            {
+			    field.getRWField().setValue(new SyncString(_fieldValue));
+            }
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using Galsarel.General.Interfaces;
+using ZenvoLin;
+
+namespace Galsarel.Hermes.ConcreteFieldVisitors
+{
+    public class URLProtocolPrefixVisitor : IAuthFieldVisitor
+    {
+        public override void visitStringField(IStringField field)
+        {
+            string value = field.getValue().std_str();
+            value = value.ToLower();
+            if (!value.StartsWith("http://") && !value.StartsWith("https://"))
+            {
+                value = "http://" + value;
+            }
+            // Written back even when unchanged, so every visited field is reset.
+            field.getRWField().setValue(new SyncString(value));
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace Galsarel.Hermes.Interfaces.Enums
+{
+    /// <summary>
+    /// Kinds of sync work; values follow declaration order starting at zero.
+    /// </summary>
+    public enum SyncType : int
+    {
+        BackgroundSync,
+        AccountSync,
+        ItemSync,
+        AddItems,
+        Navigation,
+        Refresh,
+        PrepareViews,
+    }
+}

@@ -1,0 +1,15 @@
+namespace Galsarel.Hermes.SyncConflicts
+{
+	/// <summary>
+	/// Pending is zero, so a default value reads as not yet resolved.
+	/// </summary>
+	public enum ConflictResolution
+	{
+		Pending = 0,
+		OverwriteRemoteItem,
+		RenameRemoteItem,
+		RenameLocalItem,
+		Resolved,
+		Cancelled
+	}
+}

@@ -1,0 +1,240 @@
+namespace Galsarel.Diagnostics.Client
+{
+    using System;
+    using System.Linq;
+
+    /// <summary>
+    /// A validated gesture path of three slash-separated parts, built from an EngageGesture value
+    /// and an optional count.
+    /// </summary>
+    public class Gesture
+    {
+        private string _gesture;
+
+#region Private/Internal Members
+        /// <summary>
+        /// A negative count leaves the "{0}" placeholder empty rather than formatting a number.
+        /// </summary>
+        public Gesture(EngageGesture engageGesture, int count = -1)
+        {
+            try
+            {
+                // The enum value indexes the array directly, so enum members and array entries
+                // must stay in the same order; an index past the end is caught below.
+                _gesture = _gestureList[(int)engageGesture];
+                // Consistency check: removing slashes and turning "{0}" into "X" must reproduce
+                // the enum name, e.g. "Upload/DragAndDropItems/Selected{0}" gives
+                // "UploadDragAndDropItemsSelectedX".
+                if (_gesture.Replace("/", "").Replace("{0}", "X") != Enum.GetName(typeof(EngageGesture), engageGesture))
+                    throw new Exception();
+                if (count >= 0 && _gesture.Contains("{0}"))
+                {
+                    // Counts are zero-padded to five digits, e.g. 7 becomes "00007"; counts above
+                    // 99999 keep all their digits.
+                    string countString = count.ToString("D5");
+                    _gesture = string.Format(_gesture, countString);
+                }
+                // Clears any placeholder left when no count was given or the count was negative.
+                _gesture = _gesture.Replace("{0}", "");
+            }
+            catch(Exception)
+            {
+                // Every failure, whether a mismatch, a bad index or a format error, surfaces as
+                // this single exception type.
+                throw new ApplicationException("The gesture being logged has not been setup correctly in code.");
+            }
+        }
+
+        /// <summary>
+        /// Order must match EngageGesture one to one; entries are appended at the end so existing
+        /// indices stay valid.
+        /// </summary>
+        private static string[] _gestureList = new string[]
+            {
+                "Application/Outlook/Startup", //Must be defined as the first element in the _gestureList array
+                "Application/Outlook/Shutdown", //Must be defined as the second element in the _gestureList array
+                "Application/Ribbon/AboutDialog",
+                "Application/Ribbon/GiveFeedback",
+                "Application/Ribbon/ManualStartSyncAll",
+                "Application/Ribbon/LocalSettings",
+
+                "Upload/DragAndDropCopyToLocation/Selected{0}",
+                "Upload/DragAndDropCopyToVirtual/Selected{0}",
+                "Upload/DragAndDropMoveToLocation/Selected{0}",
+                "Upload/DragAndDropMoveToVirtual/Selected{0}",
+                "Upload/RibbonCopyDocumentInSelection/Selected{0}",
+                "Upload/RibbonMoveDocumentInSelection/Selected{0}",
+                "Upload/RibbonCopyAttachmentInSelection/Selected{0}",
+                "Upload/RibbonSendAndFile/Selected00001",
+                "Upload/RibbonSendAndFile/RequestedButBlocked",
+                "Upload/UploadWindowCopySelection/Selected{0}",
+                "Upload/UploadWindowMoveSelection/Selected{0}",
+
+                "Locations/Ribbon/AddSiteSharePoint",
+                "Locations/Ribbon/AddSiteDropbox",
+                "Locations/Tree/AddSiteSharePoint",
+                "Locations/Tree/AddSiteDropbox",
+                "Locations/Tree/ViewLocation",
+                "Locations/Tree/ViewLocationInBrowser",
+                "Locations/Tree/ViewLocationHomePage",
+                "Locations/Tree/ChangeItemView",
+                "Locations/SeeAvailableItemViews/Found{0}",
+                "Locations/Ribbon/ViewLocation",
+                "Locations/Ribbon/ViewLocationHomePage",
+                "Locations/Tree/ManualStartSyncLocation",
+
+                "LocationView/CopyLinkToClipboard/Selected{0}",
+                "LocationView/SendLinkByMail/Selected{0}",
+                "LocationView/SendAttachmentByMail/Selected{0}",
+
+                "Locations/UploadWindow/PinLocation",
+                "Locations/OutlookNavigator/PinLocation",
+                "Locations/Tree/PinLocation",
+                "Locations/Tree/UnpinLocation",
+                "Locations/Tree/TakeOffline",
+                "Locations/Tree/RemoveFromLocalStorage",
+                "Locations/Tree/RemoveAccount",
+                "Locations/Tree/ExplcitPrepare",
+                "Locations/Tree/ImplicitPrepare",
+
+                "Application/Outlook/AddInStartupTime{0}",
+                "Locations/Tree/AddNewFolder",
+                "Locations/UploadWindow/AddNewFolder",
+                "Locations/Tree/SearchSite",
+                "Message/Ribbon/SearchForAttach",
+                "Search/StartSearch/NoResults",
+                "Search/StartSearch/ResultsFound",
+                "Search/StartSearch/MoreResultsThanThreshold",
+                "Search/StartSearch/Error",
+                "SearchResult/Click/Open",
+                "SearchResult/Click/AttachInMessage",
+                "SearchResult/Click/LinkInMessage",
+                "SearchResult/Click/SelectLocation",
+                "Upload/DragAndDropItems/Selected{0}",
+                "RepositoryTelemetry/ViewThreshold/Exceeded",
+            };
+#endregion
+#region Public Members
+        /// <summary>
+        /// Member names must equal the matching path with slashes removed and "{0}" written as "X",
+        /// or the constructor throws.
+        /// </summary>
+        public enum EngageGesture
+        {
+            ApplicationOutlookStartup = 0,
+            ApplicationOutlookShutdown,
+            ApplicationRibbonAboutDialog,
+            ApplicationRibbonGiveFeedback,
+            ApplicationRibbonManualStartSyncAll,
+            ApplicationRibbonLocalSettings,
+
+            UploadDragAndDropCopyToLocationSelectedX,
+            UploadDragAndDropCopyToVirtualSelectedX,
+            UploadDragAndDropMoveToLocationSelectedX,
+            UploadDragAndDropMoveToVirtualSelectedX,
+            UploadRibbonCopyDocumentInSelectionSelectedX,
+            UploadRibbonMoveDocumentInSelectionSelectedX,
+            UploadRibbonCopyAttachmentInSelectionSelectedX,
+            UploadRibbonSendAndFileSelected00001,
+            UploadRibbonSendAndFileRequestedButBlocked,
+            UploadUploadWindowCopySelectionSelectedX,
+            UploadUploadWindowMoveSelectionSelectedX,
+
+            LocationsRibbonAddSiteSharePoint,
+            LocationsRibbonAddSiteDropbox,
+            LocationsTreeAddSiteSharePoint,
+            LocationsTreeAddSiteDropbox,
+            LocationsTreeViewLocation,
+            LocationsTreeViewLocationInBrowser,
+            LocationsTreeViewLocationHomePage,
+            LocationsTreeChangeItemView,
+            LocationsSeeAvailableItemViewsFoundX,
+            LocationsRibbonViewLocation,
+            LocationsRibbonViewLocationHomePage,
+            LocationsTreeManualStartSyncLocation,
+
+            LocationViewCopyLinkToClipboardSelectedX,
+            LocationViewSendLinkByMailSelectedX,
+            LocationViewSendAttachmentByMailSelectedX,
+
+            LocationsUploadWindowPinLocation,
+            LocationsOutlookNavigatorPinLocation,                
+            LocationsTreePinLocation,                            
+            LocationsTreeUnpinLocation,
+            LocationsTreeTakeOffline,
+            LocationsTreeRemoveFromLocalStorage,                
+            LocationsTreeRemoveAccount,
+            LocationsTreeExplcitPrepare,
+            LocationsTreeImplicitPrepare,
+
+            ApplicationOutlookAddInStartupTimeX,
+            LocationsTreeAddNewFolder,
+            LocationsUploadWindowAddNewFolder,
+            LocationsTreeSearchSite,
+            MessageRibbonSearchForAttach,
+            SearchStartSearchNoResults,
+            SearchStartSearchResultsFound,
+            SearchStartSearchMoreResultsThanThreshold,
+            SearchStartSearchError,
+            SearchResultClickOpen,
+            SearchResultClickAttachInMessage,
+            SearchResultClickLinkInMessage,
+            SearchResultClickSelectLocation,
+            UploadDragAndDropItemsSelectedX,
+            RepositoryTelemetryViewThresholdExceeded,
+
+        };
+
+        /// <summary>
+        /// The full path, e.g. "Application/Ribbon/AboutDialog", used for the local message viewer.
+        /// </summary>
+        internal string GestureAsSingleElement
+        {
+            get { return _gesture;}
+        }
+        /// <summary>
+        /// The first path segment; returns empty unless the path has exactly three segments.
+        /// </summary>
+        internal string GestureElement1
+        {
+            get
+            {
+                string element1 = String.Empty;
+                string[] gestureParts = _gesture.Split("/".ToCharArray());
+                if (gestureParts.Count() == 3)
+                    return gestureParts[0];
+                return element1;
+            }
+        }
+        /// <summary>
+        /// The second path segment; empty unless the path has exactly three segments.
+        /// </summary>
+        internal string GestureElement2
+        {
+            get
+            {
+                string element2 = String.Empty;
+                string[] gestureParts = _gesture.Split("/".ToCharArray());
+                if (gestureParts.Count() == 3)
+                    return gestureParts[1];
+                return element2;
+            }
+        }
+        /// <summary>
+        /// The third path segment, including any formatted count; empty unless the path has exactly
+        /// three segments.
+        /// </summary>
+        internal string GestureElement3
+        {
+            get
+            {
+                string element3 = String.Empty;
+                string[] gestureParts = _gesture.Split("/".ToCharArray());
+                if (gestureParts.Count() == 3)
+                    return gestureParts[2];
+                return element3;
+            }
+        }
+#endregion
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galsarel.General.Controls
+{
+	public class ChoiceNodeCollection : ChoiceCollection<ChoiceNode>
+	{
+	}
+}

@@ -1,0 +1,18 @@
+using Office = Microsoft.Office.Interop.Outlook;
+
+namespace Galsarel.Outlook.EventHandlers
+{
+    /// <summary>
+    /// Handler class for tracking document events
+    /// </summary>
+    public class DocumentEventHandlers : DocumentEventHandlerBase
+    {
+        /// <summary>
+        /// Adds no behaviour; all tracking comes from DocumentEventHandlerBase.
+        /// </summary>
+        public DocumentEventHandlers(Office.DocumentItem document)
+            : base(document)
+        {
+        }
+    }
+}

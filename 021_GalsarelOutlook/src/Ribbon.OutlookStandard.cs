@@ -1,0 +1,155 @@
+using System;
+using Galsarel.General.Helpers;
+using Galsarel.General.Interfaces.Enums;
+using Galsarel.Hermes;
+using Galsarel.Hermes.Interfaces;
+using Galsarel.Metadata.UI;
+using Galsarel.Outlook.Exchange;
+using Galsarel.Outlook.Helpers;
+using Galsarel.Outlook.Interfaces;
+using Galsarel.Outlook.Interfaces.Enums;
+using Galsarel.Outlook.Transfers;
+using Galsarel.Outlook.UI;
+using Microsoft.Office.Core;
+using System.Windows;
+using System.Windows.Forms;
+using Galsarel.Notifications.Interfaces;
+using Galsarel.Diagnostics.Client;
+using Galsarel.General;
+using ZenvoLin.Interop;
+using Galsarel.Notifications;
+using Office = Microsoft.Office.Core;
+using OutLook = Microsoft.Office.Interop.Outlook;
+using System.IO.Compression;
+using Galsarel.General.Management;
+using Galsarel.Outlook.ItemEvents;
+
+namespace Galsarel.Outlook
+{
+    public partial class Ribbon
+    {
+        public void RefreshContents(IRibbonControl control)
+        {
+            // Refresh and item sync are refused while any site is pending removal; the error pane
+            // shows instead and no event is raised.
+            if (ContentManager.Instance.PendingRemovedSites.Count > 0)
+            {
+                var tile = Dialogs.FeatureUnavailableDialog();
+                NotificationManager.Instance.ShowPaneWithTile(PaneType.ErrorPane, tile);
+                return;
+            }
+            try
+            {
+                // A null control means the call came from the ribbon rather than a context menu,
+                // so the explorer's current folder stands in for the clicked folder.
+                var id = control == null ? HostAddIn.ActiveExplorer.CurrentFolder.EntryID : control.Context.EntryID;
+                var item = ContentManager.Instance[id];
+                if (item != null)
+                {
+                    var entryID = item as ISyncEngineItem;
+                    var syncItem = entryID.StoreItem as TItem;
+                    if (syncItem != null)
+                    {
+                        var kb = syncItem.Field;
+                        var args = new SyncEventArgs
+                        {
+                            SyncEntity = kb
+                        };
+                        if (RefreshContentsOnClick != null)
+                            RefreshContentsOnClick(this, args);
+                    }
+                    // Release runs whether or not the store item was a TItem, but an exception
+                    // before it skips the release.
+                    entryID.Release();
+                }
+            }
+            catch (Exception exception)
+            {
+                // Failures are only logged; the user sees no error from a failed right-click
+                // action.
+                LoggingManager.Instance.Error(exception, "Failed to instantiate a refresh of content from PST right click.");
+            }
+        }
+
+        /// <summary>
+        /// Unlike the other two handlers, this one does not check for pending site removals and
+        /// needs a non-null control.
+        /// </summary>
+        public void SyncClickAccount(IRibbonControl control)
+        {
+            try
+            {
+                var id = control.Context.EntryID;
+                var item = ContentManager.Instance[id];
+                if (item != null && item.Contains(StorageTypes.Hermes))
+                {
+                    var pstItem = item[StorageTypes.Hermes] as ISyncEngineItem;
+                    // A hard cast here, unlike the "as" casts in the other handlers, so a store
+                    // item of another type throws and is logged instead of being skipped.
+                    var syncItem = (TItem)pstItem.StoreItem;
+                    if (syncItem != null)
+                    {
+                        var kb = syncItem.Field.getAccount();
+                        var args = new SyncEventArgs
+                        {
+                            SyncEntity = kb
+                        };
+                        if (SyncAccountOnClick != null)
+                            SyncAccountOnClick(this, args);
+                    }
+                    pstItem.Release();
+                }
+            }
+            catch (Exception exception)
+            {
+                LoggingManager.Instance.Error(exception, "Failed to instantiate an account sync from PST right click.");
+            }
+        }
+
+        public void SyncClickItem(IRibbonControl control)
+        {
+            if (ContentManager.Instance.PendingRemovedSites.Count > 0)
+            {
+                var tile = Dialogs.FeatureUnavailableDialog();
+                NotificationManager.Instance.ShowPaneWithTile(PaneType.ErrorPane, tile);
+                return;
+            }
+            try
+            {
+                var id = control == null ? HostAddIn.ActiveExplorer.CurrentFolder.EntryID : control.Context.EntryID;
+                var item = ContentManager.Instance[id];
+                if (item != null && item.Contains(StorageTypes.Hermes))
+                {
+                    var s = item[StorageTypes.Hermes] as ISyncEngineItem;
+                    var syncItem = s.StoreItem as TItem;
+                    if (syncItem != null)
+                    {
+                        var kb = syncItem.Field;
+
+                        // Root items have their deferred login lifted before the sync event is
+                        // raised, so the sync can reach the account.
+                        if (item.IsRoot)
+                        {
+                            HermesManager.Instance.UndeferLogin(item);
+                        }
+
+                        var args = new SyncEventArgs
+                        {
+                            SyncEntity = kb
+                        };
+                        if (SyncItemOnClick != null)
+                            SyncItemOnClick(this, args);
+                    }
+                    else if (SyncAllOnClick != null)
+                        SyncAllOnClick(this, new EventArgs());
+
+                    s.Release();
+                }
+            }
+            catch (Exception exception)
+            {
+                LoggingManager.Instance.Error(exception, "Failed to instantiate an item sync from PST right click.");
+            }
+        }
+    }
+}
