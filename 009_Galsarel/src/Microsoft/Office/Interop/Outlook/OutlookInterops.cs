@@ -52,4 +52,38 @@ namespace Microsoft.Office.Interop.Outlook
         void Close([System.Runtime.InteropServices.InAttribute()] OlInspectorClose SaveMode);
     }
 
+    [System.Runtime.InteropServices.ComImport()]
+    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
+    [System.Runtime.InteropServices.GuidAttribute("00063001-0000-0000-C000-000000000046")]
+    [System.Runtime.InteropServices.CoClass(typeof(object))]
+    public interface Application : _Application
+    {
+    }
+
+    [System.Runtime.InteropServices.ComImport()]
+    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
+    [System.Runtime.InteropServices.GuidAttribute("00063008-0000-0000-C000-000000000046")]
+    public interface Inspectors
+    {
+        int Count
+        {
+            [System.Runtime.InteropServices.DispIdAttribute(80)]
+            get;
+        }
+
+        Inspector this[object Index]
+        {
+            [System.Runtime.InteropServices.DispIdAttribute(81)]
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)]
+            get;
+        }
+    }
+
+    [System.Runtime.InteropServices.ComImport()]
+    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
+    [System.Runtime.InteropServices.GuidAttribute("00063005-0000-0000-C000-000000000046")]
+    [System.Runtime.InteropServices.CoClass(typeof(object))]
+    public interface Inspector : _Inspector
+    {
+    }
 }
