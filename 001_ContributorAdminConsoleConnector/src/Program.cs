@@ -359,9 +359,9 @@ namespace ContributorAdminConsoleConnector
                 //This is a big strange - returns the parent site so don't resolve it
                 //Seems to occur when provided URL is or points to SYSTEM PAGES\DefaultSite.aspx
                 var uri = new Uri(siteUrl);
-                // A result that differs from the input and ends with the bare host is taken as the
+                // A result that differs from the input and ends with the host and port is taken as the
                 // parent site being returned, so the site is treated as unresolved.
-                if (siteUrlResolved != siteUrl && siteUrlResolved.EndsWith(uri.Host))
+                if (siteUrlResolved != siteUrl && siteUrlResolved.EndsWith(uri.Authority))
                 {
                     return null;
                 }

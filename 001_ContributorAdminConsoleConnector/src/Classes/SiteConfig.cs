@@ -10,8 +10,8 @@ namespace ContributorAdminConsoleConnector.Classes
         private string _webID;
         public string WebID
         {
-            // Always returned as "{UPPER-CASE}" whatever form was set; throws if no WebID was set.
-            get { return GeneralUtils.ParseGUIDForXmlOutput( _webID ); }
+            // Always returned as "{UPPER-CASE}" whatever form was set; null if no WebID was set.
+            get { return _webID == null ? null : GeneralUtils.ParseGUIDForXmlOutput( _webID ); }
             set { _webID = value; }
         }
 

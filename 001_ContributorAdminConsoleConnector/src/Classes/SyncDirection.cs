@@ -1,0 +1,8 @@
+namespace ContributorAdminConsoleConnector.Classes
+{
+    public enum SyncDirection
+    {
+        TwoWay,
+        UploadOnly
+    }
+}
