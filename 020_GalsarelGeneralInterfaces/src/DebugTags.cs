@@ -55,6 +55,22 @@ namespace Galsarel.General.Interfaces
 		ChoicePicker   = 0b_0001_0000_0000_0000_0000_0000_0000_0000,
 
 		/// <summary>
+		/// Bits 29 to 39, one filter bit each. HERMES in the logging manager's filter turns on
+		/// forwarding of its lines to the sync engine log.
+		/// </summary>
+		HERMES               = 0x0000_0000_2000_0000,
+		Error                = 0x0000_0000_4000_0000,
+		Warning              = 0x0000_0000_8000_0000,
+		Info                 = 0x0000_0001_0000_0000,
+		Send                 = 0x0000_0002_0000_0000,
+		Receive              = 0x0000_0004_0000_0000,
+		Start                = 0x0000_0008_0000_0000,
+		End                  = 0x0000_0010_0000_0000,
+		MessageLoop          = 0x0000_0020_0000_0000,
+		IO                   = 0x0000_0040_0000_0000,
+		DEBUG_UPLOAD_MANAGER = 0x0000_0080_0000_0000,
+
+		/// <summary>
 		/// Bit 63, the top bit of the ulong.
 		/// </summary>
 		Any            = 0b_1000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000,
@@ -64,6 +80,29 @@ namespace Galsarel.General.Interfaces
 		/// </summary>
 		ShowTags      = 0b_0001_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000,
 		ShowLevels    = 0b_0010_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000,
-		LoggingIsActive    = 0b_0100_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000
+		LoggingIsActive    = 0b_0100_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000_0000,
+
+		// Other names of the flags above: each name filters with the bit of the area it logs.
+		ALWAYS                      = Any,
+		Default                     = Any,
+		VERBOSITY                   = ShowLevels,
+		CHANNEL                     = ShowTags,
+		Hermes                      = AccountObserver,
+		DIAGNOSTICS                 = AppObserver,
+		COM                         = AppObserver,
+		Internals                   = ItemsObserver,
+		SyncUi                      = ItemStreamsObserver,
+		CollaborationEvents         = ItemStreamsObserver,
+		Sync                        = SyncObserver,
+		DEBUG_DETAILED              = SyncObserver,
+		CONFIGURATION               = ConfigurationObserver,
+		COMCATCH                    = ConfigurationObserver,
+		DEBUG_SYNC_ENGINE           = SyncEngine,
+		General                     = Pending,
+		Outlook                     = OutlookEvents,
+		Event                       = ApplicationEvents,
+		OUTLOOK_EVENTHANDLERSESSION = SessionEvents,
+		OUTLOOK_EVENTHANDLERS       = MailItemEvents,
+		CONTENT_MAN                 = ContentManager,
 	}
 }

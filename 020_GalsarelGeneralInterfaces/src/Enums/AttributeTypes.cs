@@ -12,5 +12,20 @@ namespace Galsarel.General.Interfaces.Enums
         Provider,
         SystemFolder,
         Link,
+        ISILRoot,
+        Filter,
+        Deleted,
+        Key,
+        Local,
+        Private,
+        ParentStandin,
+
+        LinkAttribute = Link,
+        StreamAttribute = Stream,
+        System = Stream,
+        ConnectionAttribute = Root,
+        SPSite = Root,
+        BackstageFolder = SystemFolder,
+        Special = SystemFolder,
     }
 }
