@@ -766,7 +766,7 @@ namespace Galsarel.AddIn {
                     }
 
                     // On the Main UI Thread, This is a non-blocking operation
-                    ViewMessenger.Broadcast(ViewMessage.WebIdentityChanged, identityArgs, ViewTarget.MainDialog, ViewTarget.MainRibbon);
+                    ViewMessenger.Broadcast(ViewMessage.WebIdentityChanged, identityArgs, ViewTarget.MainDialog, ViewTarget.MainRibbon, ViewTarget.SharePointDirect, ViewTarget.DropboxDirect);
                 });
             }
         }

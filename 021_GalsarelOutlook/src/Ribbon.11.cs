@@ -118,11 +118,11 @@ namespace Galsarel.Outlook
 							if (ContentManager.Instance.Contains(accountEntryID))
 							{
 								IContentItem item = ContentManager.Instance[accountEntryID] as IContentItem;
-								if (item != null && item.Contains(StorageTypes.Outlook))
+								if (item != null && item.Contains(StorageTypes.SyncEngine))
 								{
-									// Enabled only when the Outlook store item id is above
+									// Enabled only when the sync engine item id is above
 									// -500000.
-									bIsValid = (int)item[StorageTypes.Outlook].StoreItemID > -500000;
+									bIsValid = (int)item[StorageTypes.SyncEngine].StoreItemID > -500000;
 								}
 							}
 						}
@@ -145,9 +145,9 @@ namespace Galsarel.Outlook
 							{
 								bIsValid = false;
 							}
-							else if (item.Contains(StorageTypes.Outlook))
+							else if (item.Contains(StorageTypes.SyncEngine))
 							{
-								ISyncEngineItem syncItem = item[StorageTypes.Outlook] as ISyncEngineItem;
+								ISyncEngineItem syncItem = item[StorageTypes.SyncEngine] as ISyncEngineItem;
 								if (syncItem.StoreItem != null && (syncItem.StoreItem as TItem).Field != null)
 								{
 									// Preparing views is a side effect of the ribbon asking for

@@ -126,9 +126,9 @@ namespace Galsarel.Outlook
                                         // Only a root content item stands for an account, so
                                         // non-root folders never show Remove Account.
                                         result = contentItem.IsRoot;
-                                        if (result && contentItem.Contains(StorageTypes.Outlook))
+                                        if (result && contentItem.Contains(StorageTypes.SyncEngine))
                                         {
-                                            SyncEngineItem syncEngine = contentItem[StorageTypes.Outlook] as SyncEngineItem;
+                                            SyncEngineItem syncEngine = contentItem[StorageTypes.SyncEngine] as SyncEngineItem;
                                             // The single & still evaluates StoreItem when
                                             // syncEngine is null; the resulting exception is
                                             // caught below and hides the item.
@@ -168,11 +168,9 @@ namespace Galsarel.Outlook
                                 if (contentItem != null)
                                 {
                                     result = result && !contentItem.IsRoot;
-                                    if(contentItem.Contains(StorageTypes.Outlook))
+                                    if(contentItem.Contains(StorageTypes.SyncEngine))
                                     {
-                                        ISyncEngineItem syncEngine = contentItem[StorageTypes.Outlook] as ISyncEngineItem;
-                                        // Outlook storage is assumed to be an ISyncEngineItem; any
-                                        // other type leaves syncEngine null and this line throws.
+                                        ISyncEngineItem syncEngine = contentItem[StorageTypes.SyncEngine] as ISyncEngineItem;
                                         result &= !syncEngine.IsSubSite;
                                     }
                                 }
@@ -219,9 +217,9 @@ namespace Galsarel.Outlook
                                     // Same folder rules as pinning: roots and sub-sites cannot be
                                     // switched offline.
                                     isGalsarelItem = isGalsarelItem && !contentItem.IsRoot;
-                                    if (contentItem.Contains(StorageTypes.Outlook))
+                                    if (contentItem.Contains(StorageTypes.SyncEngine))
                                     {
-                                        ISyncEngineItem syncEngine = contentItem[StorageTypes.Outlook] as ISyncEngineItem;
+                                        ISyncEngineItem syncEngine = contentItem[StorageTypes.SyncEngine] as ISyncEngineItem;
                                         isGalsarelItem &= !syncEngine.IsSubSite;
                                     }
                                 }

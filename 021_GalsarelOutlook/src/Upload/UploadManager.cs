@@ -97,11 +97,11 @@ namespace Galsarel.Outlook.Upload
                         || (PSTManager.Instance.IsSpecialFolder(destinationOutlookFolder) && !PSTManager.Instance.IsSpecificStreamFolder(destinationOutlookFolder)))
                     {
                         IContentItem vFolder = null;
-                        foreach (IContentItem item in ContentManager.Instance.Items.Where(it => it.IsSpecialFolder && it.Contains(StorageTypes.Outlook)))
+                        foreach (IContentItem item in ContentManager.Instance.Items.Where(it => it.IsSpecialFolder && it.Contains(StorageTypes.SyncEngine)))
                         {
                             // The root virtual folder is identified by its StoreItemID matching
                             // the StreamsRootVirtualFolder enum value, not by name.
-                            if ((int)item[StorageTypes.Outlook].StoreItemID == (int)VirtualFolderType.StreamsRootVirtualFolder)
+                            if ((int)item[StorageTypes.SyncEngine].StoreItemID == (int)VirtualFolderType.StreamsRootVirtualFolder)
                             {
                                 vFolder = item;
                                 break;
