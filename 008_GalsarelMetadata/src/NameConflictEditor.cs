@@ -20,7 +20,10 @@ namespace Galsarel.Metadata
         {
             Overwrite = 0,
             Rename = 1,
-            Cancel = 2
+            Cancel = 2,
+
+            // Save under the new name: the Rename option.
+            SaveWithName = Rename
         };
 
         /// <summary>

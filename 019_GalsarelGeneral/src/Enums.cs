@@ -10,6 +10,9 @@ namespace Galsarel.General {
 		Update,
 		Remove,
 		Metadata,
+		SoftMerge,
+
+		Delete = Remove,
 	}
 
 	/// <summary>

@@ -8,6 +8,11 @@ namespace Galsarel.General.UI.Classes
 		Open = 0,
 		Attach = 1,
 		Link = 2,
-		DiscoverLocation = 3
+		DiscoverLocation = 3,
+
+		// Other names: the search pane opened from the ribbon opens documents; the one opened for a
+		// location picker node discovers locations.
+		taskpane = Open,
+		UploadItem = DiscoverLocation,
 	}
 }

@@ -10,6 +10,9 @@ namespace Galsarel.Hermes.SyncConflicts
 		RenameRemoteItem,
 		RenameLocalItem,
 		Resolved,
-		Cancelled
+		Cancelled,
+
+		// A cleared choice: the conflict is not resolved yet.
+		None = Pending,
 	}
 }

@@ -12,5 +12,10 @@ namespace Galsarel.Hermes.Interfaces.Enums
         Navigation,
         Refresh,
         PrepareViews,
+
+        // Other names: the kind of sync each operation starts.
+        Account = AccountSync,
+        Manual = Refresh,
+        View_Analyze = PrepareViews,
     }
 }
