@@ -20,6 +20,7 @@ namespace Galsarel.General.Interfaces.Enums
         Private,
         ParentStandin,
 
+        // Other names of the types above: the attribute classes carry the first name.
         LinkAttribute = Link,
         StreamAttribute = Stream,
         System = Stream,
