@@ -10,7 +10,6 @@ using Galsarel.Activation;
 using System.Data.Odbc;
 using Galsarel.General;
 using System.Security.Cryptography;
-using Galsarel.General.Notifications;
 
 
 namespace Galsarel.General.Configuration
@@ -99,6 +98,16 @@ namespace Galsarel.General.Configuration
             return value;
         }
 
+        public bool SynchronizationAtStartup
+        {
+            get { return Value<bool>("SynchronizationAtStartup", true); }
+        }
+
+        public bool ServerAlertsEnabled
+        {
+            get { return Value<bool>("ServerAlertsEnabled", true); }
+        }
+
         public System.Random RandomClass
         {
             get
@@ -126,10 +135,13 @@ namespace Galsarel.General.Configuration
             return value;
         }
 
-        public static Object Value<T>(string name, Object missing = null) where T : struct
+        public static dynamic Value<T>(string name, Object missing = null)
         {
             if (!Instance.Exists(name))
                 return missing;
+
+            if (typeof(T) == typeof(string))
+                return Value(name, missing);
 
             if (typeof(T) == typeof(int))
             {
@@ -198,19 +210,12 @@ namespace Galsarel.General.Configuration
 
             try
             {
-                T result;
-
-                if (!Enum.TryParse<T>(Instance[name].Value, out result) &&
-                    !Enum.TryParse<T>(Instance[name].DefaultValue, out result))
-                {
-                    return missing;
-                }
-
-                return result;
+                return Enum.Parse(typeof(T), Instance[name].Value);
             }
             catch
             {
-                // T is not an enum type
+                // T is not an enum type, or the value is no name of it
+                try { return Enum.Parse(typeof(T), Instance[name].DefaultValue); } catch { }
             }
 
             // last-ditch to return _something_
@@ -558,13 +563,14 @@ namespace Galsarel.General.Configuration
 
             foreach (var row in rows)
             {
+                string group = row.Group, oldValue = row.Value;
                 row.Delete();
 
                 ViewMessenger.Broadcast(ViewMessage.SettingChanged, new SettingsChangedMessage()
                 {
                     Setting = name,
-                    Group = row.Group,
-                    OldValue = row.Value,
+                    Group = group,
+                    OldValue = oldValue,
                     NewValue = null
                 });
 
