@@ -22,6 +22,7 @@ namespace General.Tests
                 ViewMessenger.BroadcastAndWait(ViewMessage.SampleCommand, "all");
                 ViewMessenger.Deregister(ViewTarget.TestClassC);
                 ViewMessenger.BroadcastAndWait(ViewMessage.SampleCommand, "any", ViewTarget.Any);
+                ViewMessenger.BroadcastAndWait(ViewMessage.SampleCommand, ViewTarget.TestClassC);
                 Assert.Equal(new[] { "B:one", "B:all", "C:all", "B:any" }, received);
 
                 var done = new System.Threading.ManualResetEventSlim();

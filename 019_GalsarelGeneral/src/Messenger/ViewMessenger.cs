@@ -37,6 +37,16 @@ namespace Galsarel.General.Messenger
                 _clients.RemoveAll(c => c.ClientID == clientId);
         }
 
+        public static void Broadcast(ViewMessage message, params ViewTarget[] targets)
+        {
+            Broadcast(message, null, targets);
+        }
+
+        public static void BroadcastAndWait(ViewMessage message, params ViewTarget[] targets)
+        {
+            BroadcastAndWait(message, null, targets);
+        }
+
         /// <summary>
         /// Hands the message to each client that takes it and returns without waiting for them.
         /// </summary>
