@@ -14,5 +14,8 @@ namespace Galsarel.Activation
         InvalidActivationVersion,
         UnknownError,
         ClientAndKeyVersionMismatch,
+        WebServicesError,
+        WebExceptionOrUnknown,
+        ErrEmailManagerSource,
 	}
 }

@@ -55,7 +55,7 @@ namespace Galsarel.General.Licensing
 				lock (m_lock)
 				{
 					if (m_serviceUrl == null || m_serviceUrl.Length == 0)
-						return ActivationClient.DEFAULT_SERVER_URL;
+						return Galsarel.General.Configuration.LocalSettings.Value("ActivationServiceUrl", ActivationClient.DEFAULT_SERVER_URL);
 					else
 						return m_serviceUrl;
 				}
@@ -79,7 +79,7 @@ namespace Galsarel.General.Licensing
 			
 			if (task.ActivationInfo.MachineId == null || task.ActivationInfo.MachineId.Length == 0)
 			{
-				task.ActivationInfo.ResultCode = ActivationResultCode.InvalidMachineId;
+				task.ActivationInfo.ResultCode = ActivationResultCode.InvalidMachineID;
 				task.OnFailed();
 				return;
 			}

@@ -355,7 +355,7 @@ namespace Galsarel.General.Licensing
                     await Task.Delay(200);
                 }
 
-                return ProcessActivationResult(task.ResultCode);
+                return ProcessActivationResult(_isActivationRequestProcessed ? task.ResultCode : ActivationResultCode.ServerNotReachable);
             }
             catch
             {
