@@ -17,7 +17,7 @@ namespace Licensing.Tests
     public class LicensingTests
     {
         private const string MalformedKey = "not-a-key";
-        // Well formed (29 characters of the key alphabet) with engine version 8 and a checksum field that does not match.
+        // Well formed (29 characters of the key alphabet), but its checksum does not match.
         private const string BadChecksumKey = "00000-00000-00000-00000-80000";
 
         static LicensingTests()
