@@ -267,7 +267,10 @@ public class IAppSettings : IContentType {
     kX64,
     kARM,
     kARM64,
-    kLastBitness = kARM64
+    kLastBitness = kARM64,
+    eOSUnknown = kNotSpecified,
+    eOSTarget32Bit = kX86,
+    eOSTarget64Bit = kX64
   }
 
 }

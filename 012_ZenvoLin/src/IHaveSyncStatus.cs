@@ -40,7 +40,8 @@ public class IHaveSyncStatus : IDisposable {
   public enum BoolPlus {
     kBoolPlusFalse = 0,
     kBoolPlusTrue,
-    kBoolPlusNotApplicable = -1
+    kBoolPlusNotApplicable = -1,
+    True = kBoolPlusTrue
   }
 
   public virtual BoolPlus hasTakenOffline() {

@@ -17,7 +17,8 @@ public enum SortOrder {
   OlderToNewer = 1,
   NewerToOlder = 0,
   FalseFirst = 1,
-  TrueFirst = 0
+  TrueFirst = 0,
+  Asc = Ascending
 }
 
 }

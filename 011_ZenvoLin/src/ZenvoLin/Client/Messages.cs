@@ -45,6 +45,13 @@ namespace ZenvoLin.Client
     }
 
     /// <summary>
+    /// Marker of the account messages
+    /// </summary>
+    public interface IAccountMessage
+    {
+    }
+
+    /// <summary>
     /// Account removed from the service
     /// </summary>
     public interface IAccountRemoved : IAccountMessage
@@ -164,6 +171,13 @@ namespace ZenvoLin.Client
     }
 
     /// <summary>
+    /// Item conflicts message
+    /// </summary>
+    public interface IItemConflicts
+    {
+    }
+
+    /// <summary>
     /// Get item parent message
     /// </summary>
     public interface IItemGetParent
@@ -179,6 +193,20 @@ namespace ZenvoLin.Client
         IItem ParentItem { get; }
     }
 
+
+    /// <summary>
+    /// Marker of the messages about items added, removed or updated under a parent
+    /// </summary>
+    public interface IItemMessage
+    {
+    }
+
+    /// <summary>
+    /// Item observable
+    /// </summary>
+    public interface IItemObservable : IObservable<IItemsGet>, IObservable<IItemPredefinedViewsGet>, IObservable<IItemPredefinedViewsError>
+    {
+    }
 
     /// <summary>
     /// An item has been clicked, get metadata
