@@ -1,14 +1,372 @@
-// Stand-in for the native Hermes sync engine behind ZenvoLinPINVOKE (see 012_ZenvoLin/src/Generated/).
-// Every bridge entry point calls ZenvoLinEngine.Call with its SWIG name, return type and arguments.
+// Stand-in for the native Hermes sync engine behind ZenvoLinPINVOKE (the SWIG bridge in
+// 012_ZenvoLin/src/Generated/ZenvoLinPINVOKE.g.cs calls ZenvoLinEngine.Call for every entry point).
+// The real engine is a native program that syncs accounts with content servers; it can't be had here.
+// This stand-in keeps its state in memory (app settings, providers, accounts with their remote items,
+// item streams) and answers the entry points that the client jobs reach from that state. Replies go
+// to the registered observers (SWIG directors) on engine threads, as the engine sends them.
+// Any other entry point throws NotImplementedException naming it.
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+[assembly: InternalsVisibleTo("ZenvoLin.Tests")]
 
 namespace ZenvoLin
 {
     internal static class ZenvoLinEngine
     {
+        /// <summary>A native object: its getters' values by method name ("getId", "first", ...).</summary>
+        private class Native : Dictionary<string, object>
+        {
+        }
+
+        /// <summary>A director: the delegates that a .NET observer connected, one per overridden handler.</summary>
+        private class Director
+        {
+            public object[] Delegates = new object[0];
+        }
+
+        private static readonly object Gate = new object();
+        private static readonly Dictionary<long, object> Handles = new Dictionary<long, object>();
+        private static long s_lastHandle;
+        private static State s_state;
+
+        private class State
+        {
+            public int LastId;
+            public Native Hermes = new Native(), AccountManager = new Native(), StreamManager = new Native(), Consultant = new Native();
+            public Native AppSettings = new Native();
+            public List<object> Providers = new List<object>();
+            public List<Native> Accounts = new List<Native>(), Streams = new List<Native>();
+            public Dictionary<int, Native> Items = new Dictionary<int, Native>();
+            public Dictionary<string, List<Director>> Observers = new Dictionary<string, List<Director>>();
+            public int NextId() { return ++LastId; }
+        }
+
+        private static IntPtr Ptr(object o)
+        {
+            if (o == null) return IntPtr.Zero;
+            lock (Gate)
+            {
+                Handles[++s_lastHandle] = o;
+                return new IntPtr(s_lastHandle);
+            }
+        }
+
+        private static object Obj(object handle)
+        {
+            lock (Gate)
+                return (handle is IntPtr p && p != IntPtr.Zero) ? Handles[p.ToInt64()] : null;
+        }
+
+        private static Native Note(params object[] pairs)
+        {
+            var n = new Native();
+            for (int i = 0; i < pairs.Length; i += 2) n[(string)pairs[i]] = pairs[i + 1];
+            return n;
+        }
+
+        private static State Engine
+        {
+            get { return s_state ?? throw new InvalidOperationException("the engine has no instance: call HermesFactory.instance() first"); }
+        }
+
+        /// <summary>
+        /// Sends a notification to every observer registered for kind, on an engine thread, by
+        /// calling the director delegate bound to the observer's override of handler.
+        /// </summary>
+        private static void Notify(string kind, string handler, Native notification)
+        {
+            List<Director> observers;
+            lock (Gate)
+                observers = Engine.Observers.TryGetValue(kind, out var l) ? l.ToList() : new List<Director>();
+            foreach (var observer in observers)
+                Post(observer, handler, notification);
+        }
+
+        private static void Post(Director observer, string handler, Native notification)
+        {
+            var d = observer.Delegates.OfType<Delegate>().FirstOrDefault(x => x.Method.Name == "SwigDirectorMethod" + handler);
+            if (d == null) return;
+            new Thread(() =>
+            {
+                try { d.DynamicInvoke(Ptr(notification)); }
+                catch (Exception e) { Trace.TraceError("observer {0} failed: {1}", handler, e.InnerException ?? e); }
+            }) { IsBackground = true }.Start();
+        }
+
+        private static Native Operation()
+        {
+            return Note("getId", Engine.NextId());
+        }
+
+        private static Native Supports(object behavior)
+        {
+            return Note("first", behavior != null, "second", behavior);
+        }
+
+        /// <summary>
+        /// Adds an item to the remote side of an account (under parentId, or at its top level for 0),
+        /// as the server holds it; the next get of that level returns it.
+        /// </summary>
+        internal static int AddRemoteItem(int accountId, int parentId, string name, bool folder, int size, DateTime created, DateTime modified, string createdBy, string modifiedBy, string url)
+        {
+            lock (Gate)
+            {
+                var account = Engine.Accounts.Single(a => (int)a["getId"] == accountId);
+                var item = Note("getId", Engine.NextId(), "getDisplayName", name, "getAccount", account,
+                    "getCreationDate", Date(created), "getLastModificationDate", Date(modified),
+                    "getCreatedByUser", Note("getDisplayName", createdBy), "getLastModifiedByUser", Note("getDisplayName", modifiedBy),
+                    "getCurrentShareableUri", Note("getUrl", url),
+                    "behaviors", new List<string> { "CanHaveModificationStats", "CanHaveUserModificationStats", "CanBeSharedAsURI", folder ? "CanHaveChildren" : "CanHaveFileStats" },
+                    "children", new List<object>());
+                if (!folder)
+                {
+                    item["getFileName"] = name;
+                    item["getFileExtension"] = Path.GetExtension(name);
+                    item["getFileSize"] = size;
+                }
+                Engine.Items[(int)item["getId"]] = item;
+                ((List<object>)(parentId == 0 ? account["children"] : Engine.Items[parentId]["children"])).Add(item);
+                return (int)item["getId"];
+            }
+        }
+
+        private static Native Date(DateTime d)
+        {
+            return Note("getYear", d.Year, "getMonth", d.Month, "getDay", d.Day, "getHour", d.Hour, "getMinute", d.Minute, "getSecond", d.Second);
+        }
+
+        private static Native NewStream(string name, Native account)
+        {
+            return Note("getId", Engine.NextId(), "getDisplayName", name, "account", account, "isDefaultStream", account != null);
+        }
+
+        private static IEnumerable<object> Elements(object listOrOne)
+        {
+            return listOrOne as List<object> ?? new List<object> { listOrOne };
+        }
+
+        private static readonly Dictionary<string, Func<object[], object>> Entries = new Dictionary<string, Func<object[], object>>
+        {
+            ["HermesFactory_instance"] = a =>
+            {
+                lock (Gate)
+                {
+                    if (s_state == null)
+                    {
+                        s_state = new State();
+                        foreach (var name in new[] { "Galsarel Content Server", "SharePointAdministrator", "Dropbox" })
+                            s_state.Providers.Add(Note("getId", s_state.NextId(), "getDisplayName", name));
+                    }
+                    return s_state.Hermes;
+                }
+            },
+            ["HermesFactory_release"] = a => { lock (Gate) s_state = null; return null; },
+            ["IHermes_initialize"] = a =>
+            {
+                var observer = (Director)Obj(a[1]);
+                lock (Gate) Engine.Observers["App"] = new List<Director> { observer };
+                var settings = Engine.AppSettings;
+                var challenge = Note("getContentType", settings,
+                    "resolve", (Action)(() => Notify("App", "handleInitializationCompleteNotification", Note("getAppSettings", settings))),
+                    "cancel", (Action)(() => Notify("App", "handleInitializationFailedNotification", Note())));
+                Post(observer, "handleSettingsChallenge", Note("getChallenge", challenge));
+                return null;
+            },
+            ["IHermes_shutdown"] = a => { lock (Gate) Engine.Observers.Clear(); return null; },
+            ["IHermes_getServiceProviders"] = a => Engine.Providers,
+            ["IHermes_getAccountManager"] = a => Engine.AccountManager,
+            ["IHermes_getStreamManager"] = a => Engine.StreamManager,
+            ["IHermes_getBehaviorConsultant"] = a => Engine.Consultant,
+            ["IHermes_startSync"] = a =>
+            {
+                List<Native> accounts;
+                lock (Gate) accounts = Engine.Accounts.ToList();
+                foreach (var account in accounts)
+                {
+                    Notify("Sync", "handleSyncAccountStartNotification", Note("getAccount", account, "getOperation", Operation()));
+                    Notify("Sync", "handleSyncAccountCompleteNotification", Note("getAccount", account, "getOperation", Operation()));
+                }
+                return null;
+            },
+            ["IChallenge_resolve"] = a => { ((Action)((Native)Obj(a[0]))["resolve"])(); return null; },
+            ["IChallenge_cancel"] = a => { ((Action)((Native)Obj(a[0]))["cancel"])(); return null; },
+            ["new_SyncString__SWIG_1"] = a => a[0],
+            ["SyncString_std_str"] = a => Obj(a[0]),
+
+            ["IAccountManager_supportsCanAddAccounts"] = a => Supports(Engine.AccountManager),
+            ["IAccountManager_supportsCanRemoveAccounts"] = a => Supports(Engine.AccountManager),
+            ["IAccountManager_getAllAccounts"] = a =>
+            {
+                lock (Gate) Notify("Account", "handleGetNotification", Note("getAccounts", Engine.Accounts.Cast<object>().ToList()));
+                return null;
+            },
+            ["ICanAddAccountsTo_canAdd"] = a => Note("provider", Obj(a[1])),
+            ["ICanAddTo_IAccount_add"] = a =>
+            {
+                var added = new List<object>();
+                lock (Gate)
+                    foreach (Native op in Elements(Obj(a[1])))
+                    {
+                        var provider = (Native)op["provider"];
+                        var account = Note("getId", Engine.NextId(), "getDisplayName", provider["getDisplayName"], "getProvider", provider, "children", new List<object>());
+                        account["getDefaultItemStream"] = NewStream((string)provider["getDisplayName"], account);
+                        Engine.Accounts.Add(account);
+                        added.Add(account);
+                    }
+                Notify("Account", "handleAddNotification", Note("getAccounts", added));
+                return Operation();
+            },
+            ["ICanRemoveFrom_IAccount_canRemove__SWIG_1"] = a => Note("id", a[1]),
+            ["ICanRemoveFrom_IAccount_remove"] = a =>
+            {
+                foreach (Native op in Elements(Obj(a[1])))
+                {
+                    var id = (int)op["id"];
+                    Native account;
+                    lock (Gate)
+                    {
+                        account = Engine.Accounts.FirstOrDefault(x => (int)x["getId"] == id);
+                        if (account != null)
+                        {
+                            Engine.Accounts.Remove(account);
+                            Engine.Streams.Remove((Native)account["getDefaultItemStream"]);
+                        }
+                    }
+                    if (account != null)
+                        Notify("Account", "handleRemoveNotification", Note("getAccountIds", new List<object> { id }));
+                    else
+                        Notify("Account", "handleRemoveErrorNotification", Note("getAccountId", id, "getAccount", null, "getErrorMessage", "There is no account with id " + id));
+                }
+                return Operation();
+            },
+
+            ["IStreamManager_supportsCanAddItemStreams"] = a => Supports(Engine.StreamManager),
+            ["IStreamManager_supportsCanRemoveItemStreams"] = a => Supports(Engine.StreamManager),
+            ["IStreamManager_getAllItemStreams"] = a =>
+            {
+                lock (Gate)
+                    Notify("ItemStream", "handleGetNotification", Note("getStreams", Engine.Accounts.Select(x => x["getDefaultItemStream"]).Concat(Engine.Streams).ToList()));
+                return null;
+            },
+            ["ICanAddItemStreamsTo_canAdd__SWIG_0"] = a => Note("name", Obj(a[1])),
+            ["ICanAddItemStreamsTo_canAdd__SWIG_1"] = a => Note("name", null),
+            ["ICanAddTo_IItemStream_add"] = a =>
+            {
+                var added = new List<object>();
+                lock (Gate)
+                    foreach (Native op in Elements(Obj(a[1])))
+                    {
+                        var stream = NewStream((string)op["name"] ?? "Stream " + (Engine.Streams.Count + 1), null);
+                        Engine.Streams.Add(stream);
+                        added.Add(stream);
+                    }
+                Notify("ItemStream", "handleAddNotification", Note("getStreams", added));
+                return Operation();
+            },
+            ["ICanRemoveFrom_IItemStream_canRemove__SWIG_1"] = a => Note("id", a[1]),
+            ["ICanRemoveFrom_IItemStream_remove"] = a =>
+            {
+                foreach (Native op in Elements(Obj(a[1])))
+                {
+                    var id = (int)op["id"];
+                    bool removed;
+                    lock (Gate) removed = Engine.Streams.RemoveAll(s => (int)s["getId"] == id) > 0;
+                    if (removed)
+                        Notify("ItemStream", "handleRemoveNotification", Note("getStreamIds", new List<object> { id }));
+                    else
+                        Notify("ItemStream", "handleRemoveErrorNotification", Note("getErrorMessage", "There is no item stream with id " + id));
+                }
+                return Operation();
+            },
+
+            ["IItemStream_getTopLevelItems"] = a =>
+            {
+                var stream = (Native)Obj(a[0]);
+                var account = (Native)stream["account"];
+                lock (Gate)
+                    Notify("Item", "handleGetItemsNotification", Note("getStream", stream, "getItems", account == null ? new List<object>() : ((List<object>)account["children"]).ToList()));
+                return null;
+            },
+            ["IItemStream_getChildItems"] = a =>
+            {
+                var item = (Native)Obj(a[1]);
+                lock (Gate)
+                    Notify("Item", "handleGetChildrenNotification", Note("getStream", Obj(a[0]), "getItem", item, "getChildItems", ((List<object>)item["children"]).ToList()));
+                return Operation();
+            },
+        };
+
+        private static readonly Regex Method = new Regex(@"^(?<cls>\w+?)_(?<m>[a-zA-Z]+)(?:_get)?(?:__SWIG_\d+)?$");
+
         internal static object Call(string name, Type returnType, object[] args)
         {
-            throw new NotImplementedException("ZenvoLin engine entry point " + name);
+            var entry = Regex.Replace(name, @"__SWIG_\d+$", "");
+            object r;
+            if (Entries.TryGetValue(name, out var f) || Entries.TryGetValue(entry, out f))
+                r = f(args);
+            else if (name.EndsWith("_SWIGUpcast") || name.EndsWith("_SWIGSmartPtrUpcast"))
+                return args[0];
+            else if (name.StartsWith("delete_") || Regex.IsMatch(name, @"^I\w*Observer_handle\w+$"))
+                return null;  // handles are dropped with their wrapper; the engine's own observer handlers do nothing
+            else if (Regex.IsMatch(name, @"^new_I\w*Observer$"))
+                r = new Director();
+            else if (name.EndsWith("_director_connect"))
+            {
+                ((Director)Obj(args[0])).Delegates = args.Skip(1).ToArray();
+                return null;
+            }
+            else if (Regex.IsMatch(name, @"^IHermes_register\w+Observer$"))
+            {
+                lock (Gate)
+                {
+                    var kind = Regex.Match(name, @"register(\w+)Observer").Groups[1].Value;
+                    if (!Engine.Observers.TryGetValue(kind, out var list)) Engine.Observers[kind] = list = new List<Director>();
+                    list.Add((Director)Obj(args[1]));
+                }
+                return null;
+            }
+            else if (Regex.IsMatch(name, @"^new_\w+_List__SWIG_0$"))
+                r = new List<object>();
+            else if (Obj(args.FirstOrDefault()) is List<object> list && Regex.IsMatch(name, @"_(size|getitem|getitemcopy|Add)$"))
+            {
+                lock (Gate)
+                {
+                    if (name.EndsWith("_size")) return Convert.ChangeType(list.Count, returnType);
+                    if (name.EndsWith("_Add")) { list.Add(args[1] is IntPtr ? Obj(args[1]) : args[1]); return null; }
+                    r = list[(int)args[1]];
+                }
+            }
+            else if (Obj(args.FirstOrDefault()) is Native n && Regex.IsMatch(name, @"^IBehaviorConsultant_supports\w+$"))
+            {
+                var item = (Native)Obj(args[1]);
+                var behavior = ((List<string>)item["behaviors"]).Contains(Regex.Match(entry, @"_supports(\w+)").Groups[1].Value) ? item : null;
+                if (args.Length == 3)
+                {
+                    args[2] = Ptr(behavior);
+                    return behavior != null;
+                }
+                r = Supports(behavior);
+            }
+            else if (Obj(args.FirstOrDefault()) is Native self && Method.Match(name) is Match m && m.Success && m.Groups["m"].Value.StartsWith("set") && args.Length == 2 && self == s_state?.AppSettings)
+            {
+                lock (Gate) self["get" + m.Groups["m"].Value.Substring(3)] = args[1] is IntPtr ? Obj(args[1]) : args[1];
+                return returnType == typeof(bool) ? (object)true : null;
+            }
+            else if (Obj(args.FirstOrDefault()) is Native obj && Method.Match(name) is Match g && g.Success && obj.ContainsKey(g.Groups["m"].Value) && args.Length == 1)
+                r = obj[g.Groups["m"].Value];
+            else
+                throw new NotImplementedException("ZenvoLin engine entry point " + name);
+
+            if (returnType == typeof(void)) return null;
+            if (returnType == typeof(IntPtr)) return Ptr(r);
+            return r is IConvertible && returnType != typeof(string) ? Convert.ChangeType(r, returnType) : r;
         }
     }
 }
