@@ -152,6 +152,37 @@ namespace ZenvoLin
             return listOrOne as List<object> ?? new List<object> { listOrOne };
         }
 
+        /// <summary>Carries out add operations: makes each object, keeps it and tells the observers.</summary>
+        private static object Add(object[] a, string kind, string listKey, List<Native> into, Func<Native, Native> make)
+        {
+            var added = new List<object>();
+            lock (Gate)
+                foreach (Native op in Elements(Obj(a[1])))
+                {
+                    var o = make(op);
+                    into.Add(o);
+                    added.Add(o);
+                }
+            Notify(kind, "handleAddNotification", Note(listKey, added));
+            return Operation();
+        }
+
+        /// <summary>Carries out removal operations by id; an id that is not there gets the error notification.</summary>
+        private static object Remove(object[] a, string kind, string idsKey, List<Native> from, Func<int, Native> error)
+        {
+            foreach (Native op in Elements(Obj(a[1])))
+            {
+                var id = (int)op["id"];
+                bool removed;
+                lock (Gate) removed = from.RemoveAll(x => (int)x["getId"] == id) > 0;
+                if (removed)
+                    Notify(kind, "handleRemoveNotification", Note(idsKey, new List<object> { id }));
+                else
+                    Notify(kind, "handleRemoveErrorNotification", error(id));
+            }
+            return Operation();
+        }
+
         private static readonly Dictionary<string, Func<object[], object>> Entries = new Dictionary<string, Func<object[], object>>
         {
             ["HermesFactory_instance"] = a =>
@@ -208,44 +239,16 @@ namespace ZenvoLin
                 return null;
             },
             ["ICanAddAccountsTo_canAdd"] = a => Note("provider", Obj(a[1])),
-            ["ICanAddTo_IAccount_add"] = a =>
+            ["ICanAddTo_IAccount_add"] = a => Add(a, "Account", "getAccounts", Engine.Accounts, op =>
             {
-                var added = new List<object>();
-                lock (Gate)
-                    foreach (Native op in Elements(Obj(a[1])))
-                    {
-                        var provider = (Native)op["provider"];
-                        var account = Note("getId", Engine.NextId(), "getDisplayName", provider["getDisplayName"], "getProvider", provider, "children", new List<object>());
-                        account["getDefaultItemStream"] = NewStream((string)provider["getDisplayName"], account);
-                        Engine.Accounts.Add(account);
-                        added.Add(account);
-                    }
-                Notify("Account", "handleAddNotification", Note("getAccounts", added));
-                return Operation();
-            },
+                var provider = (Native)op["provider"];
+                var account = Note("getId", Engine.NextId(), "getDisplayName", provider["getDisplayName"], "getProvider", provider, "children", new List<object>());
+                account["getDefaultItemStream"] = NewStream((string)provider["getDisplayName"], account);
+                return account;
+            }),
             ["ICanRemoveFrom_IAccount_canRemove__SWIG_1"] = a => Note("id", a[1]),
-            ["ICanRemoveFrom_IAccount_remove"] = a =>
-            {
-                foreach (Native op in Elements(Obj(a[1])))
-                {
-                    var id = (int)op["id"];
-                    Native account;
-                    lock (Gate)
-                    {
-                        account = Engine.Accounts.FirstOrDefault(x => (int)x["getId"] == id);
-                        if (account != null)
-                        {
-                            Engine.Accounts.Remove(account);
-                            Engine.Streams.Remove((Native)account["getDefaultItemStream"]);
-                        }
-                    }
-                    if (account != null)
-                        Notify("Account", "handleRemoveNotification", Note("getAccountIds", new List<object> { id }));
-                    else
-                        Notify("Account", "handleRemoveErrorNotification", Note("getAccountId", id, "getAccount", null, "getErrorMessage", "There is no account with id " + id));
-                }
-                return Operation();
-            },
+            ["ICanRemoveFrom_IAccount_remove"] = a => Remove(a, "Account", "getAccountIds", Engine.Accounts,
+                id => Note("getAccountId", id, "getAccount", null, "getErrorMessage", "There is no account with id " + id)),
 
             ["IStreamManager_supportsCanAddItemStreams"] = a => Supports(Engine.StreamManager),
             ["IStreamManager_supportsCanRemoveItemStreams"] = a => Supports(Engine.StreamManager),
@@ -257,34 +260,11 @@ namespace ZenvoLin
             },
             ["ICanAddItemStreamsTo_canAdd__SWIG_0"] = a => Note("name", Obj(a[1])),
             ["ICanAddItemStreamsTo_canAdd__SWIG_1"] = a => Note("name", null),
-            ["ICanAddTo_IItemStream_add"] = a =>
-            {
-                var added = new List<object>();
-                lock (Gate)
-                    foreach (Native op in Elements(Obj(a[1])))
-                    {
-                        var stream = NewStream((string)op["name"] ?? "Stream " + (Engine.Streams.Count + 1), null);
-                        Engine.Streams.Add(stream);
-                        added.Add(stream);
-                    }
-                Notify("ItemStream", "handleAddNotification", Note("getStreams", added));
-                return Operation();
-            },
+            ["ICanAddTo_IItemStream_add"] = a => Add(a, "ItemStream", "getStreams", Engine.Streams,
+                op => NewStream((string)op["name"] ?? "Stream " + (Engine.Streams.Count + 1), null)),
             ["ICanRemoveFrom_IItemStream_canRemove__SWIG_1"] = a => Note("id", a[1]),
-            ["ICanRemoveFrom_IItemStream_remove"] = a =>
-            {
-                foreach (Native op in Elements(Obj(a[1])))
-                {
-                    var id = (int)op["id"];
-                    bool removed;
-                    lock (Gate) removed = Engine.Streams.RemoveAll(s => (int)s["getId"] == id) > 0;
-                    if (removed)
-                        Notify("ItemStream", "handleRemoveNotification", Note("getStreamIds", new List<object> { id }));
-                    else
-                        Notify("ItemStream", "handleRemoveErrorNotification", Note("getErrorMessage", "There is no item stream with id " + id));
-                }
-                return Operation();
-            },
+            ["ICanRemoveFrom_IItemStream_remove"] = a => Remove(a, "ItemStream", "getStreamIds", Engine.Streams,
+                id => Note("getErrorMessage", "There is no item stream with id " + id)),
 
             ["IItemStream_getTopLevelItems"] = a =>
             {
