@@ -295,8 +295,8 @@ namespace ZenvoLin
                 return args[0];
             else if (name.StartsWith("delete_") || Regex.IsMatch(name, @"^I\w*Observer_handle\w+$"))
                 return null;  // handles are dropped with their wrapper; the engine's own observer handlers do nothing
-            else if (Regex.IsMatch(name, @"^new_I\w*Observer$"))
-                r = new Director();
+            else if (name.StartsWith("new_") && args.Length == 0 && typeof(ZenvoLinPINVOKE).GetMethod(entry.Substring(4) + "_director_connect") != null)
+                r = new Director();  // an object whose methods a .NET subclass supplies
             else if (name.EndsWith("_director_connect"))
             {
                 ((Director)Obj(args[0])).Delegates = args.Skip(1).ToArray();

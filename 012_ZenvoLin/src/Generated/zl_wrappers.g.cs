@@ -72,60 +72,6 @@ public class IItem : IPersistent {
   }
 }
 
-public class IDateTime : IDisposable {
-  private HandleRef swigCPtr;
-  protected bool swigCMemOwn;
-  internal IDateTime(IntPtr cPtr, bool cMemoryOwn) { swigCMemOwn = cMemoryOwn; swigCPtr = new HandleRef(this, cPtr); }
-  internal static HandleRef getCPtr(IDateTime obj) { return (obj == null) ? new HandleRef(null, IntPtr.Zero) : obj.swigCPtr; }
-  ~IDateTime() { Dispose(false); }
-  public void Dispose() { Dispose(true); GC.SuppressFinalize(this); }
-  protected virtual void Dispose(bool disposing) {
-    lock(this) {
-      if (swigCPtr.Handle != IntPtr.Zero) { if (swigCMemOwn) { swigCMemOwn = false; ZenvoLinPINVOKE.delete_IDateTime(swigCPtr); } swigCPtr = new HandleRef(null, IntPtr.Zero); }
-    }
-  }
-  public enum Month { January=1, February, March, April, May, June, July, August, September, October, November, December }
-  public IDateTime() : this(ZenvoLinPINVOKE.new_IDateTime__SWIG_0(), true) {
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-  }
-  public virtual int getYear() {
-    int ret = ZenvoLinPINVOKE.IDateTime_getYear(swigCPtr);
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-    return ret;
-  }
-  public virtual Month getMonth() {
-    Month ret = (Month)ZenvoLinPINVOKE.IDateTime_getMonth(swigCPtr);
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-    return ret;
-  }
-  public virtual int getDay() {
-    int ret = ZenvoLinPINVOKE.IDateTime_getDay(swigCPtr);
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-    return ret;
-  }
-  public virtual int getHour() {
-    int ret = ZenvoLinPINVOKE.IDateTime_getHour(swigCPtr);
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-    return ret;
-  }
-  public virtual int getMinute() {
-    int ret = ZenvoLinPINVOKE.IDateTime_getMinute(swigCPtr);
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-    return ret;
-  }
-  public virtual int getSecond() {
-    int ret = ZenvoLinPINVOKE.IDateTime_getSecond(swigCPtr);
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-    return ret;
-  }
-  public virtual IDateTime addSec(int s) {
-    IntPtr cPtr = ZenvoLinPINVOKE.IDateTime_addSec(swigCPtr, s);
-    IDateTime ret = (cPtr == IntPtr.Zero) ? null : new IDateTime(cPtr, true);
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-    return ret;
-  }
-}
-
 public class IItem_List : IDisposable, IEnumerable<IItem>, IEnumerable {
   private HandleRef swigCPtr;
   protected bool swigCMemOwn;
@@ -5159,55 +5105,6 @@ public class IItemVersionProperty : IItemProperty {
   internal IItemVersionProperty(IntPtr cPtr, bool cMemoryOwn) : base(ZenvoLinPINVOKE.IItemVersionProperty_SWIGUpcast(cPtr), cMemoryOwn) { swigCPtr = new HandleRef(this, cPtr); }
   internal static new HandleRef getCPtr(IItemVersionProperty obj) { return (obj == null) ? new HandleRef(null, IntPtr.Zero) : obj.swigCPtr; }
 
-}
-
-public class IItemPropertyVisitor : IDisposable {
-  private HandleRef swigCPtr;
-  protected bool swigCMemOwn;
-  internal IItemPropertyVisitor(IntPtr cPtr, bool cMemoryOwn) { swigCMemOwn = cMemoryOwn; swigCPtr = new HandleRef(this, cPtr); }
-  internal static HandleRef getCPtr(IItemPropertyVisitor obj) { return (obj == null) ? new HandleRef(null, IntPtr.Zero) : obj.swigCPtr; }
-  ~IItemPropertyVisitor() { Dispose(false); }
-  public void Dispose() { Dispose(true); GC.SuppressFinalize(this); }
-  protected virtual void Dispose(bool disposing) {
-    lock(this) {
-      if (swigCPtr.Handle != IntPtr.Zero) { if (swigCMemOwn) { swigCMemOwn = false; ZenvoLinPINVOKE.delete_IItemPropertyVisitor(swigCPtr); } swigCPtr = new HandleRef(null, IntPtr.Zero); }
-    }
-  }
-  public IItemPropertyVisitor() : this(ZenvoLinPINVOKE.new_IItemPropertyVisitor__SWIG_0(), true) {
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-  }
-  public virtual void visitBoolProperty(IItemBooleanProperty p) {
-    ZenvoLinPINVOKE.IItemPropertyVisitor_visitBoolProperty(swigCPtr, IItemBooleanProperty.getCPtr(p));
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-  }
-  public virtual void visitDateTimeProperty(IItemDateTimeProperty p) {
-    ZenvoLinPINVOKE.IItemPropertyVisitor_visitDateTimeProperty(swigCPtr, IItemDateTimeProperty.getCPtr(p));
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-  }
-  public virtual void visitIntegerProperty(IItemIntegerProperty p) {
-    ZenvoLinPINVOKE.IItemPropertyVisitor_visitIntegerProperty(swigCPtr, IItemIntegerProperty.getCPtr(p));
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-  }
-  public virtual void visitMetaLinkProperty(IItemMetaLinkProperty p) {
-    ZenvoLinPINVOKE.IItemPropertyVisitor_visitMetaLinkProperty(swigCPtr, IItemMetaLinkProperty.getCPtr(p));
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-  }
-  public virtual void visitNumberProperty(IItemNumberProperty p) {
-    ZenvoLinPINVOKE.IItemPropertyVisitor_visitNumberProperty(swigCPtr, IItemNumberProperty.getCPtr(p));
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-  }
-  public virtual void visitStringProperty(IItemStringProperty p) {
-    ZenvoLinPINVOKE.IItemPropertyVisitor_visitStringProperty(swigCPtr, IItemStringProperty.getCPtr(p));
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-  }
-  public virtual void visitUserProperty(IItemUserProperty p) {
-    ZenvoLinPINVOKE.IItemPropertyVisitor_visitUserProperty(swigCPtr, IItemUserProperty.getCPtr(p));
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-  }
-  public virtual void visitVersionProperty(IItemVersionProperty p) {
-    ZenvoLinPINVOKE.IItemPropertyVisitor_visitVersionProperty(swigCPtr, IItemVersionProperty.getCPtr(p));
-    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
-  }
 }
 
 public class IItemProperty_List : IDisposable, IEnumerable<IItemProperty>, IEnumerable {
