@@ -6,6 +6,11 @@ namespace Galsarel.Authentication
     {
         unsafe IAdfs* _adfs;
 
+        public unsafe AdfsWrap(IAdfs* adfs) : base((IAuthBase*)adfs)
+        {
+            _adfs = adfs;
+        }
+
         private void OnDispose()
         {
         }

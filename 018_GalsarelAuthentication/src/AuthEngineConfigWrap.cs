@@ -83,6 +83,6 @@ namespace Galsarel.Authentication
         }
     }
 
-
-    
+    public delegate void LoggerCallback(GalsarelAuthLogLevel level, string message);
+    unsafe delegate void CppLoggerCallback(Galsarel.Auth.GalsarelAuthLogLevel level, SByte* message);
 }

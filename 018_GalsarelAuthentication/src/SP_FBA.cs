@@ -9,6 +9,11 @@ namespace Galsarel.Authentication
         /// </summary>
         unsafe ISharePointFba* _spFba;
 
+        public unsafe SpFbaWrap(ISharePointFba* spFba) : base((IAuthBase*)spFba)
+        {
+            _spFba = spFba;
+        }
+
         private void OnDispose()
         {
         }
@@ -41,6 +46,11 @@ namespace Galsarel.Authentication
     {
         unsafe IOffice365* _office365;
 
+        public unsafe Office365Wrap(IOffice365* office365) : base((IAuthBase*)office365)
+        {
+            _office365 = office365;
+        }
+
         private void OnDispose()
         {
         }
@@ -72,6 +82,11 @@ namespace Galsarel.Authentication
     {
         unsafe ISharePointOffice365* _spOffice365;
 
+        public unsafe SpOffice365Wrap(ISharePointOffice365* spOffice365) : base((IAuthBase*)spOffice365)
+        {
+            _spOffice365 = spOffice365;
+        }
+
         private void OnDispose()
         {
         }
@@ -102,6 +117,11 @@ namespace Galsarel.Authentication
     public partial class SpAdfsWrap : AuthBaseWrap
     {
         unsafe ISharePointAdfs* _spAdfs;
+
+        public unsafe SpAdfsWrap(ISharePointAdfs* spAdfs) : base((IAuthBase*)spAdfs)
+        {
+            _spAdfs = spAdfs;
+        }
 
         private void OnDispose()
         {
