@@ -60,6 +60,7 @@ namespace Galsarel.Auth.UI.Views
             _cookieUrl = cookieUrl;
             _cookieCollection = cookieCollection;
             SetCookie();
+            DownloadCompleteHandler = OnDownloadComplete;
             InitializeComponent();
             SetBrowserVisibility(true);
         }
@@ -321,6 +322,18 @@ namespace Galsarel.Auth.UI.Views
 
             ComAwareEventInfo eventInfo = new ComAwareEventInfo(typeof(SHDocVw.DWebBrowserEvents2_Event), "DownloadComplete");
             eventInfo.RemoveEventHandler(activeX, m_DownloadCompleteHandler);
+        }
+
+        void AttachNavigateErrorHandler(WebBrowser webBrowser)
+        {
+            ComAwareEventInfo eventInfo = new ComAwareEventInfo(typeof(SHDocVw.DWebBrowserEvents2_Event), "NavigateError");
+            eventInfo.AddEventHandler(GetActiveXInstance(webBrowser), new SHDocVw.DWebBrowserEvents2_NavigateErrorEventHandler(NavigateErrorHandler));
+        }
+
+        void DetachNavigateErrorHandler(WebBrowser webBrowser)
+        {
+            ComAwareEventInfo eventInfo = new ComAwareEventInfo(typeof(SHDocVw.DWebBrowserEvents2_Event), "NavigateError");
+            eventInfo.RemoveEventHandler(GetActiveXInstance(webBrowser), new SHDocVw.DWebBrowserEvents2_NavigateErrorEventHandler(NavigateErrorHandler));
         }
         #endregion
         /// <summary>
