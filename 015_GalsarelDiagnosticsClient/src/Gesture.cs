@@ -16,16 +16,47 @@ namespace Galsarel.Diagnostics.Client
         /// A negative count leaves the "{0}" placeholder empty rather than formatting a number.
         /// </summary>
         public Gesture(EngageGesture engageGesture, int count = -1)
+            : this(_gestureList, engageGesture, count)
+        {
+        }
+
+        /// <summary>
+        /// An EngageGesture given by its number.
+        /// </summary>
+        public Gesture(int engageGesture, int count)
+            : this((EngageGesture)engageGesture, count)
+        {
+        }
+
+        /// <summary>
+        /// EngageGestureMetric.None carries no count.
+        /// </summary>
+        public Gesture(EngageGesture engageGesture, EngageGestureMetric metric)
+            : this(engageGesture)
+        {
+        }
+
+        public Gesture(AdminGesture adminGesture)
+            : this(_adminGestureList, adminGesture, -1)
+        {
+        }
+
+        public Gesture(UserGesture userGesture)
+            : this(_userGestureList, userGesture, -1)
+        {
+        }
+
+        private Gesture(string[] gestureList, Enum gesture, int count)
         {
             try
             {
                 // The enum value indexes the array directly, so enum members and array entries
                 // must stay in the same order; an index past the end is caught below.
-                _gesture = _gestureList[(int)engageGesture];
+                _gesture = gestureList[Convert.ToInt32(gesture)];
                 // Consistency check: removing slashes and turning "{0}" into "X" must reproduce
                 // the enum name, e.g. "Upload/DragAndDropItems/Selected{0}" gives
                 // "UploadDragAndDropItemsSelectedX".
-                if (_gesture.Replace("/", "").Replace("{0}", "X") != Enum.GetName(typeof(EngageGesture), engageGesture))
+                if (_gesture.Replace("/", "").Replace("{0}", "X") != Enum.GetName(gesture.GetType(), gesture))
                     throw new Exception();
                 if (count >= 0 && _gesture.Contains("{0}"))
                 {
@@ -112,6 +143,66 @@ namespace Galsarel.Diagnostics.Client
                 "SearchResult/Click/SelectLocation",
                 "Upload/DragAndDropItems/Selected{0}",
                 "RepositoryTelemetry/ViewThreshold/Exceeded",
+
+                // Names with fewer than three words keep three elements by leaving the last ones empty.
+                "About/Box/",
+                "Add/Dropbox/Site",
+                "Add/SharePoint/Site",
+                "Add/Site/",
+                "AskToPreapre/Upload/Location",
+                "Attach/FromSubscribed/Sites",
+                "Attach_/Email_/Click",
+                "AttemptTo/CreateNew/Folder",
+                "Change/Item/View",
+                "Copy/Attachments/",
+                "Copy/Email/",
+                "Copy/Email/AndAttachments",
+                "Copy/Link/Clipboard",
+                "Copy/Link/Email",
+                "DataViews/Retrieved/Count",
+                "Documents/Search/SuccessCount",
+                "Documents/Search/SuccessCountZero",
+                "Documents/Search/SuccessError",
+                "Documents/Search/SuccessMaxCount",
+                "DragDrop/CopyTo/Location",
+                "DragDrop/MirrorTo/Location",
+                "DragEmail/ToCopy/Folder",
+                "DragEmail/ToCopy/Location",
+                "DragEmail/ToMirror/Folder",
+                "DragEmail/ToMirror/Location",
+                "Drag/FromExternal/Source",
+                "E11_/SendingFile/Failed",
+                "E8_/SendToSP_/DialogOpen",
+                "Feedback//",
+                "NavigatedTo/Location/ClassicView",
+                "NavigatedTo/Location/WebView",
+                "Offline/To/Online",
+                "Online/To/Offline",
+                "PST/Folder/Publish",
+                "Picker//",
+                "Remove/Account/",
+                "Remove_/Root/Location",
+                "Remove_/Stream_/RootLocation",
+                "Search/Folder/Limit",
+                "Search/From/Pane",
+                "Settings//",
+                "SharePoint/Search/Result",
+                "SharePoint/SearchResult/Full",
+                "SharePoint/SearchResult/None",
+                "Sync/All/Accounts",
+                "Sync/Folder/",
+                "Timeout/Error/",
+                "View/Item/InBrowser",
+            };
+
+        private static string[] _adminGestureList = new string[]
+            {
+                "Deactivate/Home/Page",
+            };
+
+        private static string[] _userGestureList = new string[]
+            {
+                "ChangeTo/Folder/View",
             };
 #endregion
 #region Public Members
@@ -183,6 +274,71 @@ namespace Galsarel.Diagnostics.Client
             UploadDragAndDropItemsSelectedX,
             RepositoryTelemetryViewThresholdExceeded,
 
+            AboutBox,
+            AddDropboxSite,
+            AddSharePointSite,
+            AddSite,
+            AskToPreapreUploadLocation,
+            AttachFromSubscribedSites,
+            Attach_Email_Click,
+            AttemptToCreateNewFolder,
+            ChangeItemView,
+            CopyAttachments,
+            CopyEmail,
+            CopyEmailAndAttachments,
+            CopyLinkClipboard,
+            CopyLinkEmail,
+            DataViewsRetrievedCount,
+            DocumentsSearchSuccessCount,
+            DocumentsSearchSuccessCountZero,
+            DocumentsSearchSuccessError,
+            DocumentsSearchSuccessMaxCount,
+            DragDropCopyToLocation,
+            DragDropMirrorToLocation,
+            DragEmailToCopyFolder,
+            DragEmailToCopyLocation,
+            DragEmailToMirrorFolder,
+            DragEmailToMirrorLocation,
+            DragFromExternalSource,
+            E11_SendingFileFailed,
+            E8_SendToSP_DialogOpen,
+            Feedback,
+            NavigatedToLocationClassicView,
+            NavigatedToLocationWebView,
+            OfflineToOnline,
+            OnlineToOffline,
+            PSTFolderPublish,
+            Picker,
+            RemoveAccount,
+            Remove_RootLocation,
+            Remove_Stream_RootLocation,
+            SearchFolderLimit,
+            SearchFromPane,
+            Settings,
+            SharePointSearchResult,
+            SharePointSearchResultFull,
+            SharePointSearchResultNone,
+            SyncAllAccounts,
+            SyncFolder,
+            TimeoutError,
+            ViewItemInBrowser,
+
+        };
+
+        /// <summary>
+        /// Administrator gestures, in the order of _adminGestureList; the same rule as EngageGesture.
+        /// </summary>
+        public enum AdminGesture
+        {
+            DeactivateHomePage = 0,
+        };
+
+        /// <summary>
+        /// User gestures, in the order of _userGestureList; the same rule as EngageGesture.
+        /// </summary>
+        public enum UserGesture
+        {
+            ChangeToFolderView = 0,
         };
 
         /// <summary>

@@ -156,7 +156,8 @@ namespace Galsarel.Diagnostics.Client
             // A new Random per call supplies the utmn cache-busting number.
             Random random = new Random();
 
-            StringBuilder url = new StringBuilder("http://www.google-analytics.com/__utm.gif?");
+            // The "AnalyticsUrl" setting points the hits at another collector, such as one on this machine.
+            StringBuilder url = new StringBuilder(LocalSettings.Value("AnalyticsUrl", "http://www.google-analytics.com/__utm.gif?"));
 
             url.AppendFormat("utmac={0}", Product.ApplicationId);
             url.AppendFormat("&utmwv={0}", "5.3.2");
