@@ -323,7 +323,7 @@ namespace Galsarel.Diagnostics.Client
             {
                 HermesLogMsg m = new HermesLogMsg { Level = verbosity, Message = message };
                 // Broadcasts the level and text together so the viewer can display them by level.
-                ViewMessenger.Broadcast(ViewMessage.HermesLogMessage, m);
+                ViewMessenger.Broadcast(ViewMessage.VIEW_MSG_LOG_MESSAGE, m);
             }
             catch (Exception)
             {
@@ -346,8 +346,8 @@ namespace Galsarel.Diagnostics.Client
 
         private void LogHermesGesture(Gesture gesture)
         {
-            // Sends the bare path string, not a log message object, on the gesture channel.
-            ViewMessenger.Broadcast(ViewMessage.HermesLogGesture, gesture.GestureAsSingleElement);
+            // Sends the bare path string, not a log message object, on the same channel.
+            ViewMessenger.Broadcast(ViewMessage.VIEW_MSG_LOG_MESSAGE, gesture.GestureAsSingleElement);
         }
         
         private void LogGoogleAnalyticsGesture(Gesture gesture)

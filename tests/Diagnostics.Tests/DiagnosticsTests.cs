@@ -27,7 +27,7 @@ namespace Diagnostics.Tests
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _folder);
             Environment.SetEnvironmentVariable("LOCALAPPDATA", _folder);
             LocalSettings.Instance.Clear();
-            ViewMessenger.Register(ViewTarget.TestClassA, (s, e) => _messages.Add(e), ViewMessage.HermesLogMessage, ViewMessage.HermesLogGesture);
+            ViewMessenger.Register(ViewTarget.TestClassA, (s, e) => _messages.Add(e), ViewMessage.VIEW_MSG_LOG_MESSAGE);
         }
 
         public void Dispose()
