@@ -16,7 +16,7 @@ namespace Connector.Tests
     /// </summary>
     public class PushJobTests : IDisposable
     {
-        private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
+        private static readonly string Bin = Path.GetDirectoryName(typeof(PushJobTests).Assembly.Location);
         private readonly string _home = Path.Combine(Path.GetTempPath(), "connector-" + Guid.NewGuid().ToString("N"));
         private readonly int _port;
         private readonly Server _server;

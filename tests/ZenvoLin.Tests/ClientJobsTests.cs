@@ -143,6 +143,8 @@ namespace ZenvoLin.Tests
             var account = AddAccount();
             var ids = AddTree(account);
             var map = account.getDefaultItemStream().ToItemPathMap(m_hermes.getBehaviorConsultant(), m_items).ToDictionary(p => p.Key, p => p.Value.getId());
+            Assert.Equal(ids["Docs"], map["Docs"]);
+            Assert.Equal(ids["Notes.txt"], map["Notes.txt"]);
             Assert.Equal(ids["a.txt"], map[Path.Combine("Docs", "a.txt")]);
             Assert.Equal(ids["Sub"], map[Path.Combine("Docs", "Sub")]);
             Assert.Equal(ids["b.pdf"], map[Path.Combine("Docs", "Sub", "b.pdf")]);

@@ -215,7 +215,8 @@ namespace ZenvoLin.Client
                 foreach (var item in tops)
                 {
                     // Paths are built from display names, so two items with the same name under
-                    // one parent give duplicate keys.
+                    // one parent give duplicate keys. The top-level item is in the map too.
+                    obs.OnNext(new KeyValuePair<string, IItem>(item.getDisplayName().std_str(), item));
                     foreach (var pair in recursiveToItemPathMap(stream, item.getDisplayName().std_str(), item, consultant, itemObserver))
                         obs.OnNext(pair);
                 }
