@@ -1,0 +1,46 @@
+// Stand-in for the Office host's ribbon types (Microsoft.Office.Core), VSTO's custom task panes
+// (Microsoft.Office.Tools) and Word's Document.SaveAs (Microsoft.Office.Interop.Word): only what the add-in uses.
+using System.Collections.Generic;
+
+namespace Microsoft.Office.Core
+{
+    public enum MsoCTPDockPosition { msoCTPDockPositionLeft = 0, msoCTPDockPositionTop = 1, msoCTPDockPositionRight = 2, msoCTPDockPositionBottom = 3, msoCTPDockPositionFloating = 4 }
+    public interface IRibbonExtensibility { string GetCustomUI(string RibbonID); }
+    public interface IRibbonControl { string Id { get; } dynamic Context { get; } string Tag { get; } }
+    public interface IRibbonUI { void Invalidate(); void InvalidateControl(string ControlID); void InvalidateControlMso(string ControlID); }
+    public interface CommandBar { string Name { get; } }
+}
+
+namespace Microsoft.Office.Interop.Word
+{
+    public enum WdSaveFormat { wdFormatPDF = 17 }
+    public interface Document { void SaveAs(object FileName = null, object FileFormat = null); }
+}
+
+namespace Microsoft.Office.Core
+{
+    /// <summary>The Office task pane that hosts a control beside the explorer.</summary>
+    public interface CustomTaskPane { string Title { get; } bool Visible { get; set; } MsoCTPDockPosition DockPosition { get; set; } System.Windows.Forms.UserControl Control { get; } }
+}
+
+namespace Microsoft.Office.Tools
+{
+    /// <summary>VSTO's task panes of the add-in: a list that Add fills, in memory.</summary>
+    public class CustomTaskPaneCollection : List<Microsoft.Office.Core.CustomTaskPane>
+    {
+        public Microsoft.Office.Core.CustomTaskPane Add(System.Windows.Forms.UserControl control, string title)
+        {
+            var pane = new TaskPane { Title = title, Control = control };
+            Add(pane);
+            return pane;
+        }
+
+        class TaskPane : Microsoft.Office.Core.CustomTaskPane
+        {
+            public string Title { get; set; }
+            public bool Visible { get; set; }
+            public Microsoft.Office.Core.MsoCTPDockPosition DockPosition { get; set; }
+            public System.Windows.Forms.UserControl Control { get; set; }
+        }
+    }
+}
