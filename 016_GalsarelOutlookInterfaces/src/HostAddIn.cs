@@ -35,10 +35,28 @@ namespace Galsarel.Outlook.Interfaces
                 m_Application = value;
                 m_Explorers = value.Explorers;
                 m_Inspectors = value.Inspectors;
-                // Captured once here; it is not updated when the user switches windows.
                 m_ActiveExplorer = value.ActiveExplorer();      
                 AllowMoves = false;
             }
+        }
+
+        /// <summary>
+        /// Called once at start-up on the add-in's UI thread: holds the host application and that
+        /// thread's dispatcher, which the parts use to get back onto it.
+        /// </summary>
+        public static void Initialize(Outlook.Application application)
+        {
+            Application = application;
+            Dispatcher = Dispatcher.CurrentDispatcher;
+        }
+
+        /// <summary>
+        /// Called first at start-up: the add-in runs again in this host, so it is no longer
+        /// shutting down (the flag can be left set by a previous run in the same process).
+        /// </summary>
+        public static void UpdateAddInRuntimeApplicability()
+        {
+            IsShuttingDown = false;
         }
 
         /// <summary>
@@ -63,10 +81,18 @@ namespace Galsarel.Outlook.Interfaces
                 return m_Inspectors;
             }
         }
+        /// <summary>
+        /// The explorer the user works in now, read from the application each time, since the user
+        /// can switch windows or open the first explorer after start-up.
+        /// </summary>
         public static Outlook.Explorer ActiveExplorer
         {
             get
             {
+                if (m_Application != null)
+                {
+                    m_ActiveExplorer = m_Application.ActiveExplorer();
+                }
                 return m_ActiveExplorer;
             }
         }
