@@ -49,7 +49,6 @@ namespace Outlook.StandIn
         public OutlookSession Session { get; }
         Explorers _Application.Explorers => Explorers;
         Inspectors _Application.Inspectors => Inspectors;
-        NameSpace _Application.Session => Session;
 
         public NameSpace GetNamespace(string Type) => Session;
         public Explorer ActiveExplorer() => Explorers.Active;
@@ -667,7 +666,6 @@ namespace Outlook.StandIn
         public OlAttachmentType Type => OlAttachmentType.olByValue;
         public PropertyAccessor PropertyAccessor { get; } = new OutlookPropertyAccessor();
         public void SaveAsFile(string Path) => File.WriteAllBytes(Path, _content);
-        public void Delete() => _owner.List.Remove(this);
     }
 
     public class RecipientList : OutlookList<Recipient>, Recipients
@@ -680,8 +678,6 @@ namespace Outlook.StandIn
             List.Add(recipient);
             return recipient;
         }
-
-        Recipient Recipients.Add(string Name) => Add(Name);
 
         /// <summary>Resolves each recipient whose name is an address; true when all are resolved.</summary>
         public bool ResolveAll()

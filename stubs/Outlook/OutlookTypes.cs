@@ -54,7 +54,6 @@ namespace Microsoft.Office.Interop.Outlook
     {
         Explorers Explorers { get; }
         Inspectors Inspectors { get; }
-        NameSpace Session { get; }
         Explorer ActiveExplorer();
         Inspector ActiveInspector();
         dynamic CreateItem(OlItemType ItemType);
@@ -257,10 +256,9 @@ namespace Microsoft.Office.Interop.Outlook
         OlAttachmentType Type { get; }
         PropertyAccessor PropertyAccessor { get; }
         void SaveAsFile(string Path);
-        void Delete();
     }
     public interface AttachmentSelection : IEnumerable { int Count { get; } }
-    public interface Recipients : IEnumerable { int Count { get; } Recipient this[object Index] { get; } Recipient Add(string Name); bool ResolveAll(); }
+    public interface Recipients : IEnumerable { int Count { get; } Recipient this[object Index] { get; } bool ResolveAll(); }
     public interface Recipient { string Name { get; } string Address { get; } AddressEntry AddressEntry { get; } PropertyAccessor PropertyAccessor { get; } }
     public interface AddressEntry { string Name { get; } string Address { get; } string Type { get; } PropertyAccessor PropertyAccessor { get; } ExchangeUser GetExchangeUser(); }
     public interface ExchangeUser { string PrimarySmtpAddress { get; } }
