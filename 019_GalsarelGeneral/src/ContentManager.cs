@@ -104,11 +104,11 @@ namespace Galsarel.General
 
 
                         // Only one level is followed: if the target is itself a link, that link is
-                        // returned. The target must be registered under LinkID.
+                        // returned. A link whose target is not registered gives null.
                         if (AutoResolveLinks && item.Attributes.ContainsType(AttributeTypes.LinkAttribute))
                         {
                             LinkAttribute la = item.Attributes[AttributeTypes.LinkAttribute] as LinkAttribute;
-                            item = m_items[la.LinkID];
+                            m_items.TryGetValue(la.LinkID, out item);
                         }
 
                     }
@@ -121,8 +121,7 @@ namespace Galsarel.General
                 {
                     LocalLogger.Instance.Error(DebugTags.CONTENT_MAN, "Content Manager - cannot use null for key in [] set");
                 }
-
-                if (m_items.ContainsKey(id))
+                else if (m_items.ContainsKey(id))
                 {
                     // Goes through the indexer, so with AutoResolveLinks on, a link id replaces
                     // the link's target, not the link entry.
@@ -496,7 +495,7 @@ namespace Galsarel.General
                     // this[e.ID] follows each link to its target through m_items. A link counts
                     // only while AutoResolveLinks is true; otherwise this[e.ID] returns the link
                     // itself.
-                    List<IContentItem> possibleLinks = Items.FindAll(e => e.IsLink && this[e.ID].ID == item.ID);
+                    List<IContentItem> possibleLinks = Items.FindAll(e => e.IsLink && this[e.ID] != null && this[e.ID].ID == item.ID);
 
 
                     IContentItem contentItem;

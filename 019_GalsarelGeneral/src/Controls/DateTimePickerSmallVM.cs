@@ -510,6 +510,11 @@ namespace Galsarel.General.Controls
 
 
                 case "Value":
+                    if (null != ValueChanged)
+                    {
+                        ValueChanged(this, m_Value);
+                    }
+
                     if (null != m_Value)
                     {
                         // Only the date is kept here; the time of day lives in Hours and Minutes.
@@ -632,8 +637,9 @@ namespace Galsarel.General.Controls
                 {
                     if (i == 0)
                     {
-                        // The 12-hour list starts with "12", valued 12, then 01 to 11.
-                        this.DisplayHours.Add(new ItemValue { Name = 12.ToString("00"), Value = 12 });
+                        // The 12-hour list starts with "12", valued 0 (12 AM is midnight, 12 PM
+                        // noon), then 01 to 11.
+                        this.DisplayHours.Add(new ItemValue { Name = 12.ToString("00"), Value = 0 });
                     }
                     else
                     {

@@ -844,17 +844,17 @@ namespace Galsarel.General.Controls
 
                 foreach (LocationTagData litem in items)
                 {
-                    foreach (LocationTagData child in litem.Children)
+                    foreach (LocationTagData child in litem.Children.ToList())
                     {
-                        if (items.Where(c => c.ContentItem.ID == child.ContentItem.ID) == null)
+                        if (!items.Any(c => c.ContentItem.ID == child.ContentItem.ID))
                         {
                             litem.RemoveChild(child);
                         }
                     }
 
-                    foreach (LocationTagData vChild in litem.VisibleChildren)
+                    foreach (LocationTagData vChild in litem.VisibleChildren.ToList())
                     {
-                        if (items.Where(c => c.ContentItem.ID == vChild.ContentItem.ID) == null)
+                        if (!items.Any(c => c.ContentItem.ID == vChild.ContentItem.ID))
                         {
                             // VisibleChildren is bound to the UI, so edits go through the
                             // application dispatcher. Invoke is synchronous, so the edit is done
