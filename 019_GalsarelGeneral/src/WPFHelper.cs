@@ -79,5 +79,44 @@ namespace Galsarel.General
 
             return obj as T;
         }
+
+        /// <summary>
+        /// The container of the item in the tree's generated items, or null.
+        /// </summary>
+        public static TreeViewItem FindNode(this TreeView tree, object item)
+        {
+            return FindNode(tree, item, (a, b) => Equals(a, b));
+        }
+
+        /// <summary>
+        /// Scrolls to the first generated item that the comparer matches with the given item.
+        /// </summary>
+        public static void ScrollItemIntoView(this TreeView tree, object item, TreeViewItemComparison comparer)
+        {
+            TreeViewItem node = FindNode(tree, item, comparer);
+            if (node != null)
+            {
+                node.BringIntoView();
+            }
+        }
+
+        private static TreeViewItem FindNode(ItemsControl parent, object item, TreeViewItemComparison comparer)
+        {
+            foreach (object child in parent.Items)
+            {
+                TreeViewItem container = parent.ItemContainerGenerator.ContainerFromItem(child) as TreeViewItem;
+                if (comparer(child, item))
+                {
+                    return container;
+                }
+
+                TreeViewItem found = (container == null) ? null : FindNode(container, item, comparer);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
     }
 }
