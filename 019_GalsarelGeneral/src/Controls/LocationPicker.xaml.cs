@@ -15,10 +15,8 @@ using Galsarel.General.Commands;
 using Galsarel.General.Controls;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
-using Galsarel.General.LocalSettings;
 using Galsarel.General.Messenger;
 using Galsarel.General.Resources;
-using Galsarel.General.Util;
 using Strings = Galsarel.General.Resources.Strings;
 using Galsarel.General.Classes;
 using System.Windows.Threading;
@@ -846,17 +844,17 @@ namespace Galsarel.General.Controls
 
                 foreach (LocationTagData litem in items)
                 {
-                    foreach (LocationTagData child in litem.Children)
+                    foreach (LocationTagData child in litem.Children.ToList())
                     {
-                        if (items.Where(c => c.ContentItem.ID == child.ContentItem.ID) == null)
+                        if (!items.Any(c => c.ContentItem.ID == child.ContentItem.ID))
                         {
                             litem.RemoveChild(child);
                         }
                     }
 
-                    foreach (LocationTagData vChild in litem.VisibleChildren)
+                    foreach (LocationTagData vChild in litem.VisibleChildren.ToList())
                     {
-                        if (items.Where(c => c.ContentItem.ID == vChild.ContentItem.ID) == null)
+                        if (!items.Any(c => c.ContentItem.ID == vChild.ContentItem.ID))
                         {
                             // VisibleChildren is bound to the UI, so edits go through the
                             // application dispatcher. Invoke is synchronous, so the edit is done
