@@ -143,7 +143,7 @@ namespace Galsarel.General.UI.Classes
 		{
 			get
 			{
-				return SelectedSite.Type != "Dropbox";
+				return !SelectedSite.Type.StartsWith("Dropbox");
 			}
 		}
 
@@ -179,7 +179,7 @@ namespace Galsarel.General.UI.Classes
 						result = Res.Strings.Title_Attach;
 						break;
 					case SearchActionContext.Link:
-						result = Res.Strings.Title_Attach;
+						result = Res.Strings.Label_SendLinkByMail;
 						break;
 					case SearchActionContext.DiscoverLocation:
 						result = Res.Strings.Title_SearchForLocations;
@@ -191,6 +191,21 @@ namespace Galsarel.General.UI.Classes
 				}
 				return result;
 			}
+		}
+
+		/// <summary>
+		/// The search location URL is the one to preselect among the sites; currentLocation, when it
+		/// is not one of them, is put first.
+		/// </summary>
+		public SearchViewModel(SearchActionContext actionSelection, string searchLocationUrl, List<LiteSite> listOfSites, LiteSite currentLocation)
+		{
+			_actionSelection = actionSelection;
+			SearchLocationUrl = searchLocationUrl;
+			SearchResults = new ObservableCollection<SearchResultViewModel>();
+			SetupSelectableSites(listOfSites, currentLocation);
+			SetupFileTypeIcons();
+			GalsarelMessenger.ViewMessenger.Register(GalsarelMessenger.ViewTarget.UISearch, MessageHandler,
+				GalsarelMessenger.ViewMessage.AddSearchResultReady, GalsarelMessenger.ViewMessage.SortSearchResults, GalsarelMessenger.ViewMessage.AddSearchResultsContinue);
 		}
 
 		public ObservableCollection<LiteSite> SelectableSites { get; set; }

@@ -5,8 +5,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Media;
 
-using Galsarel.General.Control;
-
 using Galsarel.General.Controls;
 
 #endregion

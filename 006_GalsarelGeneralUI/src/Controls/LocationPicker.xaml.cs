@@ -69,6 +69,7 @@ namespace Galsarel.General.UI.Controls
             m_vm.SearchTextChanged += new EventHandler<string>(m_vm_SearchTextChanged);
             m_vm.BusyStateChanged += new EventHandler<bool>(m_vm_BusyStateChanged);
             m_vm.SearchStateChanged += new EventHandler<bool>(m_vm_SearchStateChanged);
+            m_vm.PropertyChanged += m_vm_PropertyChanged;
         }
 
         /// <summary>
@@ -710,6 +711,7 @@ namespace Galsarel.General.UI.Controls
             m_vm.SearchTextChanged -= new EventHandler<string>(m_vm_SearchTextChanged);
             m_vm.BusyStateChanged -= new EventHandler<bool>(m_vm_BusyStateChanged);
             m_vm.SearchStateChanged -= new EventHandler<bool>(m_vm_SearchStateChanged);
+            m_vm.PropertyChanged -= m_vm_PropertyChanged;
 
             m_vm.Release();
         }

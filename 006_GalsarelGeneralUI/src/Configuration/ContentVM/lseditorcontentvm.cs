@@ -34,6 +34,7 @@ namespace Galsarel.General.UI.Configuration.ContentVM
         public void LoadValues()
         {
             this.Fields.Clear();
+            this.m_fieldDict.Clear();
             foreach (KeyValuePair<string, EditableLocalSettings.LocalSetting> pair in EditableLocalSettings.settings)
             {
                 DSLocalSettings.LocalSettingRow row = LocalSettings.Instance[pair.Key];
@@ -90,7 +91,7 @@ namespace Galsarel.General.UI.Configuration.ContentVM
                 // Sent on every save, changed or not. Listeners get the stored string, such as
                 // "CopyAsPdf".
                 case "UploadMode":
-                    ViewMessenger.Broadcast(ViewTarget.AppContainer, ViewMessage.UploadModeChanged, valueasstr);
+                    ViewMessenger.Broadcast(ViewMessage.UploadModeChanged, valueasstr, ViewTarget.AppContainer);
                     break;
             }
         }

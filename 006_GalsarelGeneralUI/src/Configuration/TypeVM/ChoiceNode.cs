@@ -183,10 +183,12 @@ namespace Galsarel.General.UI.Configuration.TypeVM
             {
                 foreach (ChoiceNode node in this)
                 {
+                    bool isSelected = false;
                     foreach (ChoiceNode node2 in value)
                     {
-                        node.IsSelected = (node2.Value == node.Value);
+                        isSelected |= (node2.Value == node.Value);
                     }
+                    node.IsSelected = isSelected;
                 }
             }
         }
