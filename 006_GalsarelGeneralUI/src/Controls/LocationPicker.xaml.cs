@@ -680,6 +680,19 @@ namespace Galsarel.General.UI.Controls
             SearchText = e;
         }
 
+        /// <summary>
+        /// The tree's selection and the search box's text go to the view model's commands.
+        /// </summary>
+        private void tvFolders_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            m_vm.SelectedItemChangedCommand.Execute(e);
+        }
+
+        private void txtShowSearch_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            m_vm.SearchTextChangedCommand.Execute(e);
+        }
+
         public void UpdateTree()
         {
             m_vm.BuildTree(true);
