@@ -47,12 +47,12 @@ namespace Galsarel.Direct.CEC
             {
                 lock (_comLock)
                 {
-                    // Seconds; defaults to 1800, that is 30 minutes.
+                    // Seconds; defaults to 1800, that is 30 minutes; -1 is Never.
                     int syncInterval = LocalSettings.Value<int>("SyncInterval", 1800);
                     if (m_configuration != null)
                     {
                         // If we already have the current configuration, don't bother downloading it again
-                        if ((DateTime.Now - m_configUpdateTimestamp).TotalSeconds + 60 <= syncInterval)
+                        if (syncInterval < 0 || (DateTime.Now - m_configUpdateTimestamp).TotalSeconds + 60 <= syncInterval)
                         {
                             return m_configuration;
                         }

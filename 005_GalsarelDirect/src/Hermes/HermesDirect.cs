@@ -733,7 +733,7 @@ namespace Galsarel.Direct.Hermes
 				if(collapsed != null)
 				{
 					bool result = groupCollapse;
-					if(Boolean.TryParse(collapsed.ToString(), out result))
+					if(Boolean.TryParse(collapsed.FirstOrDefault()?.ToString(), out result))
 					{
 						groupCollapse = result;
 					}

@@ -17,11 +17,8 @@ namespace Galsarel.Direct.SharePoint
     using Galsarel.Diagnostics.Client;
     using Galsarel.General;
     using Galsarel.General.Configuration;
-    using Galsarel.General.Location;
     using Galsarel.General.Messenger;
     using Galsarel.General.MessengerArgs;
-    using Galsarel.General.Security;
-    using Galsarel.Resources;
     using Galsarel.Direct.Search;
 
     public class SharePointDirect
@@ -158,9 +155,9 @@ namespace Galsarel.Direct.SharePoint
                     {
                         // A split limit of 2 keeps any '=' inside the value. For example, "a=b=c"
                         // gives key "a" and value "b=c". A repeated cookie name replaces the
-                        // earlier one, so the last occurrence wins.
+                        // earlier one, so the last occurrence wins. A segment without '=' is skipped.
                         var pair = s.Split(new char[] {'='}, 2);
-                        if (pair.Length > 0)
+                        if (pair.Length > 1)
                         {
                             if (cookie.ContainsKey(pair[0].Trim()))
                             {
