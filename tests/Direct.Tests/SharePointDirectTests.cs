@@ -42,6 +42,7 @@ namespace Direct.Tests
                 ViewMessenger.Register(ViewTarget.DocSearchView, (s, e) => results.Add((NewSearchResultArgs)e.Data), ViewMessage.SearchDocsResult);
                 try
                 {
+                    Assert.NotNull(SharePointDirect.Instance); // registers it for messages, as the add-in's start does
                     ViewMessenger.Broadcast(ViewMessage.EvaluateDocuments, new SearchCommandArgs { SearchJobId = "j1", SiteUrl = site,
                         LocationUrl = site + "/Docs", SearchValue = "plan", PageNumber = 1 }, ViewTarget.SharePointDirect);
 
