@@ -1,0 +1,51 @@
+using System.Windows;
+using System.Windows.Controls;
+using Galsarel.Outlook.Interfaces;
+using Galsarel.Outlook.UI;
+using Microsoft.Office.Core;
+
+namespace Galsarel.Notifications
+{
+    /// <summary>
+    /// A notification pane docked in Outlook as a custom task pane: its view goes into a
+    /// NotificationPaneHost, added to NotificationManager.TaskPanes the first time it is shown.
+    /// </summary>
+    public class NotificationTaskPane : NotificationPaneBase, INotificationPane, INotificationTaskPane
+    {
+        CustomTaskPane m_taskPane;
+
+        public NotificationTaskPane(UIElement view)
+        {
+            ViewPane = view;
+            ((FrameworkElement)view).DataContext = this;
+        }
+
+        public UIElement ViewPane { get; }
+
+        public Orientation Orientation { get; set; }
+
+        public MsoCTPDockPosition Docking { get; set; }
+
+        public bool WasClosedInternally { get; set; }
+
+        public override void AdjustPane()
+        {
+            if (m_taskPane != null)
+                m_taskPane.DockPosition = Docking;
+        }
+
+        protected override void SetHostVisible(bool visible)
+        {
+            WasClosedInternally = !visible;
+            if (m_taskPane == null)
+            {
+                if (!visible || NotificationManager.Instance.TaskPanes == null)
+                    return;
+                var host = new NotificationPaneHost { Name = Name, Title = Title, TileContainer = this };
+                m_taskPane = NotificationManager.Instance.TaskPanes.Add(host, Title);
+            }
+            AdjustPane();
+            m_taskPane.Visible = visible;
+        }
+    }
+}
