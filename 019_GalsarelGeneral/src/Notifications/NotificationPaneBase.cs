@@ -31,7 +31,7 @@ namespace Galsarel.Notifications
 
         public string Name { get; set; }
 
-        public virtual string Title { get; set; }
+        public string Title { get; set; }
 
         public PaneType Type { get; set; }
 

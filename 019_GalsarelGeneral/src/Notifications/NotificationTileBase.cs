@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using Galsarel.Notifications.Interfaces;
 using Galsarel.Notifications.Interfaces.Enums;
@@ -35,23 +36,11 @@ namespace Galsarel.Notifications
 
         public string Name { get; set; }
 
-        public string Title
-        {
-            get { return m_title; }
-            set { m_title = value; OnPropertyChanged("Title"); }
-        }
+        public string Title { get { return m_title; } set { Set(ref m_title, value); } }
 
-        public string Body
-        {
-            get { return m_body; }
-            set { m_body = value; OnPropertyChanged("Body"); }
-        }
+        public string Body { get { return m_body; } set { Set(ref m_body, value); } }
 
-        public NoteUrgency Urgency
-        {
-            get { return m_urgency; }
-            set { m_urgency = value; OnPropertyChanged("Urgency"); }
-        }
+        public NoteUrgency Urgency { get { return m_urgency; } set { Set(ref m_urgency, value); } }
 
         /// <summary>
         /// Seconds the tile stays shown; 0 keeps it until it is closed. A change restarts the countdown.
@@ -97,6 +86,12 @@ namespace Galsarel.Notifications
             IsClosed = true;
             IsCancelled = cancelled;
             Closed?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected void Set<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        {
+            field = value;
+            OnPropertyChanged(propertyName);
         }
 
         protected void OnPropertyChanged(string propertyName)

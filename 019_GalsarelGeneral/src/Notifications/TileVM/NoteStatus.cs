@@ -17,46 +17,18 @@ namespace Galsarel.Notifications.TileVM
         double m_value;
         string m_progressText;
 
-        public ImageSource Icon
-        {
-            get { return m_icon; }
-            set { m_icon = value; OnPropertyChanged("Icon"); }
-        }
+        public ImageSource Icon { get { return m_icon; } set { Set(ref m_icon, value); } }
 
-        public Visibility Button1Visible
-        {
-            get { return m_button1Visible; }
-            set { m_button1Visible = value; OnPropertyChanged("Button1Visible"); }
-        }
+        public Visibility Button1Visible { get { return m_button1Visible; } set { Set(ref m_button1Visible, value); } }
 
-        public Visibility ProgressBarVisible
-        {
-            get { return m_progressBarVisible; }
-            set { m_progressBarVisible = value; OnPropertyChanged("ProgressBarVisible"); }
-        }
+        public Visibility ProgressBarVisible { get { return m_progressBarVisible; } set { Set(ref m_progressBarVisible, value); } }
 
-        public double Minimum
-        {
-            get { return m_minimum; }
-            set { m_minimum = value; OnPropertyChanged("Minimum"); }
-        }
+        public double Minimum { get { return m_minimum; } set { Set(ref m_minimum, value); } }
 
-        public double Maximum
-        {
-            get { return m_maximum; }
-            set { m_maximum = value; OnPropertyChanged("Maximum"); }
-        }
+        public double Maximum { get { return m_maximum; } set { Set(ref m_maximum, value); } }
 
-        public double Value
-        {
-            get { return m_value; }
-            set { m_value = value; OnPropertyChanged("Value"); }
-        }
+        public double Value { get { return m_value; } set { Set(ref m_value, value); } }
 
-        public string ProgressText
-        {
-            get { return m_progressText; }
-            set { m_progressText = value; OnPropertyChanged("ProgressText"); }
-        }
+        public string ProgressText { get { return m_progressText; } set { Set(ref m_progressText, value); } }
     }
 }
