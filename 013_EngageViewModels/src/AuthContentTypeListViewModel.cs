@@ -11,6 +11,8 @@ namespace Engage.ViewModels
         /// <summary>The underlying content type.</summary>
         public IAuthContentType ContentType { get; private set; }
 
+        private ObservableCollection<FieldViewModel> m_fieldVms;
+
         /// <summary>A list of FieldViewModels that correspond to the ContentType's fields.</summary>
         public ObservableCollection<FieldViewModel> ListViewModels
         {

@@ -119,7 +119,7 @@ namespace Engage.ViewModels
 			{
 				ItemsObserver observer = m_handler.GetContext().ItemsObserver;
 				// Property changes are raised on the UI thread.
-				m_subscription = observer.Where(msg => msg.Item.getId() == m_item.getId()).ObserveOnUIThread().Subscribe(msg =>
+				m_subscription = observer.Where<IItemMetadata>(msg => msg.Item.getId() == m_item.getId()).ObserveOnUIThread().Subscribe(msg =>
 				{
 					// One-shot: the first matching message ends the subscription.
 					DetachObservers();

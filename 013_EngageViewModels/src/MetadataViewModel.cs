@@ -5,7 +5,6 @@ using ZenvoLin;
 using ZenvoLin.Client;
 using ZenvoLin.Client.Extensions;
 
-using Engage.Contracts.Definitions;
 using System.Runtime.CompilerServices;
 
 namespace Engage.ViewModels

@@ -4,11 +4,6 @@ using ZenvoLin;
 
 namespace Engage.ViewModels
 {
-    public interface IItemOpen
-    {
-        IItem Item { get; set; }
-        string FilePath { get; set; }
-    }
 
     public class ItemOpen : IItemOpen
     {

@@ -6,11 +6,6 @@ namespace Engage.ViewModels
     /// Defines equality and hashing for PickerItemViewModel. Items that compare equal must return
     /// the same hash.
     /// </summary>
-    public interface IPickerItemComparator
-    {
-        bool CompareItems(PickerItemViewModel a, PickerItemViewModel b);
-        int GetItemHashCode(PickerItemViewModel item);
-    }
 	public class PickerItemCaptionComparator : IPickerItemComparator
 	{
 		public int GetItemHashCode(PickerItemViewModel item)

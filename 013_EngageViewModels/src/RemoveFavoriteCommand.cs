@@ -42,7 +42,7 @@ namespace Engage.ViewModels
             var behaviors = m_context.BehaviorConsultant;
             // Only the first locations-get reply is handled. It is subscribed before
             // getAllLocations so that reply cannot be missed.
-            m_streamObservable.Take(1).Subscribe(
+            m_streamObservable.Take<ILocationsGet>(1).Subscribe(
                 (ILocationsGet getNtf) =>
                 {
                     SupportsCanRemoveLocationsFrom supportsRemove = behaviors.supportsCanRemoveLocationsFrom(stream);

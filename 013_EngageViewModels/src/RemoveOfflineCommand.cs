@@ -43,7 +43,7 @@ namespace Engage.ViewModels
             var items = new Dictionary<int, IItem>();
             var behaviors = m_context.BehaviorConsultant;
             // Need to take the first notification since Hermes issues a removed notification when an item is taken offline.
-            m_streamObservable.Take(1).Subscribe(
+            m_streamObservable.Take<ILocationsGet>(1).Subscribe(
                 (ILocationsGet getNtf) =>
                 {
                     // When the stream does not support removal, nothing is removed and

@@ -39,7 +39,7 @@ namespace Engage.ViewModels
             // Subscribe to observer for notifications
             var stream = await GetNamedStream(FAVORITES, true);
             var behaviors = m_context.BehaviorConsultant;            
-            m_streamObservable.Take(1).Subscribe(
+            m_streamObservable.Take<ZenvoLin.Client.ILocationsGet>(1).Subscribe(
                 (ZenvoLin.Client.ILocationsGet getNtf) =>
                 {
                     var supportsAdd = behaviors.supportsCanAddLocationsTo(stream);
@@ -77,7 +77,7 @@ namespace Engage.ViewModels
 
                         // Subscribed before add is requested, so the first location-added reply is
                         // caught. Only that one reply is handled.
-                        m_streamObservable.Take(1).Subscribe(
+                        m_streamObservable.Take<ILocationAdded>(1).Subscribe(
                             (ILocationAdded notification) =>
                             {
                                 foreach (ILocation location in notification.Locations)

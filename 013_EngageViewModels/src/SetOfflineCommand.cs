@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using ZenvoLin;
+using ZenvoLin.Client;
 using System.Reactive.Linq;
 using Engage.ViewModels.Abstractions;
 
@@ -37,7 +38,7 @@ namespace Engage.ViewModels
             var behaviors = m_context.BehaviorConsultant;
 
             // We only actually care about the first time we get a get notification.
-            m_streamObservable.Take(1).Subscribe(
+            m_streamObservable.Take<ILocationsGet>(1).Subscribe(
                 delegate(ILocationsGet getNtf)
                 {
                     var supportsAdd = behaviors.supportsCanAddLocationsTo(stream);
@@ -64,7 +65,7 @@ namespace Engage.ViewModels
 
                         // Subscribed before supportsAdd.second.add below, so the added
                         // notification is caught.
-                        m_streamObservable.Take(1).Subscribe(
+                        m_streamObservable.Take<ILocationAdded>(1).Subscribe(
                             delegate(ILocationAdded notification)
                             {
                                 foreach (var newLoc in notification.Locations)

@@ -7,7 +7,7 @@ using ZenvoLin;
 using ZenvoLin.Client;
 
 using Engage.Contracts;
-using Engage.Contracts.Definitions;
+using static Engage.Contracts.Definitions;
 
 namespace Engage.ViewModels
 {

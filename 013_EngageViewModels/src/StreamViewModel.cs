@@ -11,7 +11,6 @@ using System.Runtime.CompilerServices;
 using ZenvoLin.Client;
 using Engage.ViewModels.Abstractions;
 using Engage.ViewModels.Data;
-using Engage.ViewModels.Extensions;
 
 namespace Engage.ViewModels
 {
@@ -414,7 +413,7 @@ namespace Engage.ViewModels
 				        }
 				        else
 				        {
-				            op = m_stream.getChildItemsByPage(canHaveChildren, m_queryManager.createItemQuery(IItemQuerySort.SortBy(IItemProperties.DisplayName, SortOrder.Asc)));
+				            op = m_stream.getChildItemsByPage(canHaveChildren, m_queryManager.createItemQuery(IItemQuerySort.SortBy(ZenvoLin.IItemProperties.DisplayName, SortOrder.Asc)));
 				        }
 				        
 				        m_cancellable = op.getCancellable();

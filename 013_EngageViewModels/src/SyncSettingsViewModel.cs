@@ -6,7 +6,6 @@ using ZenvoLin;
 using ZenvoLin.Client;
 using ZenvoLin.Client.Extensions;
 
-using Engage.Contracts.Definitions;
 
 namespace Engage.ViewModels
 {

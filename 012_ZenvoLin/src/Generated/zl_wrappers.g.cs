@@ -1736,6 +1736,12 @@ public class IView : IPersistent {
     if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
     return ret;
   }
+  public virtual IItemProperty_List getProperties() {
+    IntPtr cPtr = ZenvoLinPINVOKE.IView_getProperties(swigCPtr);
+    IItemProperty_List ret = (cPtr == IntPtr.Zero) ? null : new IItemProperty_List(cPtr, true);
+    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
+    return ret;
+  }
 }
 
 public class ISyncNamingConflict : ISyncConflict {

@@ -37,7 +37,7 @@ namespace Engage.ViewModels.Actions
         {
             var dataStream = await GetNamedStream(m_streamNameMap[m_streamName], true);
 
-            var locations = dataStream.getAllLocations();
+            dataStream.getAllLocations();
         }
     }
 }

@@ -109,7 +109,7 @@ namespace Engage.ViewModels.Fields
             SyncStringMap syncStringMap = new SyncStringMap();
             foreach (var pair in dict)
             {
-                syncStringMap[new SyncString(pair.Key)] = new SyncString(pair.Value);
+                syncStringMap.Add(new KeyValuePair<SyncString, SyncString>(new SyncString(pair.Key), new SyncString(pair.Value)));
             }
             return syncStringMap;
         }
