@@ -121,7 +121,7 @@ namespace Engage.ViewModels
                     // always holds the other's value.
                     c1.Difference = c2.Value;
                     c2.Difference = c1.Value;
-                    return c1.Value.Equals(c2.Value);
+                    return Equals(c1.Value, c2.Value);
                 case FieldType.DateTime:
                     var dt1 = f1 as DateTimeFieldViewModel;
                     var dt2 = f2 as DateTimeFieldViewModel;

@@ -55,6 +55,7 @@ namespace Engage.ViewModels
             {
                 // The refresh waits for AttachObservers.
                 m_needsRefresh = true;
+                RefreshCommand = new ActionCommand(() => iRetVal.second.getMetaData());
             }
             else {
                 Loading = false;

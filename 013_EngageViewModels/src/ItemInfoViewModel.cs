@@ -72,7 +72,7 @@ namespace Engage.ViewModels
                     var item = fileStats.second;
                     if (item != null)
                     {
-                        FileName = item.getFileName().ToString();
+                        FileName = item.getFileName().std_str();
                         FileExtension = item.getFileExtension().std_str();
 
                         // remove leading period from extension

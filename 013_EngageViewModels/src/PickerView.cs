@@ -28,9 +28,7 @@ namespace Engage.ViewModels
 
 		public bool CompareItems(PickerItemViewModel a, PickerItemViewModel b)
 		{
-			// Values are compared as object references, so two separately boxed ints of 5 are
-			// unequal here, though they hash alike.
-			return a.Value == b.Value;
+			return Equals(a.Value, b.Value);
 		}
 	}
 	/// <summary>

@@ -1146,7 +1146,7 @@ namespace Engage.ViewModels
                         DispatcherObservable.GetUIContext().Post(arg =>
                         {
                             ItemViewModel vm = CreateItemViewModel(item);
-                            m_itemVms.Add(vm);
+                            m_itemVms.Insert(Math.Min(index, m_itemVms.Count), vm);
 
                             // The index is kept within 0 to Items.Count, since Items can be
                             // shorter than m_items while a filter is active.

@@ -37,6 +37,14 @@ namespace Engage.ViewModels
         }
 
         /// <summary>
+        /// A web sign-in; for an Engage (CEC) login the user's mail address is given for an "email=" URL.
+        /// </summary>
+        public WebAuthWebResultVisitor(int statusCode, string url, string headers, string cookies, bool isCecLogin)
+            : this(statusCode, url, headers, cookies, isCecLogin ? Galsarel.General.Utilities.IdentityManager.Instance.EmailAddress : null)
+        {
+        }
+
+        /// <summary>
         /// Visits the StringField.
         /// </summary>
         /// <param name="field">The field.</param>

@@ -145,7 +145,7 @@ namespace Engage.ViewModels.Data
         {
             if (!m_cachedFileTypes.ContainsKey(item))
             {
-                var itemKnownType = item.getIcon().getUrl().std_str();
+                var itemKnownType = item.getIcon()?.getUrl().std_str();
 
                 var hasCanHaveFileStats = m_behaviorConsultant.supportsCanHaveFileStats(item);
                 if (hasCanHaveFileStats.first && hasCanHaveFileStats.second != null)

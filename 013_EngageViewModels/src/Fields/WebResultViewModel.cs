@@ -18,7 +18,7 @@ namespace Engage.ViewModels.Fields
             m_webResult = webResult;
             // This can be null, so every setter checks the field before writing.
             m_webRWResult = webResult.getWebRWResult();
-            IsReadOnly = m_webRWResult != null;
+            IsReadOnly = m_webRWResult == null;
         }
 
         public string Url

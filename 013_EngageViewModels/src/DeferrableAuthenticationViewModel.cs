@@ -1,0 +1,55 @@
+using System;
+using ZenvoLin;
+
+namespace Engage.ViewModels
+{
+    /// <summary>
+    /// The sign-in prompt's view model when the user may put the sign-in off: Defer raises
+    /// DeferClicked with the account's name.
+    /// </summary>
+    public class DeferrableAuthenticationViewModel : AuthenticationViewModel
+    {
+        public event EventHandler<string> DeferClicked;
+
+        public DeferrableAuthenticationViewModel(IListViewModel<AuthContentTypeViewModel> authContentTypes, string accountName, IMetaLink providerIcon)
+            : base(authContentTypes, accountName, providerIcon)
+        {
+        }
+
+        public void Defer()
+        {
+            DeferClicked?.Invoke(this, AccountName);
+        }
+    }
+
+    /// <summary>
+    /// The browser sign-in's view model: the page to open, the account, and the response that ended
+    /// the sign-in. Defer puts the sign-in off and raises DeferClicked with the account's name.
+    /// </summary>
+    public class DeferrableNavigationViewModel : IDisposable
+    {
+        public event EventHandler<string> DeferClicked;
+
+        public string Url { get; set; }
+        public string AccountName { get; set; }
+        public string LoginAccountName { get; set; }
+        public string TheResetUrl { get; set; }
+        public bool LoginDeferred { get; private set; }
+
+        public int ResponseStatusCode { get; set; }
+        public string ResponseUrl { get; set; }
+        public string ResponseHeaders { get; set; }
+        public string ResponseCookie { get; set; }
+
+        public void Defer()
+        {
+            LoginDeferred = true;
+            DeferClicked?.Invoke(this, AccountName);
+        }
+
+        public void Dispose()
+        {
+            DeferClicked = null;
+        }
+    }
+}
