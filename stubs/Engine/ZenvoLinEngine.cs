@@ -15,6 +15,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 
 [assembly: InternalsVisibleTo("ZenvoLin.Tests")]
+[assembly: InternalsVisibleTo("Engage.Tests")]
 
 namespace ZenvoLin
 {
@@ -39,7 +40,7 @@ namespace ZenvoLin
         private class State
         {
             public int LastId;
-            public Native Hermes = new Native(), AccountManager = new Native(), StreamManager = new Native(), Consultant = new Native();
+            public Native Hermes = new Native(), AccountManager = new Native(), StreamManager = new Native(), Consultant = new Native(), SyncManager = new Native();
             public Native AppSettings = new Native();
             public List<object> Providers = new List<object>();
             public List<Native> Accounts = new List<Native>(), Streams = new List<Native>();
@@ -123,8 +124,10 @@ namespace ZenvoLin
                     "getCreationDate", Date(created), "getLastModificationDate", Date(modified),
                     "getCreatedByUser", Note("getDisplayName", createdBy), "getLastModifiedByUser", Note("getDisplayName", modifiedBy),
                     "getCurrentShareableUri", Note("getUrl", url),
-                    "behaviors", new List<string> { "CanHaveModificationStats", "CanHaveUserModificationStats", "CanBeSharedAsURI", folder ? "CanHaveChildren" : "CanHaveFileStats" },
-                    "children", new List<object>());
+                    "behaviors", new List<string> { "CanHaveModificationStats", "CanHaveUserModificationStats", "CanBeSharedAsURI", "CanBeLocation", "CanTakeOffline", folder ? "CanHaveChildren" : "CanHaveFileStats" },
+                    "children", new List<object>(), "getIcon", null, "isOffline", false, "isInherit", false);
+                item["getLocation"] = Note("getId", Engine.NextId(), "getItem", item);
+                if (folder) ((List<string>)item["behaviors"]).Add("CanAddItemsTo");
                 if (!folder)
                 {
                     item["getFileName"] = name;
@@ -137,6 +140,33 @@ namespace ZenvoLin
             }
         }
 
+        /// <summary>
+        /// Gives a remote item a string field of its content type (made on first use), as the server
+        /// holds the item's metadata; the next metadata get of the item returns it.
+        /// </summary>
+        internal static void AddRemoteField(int itemId, string contentType, string name, string value)
+        {
+            lock (Gate)
+            {
+                var item = Engine.Items[itemId];
+                if (!item.ContainsKey("contentType"))
+                {
+                    item["contentType"] = Note("getName", contentType, "fields", new List<object>());
+                    ((List<string>)item["behaviors"]).Add("HaveMetaData");
+                }
+                var field = Note("kind", "String", "getDisplayName", name, "getValue", value);
+                field["getRWField"] = field;
+                ((List<object>)((Native)item["contentType"])["fields"]).Add(field);
+            }
+        }
+
+        /// <summary>Calls a director's handler at once, on the caller's thread (visitors).</summary>
+        private static void Visit(Director visitor, string handler, Native field)
+        {
+            var d = visitor.Delegates.OfType<Delegate>().FirstOrDefault(x => x.Method.Name == "SwigDirectorMethod" + handler);
+            if (d != null) d.DynamicInvoke(Ptr(field));
+        }
+
         private static Native Date(DateTime d)
         {
             return Note("getYear", d.Year, "getMonth", d.Month, "getDay", d.Day, "getHour", d.Hour, "getMinute", d.Minute, "getSecond", d.Second);
@@ -144,7 +174,8 @@ namespace ZenvoLin
 
         private static Native NewStream(string name, Native account)
         {
-            return Note("getId", Engine.NextId(), "getDisplayName", name, "account", account, "isDefaultStream", account != null);
+            return Note("getId", Engine.NextId(), "getDisplayName", name, "account", account, "isDefaultStream", account != null,
+                "behaviors", new List<string> { "CanAddLocationsTo", "CanRemoveLocationsFrom" }, "locations", new List<Native>());
         }
 
         private static IEnumerable<object> Elements(object listOrOne)
@@ -153,7 +184,7 @@ namespace ZenvoLin
         }
 
         /// <summary>Carries out add operations: makes each object, keeps it and tells the observers.</summary>
-        private static object Add(object[] a, string kind, string listKey, List<Native> into, Func<Native, Native> make)
+        private static object Add(object[] a, string kind, string listKey, List<Native> into, Func<Native, Native> make, string handler = "handleAddNotification")
         {
             var added = new List<object>();
             lock (Gate)
@@ -163,12 +194,12 @@ namespace ZenvoLin
                     into.Add(o);
                     added.Add(o);
                 }
-            Notify(kind, "handleAddNotification", Note(listKey, added));
+            Notify(kind, handler, Note(listKey, added));
             return Operation();
         }
 
         /// <summary>Carries out removal operations by id; an id that is not there gets the error notification.</summary>
-        private static object Remove(object[] a, string kind, string idsKey, List<Native> from, Func<int, Native> error)
+        private static object Remove(object[] a, string kind, string idsKey, List<Native> from, Func<int, Native> error, string handler = "handleRemoveNotification", string errorHandler = "handleRemoveErrorNotification")
         {
             foreach (Native op in Elements(Obj(a[1])))
             {
@@ -176,9 +207,9 @@ namespace ZenvoLin
                 bool removed;
                 lock (Gate) removed = from.RemoveAll(x => (int)x["getId"] == id) > 0;
                 if (removed)
-                    Notify(kind, "handleRemoveNotification", Note(idsKey, new List<object> { id }));
+                    Notify(kind, handler, Note(idsKey, new List<object> { id }));
                 else
-                    Notify(kind, "handleRemoveErrorNotification", error(id));
+                    Notify(kind, errorHandler, error(id));
             }
             return Operation();
         }
@@ -193,7 +224,7 @@ namespace ZenvoLin
                     {
                         s_state = new State();
                         foreach (var name in new[] { "Galsarel Content Server", "SharePointAdministrator", "Dropbox" })
-                            s_state.Providers.Add(Note("getId", s_state.NextId(), "getDisplayName", name));
+                            s_state.Providers.Add(Note("getId", s_state.NextId(), "getDisplayName", name, "getImage", null));
                     }
                     return s_state.Hermes;
                 }
@@ -274,6 +305,43 @@ namespace ZenvoLin
                     Notify("Item", "handleGetItemsNotification", Note("getStream", stream, "getItems", account == null ? new List<object>() : ((List<object>)account["children"]).ToList()));
                 return null;
             },
+            ["IItemStream_getAllLocations"] = a =>
+            {
+                var stream = (Native)Obj(a[0]);
+                lock (Gate)
+                    Notify("ItemStream", "handleLocationsGetNotification", Note("getStream", stream, "getLocations", ((List<Native>)stream["locations"]).Cast<object>().ToList()));
+                return Operation();
+            },
+            ["ICanAddLocationsTo_canAdd"] = a => Note("location", Obj(a[1])),
+            ["ICanAddTo_ILocation_add"] = a =>
+            {
+                var stream = (Native)Obj(a[0]);
+                return Add(a, "ItemStream", "getAddedLocations", (List<Native>)stream["locations"], op => (Native)op["location"], "handleLocationsAddedNotification");
+            },
+            ["ICanRemoveFrom_ILocation_canRemove"] = a => Note("id", a[1] is int ? a[1] : ((Native)Obj(a[1]))["getId"]),
+            ["ICanRemoveFrom_ILocation_remove"] = a => Remove(a, "ItemStream", "getRemovedLocationIds", (List<Native>)((Native)Obj(a[0]))["locations"],
+                id => Note("getLocationIds", new List<object> { id }), "handleLocationsRemovedNotification", "handleLocationRemoveErrorNotification"),
+            ["ICanTakeOffline_inherit"] = a =>
+            {
+                lock (Gate) { var item = (Native)Obj(a[0]); item["isInherit"] = true; item["isOffline"] = false; }
+                return null;
+            },
+            ["IHermes_getSyncManager"] = a => Engine.SyncManager,
+            ["ISyncManager_clean"] = a => null,  // the stand-in keeps no local copies to drop
+            ["IHaveMetaData_getMetaData"] = a =>
+            {
+                var item = (Native)Obj(a[0]);
+                Notify("Item", "handleMetaDataNotification", Note("getItem", item, "getContentType", item["contentType"]));
+                return Operation();
+            },
+            ["IContentType_visitFields"] = a =>
+            {
+                List<object> fields;
+                lock (Gate) fields = ((List<object>)((Native)Obj(a[0]))["fields"]).ToList();
+                foreach (Native field in fields)
+                    Visit((Director)Obj(a[1]), "visit" + field["kind"] + "Field", field);
+                return null;
+            },
             ["IItemStream_getChildItems"] = a =>
             {
                 var item = (Native)Obj(a[1]);
@@ -284,6 +352,12 @@ namespace ZenvoLin
         };
 
         private static readonly Regex Method = new Regex(@"^(?<cls>\w+?)_(?<m>[a-zA-Z]+)(?:_get)?(?:__SWIG_\d+)?$");
+
+        /// <summary>The getter a setter writes: setValue → getValue, setIsOffline → isOffline.</summary>
+        private static string Getter(string setter)
+        {
+            return setter.StartsWith("setIs") ? "is" + setter.Substring(5) : "get" + setter.Substring(3);
+        }
 
         internal static object Call(string name, Type returnType, object[] args)
         {
@@ -323,20 +397,19 @@ namespace ZenvoLin
                     r = list[(int)args[1]];
                 }
             }
-            else if (Obj(args.FirstOrDefault()) is Native n && Regex.IsMatch(name, @"^IBehaviorConsultant_supports\w+$"))
+            else if (Obj(args.FirstOrDefault()) is Native n && Regex.IsMatch(name, @"^IBehaviorConsultant_(everS|s)upports\w+$"))
             {
                 var item = (Native)Obj(args[1]);
-                var behavior = ((List<string>)item["behaviors"]).Contains(Regex.Match(entry, @"_supports(\w+)").Groups[1].Value) ? item : null;
+                var behavior = ((List<string>)item["behaviors"]).Contains(Regex.Match(entry, @"_(?:everS|s)upports(\w+)").Groups[1].Value) ? item : null;
                 if (args.Length == 3)
-                {
                     args[2] = Ptr(behavior);
+                if (returnType == typeof(bool))
                     return behavior != null;
-                }
                 r = Supports(behavior);
             }
-            else if (Obj(args.FirstOrDefault()) is Native self && Method.Match(name) is Match m && m.Success && m.Groups["m"].Value.StartsWith("set") && args.Length == 2 && self == s_state?.AppSettings)
+            else if (Obj(args.FirstOrDefault()) is Native self && Method.Match(name) is Match m && m.Success && m.Groups["m"].Value.StartsWith("set") && args.Length == 2 && (self == s_state?.AppSettings || self.ContainsKey(Getter(m.Groups["m"].Value))))
             {
-                lock (Gate) self["get" + m.Groups["m"].Value.Substring(3)] = args[1] is IntPtr ? Obj(args[1]) : args[1];
+                lock (Gate) self[Getter(m.Groups["m"].Value)] = args[1] is IntPtr ? Obj(args[1]) : args[1];
                 return returnType == typeof(bool) ? (object)true : null;
             }
             else if (Obj(args.FirstOrDefault()) is Native obj && Method.Match(name) is Match g && g.Success && obj.ContainsKey(g.Groups["m"].Value) && args.Length == 1)

@@ -1,0 +1,231 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
+using System.Threading;
+using System.Threading.Tasks;
+using Engage.Contracts.Reporting;
+using Engage.ViewModels;
+using Engage.ViewModels.Abstractions;
+using Engage.ViewModels.Data;
+using Engage.ViewModels.Fields;
+using Xunit;
+using ZenvoLin;
+using ZenvoLin.Client;
+
+namespace Engage.Tests
+{
+    /// <summary>
+    /// The jobs of 013 through its view models and commands, on the engine's stand-in (one engine per
+    /// process, so each test runs on a fresh engine). The test plays the host: it hands the view
+    /// models their context and handlers, as each platform's app does.
+    /// </summary>
+    public class EngageJobsTests : IDisposable, IAppContext, IAccountListHandler, IAccountHandler, IItemDetailHandler, IAnalyticsHandler, INetworkStatusProvider
+    {
+        private readonly IHermes m_hermes;
+        private readonly AccountObserver m_accounts = new AccountObserver(null, null);
+        private readonly ItemStreamsObserver m_streams = new ItemStreamsObserver();
+        private readonly ItemsObserver m_items = new ItemsObserver();
+        private readonly List<string> m_toasts = new List<string>();
+
+        public EngageJobsTests()
+        {
+            DispatcherObservable.SetUIContext(new SynchronizationContext());
+            m_hermes = HermesFactory.instance();
+            var app = new AppObserver("Tests", "1.0", "Engage", "1.0", Path.GetTempPath(), "Linux", "6.1", "id", "machine", IAppSettings.eOSBitness.eOSTarget64Bit, -1);
+            var initialized = app.Take(1).ToTask();
+            m_hermes.initialize(app);
+            Assert.True(initialized.Wait(10000));
+            m_hermes.registerAccountObserver(m_accounts);
+            m_hermes.registerItemStreamObserver(m_streams);
+            m_hermes.registerItemObserver(m_items);
+        }
+
+        public void Dispose()
+        {
+            m_hermes.shutdown();
+            HermesFactory.release();
+        }
+
+        #region The host's part
+        public event EventHandler<string> OnShowToastRequested;
+        public IHermes Hermes => m_hermes;
+        public AccountObserver AccountObserver => m_accounts;
+        public AppObserver AppObserver => null;
+        public ItemsObserver ItemsObserver => m_items;
+        public SyncObserver SyncObserver => null;
+        public ItemStreamsObserver ItemStreamsObserver => m_streams;
+        public ConfigurationObserver ConfigurationObserver => null;
+        public IBehaviorConsultant BehaviorConsultant => m_hermes.getBehaviorConsultant();
+        public ISyncLogger SyncLogger => null;
+        public IDelayedAction CreateDelayedAction() => null;
+        public IQueue GetQueue() => null;
+        public IAnalyticsHandler GetAnalyticsHandler() => this;
+        public void ShowToast(string message) { lock (m_toasts) m_toasts.Add(message); }
+        public IAppContext GetContext() => this;
+        public IAccountHandler GetAccountHandler() => this;
+        public bool FilterOut(IAccount account) => false;
+        public void Refresh() => m_hermes.getAccountManager().getAllAccounts();
+        public void ShowAccount(AccountViewModel sender) { }
+        public string GetNoMetadataInfo() => "No metadata";
+        public void LogEvent(string eventName) { }
+        public void LogEvent(string eventName, Dictionary<string, string> parameters) { }
+        public void LogError(string errorId, string message, string errorClass) { }
+        public Task<bool> IsAddressReachable(string address) => Task.FromResult(true);
+        public Task<bool> IsAddressImmediatelyReachable(string address) => Task.FromResult(true);
+        public bool ShouldSyncOverWifiOnly() => false;
+        public bool IsNetworkConnected() => true;
+        public bool IsWiFiConnected() => true;
+        #endregion
+
+        private static void Until(Func<bool> condition)
+        {
+            var end = DateTime.Now.AddSeconds(10);
+            while (!condition())
+            {
+                Assert.True(DateTime.Now < end, "no reply from the engine");
+                Thread.Sleep(20);
+            }
+        }
+
+        private IAccount AddAccount()
+        {
+            var added = m_accounts.Take<IAccountAdded>(1).ToTask();
+            m_hermes.addAccount(m_hermes.getServiceProviders().First());
+            Assert.True(added.Wait(10000));
+            return added.Result.AddedAccounts.Single();
+        }
+
+        /// <summary>Top-level remote items of a new account, by name (names ending in "/" are folders).</summary>
+        private Dictionary<string, IItem> AddItems(params string[] names)
+        {
+            var account = AddAccount();
+            var day = new DateTime(2021, 5, 1);
+            foreach (var name in names)
+                ZenvoLinEngine.AddRemoteItem(account.getId(), 0, name.TrimEnd('/'), name.EndsWith("/"), 10, day, day.AddDays(Array.IndexOf(names, name)), "Ann", "Bob", "https://server.test/" + name);
+            var items = account.getDefaultItemStream().getTopLevelItems(m_items);
+            Assert.True(items.Wait(10000));
+            return items.Result.ToDictionary(i => i.getDisplayName().std_str());
+        }
+
+        private IItemStream AddStream(string name)
+        {
+            var added = m_streams.Take<IItemStreamAdded>(1).ToTask();
+            var canAdd = m_hermes.getStreamManager().supportsCanAddItemStreams().second;
+            canAdd.add(new AddOperation_List(new[] { canAdd.canAdd(new SyncString(name)) }));
+            Assert.True(added.Wait(10000));
+            return added.Result.ItemStream;
+        }
+
+        private List<int> LocationItemIds(IItemStream stream)
+        {
+            var got = m_streams.Take<ILocationsGet>(1).ToTask();
+            stream.getAllLocations();
+            Assert.True(got.Wait(10000));
+            return got.Result.Locations.Select(l => l.getItem().getId()).ToList();
+        }
+
+        [Fact]
+        public void AccountListFollowsAddedAndRemovedAccounts()
+        {
+            var first = AddAccount();
+            var list = new AccountListViewModel(this);
+            list.AttachObservers();
+            Until(() => list.Accounts.Count == 1);
+            Assert.Equal(first.getDisplayName().std_str(), list.Accounts[0].DisplayName);
+
+            var second = AddAccount();
+            Until(() => list.Accounts.Count == 2);
+            m_hermes.removeAccount(first.getId());
+            Until(() => list.Accounts.Count == 1);
+            Assert.Equal(second.getId(), list.Accounts.Single().Account.getId());
+        }
+
+        [Fact]
+        public void ProvidersListFillsOnTheFirstAccountsGet()
+        {
+            var providers = new AccountProvidersListViewModel(m_hermes.getServiceProviders(), m_accounts);
+            Refresh();
+            Until(() => providers.ListViewModels.Count == 3);
+            Assert.Equal("Galsarel Content Server", providers.ListViewModels[0].DisplayName);
+            Assert.Equal(string.Empty, providers.ListViewModels[0].Icon);
+        }
+
+        [Fact]
+        public void ItemFilterPutsFoldersFirstInEitherOrder()
+        {
+            var items = AddItems("b.txt", "Zeta/", "a.txt", "Alpha/");
+            var filter = new ItemFilter(BehaviorConsultant);
+            Assert.Equal(new[] { "Alpha", "Zeta", "a.txt", "b.txt" }, filter.SortAscending(items.Values, ItemFilter.SortBy.DisplayName).Select(i => i.getDisplayName().std_str()));
+            Assert.Equal(new[] { "Alpha", "Zeta", "a.txt", "b.txt" }, filter.SortDescending(items.Values, ItemFilter.SortBy.ModifiedDate).Select(i => i.getDisplayName().std_str()));
+        }
+
+        [Fact]
+        public void ItemDetailLoadsTheMetadataAndEditsWriteThrough()
+        {
+            var item = AddItems("a.txt")["a.txt"];
+            ZenvoLinEngine.AddRemoteField(item.getId(), "Document", "Title", "Draft");
+            var detail = new ItemDetailViewModel(this, item);
+            Assert.True(detail.Loading);
+            detail.ActionCommand.Execute("Attach");
+            Until(() => !detail.Loading);
+
+            var title = (StringFieldViewModel)detail.ContentTypeViewModel.ListViewModels.Single();
+            Assert.Equal(("Document", "Title", "Draft", false), (detail.ContentTypeViewModel.DisplayName, title.DisplayName, title.Value, title.IsReadOnly));
+            title.Value = "Final";
+            Assert.Equal("Final", title.Editable.RWField.getValue().std_str());
+        }
+
+        [Fact]
+        public void ItemWithoutMetadataShowsTheHostsText()
+        {
+            var detail = new ItemDetailViewModel(this, AddItems("a.txt")["a.txt"]);
+            Assert.False(detail.Loading);
+            Assert.Equal("No metadata", detail.Info);
+        }
+
+        [Fact]
+        public void SetAndRemoveFavorite()
+        {
+            var items = AddItems("a.txt", "b.txt");
+            var favorites = AddStream("Favorites");
+            var completed = 0;
+            var set = new SetFavoriteCommand(this, items["a.txt"], () => new[] { items["b.txt"] }) { OnComplete = () => completed++ };
+            Assert.True(set.CanExecute(null));
+            set.Execute(null);
+            Until(() => completed == 1 && LocationItemIds(favorites).Count == 1);
+            Assert.Equal(items["b.txt"].getId(), LocationItemIds(favorites).Single());
+
+            new RemoveFavoriteCommand(this, items["a.txt"], () => new[] { items["b.txt"] }).Execute(null);
+            Until(() => LocationItemIds(favorites).Count == 0);
+        }
+
+        [Fact]
+        public void SetOfflineWithoutSelectionTakesTheParentOfflineAndRemoveOfflineGivesTheSelectionBack()
+        {
+            var folder = AddItems("Docs/")["Docs"];
+            var offline = AddStream("Offline");
+            new SetOfflineCommand(this, folder, () => new IItem[0], this).Execute(null);
+            Until(() => BehaviorConsultant.supportsCanTakeOffline(folder).second.isOffline());
+            Assert.Equal(new[] { folder.getId() }, LocationItemIds(offline));
+            Assert.Contains("1 item(s) set offline", m_toasts);
+
+            new RemoveOfflineCommand(this, folder, () => new[] { folder }).Execute(null);
+            Until(() => BehaviorConsultant.supportsCanTakeOffline(folder).second.isInherit());
+            Assert.Empty(LocationItemIds(offline));
+        }
+
+        [Fact]
+        public void PickerSelectsByValueAndMatchesBoxedValues()
+        {
+            var picker = new PickerViewModel();
+            picker.Items.AddSilent("Five", 5);
+            picker.Items.AddSilent("Seven", 7);
+            picker.SelectByValue(7);
+            Assert.Equal("Seven", picker.Caption);
+            Assert.Contains(new PickerItemViewModel("other caption", 7, PickerItemViewModel.ValueComparator), picker.Selection);
+        }
+    }
+}
