@@ -40,7 +40,7 @@ namespace ZenvoLin
         private class State
         {
             public int LastId;
-            public Native Hermes = new Native(), AccountManager = new Native(), StreamManager = new Native(), Consultant = new Native(), SyncManager = new Native();
+            public Native Hermes = new Native(), AccountManager = new Native(), StreamManager = new Native(), Consultant = new Native(), SyncManager = new Native(), QueryManager = new Native();
             public Native AppSettings = new Native();
             public List<object> Providers = new List<object>();
             public List<Native> Accounts = new List<Native>(), Streams = new List<Native>();
@@ -103,7 +103,7 @@ namespace ZenvoLin
 
         private static Native Operation()
         {
-            return Note("getId", Engine.NextId());
+            return Note("getId", Engine.NextId(), "getCancellable", null);
         }
 
         private static Native Supports(object behavior)
@@ -134,10 +134,23 @@ namespace ZenvoLin
                     item["getFileExtension"] = Path.GetExtension(name);
                     item["getFileSize"] = size;
                 }
+                item["parent"] = parentId == 0 ? null : Engine.Items[parentId];
                 Engine.Items[(int)item["getId"]] = item;
                 ((List<object>)(parentId == 0 ? account["children"] : Engine.Items[parentId]["children"])).Add(item);
                 return (int)item["getId"];
             }
+        }
+
+        /// <summary>
+        /// The engine has synced a remote item that appeared after its folder was read: tells the item
+        /// observers that it was added under its parent, in the account's default stream.
+        /// </summary>
+        internal static void AnnounceRemoteItem(int itemId)
+        {
+            Native item;
+            lock (Gate) item = Engine.Items[itemId];
+            Notify("Item", "handleAddNotification", Note("getItem", item["parent"], "getStream", ((Native)item["getAccount"])["getDefaultItemStream"],
+                "getAddedChildItems", new List<object> { item }, "getTempIds", new List<object>()));
         }
 
         /// <summary>
@@ -257,6 +270,9 @@ namespace ZenvoLin
                 }
                 return null;
             },
+            ["IHermes_getQueryManager"] = a => Engine.QueryManager,
+            ["IItemQuerySort_SortBy"] = a => Note("property", a[0], "order", a[1]),
+            ["IQueryManager_createItemQuery"] = a => Note("sort", Obj(a[1])),
             ["IChallenge_resolve"] = a => { ((Action)((Native)Obj(a[0]))["resolve"])(); return null; },
             ["IChallenge_cancel"] = a => { ((Action)((Native)Obj(a[0]))["cancel"])(); return null; },
             ["new_SyncString__SWIG_1"] = a => a[0],
@@ -341,6 +357,18 @@ namespace ZenvoLin
                 foreach (Native field in fields)
                     Visit((Director)Obj(a[1]), "visit" + field["kind"] + "Field", field);
                 return null;
+            },
+            ["IItemStream_getChildItemsByPage"] = a =>
+            {
+                // One page holds all children, ordered by display name as the query's sort asks.
+                var item = (Native)Obj(a[1]);
+                var sort = (Native)((Native)Obj(a[2]))["sort"];
+                List<object> children;
+                lock (Gate) children = ((List<object>)item["children"]).OrderBy(c => (string)((Native)c)["getDisplayName"], StringComparer.OrdinalIgnoreCase).ToList();
+                if ((int)sort["order"] == (int)SortOrder.Descending) children.Reverse();
+                var op = Operation();
+                Notify("Item", "handleGetChildrenByPageNotification", Note("getStream", Obj(a[0]), "getItem", item, "getChildItems", children, "getNextPageCursor", null, "getOperation", op));
+                return op;
             },
             ["IItemStream_getChildItems"] = a =>
             {

@@ -22,7 +22,7 @@ namespace Engage.Tests
     /// process, so each test runs on a fresh engine). The test plays the host: it hands the view
     /// models their context and handlers, as each platform's app does.
     /// </summary>
-    public class EngageJobsTests : IDisposable, IAppContext, IAccountListHandler, IAccountHandler, IItemDetailHandler, IAnalyticsHandler, INetworkStatusProvider
+    public class EngageJobsTests : IDisposable, IAppContext, IAccountListHandler, IAccountHandler, IItemDetailHandler, IAnalyticsHandler, INetworkStatusProvider, IStreamHandler, IItemHandler
     {
         private readonly IHermes m_hermes;
         private readonly AccountObserver m_accounts = new AccountObserver(null, null);
@@ -70,6 +70,12 @@ namespace Engage.Tests
         public void Refresh() => m_hermes.getAccountManager().getAllAccounts();
         public void ShowAccount(AccountViewModel sender) { }
         public string GetNoMetadataInfo() => "No metadata";
+        public IItemHandler GetItemHandler() => this;
+        public string GetNoItemsInfo() => "No items";
+        public bool FilterOut(IItem item) => false;
+        public void ShowStream(StreamViewModel sender) { }
+        public void ShowItem(ItemViewModel sender) { }
+        public void ShowItemMetadata(ItemViewModel sender) { }
         public void LogEvent(string eventName) { }
         public void LogEvent(string eventName, Dictionary<string, string> parameters) { }
         public void LogError(string errorId, string message, string errorClass) { }
@@ -215,6 +221,35 @@ namespace Engage.Tests
             new RemoveOfflineCommand(this, folder, () => new[] { folder }).Execute(null);
             Until(() => BehaviorConsultant.supportsCanTakeOffline(folder).second.isInherit());
             Assert.Empty(LocationItemIds(offline));
+        }
+
+        [Fact]
+        public void StreamOfTheTopLevelFilters()
+        {
+            var items = AddItems("Docs/", "Report.txt", "notes.txt");
+            var stream = new StreamViewModel(this, items["Docs"].getAccount().getDefaultItemStream(), null, this, true);
+            stream.ActionCommand.Execute("Attach");
+            Until(() => stream.Items.Count == 3);
+            stream.Filter = "REP";
+            Until(() => stream.Items.Count == 1);
+            Assert.Equal("Report.txt", stream.Items[0].DisplayName);
+        }
+
+        [Fact]
+        public void StreamOfAFolderShowsItsChildrenSortedAndKeepsALiveAddInPlace()
+        {
+            var docs = AddItems("Docs/")["Docs"];
+            var day = new DateTime(2021, 5, 1);
+            foreach (var name in new[] { "d.txt", "b.txt" })
+                ZenvoLinEngine.AddRemoteItem(docs.getAccount().getId(), docs.getId(), name, false, 1, day, day, "Ann", "Ann", "https://server.test/" + name);
+            var stream = new StreamViewModel(this, docs.getAccount().getDefaultItemStream(), docs, this);
+            stream.ActionCommand.Execute("Attach");
+            Until(() => stream.Items.Count == 2 && !stream.Loading);
+            Assert.Equal(new[] { "b.txt", "d.txt" }, stream.Items.Select(i => i.DisplayName));
+
+            ZenvoLinEngine.AnnounceRemoteItem(ZenvoLinEngine.AddRemoteItem(docs.getAccount().getId(), docs.getId(), "c.txt", false, 1, day, day, "Ann", "Ann", "https://server.test/c.txt"));
+            Until(() => stream.Items.Count == 3);
+            Assert.Equal(new[] { "b.txt", "c.txt", "d.txt" }, stream.Items.Select(i => i.DisplayName));
         }
 
         [Fact]
