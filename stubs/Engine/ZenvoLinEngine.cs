@@ -108,7 +108,7 @@ namespace ZenvoLin
 
         private static Native Supports(object behavior)
         {
-            return Note("first", behavior != null, "second", behavior);
+            return Note("first", behavior != null, "second", behavior, "third", null);
         }
 
         /// <summary>

@@ -22,7 +22,7 @@ namespace Engage.Tests
     /// process, so each test runs on a fresh engine). The test plays the host: it hands the view
     /// models their context and handlers, as each platform's app does.
     /// </summary>
-    public class EngageJobsTests : IDisposable, IAppContext, IAccountListHandler, IAccountHandler, IItemDetailHandler, IAnalyticsHandler, INetworkStatusProvider, IStreamHandler, IItemHandler
+    public class EngageJobsTests : IDisposable, IAppContext, IAccountListHandler, IAccountHandler, IItemDetailHandler, IAnalyticsHandler, INetworkStatusProvider, IStreamHandler, IItemHandler, IQueue
     {
         private readonly IHermes m_hermes;
         private readonly AccountObserver m_accounts = new AccountObserver(null, null);
@@ -61,7 +61,9 @@ namespace Engage.Tests
         public IBehaviorConsultant BehaviorConsultant => m_hermes.getBehaviorConsultant();
         public ISyncLogger SyncLogger => null;
         public IDelayedAction CreateDelayedAction() => null;
-        public IQueue GetQueue() => null;
+        public IQueue GetQueue() => this;
+        public ITask CreateTask() => new HostTask();
+        public void AddTask(ITask task) { task.OnExecute(); task.OnComplete(); }
         public IAnalyticsHandler GetAnalyticsHandler() => this;
         public void ShowToast(string message) { lock (m_toasts) m_toasts.Add(message); }
         public IAppContext GetContext() => this;
@@ -85,6 +87,17 @@ namespace Engage.Tests
         public bool IsNetworkConnected() => true;
         public bool IsWiFiConnected() => true;
         #endregion
+
+        private class HostTask : ITask
+        {
+            public Action OnExecute { get; set; }
+            public Action OnComplete { get; set; }
+            public Action OnCancel { get; set; }
+            public bool Started => false;
+            public bool Finished => false;
+            public bool Cancelled => false;
+            public void Cancel() { }
+        }
 
         private static void Until(Func<bool> condition)
         {
@@ -190,6 +203,14 @@ namespace Engage.Tests
             var detail = new ItemDetailViewModel(this, AddItems("a.txt")["a.txt"]);
             Assert.False(detail.Loading);
             Assert.Equal("No metadata", detail.Info);
+        }
+
+        [Fact]
+        public void ItemInfoShowsFileAndModificationFacts()
+        {
+            var info = new ItemViewModel(null, this, AddItems("a.pdf")["a.pdf"]).Info;
+            Assert.Equal(("a.pdf", "PDF", "10 B", "Ann", "Bob", "Supported"), (info.FileName, info.FileExtension, info.FileSize, info.UserCreated, info.UserLastModified, info.MetaDataStatus));
+            Assert.Equal(new DateTime(2021, 5, 1, 0, 0, 0, DateTimeKind.Utc).ToLocalTime().ToString("g"), info.DateCreated);
         }
 
         [Fact]
