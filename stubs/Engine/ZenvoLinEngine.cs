@@ -289,7 +289,7 @@ namespace ZenvoLin
             ["ICanAddTo_IAccount_add"] = a => Add(a, "Account", "getAccounts", Engine.Accounts, op =>
             {
                 var provider = (Native)op["provider"];
-                var account = Note("getId", Engine.NextId(), "getDisplayName", provider["getDisplayName"], "getProvider", provider, "children", new List<object>());
+                var account = Note("getId", Engine.NextId(), "getDisplayName", provider["getDisplayName"], "getProvider", provider, "children", new List<object>(), "getSyncInterval", 900);
                 account["getDefaultItemStream"] = NewStream((string)provider["getDisplayName"], account);
                 return account;
             }),

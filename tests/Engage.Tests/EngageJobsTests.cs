@@ -22,13 +22,16 @@ namespace Engage.Tests
     /// process, so each test runs on a fresh engine). The test plays the host: it hands the view
     /// models their context and handlers, as each platform's app does.
     /// </summary>
-    public class EngageJobsTests : IDisposable, IAppContext, IAccountListHandler, IAccountHandler, IItemDetailHandler, IAnalyticsHandler, INetworkStatusProvider, IStreamHandler, IItemHandler, IQueue
+    public class EngageJobsTests : IDisposable, IAppContext, IAccountListHandler, IAccountHandler, IItemDetailHandler, IAnalyticsHandler, INetworkStatusProvider, IStreamHandler, IItemHandler, IQueue,
+        ISitesSettingsHandler, ISiteInfoHandler, ISyncSettingsHandler
     {
         private readonly IHermes m_hermes;
         private readonly AccountObserver m_accounts = new AccountObserver(null, null);
         private readonly ItemStreamsObserver m_streams = new ItemStreamsObserver();
         private readonly ItemsObserver m_items = new ItemsObserver();
         private readonly List<string> m_toasts = new List<string>();
+        private SiteInfoViewModel m_siteInfo;
+        private readonly List<object> m_syncSettings = new List<object>();
 
         public EngageJobsTests()
         {
@@ -78,6 +81,16 @@ namespace Engage.Tests
         public void ShowStream(StreamViewModel sender) { }
         public void ShowItem(ItemViewModel sender) { }
         public void ShowItemMetadata(ItemViewModel sender) { }
+        public IAccountListHandler GetAccountListHandler() => this;
+        void ISitesSettingsHandler.AddAccount() { }
+        public void ShowSiteInfo(IAccount account) => m_siteInfo = new SiteInfoViewModel(this, account);
+        public void ShowAccount(IAccount account) { }
+        public Task<string> GetAccountUrl(IAccount account) => Task.FromResult("https://server.test/");
+        public void RemoveAccount(IAccount account) => m_hermes.removeAccount(account.getId());
+        public void SignOutAccount(IAccount account) { }
+        public void SetSyncInterval(int interval) => m_syncSettings.Add(interval);
+        public void SetStorageLimit(int limit) { }
+        public void SetSyncOverWiFIOnly(bool value) => m_syncSettings.Add(value);
         public void LogEvent(string eventName) { }
         public void LogEvent(string eventName, Dictionary<string, string> parameters) { }
         public void LogError(string errorId, string message, string errorClass) { }
@@ -160,6 +173,33 @@ namespace Engage.Tests
             m_hermes.removeAccount(first.getId());
             Until(() => list.Accounts.Count == 1);
             Assert.Equal(second.getId(), list.Accounts.Single().Account.getId());
+        }
+
+        [Fact]
+        public void SitesSettingsShowTheSiteInfoThatRemovesTheAccount()
+        {
+            var settings = new SitesSettingsViewModel(this);
+            settings.ActionCommand.Execute("Attach");
+            Until(() => settings.HasNoAccounts);
+            AddAccount();
+            Until(() => !settings.HasNoAccounts);
+            settings.SelectedViewModel = settings.AccountListViewModel.Accounts.Single();
+            settings.ActionCommand.Execute("ShowSiteInfo");
+            Assert.Equal(("Galsarel Content Server", "15", "https://server.test/"), (m_siteInfo.AccountName, m_siteInfo.SyncInterval, m_siteInfo.AccountUrl));
+            m_siteInfo.RemoveAccountCommand.Execute(null);
+            Until(() => settings.HasNoAccounts);
+        }
+
+        [Fact]
+        public void SyncSettingsHandTheChosenIntervalAndWiFiChoiceToTheHost()
+        {
+            var intervals = new PickerViewModel();
+            intervals.Items.AddSilent("15 minutes", 900);
+            var settings = new SyncSettingsViewModel(this, intervals, false);
+            intervals.SelectByValue(900);
+            settings.SyncOverWiFIOnly = true;
+            settings.SyncOverWiFIOnly = true;
+            Assert.Equal(new object[] { 900, true }, m_syncSettings);
         }
 
         [Fact]
