@@ -154,6 +154,30 @@ namespace ZenvoLin
         }
 
         /// <summary>
+        /// A sync found that two items want one name: challenges the item observers to resolve it.
+        /// Resolving carries out the renames chosen for each conflict.
+        /// </summary>
+        internal static void RaiseNamingConflict(int originalId, int conflictingId)
+        {
+            Native conflict;
+            lock (Gate) conflict = Note("kind", "Naming", "getOriginalItem", Engine.Items[originalId], "getConflictingItem", Engine.Items[conflictingId], "resolution", null);
+            var challenge = Note("conflicts", new List<object> { conflict }, "cancel", (Action)(() => { }),
+                "resolve", (Action)(() => { lock (Gate) ((Action)conflict["resolution"])?.Invoke(); }));
+            Notify("Item", "handleSyncConflictsChallenge", Note("getChallenge", challenge));
+        }
+
+        private static Func<object[], object> Resolution(string itemKey)
+        {
+            return a =>
+            {
+                var conflict = (Native)Obj(a[0]);
+                var name = a.Length > 1 ? (string)Obj(a[1]) : (string)((Native)conflict["getConflictingItem"])["getDisplayName"];
+                lock (Gate) conflict["resolution"] = (Action)(() => ((Native)conflict[itemKey])["getDisplayName"] = name);
+                return null;
+            };
+        }
+
+        /// <summary>
         /// Gives a remote item a string field of its content type (made on first use), as the server
         /// holds the item's metadata; the next metadata get of the item returns it.
         /// </summary>
@@ -344,6 +368,20 @@ namespace ZenvoLin
             },
             ["IHermes_getSyncManager"] = a => Engine.SyncManager,
             ["ISyncManager_clean"] = a => null,  // the stand-in keeps no local copies to drop
+            ["ISyncConflictsChallenge_visitConflicts"] = a =>
+            {
+                foreach (Native conflict in (List<object>)((Native)Obj(a[0]))["conflicts"])
+                    Visit((Director)Obj(a[1]), "visit" + conflict["kind"] + "Conflict", conflict);
+                return null;
+            },
+            ["ISyncNamingConflict_renameOriginalItem"] = Resolution("getOriginalItem"),
+            ["ISyncNamingConflict_renameConflictingItem"] = Resolution("getConflictingItem"),
+            ["ISyncNamingConflict_overwriteOriginalItem"] = Resolution("getOriginalItem"),
+            ["ISyncConflict_isValidResolution"] = a =>
+            {
+                var chosen = ((Native)Obj(a[0]))["resolution"] != null;
+                return Note("first", chosen, "second", chosen ? "" : "No resolution is chosen");
+            },
             ["IHaveMetaData_getMetaData"] = a =>
             {
                 var item = (Native)Obj(a[0]);

@@ -314,6 +314,26 @@ namespace Engage.Tests
         }
 
         [Fact]
+        public void NamingConflictIsRenamedOnCommit()
+        {
+            var items = AddItems("a.txt", "b.txt");
+            ISyncConflictsChallenge challenge = null;
+            m_items.ConflictsChallengeHandler = message => challenge = message.getChallenge();
+            ZenvoLinEngine.RaiseNamingConflict(items["a.txt"].getId(), items["b.txt"].getId());
+            Until(() => challenge != null);
+
+            var conflicts = new SyncNamingConflictsViewModel(BehaviorConsultant, challenge);
+            var detail = conflicts.GetItemDetails(conflicts.Items.Single());
+            Assert.Equal(("Ann", "Bob", 10), (detail.ConflictItemCreatedUser, detail.ConflictItemLastModifiedUser, detail.ConflictItemFileSize));
+            Assert.Single(conflicts.GetUnresolvedItems());
+            conflicts.ResolveRenameConflictingItem(detail, "b (2).txt");
+            Assert.Empty(conflicts.Items);
+            Assert.Equal(items["b.txt"].getId(), conflicts.GetResolvedItems().Single().getId());
+            conflicts.CommitConflictResolution();
+            Assert.Equal("b (2).txt", items["b.txt"].getDisplayName().std_str());
+        }
+
+        [Fact]
         public void PickerSelectsByValueAndMatchesBoxedValues()
         {
             var picker = new PickerViewModel();
