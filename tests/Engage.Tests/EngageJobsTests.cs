@@ -334,6 +334,20 @@ namespace Engage.Tests
         }
 
         [Fact]
+        public void QueueNamesTheCancelledItemAndReportsWhenNothingRemains()
+        {
+            var item = AddItems("a.txt")["a.txt"];
+            var queue = new CancellableQueueViewModel();
+            var emptied = 0;
+            queue.NoItemsRemaining += (s, e) => emptied++;
+            queue.AddCancellationToken(item.getId(), null);
+            queue.AddObserver(item.getId(), item);
+            Assert.True(queue.CanQueuedItemComplete(item.getId()));
+            Assert.Equal("a.txt", queue.OnQueuedItemCancel(item.getId()));
+            Assert.Equal((1, false), (emptied, queue.CanQueuedItemComplete(item.getId())));
+        }
+
+        [Fact]
         public void PickerSelectsByValueAndMatchesBoxedValues()
         {
             var picker = new PickerViewModel();
