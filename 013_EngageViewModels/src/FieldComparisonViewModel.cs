@@ -23,7 +23,7 @@ namespace Engage.ViewModels
             // their last read.
             get
             {
-                return m_conflictItem.getIcon().getUrl().std_str();
+                return m_conflictItem.getIcon()?.getUrl().std_str();
             }
         }
 

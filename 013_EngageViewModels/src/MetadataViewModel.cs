@@ -28,7 +28,7 @@ namespace Engage.ViewModels
         public PickerViewModel ContentTypes { get; private set; }
         public ContentTypeViewModel ContentType { get; private set; }
 
-		public string ItemIconPath { get { return m_item.getIcon().getUrl().std_str(); } }
+		public string ItemIconPath { get { return m_item.getIcon()?.getUrl().std_str(); } }
 		public string ItemExtension { get { return m_behaviorConsultant.GetItemExtension(m_item); } }
 		public string ItemLastModifiedUser { get { return m_behaviorConsultant.GetItemModifiedUser(m_item); } }
 		public DateTime ItemModifiedDate { get { return m_behaviorConsultant.GetItemModifiedDate(m_item); } }

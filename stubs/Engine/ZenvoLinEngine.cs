@@ -166,6 +166,25 @@ namespace ZenvoLin
             Notify("Item", "handleSyncConflictsChallenge", Note("getChallenge", challenge));
         }
 
+        /// <summary>
+        /// An item needs its metadata before it can sync: challenges the item observers to choose among
+        /// the given content types (the first is the current one). Resolving keeps the choice as the
+        /// item's metadata.
+        /// </summary>
+        internal static void RaiseMetadataChallenge(int itemId, params string[] contentTypes)
+        {
+            Native item, metadata;
+            lock (Gate)
+            {
+                item = Engine.Items[itemId];
+                var types = contentTypes.Select(name => (object)Note("getName", name, "fields", new List<object>())).ToList();
+                metadata = Note("getItem", item, "getContentType", types[0], "getSupportedContentTypes", types);
+            }
+            var challenge = Note("getChallengeItems", new List<object> { metadata }, "cancel", (Action)(() => { }),
+                "resolve", (Action)(() => { lock (Gate) item["contentType"] = metadata["getContentType"]; }));
+            Notify("Item", "handleItemsMetaDataChallenge", Note("getChallenge", challenge));
+        }
+
         private static Func<object[], object> Resolution(string itemKey)
         {
             return a =>

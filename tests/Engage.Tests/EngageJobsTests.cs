@@ -238,6 +238,25 @@ namespace Engage.Tests
         }
 
         [Fact]
+        public void MetadataChallengeTakesTheChosenContentType()
+        {
+            var item = AddItems("a.txt")["a.txt"];
+            MetadataViewModel metadata = null;
+            m_items.ItemMetadataHandler = list =>
+            {
+                metadata = new MetadataViewModel(list, BehaviorConsultant);
+                metadata.ContentTypes.Selection.Clear();
+                metadata.ContentTypes.SelectByValue(metadata.ContentTypes.Items[1].Value);
+                return true;
+            };
+            var answered = m_items.Take<IItemMetadata>(1).ToTask();
+            ZenvoLinEngine.RaiseMetadataChallenge(item.getId(), "Document", "Invoice");
+            Assert.True(answered.Wait(10000));
+            Assert.Equal(("a.txt", "Invoice", "Invoice"), (metadata.Title, metadata.ContentType.DisplayName, answered.Result.ContentType.getName().std_str()));
+            Assert.Null(metadata.ItemIconPath);
+        }
+
+        [Fact]
         public void ItemWithoutMetadataShowsTheHostsText()
         {
             var detail = new ItemDetailViewModel(this, AddItems("a.txt")["a.txt"]);
