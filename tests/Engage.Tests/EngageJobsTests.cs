@@ -352,6 +352,29 @@ namespace Engage.Tests
             Assert.Equal("b (2).txt", items["b.txt"].getDisplayName().std_str());
         }
 
+        private ContentTypeViewModel Metadata(IItem item)
+        {
+            var got = m_items.Where<IItemMetadata>(m => m.Item.getId() == item.getId()).Take(1).ToTask();
+            BehaviorConsultant.supportsHaveMetaData(item).second.getMetaData();
+            Assert.True(got.Wait(10000));
+            return new ContentTypeViewModel(got.Result.ContentType);
+        }
+
+        [Fact]
+        public void FieldComparisonHighlightsTheFieldsThatDiffer()
+        {
+            var items = AddItems("a.txt", "b.txt");
+            foreach (var (name, title) in new[] { ("a.txt", "Draft"), ("b.txt", "Final") })
+            {
+                ZenvoLinEngine.AddRemoteField(items[name].getId(), "Document", "Title", title);
+                ZenvoLinEngine.AddRemoteField(items[name].getId(), "Document", "Owner", "Ann");
+            }
+            var comparison = new FieldComparisonViewModel(items["b.txt"], Metadata(items["a.txt"]), Metadata(items["b.txt"]), BehaviorConsultant);
+            Assert.Equal(new[] { true, false }, comparison.ConflictFields.ListViewModels.Select(f => f.ShouldHighlightValue));
+            Assert.Equal(new[] { true, false }, comparison.OriginalFields.ListViewModels.Select(f => f.ShouldHighlightValue));
+            Assert.Equal(("b.txt", null, "Bob"), (comparison.ConflictItemName, comparison.ItemIconPath, comparison.ItemLastModifiedUser));
+        }
+
         [Fact]
         public void QueueNamesTheCancelledItemAndReportsWhenNothingRemains()
         {
