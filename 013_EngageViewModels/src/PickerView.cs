@@ -6,11 +6,6 @@ namespace Engage.ViewModels
     /// Defines equality and hashing for PickerItemViewModel. Items that compare equal must return
     /// the same hash.
     /// </summary>
-    public interface IPickerItemComparator
-    {
-        bool CompareItems(PickerItemViewModel a, PickerItemViewModel b);
-        int GetItemHashCode(PickerItemViewModel item);
-    }
 	public class PickerItemCaptionComparator : IPickerItemComparator
 	{
 		public int GetItemHashCode(PickerItemViewModel item)
@@ -33,9 +28,7 @@ namespace Engage.ViewModels
 
 		public bool CompareItems(PickerItemViewModel a, PickerItemViewModel b)
 		{
-			// Values are compared as object references, so two separately boxed ints of 5 are
-			// unequal here, though they hash alike.
-			return a.Value == b.Value;
+			return Equals(a.Value, b.Value);
 		}
 	}
 	/// <summary>

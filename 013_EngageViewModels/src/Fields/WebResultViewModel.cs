@@ -18,7 +18,7 @@ namespace Engage.ViewModels.Fields
             m_webResult = webResult;
             // This can be null, so every setter checks the field before writing.
             m_webRWResult = webResult.getWebRWResult();
-            IsReadOnly = m_webRWResult != null;
+            IsReadOnly = m_webRWResult == null;
         }
 
         public string Url
@@ -109,7 +109,7 @@ namespace Engage.ViewModels.Fields
             SyncStringMap syncStringMap = new SyncStringMap();
             foreach (var pair in dict)
             {
-                syncStringMap[new SyncString(pair.Key)] = new SyncString(pair.Value);
+                syncStringMap.Add(new KeyValuePair<SyncString, SyncString>(new SyncString(pair.Key), new SyncString(pair.Value)));
             }
             return syncStringMap;
         }
