@@ -75,9 +75,9 @@ namespace Notifications.Tests
             var kept = new NotificationTileBase { ShowFor = 0 };
             var timed = new NotificationTileBase { ShowFor = 0.2 };
             var done = new ManualResetEventSlim();
-            timed.Closed += (s, e) => done.Set();
             pane.Add(kept);
             pane.Add(timed);
+            timed.Closed += (s, e) => done.Set();
 
             Assert.True(done.Wait(TimeSpan.FromSeconds(5)));
             Assert.False(timed.IsCancelled);
