@@ -7,7 +7,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Galsarel.Direct.Hermes;
 using Galsarel.Notifications;
-using Galsarel.Notifications.UI;
 using ZenvoLin;
 using ZenvoLin.Client;
 using Engage.ViewModels;
@@ -23,7 +22,6 @@ using System.Windows;
 using System.Windows.Interop;
 using System.Security.Cryptography.X509Certificates;
 using Galsarel.Hermes.Interfaces;
-using Galsarel.Notifications.UI.Views;
 
 namespace Galsarel.Hermes
 {

@@ -115,7 +115,7 @@ namespace Galsarel.Hermes
         public virtual TMetaLink getIcon()
         {
             if (Field != null)
-                return (TMetaLink)Field.getIcon();
+                return Field.getIcon() == null ? null : new TMetaLink(Field.getIcon());
             return m_Icon;
         }
 

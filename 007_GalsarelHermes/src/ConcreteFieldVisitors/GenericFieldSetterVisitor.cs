@@ -22,9 +22,8 @@ namespace Galsarel.Hermes.ConcreteFieldVisitors
 
         public override void visitStringField(IStringField field)
         {
-		    // Only the display name is lowercased, so _fieldName must already be lowercase or
-		    // nothing matches.
-		    if(field.getDisplayName().std_str().ToLowerInvariant() == _fieldName)
+		    // The display name is matched without regard to case.
+		    if(string.Equals(field.getDisplayName().std_str(), _fieldName, StringComparison.OrdinalIgnoreCase))
             {
 			    field.getRWField().setValue(new SyncString(_fieldValue));
             }

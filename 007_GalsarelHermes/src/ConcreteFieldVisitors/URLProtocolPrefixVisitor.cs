@@ -9,8 +9,7 @@ namespace Galsarel.Hermes.ConcreteFieldVisitors
         public override void visitStringField(IStringField field)
         {
             string value = field.getValue().std_str();
-            value = value.ToLower();
-            if (!value.StartsWith("http://") && !value.StartsWith("https://"))
+            if (!value.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !value.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 value = "http://" + value;
             }

@@ -74,7 +74,7 @@ namespace Galsarel.Hermes.ConcreteFieldVisitors
                 {
                     // DateTime.Parse throws on text it cannot read; the empty catch then keeps the
                     // raw display text as the tag data.
-                    DateTime parsedDate = DateTime.Parse(strValue);
+                    DateTime parsedDate = DateTime.Parse(strValue, System.Globalization.CultureInfo.InvariantCulture);
                     parsedDate = parsedDate.ToLocalTime();
                     // "u" gives "2024-03-05 14:30:00Z"; trimming Z leaves "2024-03-05 14:30:00".
                     strValue = parsedDate.ToString("u").TrimEnd(new char[] { 'Z' });

@@ -36,11 +36,12 @@ namespace Galsarel.Hermes.Content
         public bool IsSyncInProgress
         {
             get { return _isSyncInProgress; }
-            // Raises only LastSyncDisplay, the text that depends on this flag. The setters notify
+            // Raises the flag and LastSyncDisplay, the text that depends on it. The setters notify
             // even when the value is unchanged.
             set
             {
                 _isSyncInProgress = value;
+                OnPropertyChanged("IsSyncInProgress");
                 OnPropertyChanged("LastSyncDisplay");
             }
         }

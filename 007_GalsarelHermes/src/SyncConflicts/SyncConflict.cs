@@ -94,8 +94,8 @@ namespace Galsarel.Hermes.SyncConflicts
         {
             m_conflict = conflict;
 
-            m_LocalItem = m_conflict.getOriginalItem() as TItem;
-            m_RemoteItem = m_conflict.getConflictingItem() as TItem;
+            m_LocalItem = (TItem)m_conflict.getOriginalItem();
+            m_RemoteItem = (TItem)m_conflict.getConflictingItem();
 
             // An item whose Field is null also gets -5.
             m_LocalItemId = (m_LocalItem != null) && (m_LocalItem.Field != null) ? m_LocalItem.Field.getId() : -5;
@@ -176,7 +176,7 @@ namespace Galsarel.Hermes.SyncConflicts
             {
                 if ((m_LocalItem == null) && (m_LocalItemId > 0))
                 {
-                    m_LocalItem = HermesManager.Instance.LoadItemById(m_LocalItemId) as TItem;
+                    m_LocalItem = (TItem)HermesManager.Instance.LoadItemById(m_LocalItemId);
                 }
 
                 return m_LocalItem;
@@ -211,7 +211,7 @@ namespace Galsarel.Hermes.SyncConflicts
             {
                 if ((m_RemoteItem == null) && (m_RemoteItemId > 0))
                 {
-                    m_RemoteItem = HermesManager.Instance.LoadItemById(m_RemoteItemId) as TItem;
+                    m_RemoteItem = (TItem)HermesManager.Instance.LoadItemById(m_RemoteItemId);
                 }
 
                 return m_RemoteItem;
@@ -746,7 +746,7 @@ namespace Galsarel.Hermes.SyncConflicts
                     // is.
                     if (!String.IsNullOrEmpty(m_NewName))
                     {
-                        m_conflict.renameOriginalItem(new SyncString(m_NewName));
+                        m_conflict.renameConflictingItem(new SyncString(m_NewName));
                         ret = true;
                     }
                     break;
@@ -754,7 +754,7 @@ namespace Galsarel.Hermes.SyncConflicts
                 case ConflictResolution.RenameLocalItem:
                     if (!String.IsNullOrEmpty(m_NewName))
                     {
-                        m_conflict.renameConflictingItem(new SyncString(m_NewName));
+                        m_conflict.renameOriginalItem(new SyncString(m_NewName));
                         ret = true;
                     }
                     break;

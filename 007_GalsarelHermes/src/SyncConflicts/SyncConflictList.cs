@@ -93,9 +93,10 @@ namespace Galsarel.Hermes.SyncConflicts
 
         public void Add(int key, IEnumerable<SyncConflict> conflicts)
         {
+            // Each conflict is kept under its own ID, as Remove(SyncConflict) finds it.
             foreach (SyncConflict conflict in conflicts)
             {
-                m_conflicts.Add(key, conflict);
+                m_conflicts.Add(conflict.ID, conflict);
                 m_observable.Add(conflict);
 
                 conflict.StateChanged += conflict_StateChanged;
@@ -135,6 +136,8 @@ namespace Galsarel.Hermes.SyncConflicts
 
         public void Clear()
         {
+            foreach (SyncConflict conflict in m_conflicts.Values)
+                conflict.StateChanged -= conflict_StateChanged;
             m_conflicts.Clear();
             m_observable.Clear();
 
@@ -142,6 +145,8 @@ namespace Galsarel.Hermes.SyncConflicts
             {
                 CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
+
+            UpdateStatus();
         }
 
         private void OnPropertyChanged(string property)
