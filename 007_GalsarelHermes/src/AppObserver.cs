@@ -220,7 +220,7 @@ namespace Galsarel.Hermes
 
 
 
-                string desc = e.getDescription();
+                string desc = e.getDescription().std_str();
 
                 // Resolve is called only after all values are set; listeners then see a challenge
                 // that has already been answered.

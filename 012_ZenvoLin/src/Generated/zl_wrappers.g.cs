@@ -421,7 +421,7 @@ public class IItemQuerySort : IDisposable {
       if (swigCPtr.Handle != IntPtr.Zero) { if (swigCMemOwn) { swigCMemOwn = false; ZenvoLinPINVOKE.delete_IItemQuerySort(swigCPtr); } swigCPtr = new HandleRef(null, IntPtr.Zero); }
     }
   }
-  public class SortEntry : IDisposable { private HandleRef swigCPtr; internal SortEntry(IntPtr c, bool o){swigCPtr=new HandleRef(this,c);} internal static HandleRef getCPtr(SortEntry x){return x==null?new HandleRef(null,IntPtr.Zero):x.swigCPtr;} public void Dispose(){} }
+  public class SortEntry : IDisposable { private HandleRef swigCPtr; internal SortEntry(IntPtr c, bool o){swigCPtr=new HandleRef(this,c);} internal static HandleRef getCPtr(SortEntry x){return x==null?new HandleRef(null,IntPtr.Zero):x.swigCPtr;} public void Dispose(){} public IItemProperty property { get { IntPtr cPtr = ZenvoLinPINVOKE.IItemQuerySort_SortEntry_property_get(swigCPtr); return (cPtr == IntPtr.Zero) ? null : new IItemProperty(cPtr, false); } } }
   public static IItemQuerySort SortBy(IItemProperties p, SortOrder o) {
     IntPtr cPtr = ZenvoLinPINVOKE.IItemQuerySort_SortBy((int)p, (int)o);
     IItemQuerySort ret = (cPtr == IntPtr.Zero) ? null : new IItemQuerySort(cPtr, true);
