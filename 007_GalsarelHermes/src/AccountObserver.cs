@@ -456,7 +456,8 @@ namespace Galsarel.Hermes
         }
 
         private static object m_authLock = new object();
-        private static Window _activeAuthWindow = null;
+        // Typed dynamic so that the class loads where no WPF is installed (Mono): it holds the open sign-in Window.
+        private static dynamic _activeAuthWindow = null;
         private const string ADMIN_ACCOUNT_NAME = "Engage Server";
 
         private static IAuthContentType AuthenticationChallengeHandler(IEnumerable<IAuthContentType> authContentTypes, string s, IMetaLink arg3)

@@ -385,7 +385,9 @@ namespace Galsarel.Hermes
 
         #region Conflicts
 
-        public SyncConflictList Conflicts { get; } = new SyncConflictList();
+        // Made on first use: a conflict holds WPF values, so the list can't be made where no WPF is installed (Mono).
+        private readonly Lazy<SyncConflictList> m_conflicts = new Lazy<SyncConflictList>(() => new SyncConflictList());
+        public SyncConflictList Conflicts { get { return m_conflicts.Value; } }
 
         public bool ShowConflictDialog { get; set; }
 

@@ -207,7 +207,7 @@ namespace ZenvoLin
                 var challenge = Note("getContentType", settings,
                     "resolve", (Action)(() => Notify("App", "handleInitializationCompleteNotification", Note("getAppSettings", settings))),
                     "cancel", (Action)(() => Notify("App", "handleInitializationFailedNotification", Note())));
-                Post(observer, "handleSettingsChallenge", Note("getChallenge", challenge));
+                Post(observer, "handleSettingsChallenge", Note("getChallenge", challenge, "getDescription", "Application settings"));
                 return null;
             },
             ["IHermes_shutdown"] = a => { lock (Gate) Engine.Observers.Clear(); return null; },
@@ -283,7 +283,7 @@ namespace ZenvoLin
             },
         };
 
-        private static readonly Regex Method = new Regex(@"^(?<cls>\w+?)_(?<m>[a-zA-Z]+)(?:_get)?(?:__SWIG_\d+)?$");
+        private static readonly Regex Method = new Regex(@"^(?<cls>\w+?)_(?<m>[a-zA-Z][a-zA-Z0-9]*)(?:_get)?(?:__SWIG_\d+)?$");
 
         internal static object Call(string name, Type returnType, object[] args)
         {
