@@ -15,6 +15,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 
 [assembly: InternalsVisibleTo("ZenvoLin.Tests")]
+[assembly: InternalsVisibleTo("Hermes.Tests")]
 
 namespace ZenvoLin
 {
@@ -142,6 +143,14 @@ namespace ZenvoLin
             return Note("getYear", d.Year, "getMonth", d.Month, "getDay", d.Day, "getHour", d.Hour, "getMinute", d.Minute, "getSecond", d.Second);
         }
 
+        /// <summary>A settings field of an account: its writable form is the field itself.</summary>
+        private static Native Field(string name, string kind, object value)
+        {
+            var field = Note("getDisplayName", name, "kind", kind, "getValue", value);
+            field["getRWField"] = field;
+            return field;
+        }
+
         private static Native NewStream(string name, Native account)
         {
             return Note("getId", Engine.NextId(), "getDisplayName", name, "account", account, "isDefaultStream", account != null);
@@ -243,9 +252,29 @@ namespace ZenvoLin
             {
                 var provider = (Native)op["provider"];
                 var account = Note("getId", Engine.NextId(), "getDisplayName", provider["getDisplayName"], "getProvider", provider, "children", new List<object>());
+                account["settings"] = Note("getName", provider["getDisplayName"], "fields", new List<object> { Field("Content Server URL", "String", ""), Field("Transform Configuration", "Bool", false) });
                 account["getDefaultItemStream"] = NewStream((string)provider["getDisplayName"], account);
                 return account;
             }),
+            ["IAccount_setAccountSettings"] = a =>
+            {
+                var account = (Native)Obj(a[0]);
+                var settings = (Native)account["settings"];
+                var challenge = Note("getAccount", account, "getProvider", account["getProvider"], "getProviderContentType", settings,
+                    "resolve", (Action)(() => Notify("Account", "handleSettingsNotification", Note("getAccount", account, "getAccountSettings", settings))),
+                    "cancel", (Action)(() => Notify("Account", "handleSettingsErrorNotification", Note("getAccount", account))));
+                Notify("Account", "handleSettingsChallenge", Note("getChallenge", challenge, "getDescription", "Account settings"));
+                return null;
+            },
+            ["IContentType_visitFields"] = a =>
+            {
+                var visitor = (Director)Obj(a[1]);
+                foreach (Native field in (List<object>)((Native)Obj(a[0]))["fields"])
+                    visitor.Delegates.OfType<Delegate>().FirstOrDefault(x => x.Method.Name == "SwigDirectorMethodvisit" + field["kind"] + "Field")?.DynamicInvoke(Ptr(field));
+                return null;
+            },
+            ["IStringRWField_setValue"] = a => { lock (Gate) ((Native)Obj(a[0]))["getValue"] = Obj(a[1]); return null; },
+            ["IBoolRWField_setValue"] = a => { lock (Gate) ((Native)Obj(a[0]))["getValue"] = a[1]; return null; },
             ["ICanRemoveFrom_IAccount_canRemove__SWIG_1"] = a => Note("id", a[1]),
             ["ICanRemoveFrom_IAccount_remove"] = a => Remove(a, "Account", "getAccountIds", Engine.Accounts,
                 id => Note("getAccountId", id, "getAccount", null, "getErrorMessage", "There is no account with id " + id)),

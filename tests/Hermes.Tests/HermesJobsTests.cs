@@ -1,16 +1,135 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
+using Galsarel.General.Configuration;
+using Galsarel.General.Utilities;
 using Galsarel.Hermes;
+using Galsarel.Hermes.ConcreteFieldVisitors;
 using Xunit;
+using ZenvoLin;
+using ZenvoLin.Client;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Hermes.Tests
 {
+    /// <summary>
+    /// The jobs of 007 through HermesManager and its observers, on the engine's stand-in. The
+    /// manager is one per process, so each test works on accounts of its own.
+    /// </summary>
     public class HermesJobsTests
     {
-        [Fact]
-        public void Starts()
+        private const string EngageUrl = "http://127.0.0.1:8080/engage";
+
+        private class StringFields : IFieldVisitor
         {
-            Assert.True(HermesManager.Instance.Login().Wait(10000));
+            public readonly List<IStringField> Fields = new List<IStringField>();
+            public override void visitStringField(IStringField field) { Fields.Add(field); }
+        }
+
+        private static HermesManager Manager { get { return HermesManager.Instance; } }
+
+        static HermesJobsTests()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "hermes-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
+            Environment.SetEnvironmentVariable("LOCALAPPDATA", folder);
+            LocalSettings.Instance.AddSetting(LocalSettingID.EngageUrl, "EngageServer", EngageUrl);
+            Assert.True(Wait(Manager.Login()));
+        }
+
+        private static T Wait<T>(Task<T> task)
+        {
+            Assert.True(task.Wait(TimeSpan.FromSeconds(10)), "no reply from the engine");
+            return task.Result;
+        }
+
+        /// <summary>The next event whose argument matches, as a task.</summary>
+        private static Task<T> Next<T>(Action<EventHandler<T>> subscribe, Func<T, bool> match)
+        {
+            var reply = new TaskCompletionSource<T>();
+            subscribe((s, e) => { if (match(e)) reply.TrySetResult(e); });
+            return reply.Task;
+        }
+
+        private static IAccount AddAccount(string provider)
+        {
+            var added = Next<IAccountsAddedNotification>(h => Manager.AccountObserver.AddNotification += h,
+                e => e.getAccounts().Any(a => a.getProvider().getDisplayName().std_str() == provider));
+            Manager.Hermes.addAccount(Manager.Hermes.getServiceProviders().First(p => p.getDisplayName().std_str() == provider));
+            return Wait(added).getAccounts().Last(a => a.getProvider().getDisplayName().std_str() == provider);
+        }
+
+        private static IContentType AnsweredSettings(IAccount account)
+        {
+            var answered = Next<IAccountSettingsNotification>(h => Manager.AccountObserver.SettingsNotification += h,
+                e => e.getAccount().getId() == account.getId());
+            account.setAccountSettings();
+            return Wait(answered).getAccountSettings();
+        }
+
+        [Fact]
+        public void StartAnswersTheAppSettingsWithTheSystemKey()
+        {
+            Assert.True(Manager.LastLoginStatus);
+            var complete = Next<IAppInitializationCompleteNotification>(h => Manager.AppObserver.InitializationCompleteNotification += h, e => true);
+            Manager.Hermes.initialize(Manager.AppObserver);
+            Assert.Equal(EnvironmentInfo.SystemIdentifier, Wait(complete).getAppSettings().getKeyBase64().std_str());
+        }
+
+        [Fact]
+        public void AccountsAddedAndRemovedAreRaisedAsEvents()
+        {
+            var account = AddAccount("Dropbox");
+            var removed = Next<IAccountsRemovedNotification>(h => Manager.AccountObserver.RemoveNotification += h,
+                e => e.getAccountIds().Contains(account.getId()));
+            Manager.Hermes.removeAccount(account.getId());
+            Wait(removed);
+        }
+
+        [Fact]
+        public void ContentServerSettingsAreAnsweredFromTheEngageUrl()
+        {
+            var settings = (TContentType)AnsweredSettings(AddAccount("Galsarel Content Server"));
+            var fields = settings.Fields.ToDictionary(f => f.Key, f => f.Value);
+            Assert.Equal(EngageUrl, ((TStringRWField)fields["Content Server URL"]).Value);
+            Assert.True(((TBoolRWField)fields["Transform Configuration"]).Value);
+        }
+
+        [Fact]
+        public void ItemsAndStreamsArriveAsEvents()
+        {
+            var account = AddAccount("Dropbox");
+            var docs = ZenvoLinEngine.AddRemoteItem(account.getId(), 0, "Docs", true, 0, DateTime.Now, DateTime.Now, "a", "a", "http://127.0.0.1/docs");
+            ZenvoLinEngine.AddRemoteItem(account.getId(), docs, "a.txt", false, 3, DateTime.Now, DateTime.Now, "a", "a", "http://127.0.0.1/docs/a.txt");
+
+            var top = Next<IItemsGetItemsNotification>(h => Manager.ItemsObserver.GetItemsNotification += h, e => e.getItems().Any(i => i.getId() == docs));
+            account.getDefaultItemStream().getTopLevelItems();
+            var folder = Wait(top).getItems().Single(i => i.getId() == docs);
+
+            var children = Next<IItemsGetChildrenNotification>(h => Manager.ItemsObserver.GetChildrenNotification += h, e => e.getItem().getId() == docs);
+            Manager.StartGetChildItemsForParent(folder, false);
+            Assert.Equal("a.txt", Wait(children).getChildItems().Single().getDisplayName().std_str());
+
+            var added = Next<IItemStreamsAddedNotification>(h => Manager.ItemStreamsObserver.AddNotification += h, e => true);
+            Assert.Equal("Projects", Wait(Manager.AddStream("Projects")).getDisplayName().std_str());
+            Wait(added);
+        }
+
+        [Fact]
+        public void FieldVisitorsMatchNamesAndKeepTheUrlCase()
+        {
+            var settings = AnsweredSettings(AddAccount("Galsarel Content Server"));
+            settings.visitFields(new GenericFieldSetterVisitor("content server url", "Example.COM/Sites/A"));
+            var strings = new StringFields();
+            settings.visitFields(strings);
+            var url = strings.Fields.Single();
+            Assert.Equal("Example.COM/Sites/A", url.getValue().std_str());
+
+            new URLProtocolPrefixVisitor().visitStringField(url);
+            Assert.Equal("http://Example.COM/Sites/A", url.getValue().std_str());
         }
     }
 }
