@@ -186,6 +186,14 @@ namespace Galsarel.Hermes
                 UndeferLogin(item.getAccount());
         }
 
+        /// <summary>For a root of the content tree, which carries its account's name.</summary>
+        public void UndeferLogin(Galsarel.General.Interfaces.IContentItem root)
+        {
+            if (root != null)
+                lock (m_gate)
+                    DeferredAuthTypes.Remove(root.Name);
+        }
+
         public void UndeferLogins()
         {
             lock (m_gate)
