@@ -69,6 +69,7 @@ namespace Galsarel.General.UI.Controls
             m_vm.SearchTextChanged += new EventHandler<string>(m_vm_SearchTextChanged);
             m_vm.BusyStateChanged += new EventHandler<bool>(m_vm_BusyStateChanged);
             m_vm.SearchStateChanged += new EventHandler<bool>(m_vm_SearchStateChanged);
+            m_vm.PropertyChanged += m_vm_PropertyChanged;
         }
 
         /// <summary>
@@ -679,6 +680,19 @@ namespace Galsarel.General.UI.Controls
             SearchText = e;
         }
 
+        /// <summary>
+        /// The tree's selection and the search box's text go to the view model's commands.
+        /// </summary>
+        private void tvFolders_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            m_vm.SelectedItemChangedCommand.Execute(e);
+        }
+
+        private void txtShowSearch_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            m_vm.SearchTextChangedCommand.Execute(e);
+        }
+
         public void UpdateTree()
         {
             m_vm.BuildTree(true);
@@ -710,6 +724,7 @@ namespace Galsarel.General.UI.Controls
             m_vm.SearchTextChanged -= new EventHandler<string>(m_vm_SearchTextChanged);
             m_vm.BusyStateChanged -= new EventHandler<bool>(m_vm_BusyStateChanged);
             m_vm.SearchStateChanged -= new EventHandler<bool>(m_vm_SearchStateChanged);
+            m_vm.PropertyChanged -= m_vm_PropertyChanged;
 
             m_vm.Release();
         }
