@@ -7,7 +7,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Galsarel.Direct.Hermes;
 using Galsarel.Notifications;
-using Galsarel.Notifications.UI;
 using ZenvoLin;
 using ZenvoLin.Client;
 using Engage.ViewModels;
@@ -23,7 +22,6 @@ using System.Windows;
 using System.Windows.Interop;
 using System.Security.Cryptography.X509Certificates;
 using Galsarel.Hermes.Interfaces;
-using Galsarel.Notifications.UI.Views;
 
 namespace Galsarel.Hermes
 {
@@ -458,7 +456,8 @@ namespace Galsarel.Hermes
         }
 
         private static object m_authLock = new object();
-        private static Window _activeAuthWindow = null;
+        // Typed dynamic so that the class loads where no WPF is installed (Mono): it holds the open sign-in Window.
+        private static dynamic _activeAuthWindow = null;
         private const string ADMIN_ACCOUNT_NAME = "Engage Server";
 
         private static IAuthContentType AuthenticationChallengeHandler(IEnumerable<IAuthContentType> authContentTypes, string s, IMetaLink arg3)
