@@ -117,6 +117,11 @@ namespace Galsarel.Hermes
             link.TryParse(value.ToString());
             Value = link;
         }
+
+        public void setUrl(string url) { Parse(url); }
+
+        /// <summary>Names the link; without a link there is nothing to name.</summary>
+        public void setDisplayName(string displayName) { if (_value != null) { IsChanged |= _value.DisplayName != displayName; _value.DisplayName = displayName; } }
     }
 
     public class TVersionField : TFieldBase
@@ -298,7 +303,7 @@ namespace Galsarel.Hermes
         public void Add(IDateTimeField f) { var rw = f.getRWField(); Add(rw != null ? (TDateTimeRWField)rw : (TDateTimeField)f); }
         public void Add(IMetaLinkField f) { var rw = f.getRWField(); Add(rw != null ? (TMetaLinkRWField)rw : (TMetaLinkField)f); }
         public void Add(IVersionField f) { var rw = f.getRWField(); Add(rw != null ? (TVersionRWField)rw : (TVersionField)f); }
-        public void Add(IChoiceField f) { Add((TChoiceField)f); }
+        public void Add(IChoiceField f) { var rw = f.getRWField(); Add(rw != null ? (TChoiceRWField)rw : (TChoiceField)f); }
     }
 
     /// <summary>A content type by name, with its fields keyed by display name in visit order.</summary>

@@ -12,6 +12,7 @@ using Galsarel.General.Messenger;
 using Galsarel.Diagnostics.Client;
 using Galsarel.Metadata.Interfaces;
 using Galsarel.Metadata.UI;
+using Enums = Galsarel.General.Interfaces.Enums;
 
 namespace Galsarel.Metadata
 {

@@ -201,7 +201,7 @@ namespace Galsarel.Metadata
                 if (this.m_IsNewObject != value)
                 {
                     this.m_IsNewObject = value;
-                    this.OnPropertyChanged("IsNewbject");
+                    this.OnPropertyChanged("IsNewObject");
                 }
             }
         }
@@ -422,7 +422,7 @@ namespace Galsarel.Metadata
             {
                 // Every item is validated, even after one has reported errors, so all items
                 // refresh their field state.
-                var itemVM_hasErrors = itemVM.Validate();
+                var itemVM_hasErrors = !itemVM.Validate();
                 hasErrors |= itemVM_hasErrors;
             }
             // The duplicate file name check runs only when every item passed field validation.

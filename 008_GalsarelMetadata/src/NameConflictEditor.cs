@@ -46,6 +46,7 @@ namespace Galsarel.Metadata
 
                 // Read whichever button closed the dialog, so it can be true even after Cancel.
                 localSaveAction = vm.IsActionSaved;
+                localNewFileName = vm.NewFileName;
 
                 // Only OK yields the chosen option; Cancel or closing the window yields Cancel.
                 if (resultNonGeneric.HasValue && resultNonGeneric.Value)

@@ -18,7 +18,6 @@ namespace Galsarel.Metadata.ContentVM
     using UI.Annotations;
     using Diagnostics.Client;
     using System.Threading.Tasks;
-    using MarkupExtensions;
     using System.Windows;
     using System.Windows.Interop;
     using Galsarel.Metadata.TypeVM;

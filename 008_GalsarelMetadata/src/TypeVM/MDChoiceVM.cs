@@ -540,7 +540,7 @@ namespace Galsarel.Metadata.TypeVM
             int i = 0;
             foreach (string choice in choices)
             {
-                this.Choices.Add(new ChoiceNode(choice.Trim(), isEnabledFlagSet ? mdata.Value.Values[i].IsEnabledForTagging : true), true);
+                this.Choices.Add(new ChoiceNode(choice.Trim(), isEnabledFlagSet ? mdata.Value.Values[i].IsEnabledForTagging : true, new TSetValue() { Id = i, Value = choice.Trim() }), true);
                 i++;
             }
         }

@@ -58,6 +58,8 @@ namespace Galsarel.Metadata.TypeVM
         private void SanitizeURL()
         {
             string str = Value as string;
+            if (string.IsNullOrEmpty(str))
+                return;
             if (!str.StartsWith("http://") && !str.StartsWith("https://"))
                 Value = "http://" + str;
         }

@@ -19,7 +19,7 @@ namespace Galsarel.Metadata.TypeVM
         public override Guid ID { get { return m_id; } }
         
         public MDVersionVM() { }
-        public MDVersionVM(TVersion data) : this() { LoadData(data); }
+        public MDVersionVM(TVersionField data) : this() { LoadData(data); }
         #endregion
 
         /// <summary>

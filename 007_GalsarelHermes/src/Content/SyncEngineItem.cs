@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Galsarel.General.Interfaces;
+using Galsarel.General.Interfaces.Enums;
+using Galsarel.Hermes.Interfaces;
+
+namespace Galsarel.Hermes.Content
+{
+    /// <summary>
+    /// The sync-engine storage of a content item: StoreItemID is the engine item id, StoreItem
+    /// the engine item loaded on first use, ContentTypes the content types the engine offers
+    /// for the item (filled from its metadata notifications).
+    /// </summary>
+    public class SyncEngineItem : ISyncEngineItem
+    {
+        private TItem m_storeItem;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public StorageTypes StorageType { get { return StorageTypes.SyncEngine; } }
+        public Guid ID { get; set; } = Guid.NewGuid();
+        public Guid ParentID { get; set; }
+        public List<string> PathList { get; } = new List<string>();
+        public string Path { get { return string.Join("/", PathList); } }
+        public object StoreItemID { get; set; }
+        public object StoreParentID { get; set; }
+        public bool IsVirtual { get; private set; }
+        public bool IsFolder { get; set; }
+        public bool IsDocument { get; set; }
+        public bool IsReleased { get; private set; }
+        public string Name { get; set; }
+        public bool IsAccount { get; set; }
+        public Guid Account { get; set; }
+        public bool CanUploadTo { get; set; }
+        public bool EverCanUploadTo { get; set; }
+        public bool CanDownloadFrom { get; set; }
+        public bool HasMetadata { get { return ContentTypes.Count > 0; } }
+        public string BaseImageID { get; set; }
+        public ITagCollection MetadataDefaults { get; set; }
+        public MetadataSet ContentTypes { get; } = new MetadataSet();
+
+        /// <summary>
+        /// Loads the engine item by StoreItemID on first use; null when the id is no engine id.
+        /// </summary>
+        public object StoreItem
+        {
+            get
+            {
+                if ((m_storeItem == null || IsReleased) && StoreItemID is int)
+                {
+                    var item = HermesManager.Instance.LoadItemById((int)StoreItemID);
+                    m_storeItem = item == null ? null : (TItem)item;
+                    IsReleased = false;
+                }
+                return m_storeItem;
+            }
+        }
+
+        public void GetMetadataDefaults(object item = null) { }
+
+        public bool AddToStore() { return true; }
+        public bool RemoveFromStore() { return true; }
+        public bool ReplaceInStore() { return true; }
+
+        public void Show() { }
+        public void Hide() { }
+
+        /// <summary>Drops the loaded engine item; the next StoreItem read loads it again.</summary>
+        public void Release(bool force = false)
+        {
+            if (m_storeItem != null)
+                m_storeItem.Dispose();
+            m_storeItem = null;
+            IsReleased = true;
+        }
+
+        public void Restore() { IsReleased = false; }
+
+        public void SetParent(object key) { StoreParentID = key; OnPropertyChanged("StoreParentID"); }
+        public void MakeActual() { IsVirtual = false; }
+        public void MakeVirtual(bool removeFromStore = true) { IsVirtual = true; }
+
+        protected void OnPropertyChanged(string name)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+        }
+    }
+}
