@@ -1,11 +1,8 @@
 #region usings
 
 using Galsarel.General.Configuration;
-using Galsarel.General.Diagnostics;
-using Galsarel.General.Enum;
 using Galsarel.Hermes;
 using System;
-using Galsarel.General.LocalizedResources;
 using Galsarel.General.Messenger;
 using Galsarel.Notifications.Interfaces;
 using Galsarel.Outlook.Interfaces;
@@ -18,18 +15,11 @@ using Control = System.Windows.Forms.Control;
 using TreeViewItem = System.Windows.Controls.TreeViewItem;
 using MessageBox = System.Windows.MessageBox;
 using Galsarel.General.UI.Attributes;
-using Galsarel.General.Collections;
 using Galsarel.General.UI;
 using Galsarel.General.UI.Controls;
 using System.Windows.Threading;
-using Galsarel.Outlook.Interfaces.Models;
-using Galsarel.Outlook.Interfaces.ViewModels.NavigationItems;
-using Galsarel.Outlook.Interfaces.ViewModels.Attachments;
 using Microsoft.Office.Interop.Outlook;
-using Galsarel.Outlook.Interfaces.ViewModels.Profiles;
-using Galsarel.Outlook.Interfaces.ViewModels;
 using Galsarel.Hermes.Interfaces;
-using Galsarel.Outlook.Interfaces.ViewModels.Panes;
 
 #endregion usings
 

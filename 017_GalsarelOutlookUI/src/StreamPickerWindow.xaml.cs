@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Galsarel.General.Collections;
 using Galsarel.General.UI;
 using Galsarel.General.UI.Controls;
 using Galsarel.General.UI.Attributes;

@@ -2,19 +2,15 @@ using Galsarel.General;
 using Galsarel.General.Classes;
 using Galsarel.General.Commands;
 using Galsarel.General.Configuration;
-using Galsarel.General.Content.Common.Interfaces.Managers;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.General.Messenger;
-using Galsarel.General.Services;
 using Galsarel.General.UI.Controls;
 using Galsarel.General.Utilities;
 using Galsarel.Outlook.Interfaces.Enums;
 using Galsarel.Hermes;
 using Galsarel.Hermes.Content;
 using Galsarel.Hermes.Interfaces;
-using Galsarel.Hermes.Proxies;
-using Galsarel.Hermes.Services;
 using ZenvoLin;
 using Galsarel.Diagnostics.Client;
 using System.Collections;
@@ -578,7 +574,7 @@ namespace Galsarel.Outlook.UI.Upload
                              HermesManager.Instance.PushNewLocationDiscoveryUrl(checkItemStringPath);
 
                             // Usually fails the first time we ask for it, but if we follow the mechanism for setting off discovery on an attribute we can be scarily successful.
-                            IItem resolved = fromString.second.getItemFromString(new SyncString(checkItemStringPath));
+                            fromString.second.getItemFromString(new SyncString(checkItemStringPath));
 
                             // Wait for the item to be resolved.
                             for (int i = 0; i < 100; i++)
@@ -795,7 +791,7 @@ namespace Galsarel.Outlook.UI.Upload
                         if (e.IsRoot == true)
                         {
                             // Refresh login status.
-                            HermesManager.Instance.UndeferLogin(e);
+                            HermesManager.Instance.UndeferLogin(item.Field);
                         }
 
                         // The fetch is only started here. Intermediate updates let the tree fill

@@ -6,15 +6,11 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using Brushes = System.Windows.Media.Brushes;
 using Galsarel.General.Configuration;
-using Galsarel.General.LocalizedResources;
 using Galsarel.General.Messenger;
 using Galsarel.Outlook.UI;
 using Galsarel.Outlook.Interfaces;
-using Galsarel.Outlook.Interfaces.Models;
 using System.Windows.Controls;
 using System.Linq;
-using Galsarel.Outlook.Interfaces.ViewModels;
-using Galsarel.Outlook.Interfaces.ViewModels.Panes;
 
 namespace Galsarel.Outlook.UI.Upload
 {
