@@ -186,6 +186,14 @@ namespace Galsarel.Hermes
                 UndeferLogin(item.getAccount());
         }
 
+        /// <summary>For a root of the content tree, which carries its account's name.</summary>
+        public void UndeferLogin(Galsarel.General.Interfaces.IContentItem root)
+        {
+            if (root != null)
+                lock (m_gate)
+                    DeferredAuthTypes.Remove(root.Name);
+        }
+
         public void UndeferLogins()
         {
             lock (m_gate)
@@ -385,7 +393,9 @@ namespace Galsarel.Hermes
 
         #region Conflicts
 
-        public SyncConflictList Conflicts { get; } = new SyncConflictList();
+        // Made on first use: a conflict holds WPF values, so the list can't be made where no WPF is installed (Mono).
+        private readonly Lazy<SyncConflictList> m_conflicts = new Lazy<SyncConflictList>(() => new SyncConflictList());
+        public SyncConflictList Conflicts { get { return m_conflicts.Value; } }
 
         public bool ShowConflictDialog { get; set; }
 
