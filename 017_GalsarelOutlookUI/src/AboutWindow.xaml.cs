@@ -4,37 +4,23 @@ namespace Galsarel.Outlook.UI
 {
     /// <summary>
     /// The About box: the company, the versions, who is signed in and the server or licence line,
-    /// each given as display text by the ribbon.
+    /// each given as display text by the ribbon before the window is shown.
     /// </summary>
     public partial class AboutWindow : Window
     {
         public AboutWindow()
         {
             InitializeComponent();
+            // The texts are set after construction, so the window binds to itself once it shows.
+            Loaded += (sender, e) => DataContext = this;
         }
 
-        public string CompanyName
-        {
-            get { return txtCompanyName.Text; }
-            set { txtCompanyName.Text = value; }
-        }
+        public string CompanyName { get; set; }
 
-        public string Description
-        {
-            get { return txtDescription.Text; }
-            set { txtDescription.Text = value; }
-        }
+        public string Description { get; set; }
 
-        public string UserEmail
-        {
-            get { return txtUserEmail.Text; }
-            set { txtUserEmail.Text = value; }
-        }
+        public string UserEmail { get; set; }
 
-        public string ConsoleUrl
-        {
-            get { return txtConsoleUrl.Text; }
-            set { txtConsoleUrl.Text = value; }
-        }
+        public string ConsoleUrl { get; set; }
     }
 }
