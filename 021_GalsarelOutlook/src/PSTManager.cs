@@ -108,6 +108,55 @@ namespace Galsarel.Outlook
             return null;
         }
         /// <summary>
+        /// Raised when the data file is attached or detached.
+        /// </summary>
+        public event EventHandler OnStatusChanged;
+
+        /// <summary>
+        /// Sets the session and the data file up: an old product's file is taken out, this one is
+        /// attached, moves out of it and deletes into its Deleted Items are watched, and the root
+        /// and system folders are registered.
+        /// </summary>
+        public void Initialize(Microsoft.Office.Interop.Outlook.NameSpace session, string pstFile)
+        {
+            m_session = session;
+            m_pstFile = pstFile;
+            RemovePreviousProductPST();
+            AttachPST();
+            if (m_store == null)
+            {
+                return;
+            }
+            _rootFolder = m_store.GetRootFolder() as Microsoft.Office.Interop.Outlook.Folder;
+            _deletedItemsFolder = m_store.GetDefaultFolder(OlDefaultFolders.olFolderDeletedItems) as Microsoft.Office.Interop.Outlook.Folder;
+            _deletedItems = _deletedItemsFolder.Items;
+            _deletedItems.ItemAdd += DeletedItems_ItemAdd;
+            CreateCoreFolders();
+            HideDefaultGalsarelFoldersInPst();
+        }
+
+        /// <summary>
+        /// The folder shown in the explorer: moves of it and of its items are checked while it is current.
+        /// </summary>
+        public void SetCurrentFolder(Microsoft.Office.Interop.Outlook.MAPIFolder folder)
+        {
+            lock (_currentFolderLock)
+            {
+                if (_currentFolder != null)
+                {
+                    _currentFolder.BeforeFolderMove -= BeforeFolderMove_Handler;
+                    _currentFolder.BeforeItemMove -= BeforeItemMove_Handler;
+                }
+                _currentFolder = folder as Microsoft.Office.Interop.Outlook.Folder;
+                if (_currentFolder != null)
+                {
+                    _currentFolder.BeforeFolderMove += BeforeFolderMove_Handler;
+                    _currentFolder.BeforeItemMove += BeforeItemMove_Handler;
+                }
+            }
+        }
+
+        /// <summary>
         /// Does nothing if a store is already attached. If the new file cannot be found among the
         /// session stores after AddStore, the default store is used, and the root folder is not
         /// renamed.
@@ -132,6 +181,7 @@ namespace Galsarel.Outlook
                         // update store root name
                         m_store.GetRootFolder().Name = LocalSettings.Instance["PSTRootName"].Value;
                     }
+                    OnStatusChanged?.Invoke(this, EventArgs.Empty);
                 }
                 catch (System.Exception e)
                 {
@@ -154,6 +204,7 @@ namespace Galsarel.Outlook
                 {
                     m_session.RemoveStore(rootFolder);
                     m_store = null;
+                    OnStatusChanged?.Invoke(this, EventArgs.Empty);
                 }
             }
         }

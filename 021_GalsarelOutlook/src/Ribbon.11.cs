@@ -13,7 +13,6 @@ using Galsarel.Hermes.Interfaces.Enums;
 using Galsarel.Metadata;
 using Galsarel.Hermes;
 using ZenvoLin;
-using ZenvoLin.Outlook;
 
 namespace Galsarel.Outlook
 {

@@ -10,45 +10,24 @@ using Outlook = Microsoft.Office.Interop.Outlook;
 using Microsoft.Office.Interop.Outlook;
 
 using Galsarel.General;
-using Galsarel.General.Enums;
-using Galsarel.General.Applications;
 using Galsarel.General.Configuration;
 using Galsarel.General.Controls;
-using Galsarel.General.Dialogs;
-using Galsarel.General.Exceptions;
-using Galsarel.General.Extensions;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
-using Galsarel.General.Interfaces.Messenger;
-using Galsarel.General.Interfaces.Requests;
-using Galsarel.General.Interfaces.Responses;
-using Galsarel.General.Interfaces.Results;
-using Galsarel.General.Logging;
 using Galsarel.General.Messenger;
 
 using Galsarel.Direct;
-using Galsarel.Direct.Dialogs;
-using Galsarel.Direct.ItemAdapter;
-using Galsarel.Direct.Controls;
-using Galsarel.Direct.Results;
-using Galsarel.Direct.TaskEngine;
-using Galsarel.Direct.TaskEngine.Requests;
 
 using Galsarel.Hermes;
 using Galsarel.Hermes.Interfaces;
 
 using Galsarel.Hermes.Content;
-using Galsarel.Hermes.Content.Requests;
-using Galsarel.Hermes.Results;
 
-using Galsarel.Outlook.Controls;
-using Galsarel.Outlook.Interfaces.Requests;
-using Galsarel.Outlook.Results;
 
 using Galsarel.Notifications;
 using Galsarel.Notifications.Interfaces;
 using Galsarel.Outlook.Interfaces;
-using Galsarel.Outlook.TaskEngine.Requests;
+using Sync = ZenvoLin;
 
 namespace Galsarel.Outlook
 {
@@ -188,11 +167,11 @@ namespace Galsarel.Outlook
                         // folder the menu was opened on.
                         if (IsAlreadyPinned(folder.EntryID))
                         {
-                            PinMode = PinModeType.PinModeUnpin;
+                            PinMode = PinModeType.Unpin;
                         }
                         else
                         {
-                            PinMode = PinModeType.PinModePin;
+                            PinMode = PinModeType.Pin;
                         }
                         break;
                     case "GoToLocation":

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using Galsarel.Diagnostics.Client;
-using Galsarel.Diagnostics.Client.Interfaces;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
 using Office = Microsoft.Office.Core;
@@ -14,25 +13,17 @@ using Galsarel.General.Content.Attributes;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Configuration;
 using Galsarel.General.Interfaces.Enums;
-using Galsarel.General.LocaleMgmt;
 using Galsarel.General.UI.Classes;
 using Galsarel.General.UI.Controls;
 using Galsarel.General.UI.Views;
 using Galsarel.General.Utilities;
-using Galsarel.General.Views;
 using Galsarel.Hermes;
 using Galsarel.Hermes.Interfaces;
 using Galsarel.Metadata;
-using Galsarel.Outlook.Inbox;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Outlook.Transfers;
 using Galsarel.Outlook.Upload;
-using Galsarel.Outlook.UI.Views;
 using ZenvoLin;
-using Galsarel.General.Views.ResetPassword;
-using Galsarel.Licensing;
-using WebDAVClient.Helpers;
-using Galsarel.Outlook.JIT;
 
 namespace Galsarel.Outlook
 {

@@ -1,19 +1,12 @@
 using Galsarel.Diagnostics.Client;
 using Galsarel.General.Configuration;
-using Galsarel.General.Macs;
 using Galsarel.General.UI;
 using Galsarel.General.Utilities;
 using Galsarel.Hermes;
-using Galsarel.Hermes.Configuration;
-using Galsarel.Metadata.Configuration;
 using Galsarel.Notifications;
 using Galsarel.Notifications.Interfaces;
-using Galsarel.Outlook.Configuration;
-using Galsarel.Outlook.Extension;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Outlook.Interfaces.Enums;
-using Galsarel.Outlook.Macs;
-using Galsarel.Outlook.Metadata;
 using Galsarel.Outlook.Transfers;
 using Galsarel.Outlook.Upload;
 using Microsoft.Office.Core;
@@ -28,18 +21,14 @@ using Galsarel.Outlook.UI;
 using Galsarel.General.Resources;
 using Galsarel.General.UI.Classes;
 using Galsarel.General.UI.Views;
-using Galsarel.Outlook.Metadata.Configuration;
-using Galsarel.Logging;
 using ZenvoLin;
 using Galsarel.Hermes.Interfaces;
-using Galsarel.Outlook.Configuration.Defaults;
 using Galsarel.Notifications.Browser;
-using Galsarel.Logging.Handlers.Proxy;
-using Galsarel.General.Interfaces.Icons;
 using System.Net;
 using System.Linq;
 using Galsarel.Auth;
 using Color = System.Windows.Media.Color;
+using BrowserFeedbackPane = Galsarel.Notifications.Browser.BrowserFeedbackPane;
 
 namespace Galsarel.Outlook
 {
@@ -226,7 +215,7 @@ namespace Galsarel.Outlook
             AboutWindow about = new AboutWindow();
 
             // Branding
-            about.CompanyName = AppSettings.CompanyName;
+            about.CompanyName = Galsarel.General.AppSettings.CompanyName;
             about.Description = string.Format(Strings.Label_AboutVersionOutlook, EnvironmentInfo.OutlookVersion)
                 + System.Environment.NewLine
                 + string.Format(Strings.Label_AboutVersionSyncEngine, EnvironmentInfo.SyncEngineVersion);

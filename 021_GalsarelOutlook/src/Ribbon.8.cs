@@ -15,7 +15,6 @@ namespace Galsarel.Outlook
     using Galsarel.General.Configuration;
     using ZenvoLin;
     using Galsarel.Hermes;
-    using Galsarel.General.Util;
     using Galsarel.General.Resources;
     using Galsarel.Outlook.Upload;
     using Galsarel.General;
@@ -203,7 +202,7 @@ namespace Galsarel.Outlook
                     // returns null and the click handlers do nothing.
                     if (engItem != null)
                     {
-                        IAccount account = engItem.getAccount();
+                        IAccount account = engItem.Field.getAccount();
                         if (account != null)
                         {
                             itemStream = account.getDefaultItemStream();

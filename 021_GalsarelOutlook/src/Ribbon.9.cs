@@ -7,23 +7,17 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
-using Galsarel.General.Interfaces.Objects;
 using Galsarel.General.UI.Controls;
 using Galsarel.Hermes;
 using Galsarel.Notifications;
 using Galsarel.Notifications.Interfaces.Enums;
-using Galsarel.Outlook.Configuration;
 using Galsarel.Outlook.Interfaces.Enums;
-using Galsarel.Outlook.UI.Helpers;
 using Microsoft.Office.Core;
 using Outlook = Microsoft.Office.Interop.Outlook;
-using Galsarel.Outlook.UI.Windows;
 using Galsarel.General.Utilities;
 using Galsarel.Diagnostics.Client;
 using Galsarel.General.Resources;
 using System.Windows.Forms;
-using Galsarel.Outlook.UI.Models;
-using Galsarel.Outlook.Configuration.Accounts;
 using Galsarel.Outlook.Upload;
 
 namespace Galsarel.Outlook

@@ -1,11 +1,7 @@
 using System;
-using Galsarel.General.Helpers;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.Hermes;
 using Galsarel.Hermes.Interfaces;
-using Galsarel.Metadata.UI;
-using Galsarel.Outlook.Exchange;
-using Galsarel.Outlook.Helpers;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Outlook.Interfaces.Enums;
 using Galsarel.Outlook.Transfers;
@@ -16,13 +12,10 @@ using System.Windows.Forms;
 using Galsarel.Notifications.Interfaces;
 using Galsarel.Diagnostics.Client;
 using Galsarel.General;
-using ZenvoLin.Interop;
 using Galsarel.Notifications;
 using Office = Microsoft.Office.Core;
 using OutLook = Microsoft.Office.Interop.Outlook;
 using System.IO.Compression;
-using Galsarel.General.Management;
-using Galsarel.Outlook.ItemEvents;
 
 namespace Galsarel.Outlook
 {

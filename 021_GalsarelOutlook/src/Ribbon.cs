@@ -10,7 +10,6 @@ using Galsarel.Auth;
 using Galsarel.Diagnostics.Client;
 using Galsarel.General;
 using Galsarel.General.Configuration;
-using Galsarel.General.Helpers;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.General.Licensing;
@@ -22,16 +21,12 @@ using Galsarel.Hermes.Interfaces;
 using Galsarel.Notifications;
 using Galsarel.Notifications.Interfaces.Enums;
 using Galsarel.Outlook.Interfaces;
-using Galsarel.Outlook.Properties;
 using Galsarel.Outlook.Transfers;
-using Galsarel.Outlook.Transfers.UploadFile;
+using Galsarel.Outlook.Upload;
 using ZenvoLin;
-using Galsarel.SyncEngine;
 using HostApp = Galsarel.Outlook.Interfaces.HostAddIn;
 using Microsoft.Office.Core;
-using Galsarel.Outlook.DataStore;
 using Galsarel.Hermes.DataViews;
-using Galsarel.Hermes.Extensions;
 using System.Threading.Tasks;
 
 namespace Galsarel.Outlook
@@ -649,7 +644,7 @@ namespace Galsarel.Outlook
                 var item = ((TItem)((SyncEngineItem)contentItem[StorageTypes.Engine]).StoreItem).Field; //This can't fail due to caller previous check of IStoreItem/ISourceItem
                 // While the views for this item are still being prepared, a single disabled
                 // placeholder entry is shown in place of a list that would be incomplete.
-                if (HermesManager.Instance.IsPreparingViews(((IPersistent)((SyncEngineItem)contentItem[StorageTypes.Engine]).StoreItem).Field.getId()))
+                if (HermesManager.Instance.IsPreparingViews(item.getId()))
                 {
                     AddMenuItem(writer, controlId + "-DisabledMessage", Strings.Message_RetrievingViews, Strings.Message_RetrievingViews, controlId, actionTarget, "BLAA", false);
                 }

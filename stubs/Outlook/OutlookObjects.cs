@@ -740,6 +740,8 @@ namespace Outlook.StandIn
         public event ExplorerEvents_10_BeforeItemPasteEventHandler BeforeItemPaste;
         event ExplorerEvents_10_CloseEventHandler ExplorerEvents_10_Event.Close { add => _close += value; remove => _close -= value; }
 
+        public string Caption => _folder == null ? "Outlook" : _folder.Name + " - Outlook";
+
         /// <summary>Switching folder may be cancelled by BeforeFolderSwitch; it clears the selection.</summary>
         public MAPIFolder CurrentFolder
         {

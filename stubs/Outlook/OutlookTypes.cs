@@ -102,6 +102,7 @@ namespace Microsoft.Office.Interop.Outlook
     }
     public interface _Explorer
     {
+        string Caption { get; }
         MAPIFolder CurrentFolder { get; set; }
         dynamic CurrentView { get; set; }
         Selection Selection { get; }

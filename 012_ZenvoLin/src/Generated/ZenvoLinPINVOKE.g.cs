@@ -2112,7 +2112,7 @@ internal partial class ZenvoLinPINVOKE {
   public static void ISyncNamingConflict_overwriteOriginalItem(HandleRef a0) { object[] __a = new object[] {a0.Handle}; ZenvoLinEngine.Call("ISyncNamingConflict_overwriteOriginalItem", typeof(void), __a); }
   public static void delete_ISyncManager(HandleRef a0) { object[] __a = new object[] {a0.Handle}; ZenvoLinEngine.Call("delete_ISyncManager", typeof(void), __a); }
   public static void ISyncManager_clean(HandleRef a0, HandleRef a1) { object[] __a = new object[] {a0.Handle, a1.Handle}; ZenvoLinEngine.Call("ISyncManager_clean", typeof(void), __a); }
-  public static void ISyncManager_startItemSync(HandleRef a0, HandleRef a1) { object[] __a = new object[] {a0.Handle, a1.Handle}; ZenvoLinEngine.Call("ISyncManager_startItemSync", typeof(void), __a); }
+  public static IntPtr ISyncManager_startItemSync(HandleRef a0, HandleRef a1) { object[] __a = new object[] {a0.Handle, a1.Handle}; var __r = ZenvoLinEngine.Call("ISyncManager_startItemSync", typeof(IntPtr), __a);  return (IntPtr)__r; }
   public static IntPtr ISyncManager_startItemRefreshSync(HandleRef a0, HandleRef a1) { object[] __a = new object[] {a0.Handle, a1.Handle}; var __r = ZenvoLinEngine.Call("ISyncManager_startItemRefreshSync", typeof(IntPtr), __a);  return (IntPtr)__r; }
   public static void delete_ISyncAccountNotification(HandleRef a0) { object[] __a = new object[] {a0.Handle}; ZenvoLinEngine.Call("delete_ISyncAccountNotification", typeof(void), __a); }
   public static IntPtr ISyncAccountNotification_getAccount(HandleRef a0) { object[] __a = new object[] {a0.Handle}; var __r = ZenvoLinEngine.Call("ISyncAccountNotification_getAccount", typeof(IntPtr), __a);  return (IntPtr)__r; }

@@ -1790,9 +1790,11 @@ public class ISyncManager : IDisposable {
     ZenvoLinPINVOKE.ISyncManager_clean(swigCPtr, IItem.getCPtr(i));
     if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
   }
-  public virtual void startItemSync(ICanItemSync s) {
-    ZenvoLinPINVOKE.ISyncManager_startItemSync(swigCPtr, ICanItemSync.getCPtr(s));
+  public virtual IOperation startItemSync(ICanItemSync s) {
+    IntPtr cPtr = ZenvoLinPINVOKE.ISyncManager_startItemSync(swigCPtr, ICanItemSync.getCPtr(s));
+    IOperation ret = (cPtr == IntPtr.Zero) ? null : new IOperation(cPtr, true);
     if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
+    return ret;
   }
   public virtual IOperation startItemRefreshSync(ICanItemRefreshSync s) {
     IntPtr cPtr = ZenvoLinPINVOKE.ISyncManager_startItemRefreshSync(swigCPtr, ICanItemRefreshSync.getCPtr(s));

@@ -24,8 +24,6 @@ using Galsarel.Hermes.Interfaces;
 using Galsarel.Outlook.Upload;
 using Galsarel.Outlook.PST;
 using Galsarel.Outlook.UI.Navigation;
-using Galsarel.Outlook.Navigation;
-using Galsarel.Outlook.LoadingIndicator;
 using Galsarel.Outlook.Interfaces.Enums;
 #endregion
 
@@ -33,7 +31,6 @@ namespace Galsarel.Outlook.EventHandlers
 {
     using Microsoft.Office.Interop.Outlook;
     using System.Runtime.CompilerServices;
-    using Galsarel.General.Messenger.Handlers;
 
     public class ExplorerEventHandlers : ExplorerEventHandlerBase
     {

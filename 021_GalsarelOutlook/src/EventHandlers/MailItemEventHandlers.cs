@@ -1,13 +1,10 @@
 using Galsarel.General;
 using Galsarel.General.Interfaces;
 using Galsarel.Hermes;
-using Galsarel.Hermes.OutlookWebApp;
-using Galsarel.Hermes.Utilities;
 
 using Microsoft.Office.Interop.Outlook;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.General.Messenger;
-using OutlookWebAppItem = Galsarel.Hermes.OutlookWebApp.OutlookWebAppItem;
 using Galsarel.Hermes.Content;
 using Galsarel.Diagnostics.Client;
 using Galsarel.General.Interfaces;

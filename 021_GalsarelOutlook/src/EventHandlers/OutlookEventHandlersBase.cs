@@ -75,7 +75,7 @@ namespace Galsarel.Outlook.EventHandlers
                 // Takes the text after the last dot of the runtime type name, e.g.
                 // "Galsarel.Outlook.EventHandlers.DocumentEventHandlers" gives
                 // "DocumentEventHandlers".
-                return GetType().ToString().Split('.').Reverse().First();
+                return Enumerable.Reverse(GetType().ToString().Split('.')).First();
             }
         }
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using Interop.ZENVOLINLib;
 using Microsoft.Win32;
 
 using Galsarel.General.Interfaces;
@@ -12,8 +11,6 @@ using Galsarel.General.Messenger;
 using Galsarel.General.MessengerArgs;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Diagnostics.Client;
-using Galsarel.Outlook.Interfaces.Connections;
-using Galsarel.Outlook.Interfaces.Properties;
 using Galsarel.Outlook.SendPlusFile;
 
 namespace Galsarel.Outlook.PST

@@ -35,7 +35,7 @@ namespace Galsarel.Outlook.SendPlusFile
         public static InspectorWrapper GetWrapperFor(Inspector inspector)
         {
             // CurrentItem is typed as object, so MessageClass is read by late-bound reflection.
-            string messageClass = inspector.CurrentItem.GetType().InvokeMember("MessageClass", BindingFlags.GetProperty, null, inspector.CurrentItem, null);
+            string messageClass = (string)inspector.CurrentItem.GetType().InvokeMember("MessageClass", BindingFlags.GetProperty, null, inspector.CurrentItem, null);
 
             if (messageClass == "IPM.Note")
             {

@@ -93,7 +93,7 @@ namespace Galsarel.Outlook.SendPlusFile
 
             if (wrapper != null)
             {
-                wrapper.Closed += WrapperClosed;
+                wrapper.Closed += sender => WrapperClosed(sender.Id);
                 // Keyed by the wrapper's Id, so wrapping the same inspector again replaces the
                 // entry instead of adding a duplicate. WrapperClosed removes it again.
                 _wrappedInspectors[wrapper.Id] = wrapper;

@@ -3,6 +3,7 @@ using Galsarel.General;
 using Galsarel.General.Configuration;
 using Galsarel.General.Content;
 using Galsarel.General.Interfaces;
+using Galsarel.General.Interfaces.Enums;
 using Galsarel.General.Messenger;
 using Galsarel.General.Resources;
 using Galsarel.General.Utilities;
@@ -16,9 +17,9 @@ using Galsarel.Outlook.Interfaces.Enums;
 using Galsarel.Outlook.PST;
 using Galsarel.Outlook.Upload;
 using Galsarel.Outlook.Utilities;
-using PdfSharp.Drawing;
-using PdfSharp.Pdf;
-using PdfSharp.Pdf.IO;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Pdf;
+using PdfSharpCore.Pdf.IO;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -510,13 +511,13 @@ namespace Galsarel.Outlook.Upload
                 int headerMargin = 10;
                 XGraphics gfx = XGraphics.FromPdfPage(page);
                 gfx.MUH = PdfFontEncoding.Unicode;
-                MigraDoc.DocumentObjectModel.Document docMigra = new MigraDoc.DocumentObjectModel.Document();
+                MigraDocCore.DocumentObjectModel.Document docMigra = new MigraDocCore.DocumentObjectModel.Document();
                 // Add a paragraph to the headerSection
-                MigraDoc.DocumentObjectModel.Paragraph paragraph = docMigra.AddSection().AddParagraph();
-                paragraph.Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Left;
+                MigraDocCore.DocumentObjectModel.Paragraph paragraph = docMigra.AddSection().AddParagraph();
+                paragraph.Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left;
                 paragraph.Format.Font.Name = "Arial";
                 paragraph.Format.Font.Size = headerMargin;
-                paragraph.Format.Font.Color = MigraDoc.DocumentObjectModel.Colors.Black;
+                paragraph.Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Black;
                 int lines = AddLabelledMigraTextFromMetadata(paragraph, metadataDefaults, "From", Galsarel.General.Resources.Strings.PDF_EmailHeader_From);
                 lines += AddLabelledMigraTextFromMetadata(paragraph, metadataDefaults, "Sent", Galsarel.General.Resources.Strings.PDF_EmailHeader_Sent);
                 lines += AddLabelledMigraTextFromMetadata(paragraph, metadataDefaults, "To", Galsarel.General.Resources.Strings.PDF_EmailHeader_To);
@@ -527,7 +528,7 @@ namespace Galsarel.Outlook.Upload
                     page.Height += (lines - headerTopMargin) * headerMargin;
                 }
 
-                MigraDoc.Rendering.DocumentRenderer renderer = new MigraDoc.Rendering.DocumentRenderer(docMigra);
+                MigraDocCore.Rendering.DocumentRenderer renderer = new MigraDocCore.Rendering.DocumentRenderer(docMigra);
                 renderer.PrepareDocument();
                 // The header text is drawn 50 pt in from each side and 15 pt from the top of the
                 // inserted page.
@@ -543,7 +544,7 @@ namespace Galsarel.Outlook.Upload
             }
         }
 
-        private static int AddLabelledMigraTextFromMetadata(MigraDoc.DocumentObjectModel.Paragraph para, ITagCollection metadataDefaults, string tagName, string label)
+        private static int AddLabelledMigraTextFromMetadata(MigraDocCore.DocumentObjectModel.Paragraph para, ITagCollection metadataDefaults, string tagName, string label)
         {
             int lines = 0;
             // A tag that is absent adds neither a label nor a line. A tag whose Data is not a
@@ -551,7 +552,7 @@ namespace Galsarel.Outlook.Upload
             if (metadataDefaults.Contains(tagName))
             {
                 string data = metadataDefaults[tagName].Data as string;
-                para.AddFormattedText(label, MigraDoc.DocumentObjectModel.TextFormat.Bold);
+                para.AddFormattedText(label, MigraDocCore.DocumentObjectModel.TextFormat.Bold);
                 para.AddText(" ");
                 para.AddText(data ?? string.Empty);
                 para.AddLineBreak();

@@ -10,7 +10,6 @@ using Galsarel.Hermes;
 using Galsarel.Hermes.Content;
 using Galsarel.Hermes.Implementation;
 using Galsarel.Hermes.Interfaces;
-using Galsarel.Hermes.Upload;
 using Galsarel.Notifications;
 using Galsarel.Notifications.Interface;
 using Galsarel.Notifications.Interfaces;
@@ -415,7 +414,7 @@ namespace Galsarel.Outlook.Upload
                     var syncItem = destination[StorageTypes.SyncEngine] as SyncEngineItem;
                     // Preparation starts before the tile is shown, so the tile only waits for it
                     // to finish. The false argument is passed through to HermesManager as it is.
-                    HermesManager.Instance.StartPrepareLocationForUpload(((syncItem.StoreItem as TItem).Field as ISyncEngineField), false);
+                    HermesManager.Instance.StartPrepareLocationForUpload((syncItem.StoreItem as TItem).Field, false);
 
                     bool upload = !ShowUnpreparedLocationNotification(destination.Name, syncItem);
                     if (upload)
@@ -669,7 +668,7 @@ namespace Galsarel.Outlook.Upload
             {
                 LoggingManager.Instance.Gesture(new Gesture(Gesture.EngageGesture.AskToPreapreUploadLocation, -1));
                 var seItem = destination[StorageTypes.SyncEngine] as ISyncEngineItem;
-                HermesManager.Instance.StartPrepareLocationForUpload(((seItem.StoreItem as TItem).Field as ISyncEngineField), false);
+                HermesManager.Instance.StartPrepareLocationForUpload((seItem.StoreItem as TItem).Field, false);
                 syncItem.Release(); //Release SyncEngineItem
 
                 bool unprepared = ShowUnpreparedLocationNotification(destination.Name, syncItem);
@@ -711,7 +710,7 @@ namespace Galsarel.Outlook.Upload
             {
                 LoggingManager.Instance.Gesture(new Gesture(Gesture.EngageGesture.AskToPreapreUploadLocation, -1));
                 var seItem = destination[StorageTypes.SyncEngine] as ISyncEngineItem;
-                HermesManager.Instance.StartPrepareLocationForUpload(((seItem.StoreItem as TItem).Field as ISyncEngineField), false);
+                HermesManager.Instance.StartPrepareLocationForUpload((seItem.StoreItem as TItem).Field, false);
                 syncItem.Release(); //Release SyncEngineItem
 
                 bool unprepared = ShowUnpreparedLocationNotification(destination.Name, syncItem);
