@@ -174,7 +174,7 @@ namespace Galsarel.Outlook
                     // narrowed to int. The folder keeps -1 when there is no current folder, no
                     // content entry, or no HermesSync storage, and callers treat -1 as "not
                     // synced".
-                    folderId = (int)((StorageItemBase)item[Galsarel.General.Interfaces.Enums.StorageTypes.HermesSync] as SyncEngineItem).StoreItemID;
+                    folderId = (int)(item[Galsarel.General.Interfaces.Enums.StorageTypes.HermesSync] as SyncEngineItem).StoreItemID;
                 }
             }
 

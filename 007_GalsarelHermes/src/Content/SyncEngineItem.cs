@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Threading.Tasks;
-using Galsarel.General.Content;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.Hermes.Implementation;
@@ -11,50 +11,96 @@ using ZenvoLin;
 namespace Galsarel.Hermes.Content
 {
     /// <summary>
-    /// A content item's copy held by the sync engine: the engine item it wraps and what can be done on it.
+    /// The sync-engine storage of a content item: StoreItemID is the engine item id, StoreItem
+    /// the engine item loaded on first use, ContentTypes the content types the engine offers
+    /// for the item (filled from its metadata notifications).
     /// </summary>
-    public class SyncEngineItem : StorageItemBase, ISyncEngineItem
+    public class SyncEngineItem : ISyncEngineItem
     {
-        public override StorageTypes StorageType { get { return StorageTypes.SyncEngine; } }
+        private TItem m_storeItem;
 
-        /// <summary>
-        /// The engine item; null for the system folders, which the engine does not hold.
-        /// </summary>
-        public TItem StoreItem { get; set; }
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public StorageTypes StorageType { get { return StorageTypes.SyncEngine; } }
+        public Guid ID { get; set; } = Guid.NewGuid();
+        public Guid ParentID { get; set; }
+        public List<string> PathList { get; } = new List<string>();
+        public string Path { get { return string.Join("/", PathList); } }
+        public object StoreItemID { get; set; }
+        public object StoreParentID { get; set; }
+        public bool IsVirtual { get; private set; }
+        public bool IsFolder { get; set; }
+        public bool IsDocument { get; set; }
+        public bool IsReleased { get; private set; }
+        public string Name { get; set; }
+        public bool IsAccount { get; set; }
+        public Guid Account { get; set; }
+        public bool CanUploadTo
+        {
+            get { var item = StoreItem; return item?.Field != null && HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(item.Field).first; }
+        }
 
         public bool IsSubSite
         {
-            get { return StoreItem?.Field != null && !HermesManager.Instance.BehaviorConsultant.everSupportsCanAddItemsTo(StoreItem.Field); }
+            get { var item = StoreItem; return item?.Field != null && !HermesManager.Instance.BehaviorConsultant.everSupportsCanAddItemsTo(item.Field); }
         }
 
         public bool HasWebView { get; set; }
-
-        public override bool IsFolder { get { return StoreItem?.Field == null || StoreItem.CanHaveChildren; } }
-
-        public override bool CanUploadTo
-        {
-            get { return StoreItem?.Field != null && HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(StoreItem.Field).first; }
-        }
-
-        public override bool EverCanUploadTo
-        {
-            get { return StoreItem?.Field != null && HermesManager.Instance.BehaviorConsultant.everSupportsCanAddItemsTo(StoreItem.Field); }
-        }
+        public bool EverCanUploadTo { get; set; }
+        public bool CanDownloadFrom { get; set; }
+        public bool HasMetadata { get { return ContentTypes.Count > 0; } }
+        public string BaseImageID { get; set; }
+        public ITagCollection MetadataDefaults { get; set; }
+        public MetadataSet ContentTypes { get; } = new MetadataSet();
 
         /// <summary>
-        /// Drops the engine item held and loads it again by its id.
+        /// Loads the engine item by StoreItemID on first use; null when the id is no engine id.
         /// </summary>
-        public void ClearStoreItemReference()
+        public TItem StoreItem
         {
-            if (StoreItem != null)
+            get
             {
-                StoreItem = HermesManager.Instance.LoadItemById(StoreItem.Id);
+                if ((m_storeItem == null || IsReleased) && StoreItemID is int)
+                {
+                    var item = HermesManager.Instance.LoadItemById((int)StoreItemID);
+                    m_storeItem = item == null ? null : (TItem)item;
+                    IsReleased = false;
+                }
+                return m_storeItem;
             }
         }
 
-        public bool IsAccount { get; set; }
+        public void GetMetadataDefaults(object item = null) { }
 
-        public Guid Account { get; set; }
+        public bool AddToStore() { return true; }
+        public bool RemoveFromStore() { return true; }
+        public bool ReplaceInStore() { return true; }
+
+        public void Show() { }
+        public void Hide() { }
+
+        /// <summary>Drops the loaded engine item; the next StoreItem read loads it again.</summary>
+        public void Release(bool force = false)
+        {
+            if (m_storeItem != null)
+                m_storeItem.Dispose();
+            m_storeItem = null;
+            IsReleased = true;
+        }
+
+        public void Restore() { IsReleased = false; }
+
+        public void SetParent(object key) { StoreParentID = key; OnPropertyChanged("StoreParentID"); }
+        public void MakeActual() { IsVirtual = false; }
+        public void MakeVirtual(bool removeFromStore = true) { IsVirtual = true; }
+
+        /// <summary>
+        /// Drops an engine item held since before a location was prepared; the next read loads it again.
+        /// </summary>
+        public void ClearStoreItemReference()
+        {
+            Release();
+        }
 
         /// <summary>
         /// One outcome of two kinds: a value or an error.
@@ -86,21 +132,12 @@ namespace Galsarel.Hermes.Content
             public Exception error;
         }
 
-        public Task<IList<Either<AddResult, ItemAddError>>> AddItemsWithResult(UploadItems items, Func<IContentItem, bool, bool, bool?> editMetadata)
-        {
-            return AddItems(items);
-        }
-
-        public Task<IList<Either<AddResult, ItemAddError>>> AddItemsWithResult(UploadItems items, Func<IEnumerable<IContentItem>, bool, bool, bool, bool?> editMetadata)
-        {
-            return AddItems(items);
-        }
-
         /// <summary>
         /// Each file becomes an engine item made from its path and is added to this item.
         /// </summary>
-        private Task<IList<Either<AddResult, ItemAddError>>> AddItems(UploadItems items)
+        public Task<IList<Either<AddResult, ItemAddError>>> AddItemsWithResult(UploadItems items, Func<IEnumerable<IContentItem>, bool, bool, bool, bool?> editMetadata)
         {
+            IItem parent = StoreItem?.Field;
             return Task.Run(() =>
             {
                 IList<Either<AddResult, ItemAddError>> results = new List<Either<AddResult, ItemAddError>>();
@@ -108,7 +145,7 @@ namespace Galsarel.Hermes.Content
                 {
                     try
                     {
-                        SupportsCanAddItemsTo canAdd = HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(StoreItem.Field);
+                        SupportsCanAddItemsTo canAdd = HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(parent);
                         IItem item = HermesManager.Instance.ItemFactory.CreateItemFromPath(new SyncString(uploadItem.FilePath));
                         canAdd.second.addItem(item);
                         results.Add(new Either<AddResult, ItemAddError>(new AddResult { uploadItem = uploadItem, item = item }));
@@ -120,6 +157,11 @@ namespace Galsarel.Hermes.Content
                 }
                 return results;
             });
+        }
+
+        protected void OnPropertyChanged(string name)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
     }
 }

@@ -3,14 +3,11 @@ using Galsarel.General.Interfaces;
 namespace Galsarel.Hermes.Interfaces
 {
     /// <summary>
-    /// A content item's copy held by the sync engine.
+    /// A content item's storage in the sync engine; StoreItem is its engine item (a TItem).
     /// </summary>
     public interface ISyncEngineItem : IStorageItem
     {
-        /// <summary>
-        /// The engine item; null for the system folders, which the engine does not hold.
-        /// </summary>
-        TItem StoreItem { get; set; }
+        TItem StoreItem { get; }
 
         /// <summary>
         /// A subsite is an item that never supports adding items to it.
