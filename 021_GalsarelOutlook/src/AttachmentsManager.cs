@@ -243,7 +243,7 @@ namespace Galsarel.Outlook
 		public void ShowAddAttachmentsError(string title = "", string message = "")
 		{
 			// Invoke blocks the calling worker thread until the pane is shown on the UI thread.
-			Application.Current.Dispatcher.Invoke(() =>
+			Interfaces.HostAddIn.Dispatcher.Invoke(() =>
 			{
 				INotificationTile tile = Dialogs.ErrorMessageDialog(title, message);
 
@@ -341,7 +341,7 @@ namespace Galsarel.Outlook
 			}
 			catch (Exception)
 			{
-				Application.Current.Dispatcher.Invoke(() => Instance.ShowAddAttachmentsError(
+				Interfaces.HostAddIn.Dispatcher.Invoke(() => Instance.ShowAddAttachmentsError(
 					Strings.Title_OpeningSearchResults, Strings.Label_UnableToOpenOutlookSearchResult));
 			}
 		}

@@ -1264,7 +1264,7 @@ namespace Galsarel.Outlook
         /// </summary>
         private void ShowAlertWithoutTryAgainLater(string title, string body)
         {
-            System.Windows.Application.Current.Dispatcher.Invoke(new System.Action(() =>
+            Interfaces.HostAddIn.Dispatcher.Invoke(new System.Action(() =>
             {
                 INotificationTile optionTile = Notifications.Dialogs.ErrorMessageDialogWithoutTryAgainLater(title, body);
                 NotificationManager.Instance.ShowPaneWithTile(PaneType.EnumBaseModal, optionTile);

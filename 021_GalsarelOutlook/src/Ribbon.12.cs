@@ -396,7 +396,7 @@ namespace Galsarel.Outlook
         /// This is async void because it is a ribbon callback, so exceptions not caught here escape
         /// to the caller's synchronisation context rather than to a task.
         /// </summary>
-        private async void SendAttachmentByMailClick(IRibbonControl control)
+        public async void SendAttachmentByMailClick(IRibbonControl control)
         {
             // The flag is set before any work starts and is not reset anywhere in this method.
             HermesManager.Instance.IsSendingAttachments = true;

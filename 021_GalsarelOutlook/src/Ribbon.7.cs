@@ -28,7 +28,6 @@ using System.Net;
 using System.Linq;
 using Galsarel.Auth;
 using Color = System.Windows.Media.Color;
-using BrowserFeedbackPane = Galsarel.Notifications.Browser.BrowserFeedbackPane;
 
 namespace Galsarel.Outlook
 {
@@ -523,7 +522,7 @@ namespace Galsarel.Outlook
             //Callback to Outlookaddin to fire the HandleAddSitesClick logic
             if (AddSitesClick != null)
             {
-                AddSitesClick(this, new EventArgs());
+                AddSitesClick(this, string.Empty);
             }
         }
 

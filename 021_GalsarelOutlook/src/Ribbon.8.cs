@@ -482,8 +482,8 @@ namespace Galsarel.Outlook
                 this._ribbon.InvalidateControl("ButtonCopyFileMailTab_Menu");
                 this._ribbon.InvalidateControl("ButtonCopyFileGalsarelTab");
                 this._ribbon.InvalidateControl("ButtonCopyFileGalsarelTab_Btn");
-                this._ribbon.InvalidateControl("ButtonCopyFileMailTab_Selections");
-                this._ribbon.InvalidateControl("ButtonCopyFileMailTab_Attachments");
+                this._ribbon.InvalidateControl("ButtonCopyFileGalsarelTab_Selections");
+                this._ribbon.InvalidateControl("ButtonCopyFileGalsarelTab_Attachments");
                 this._ribbon.InvalidateControl("ButtonCopyFileGalsarelTab_Menu");
                 this._ribbon.InvalidateControl("ButtonCopyFileExplorerContext");
                 this._ribbon.InvalidateControl("ButtonCopyFileExplorerContext2");

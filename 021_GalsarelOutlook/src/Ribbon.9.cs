@@ -38,7 +38,7 @@ namespace Galsarel.Outlook
         {
             // The comparison is case-insensitive, so "Move", "MOVE" and "move" all select the move
             // icons. Any other value gives the copy icons.
-            bool isMove = (Galsarel.General.Configuration.LocalSettings.Value("UploadMode", null).ToLowerInvariant() == "move");
+            bool isMove = (Galsarel.General.Configuration.LocalSettings.Value("UploadMode", null)?.ToLowerInvariant() == "move");
 
             // Fallback image used when no branch below matches the control id.
             string uri = "pack://application:,,,/Galsarel.General;component/Graphics/png/Default.png";

@@ -39,7 +39,7 @@ namespace Galsarel.Outlook
                 var item = ContentManager.Instance[id];
                 if (item != null)
                 {
-                    var entryID = item as ISyncEngineItem;
+                    var entryID = item[StorageTypes.SyncEngine] as ISyncEngineItem;
                     var syncItem = entryID.StoreItem as TItem;
                     if (syncItem != null)
                     {

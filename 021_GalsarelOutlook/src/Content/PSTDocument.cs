@@ -407,7 +407,7 @@ namespace Galsarel.Outlook.Content
                                 // The final property write and save run on the WPF dispatcher
                                 // thread. Invoke blocks here while m_pstLock and the
                                 // ItemsBeingAdded lock are still held.
-                                Application.Current.Dispatcher.Invoke(new Action(() => {
+                                Interfaces.HostAddIn.Dispatcher.Invoke(new Action(() => {
                                     StoreItem.PropertyAccessor.SetProperty("http://schemas.microsoft.com/mapi/proptag/0x10F4000B", true);       
                                     StoreItem.Save();                                
                                 }));

@@ -1,32 +1,162 @@
 using System.Collections.Generic;
+using Galsarel.General;
 using Galsarel.General.Content;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.Outlook.Interfaces;
 using Folder = Microsoft.Office.Interop.Outlook.Folder;
+using MAPIFolder = Microsoft.Office.Interop.Outlook.MAPIFolder;
 
 namespace Galsarel.Outlook.Content
 {
+    /// <summary>
+    /// Wraps one Outlook folder of the product's data file for a content item. The folder is made
+    /// under its parent's folder (found by StoreParentID) when the content item is added.
+    /// </summary>
     public class PSTFolder : StorageItemBase, IPSTFolder
     {
+        private Folder m_StoreItem;
+
         public override StorageTypes StorageType { get { return StorageTypes.Outlook; } }
+
         public string SourceItemID { get; set; }
+
         public SourceType SourceItemType { get; set; }
-        public Folder StoreItem { get; set; }
+
+        /// <summary>
+        /// Setting a folder records its entry ID as StoreItemID; with event tracking on, the
+        /// folder's events are handled from then on.
+        /// </summary>
+        public Folder StoreItem
+        {
+            get { return m_StoreItem; }
+            set
+            {
+                lock (m_pstLock)
+                {
+                    m_StoreItem = value;
+                    StoreItemID = value?.EntryID;
+                    if (value != null && HostAddIn.TrackEvents)
+                    {
+                        new Galsarel.Outlook.EventHandlers.FolderEventHandlers(value);
+                    }
+                }
+                OnPropertyChanged(nameof(StoreItem));
+            }
+        }
+
+        public override bool IsFolder { get { return true; } }
+
+        public override bool IsReleased { get { return m_StoreItem == null && StoreItemID != null; } }
+
         public bool IsPlaceholderFolder { get; set; }
+
         public bool IsTrimmed { get; private set; }
+
         public bool OverrideTrim { get; set; }
+
         public bool IsPreviewPaneOn { get; set; }
+
         public string HomePage { get; set; }
+
         public bool ShowHomePage { get; set; }
+
         public bool AlwaysShowHomePage { get; set; }
-        public List<IContentItem> ChildFolders { get; } = new List<IContentItem>();
-        public List<IContentItem> ChildDocuments { get; } = new List<IContentItem>();
-        public bool TrimFolder() { return false; }
-        public void RefreshFolderView(bool preserveLink) { }
+
+        public List<IContentItem> ChildFolders
+        {
+            get { return ContentManager.Instance.Contains(ID) ? ContentManager.Instance[ID].ChildFolders : new List<IContentItem>(); }
+        }
+
+        public List<IContentItem> ChildDocuments
+        {
+            get { return ContentManager.Instance.Contains(ID) ? ContentManager.Instance[ID].ChildDocuments : new List<IContentItem>(); }
+        }
+
         public bool IsListeningForChildDocuments { get; set; }
+
         public string ByLink { get; set; }
+
         public string Prefix { get; set; }
+
+        /// <summary>
+        /// A folder under One-time discovery, removed once its upload is done.
+        /// </summary>
         public bool IsOneTimeDiscoveryNode { get; set; }
+
+        /// <summary>
+        /// Nothing is trimmed from the folders here, so there is nothing to report.
+        /// </summary>
+        public bool TrimFolder()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Shows the folder again when it is the explorer's current folder.
+        /// </summary>
+        public void RefreshFolderView(bool preserveLink)
+        {
+            var explorer = HostAddIn.ActiveExplorer;
+            if (m_StoreItem != null && explorer != null && explorer.CurrentFolder != null && explorer.CurrentFolder.EntryID == m_StoreItem.EntryID)
+            {
+                explorer.CurrentFolder = m_StoreItem;
+            }
+        }
+
+        /// <summary>
+        /// The folder is made in the parent's Outlook folder, or the one of that name there is taken.
+        /// </summary>
+        public override bool AddToStore()
+        {
+            lock (m_pstLock)
+            {
+                if (m_StoreItem != null)
+                {
+                    return true;
+                }
+                MAPIFolder parentFolder = null;
+                IContentItem parentItem = null;
+                if (StoreParentID != null && ContentManager.Instance.TryGet(StoreParentID, ref parentItem) && parentItem.Contains(StorageTypes.Outlook))
+                {
+                    parentFolder = (parentItem[StorageTypes.Outlook] as IPSTFolder).StoreItem;
+                }
+                if (parentFolder == null && StoreParentID is string)
+                {
+                    parentFolder = HostAddIn.GetMapiSession().GetFolderFromID((string)StoreParentID);
+                }
+                if (parentFolder == null)
+                {
+                    return false;
+                }
+                MAPIFolder folder = null;
+                foreach (MAPIFolder child in parentFolder.Folders)
+                {
+                    if (child.Name == Name)
+                    {
+                        folder = child;
+                        break;
+                    }
+                }
+                StoreItem = (Folder)(folder ?? parentFolder.Folders.Add(Name));
+                StoreParentID = parentFolder.EntryID;
+            }
+            return true;
+        }
+
+        public override bool RemoveFromStore()
+        {
+            lock (m_pstLock)
+            {
+                var folder = m_StoreItem;
+                if (folder == null)
+                {
+                    return false;
+                }
+                StoreItem = null;
+                folder.Delete();
+            }
+            return true;
+        }
     }
 }

@@ -180,7 +180,7 @@ namespace Galsarel.Outlook.EventHandlers
             {
                 // Invoke is synchronous, so the earlier loading indicator is closed before any
                 // state for the new folder is set up.
-                System.Windows.Application.Current.Dispatcher.Invoke(
+                Interfaces.HostAddIn.Dispatcher.Invoke(
                     new System.Action(
                             () =>
                             {
@@ -266,7 +266,7 @@ namespace Galsarel.Outlook.EventHandlers
                                                 // The loading window is created and shown through
                                                 // the WPF dispatcher because it is a WPF window and
                                                 // this handler may resume away from its thread.
-                                                System.Windows.Application.Current.Dispatcher.Invoke(
+                                                Interfaces.HostAddIn.Dispatcher.Invoke(
                                                     new System.Action(
                                                         () =>
                                                         {

@@ -67,6 +67,23 @@ namespace Galsarel.Outlook.EventHandlers
             }
         }
 
+        /// <summary>
+        /// Moves out of the Inbox and Sent Items reach Folder_BeforeItemMove.
+        /// </summary>
+        protected override void Attach()
+        {
+            m_inbox.BeforeItemMove += Folder_BeforeItemMove;
+            m_sentItems.BeforeItemMove += Folder_BeforeItemMove;
+            base.Attach();
+        }
+
+        protected override void Detach()
+        {
+            m_inbox.BeforeItemMove -= Folder_BeforeItemMove;
+            m_sentItems.BeforeItemMove -= Folder_BeforeItemMove;
+            base.Detach();
+        }
+
         #region Event Handlers
 
         /// <summary>

@@ -34,6 +34,16 @@ namespace Galsarel.Outlook.PST
             get { return m_singleton; }
         }
 
+		private RecoveryManager()
+		{
+			_recoveredItemsList = new Hashtable();
+			_categorizedItemsList = new Hashtable();
+			_skipNextMoveList = new List<string>();
+			_lockSkipNextMoveList = new object();
+			ViewMessenger.Register(ViewTarget.MirrorFolder, MessageHandler, ViewMessage.SET_ID, ViewMessage.CANCEL_UPLOAD_RECOVERY,
+				ViewMessage.CATEGORY_ITEM_COMPLETE, ViewMessage.SET_PARENT_ID);
+		}
+
 		#endregion
 
 		#region Events Methods
@@ -50,10 +60,9 @@ namespace Galsarel.Outlook.PST
                     {
                         string data = e.Data.ToString();
                         // The payload is "left|right"; the guard needs a non-empty left part and
-                        // at least two characters after the bar. Example: "ab|12" passes (divider
-                        // 2, length 5 > 4), while "ab|1" is rejected even though "1" would parse.
+                        // at least one character after the bar. Example: "ab|1" passes.
                         int divider = data.IndexOf("|");
-                        if (divider > 0 && data.Length > divider + 2) 
+                        if (divider > 0 && data.Length > divider + 1) 
                         {
                             string recoveryId = data.Substring(0, divider);
                             int hermesItemId = 0;
@@ -112,7 +121,7 @@ namespace Galsarel.Outlook.PST
                     {
                         string data = e.Data.ToString();
                         int divider = data.IndexOf("|");
-                        if (divider > 0 && data.Length > divider + 2)
+                        if (divider > 0 && data.Length > divider + 1)
                         {
                             int oldId = 0;
                             int newId = 0;

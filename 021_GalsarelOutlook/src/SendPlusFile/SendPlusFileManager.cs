@@ -320,7 +320,7 @@ namespace Galsarel.Outlook.SendPlusFile
                             // Invoke runs the dialog synchronously on the WPF UI thread. That is
                             // why result, destination and itemsForFiling are already set when the
                             // call returns.
-                            System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                            Interfaces.HostAddIn.Dispatcher.Invoke(() =>
                             {
                                 var uploadWindow = new UploadWindow(checklistitems, root, itemType, false, true);
                                 uploadWindow.WindowStartupLocation = WindowStartupLocation.CenterScreen;

@@ -417,7 +417,7 @@ namespace Galsarel.Outlook.Upload
             }
             // The path is returned even when the save failed and was only logged. Callers can get
             // a path to a file that does not exist.
-            return tempFolderPath + "\\" + validSuggestedFilename;
+            return Path.Combine(tempFolderPath, validSuggestedFilename);
         }
 
         public static bool CanSaveAsPdf(object item)
@@ -447,7 +447,7 @@ namespace Galsarel.Outlook.Upload
                 validSuggestedFilename = MakeNextUniqueNameCandidate(validSuggestedFilename);
             }
 
-            var outputFilePath = tempFolderPath + "\\" + validSuggestedFilename;
+            var outputFilePath = Path.Combine(tempFolderPath, validSuggestedFilename);
 
             fileName = validSuggestedFilename;
 
@@ -572,7 +572,7 @@ namespace Galsarel.Outlook.Upload
             // The batch folder is created under the user's temp path in an "UploadTempFiles"
             // subfolder. Reusing an existing folder keeps files from earlier calls with the same
             // name, and the unique-name loop then works around them.
-            var tempFolderPath = Path.GetTempPath() + @"UploadTempFiles\" + directoryName;
+            var tempFolderPath = Path.Combine(Path.GetTempPath(), "UploadTempFiles", directoryName);
             if (!Directory.Exists(tempFolderPath))
             {
                 Directory.CreateDirectory(tempFolderPath);

@@ -45,6 +45,23 @@ namespace Galsarel.Outlook.Upload
             get { return _singleton; }
         }
 
+        /// <summary>
+        /// The upload mode setting (Copy, CopyAsPdf or Move) replaces the default when it is set.
+        /// </summary>
+        private UploadManager()
+        {
+            _pendingUploads = new PendingUploads();
+            m_UploadLock = new object();
+            MaxUploadCount = Galsarel.General.Configuration.LocalSettings.Value<int>("MaxUploads", 50);
+            UploadModeType mode;
+            if (Enum.TryParse(Galsarel.General.Configuration.LocalSettings.Value("UploadMode", null), out mode))
+            {
+                UploadMode = mode;
+            }
+            ViewMessenger.Register(MessageReceived, null, ViewMessage.UploadFolder, ViewMessage.DragDropPstFolderAttempt,
+                ViewMessage.FoldersNeedToBeMovedBackToGalsarel, ViewMessage.UploadFailedDueToPermissions, ViewMessage.PreparingLocationForUploadCompleted);
+        }
+
         public PendingUploads PendingUploads
         {
             get { return _pendingUploads; }
@@ -476,7 +493,7 @@ namespace Galsarel.Outlook.Upload
 
             if (items.Count > 0)
             {
-                Application.Current.Dispatcher.Invoke(() =>
+                Interfaces.HostAddIn.Dispatcher.Invoke(() =>
                         {
                             var win = new Outlook.UI.Upload.UploadWindow(items, root, itemType, includeRoot, showStreams);
                             win.WindowStartupLocation = WindowStartupLocation.CenterScreen;
@@ -781,7 +798,7 @@ namespace Galsarel.Outlook.Upload
         private bool ShowUnpreparedLocationNotification(string locationName, SyncEngineItem seItem)
         {
             bool success = false;
-            Application.Current.Dispatcher.Invoke(() =>
+            Interfaces.HostAddIn.Dispatcher.Invoke(() =>
             {
                 _isCurrentPrepareComplete = false;
 
@@ -847,7 +864,7 @@ namespace Galsarel.Outlook.Upload
 
         private void ShowInvalidLocationNotification(string locationName)
         {
-            Application.Current.Dispatcher.Invoke(() =>
+            Interfaces.HostAddIn.Dispatcher.Invoke(() =>
             {
                 INotificationTile tile = Dialogs.UnsupportedUploadLocationDialog(locationName);
                 NotificationManager.Instance.ShowPaneWithTile(PaneType.Toast, tile);
@@ -861,7 +878,7 @@ namespace Galsarel.Outlook.Upload
         {
             try
             {
-                Application.Current.Dispatcher.Invoke(() =>
+                Interfaces.HostAddIn.Dispatcher.Invoke(() =>
                 {
                     var vm = new ToastWindowVM(itemCount, destination.Name);
                     vm.Host.WindowStartupLocation = WindowStartupLocation.CenterScreen;
@@ -874,7 +891,7 @@ namespace Galsarel.Outlook.Upload
         }
         public void ShowErrorWindow(int itemCount, int maxCount)
         {
-            Application.Current.Dispatcher.Invoke(() =>
+            Interfaces.HostAddIn.Dispatcher.Invoke(() =>
             {
                 INotificationTile tile = Dialogs.UploadExceedingMaxItemsDialog(itemCount, maxCount);
                 NotificationManager.Instance.ShowPaneWithTile(PaneType.Toast, tile);
@@ -883,7 +900,7 @@ namespace Galsarel.Outlook.Upload
 
         private void ShowAlert(string title, string body)
         {
-            Application.Current.Dispatcher.Invoke(() =>
+            Interfaces.HostAddIn.Dispatcher.Invoke(() =>
             {
                 INotificationTile tile = Dialogs.ErrorMessageDialog(title, body);
                 NotificationManager.Instance.ShowPaneWithTile(PaneType.Toast, tile);
@@ -892,7 +909,7 @@ namespace Galsarel.Outlook.Upload
 
         private void ShowAlertWithoutTryAgainLater(string title, string body)
         {
-            Application.Current.Dispatcher.Invoke(() =>
+            Interfaces.HostAddIn.Dispatcher.Invoke(() =>
             {
                 INotificationTile tile = Dialogs.ErrorMessageDialogWithoutTryAgainLater(title, body);
                 NotificationManager.Instance.ShowPaneWithTile(PaneType.Toast, tile);
