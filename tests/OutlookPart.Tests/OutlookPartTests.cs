@@ -1,0 +1,127 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using Galsarel.General;
+using Galsarel.General.Configuration;
+using Galsarel.General.Interfaces.Enums;
+using Galsarel.Outlook;
+using Galsarel.Outlook.EventHandlers;
+using Galsarel.Outlook.Interfaces;
+using Microsoft.Office.Core;
+using Microsoft.Office.Interop.Outlook;
+using Outlook.StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace OutlookPart.Tests
+{
+    /// <summary>
+    /// The Outlook part's jobs over the Outlook stand-in: the ribbon's layouts, the product's data
+    /// file with its system folders, and Outlook's events reaching the handlers.
+    /// </summary>
+    public class OutlookPartTests
+    {
+        static OutlookPartTests()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "outlookpart-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
+            Environment.SetEnvironmentVariable("LOCALAPPDATA", folder);
+        }
+
+        [Theory]
+        [InlineData("Microsoft.Outlook.Explorer", "ProductRibbonTab")]
+        [InlineData("Microsoft.Outlook.Mail.Compose", "ButtonSendPlusFile")]
+        [InlineData("Microsoft.Outlook.Mail.Read", "ButtonCopyAttachments")]
+        public void RibbonGivesEachWindowALayoutWhoseCallbacksItHas(string ribbonId, string controlId)
+        {
+            XDocument layout = XDocument.Parse(new Ribbon().GetCustomUI(ribbonId));
+
+            Assert.Contains(layout.Descendants(), e => (string)e.Attribute("id") == controlId);
+            var callbacks = layout.Descendants().SelectMany(e => e.Attributes())
+                .Where(a => a.Name.LocalName.StartsWith("on") || a.Name.LocalName.StartsWith("get"))
+                .Select(a => a.Value).Distinct().ToList();
+            Assert.NotEmpty(callbacks);
+            foreach (var callback in callbacks)
+            {
+                Assert.True(typeof(Ribbon).GetMethods(BindingFlags.Public | BindingFlags.Instance).Any(m => m.Name == callback), callback);
+            }
+        }
+
+        [Fact]
+        public void ProductDataFileIsAttachedWithItsSystemFoldersAndDetached()
+        {
+            var application = new OutlookApplication();
+            HostAddIn.Initialize(application);
+            LocalSettings.Instance.AddSetting("PSTRootName", "Outlook", "Galsarel");
+            string pstFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pst");
+            int statusChanges = 0;
+            PSTManager.Instance.OnStatusChanged += (s, e) => statusChanges++;
+
+            PSTManager.Instance.Initialize(application.Session, pstFile);
+
+            Store store = application.Session.Stores.Cast<Store>().Single(s => s.FilePath == pstFile);
+            Assert.Equal("Galsarel", store.GetRootFolder().Name);
+            var systemFolders = new[] { PSTManager.Instance.AccountsFolder, PSTManager.Instance.StreamsFolder, PSTManager.Instance.RecoveredItemsFolder, PSTManager.Instance.OneTimeDiscoveryFolder };
+            var engineIds = new[] { -100, -200, -300, -400 };
+            for (int i = 0; i < systemFolders.Length; i++)
+            {
+                Assert.NotNull(systemFolders[i]);
+                Assert.Same(store.GetRootFolder(), systemFolders[i].Parent);
+                Assert.True(PSTManager.Instance.IsInGalsarelPst(systemFolders[i]));
+                Assert.Equal(engineIds[i], ContentManager.Instance[systemFolders[i].EntryID][StorageTypes.SyncEngine].StoreItemID);
+            }
+            // Items in Recovered Items and One-time discovery are hidden from the user.
+            Assert.True(PSTManager.Instance.RecoveredItemsFolder.PropertyAccessor.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x10F4000B"));
+            Assert.False(PSTManager.Instance.IsInGalsarelPst(application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox) as Folder));
+
+            PSTManager.Instance.DetachPST();
+
+            Assert.DoesNotContain(application.Session.Stores.Cast<Store>(), s => s.FilePath == pstFile);
+            Assert.Equal(2, statusChanges);
+        }
+
+        private class RecordingExplorerHandlers : ExplorerEventHandlerBase
+        {
+            public string Events = "";
+            public RecordingExplorerHandlers(Explorer explorer) : base(explorer) { }
+            protected override void Explorer_FolderSwitch() { Events += "switch;"; }
+            protected override void Explorer_SelectionChange() { Events += "selection;"; }
+        }
+
+        private class RecordingFolderHandlers : FolderEventHandlerBase
+        {
+            public string Events = "";
+            public RecordingFolderHandlers(Folder folder) : base(folder) { }
+            protected override void Items_ItemAdd(object Item) { Events += "add:" + GetItemName(Item) + ";"; }
+        }
+
+        [Fact]
+        public void HandlersReceiveOutlooksEventsUntilReleased()
+        {
+            var application = new OutlookApplication();
+            var inbox = (Folder)application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
+            var sent = (Folder)application.Session.GetDefaultFolder(OlDefaultFolders.olFolderSentMail);
+            OutlookExplorer explorer = application.Explorers.Add(inbox);
+            var explorerHandlers = new RecordingExplorerHandlers(explorer);
+            var folderHandlers = new RecordingFolderHandlers(sent);
+            MailItem mail = inbox.Items.Add();
+            mail.Subject = "Report";
+            mail.Save();
+
+            explorer.CurrentFolder = sent;
+            explorer.AddToSelection(mail);
+            ((MailItem)mail.Move(sent)).Subject = "Moved";
+            explorerHandlers.Release();
+            folderHandlers.Release();
+            explorer.CurrentFolder = inbox;
+            ((MailItem)sent.Items[1]).Move(inbox);
+            ((MailItem)inbox.Items[1]).Move(sent);
+
+            Assert.Equal("switch;selection;", explorerHandlers.Events);
+            Assert.Equal("add:Report;", folderHandlers.Events);
+        }
+    }
+}
