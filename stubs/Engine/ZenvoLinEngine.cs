@@ -17,6 +17,7 @@ using System.Threading;
 [assembly: InternalsVisibleTo("ZenvoLin.Tests")]
 [assembly: InternalsVisibleTo("Hermes.Tests")]
 [assembly: InternalsVisibleTo("Engage.Tests")]
+[assembly: InternalsVisibleTo("OutlookPart.Tests")]
 
 namespace ZenvoLin
 {
@@ -455,6 +456,30 @@ namespace ZenvoLin
                 var op = Operation();
                 Notify("Item", "handleGetChildrenByPageNotification", Note("getStream", Obj(a[0]), "getItem", item, "getChildItems", children, "getNextPageCursor", null, "getOperation", op));
                 return op;
+            },
+            ["IHermes_getItemFactory"] = a => Engine.Hermes,
+            ["IItemFactory_LoadItemById"] = a => { lock (Gate) return Engine.Items.TryGetValue((int)a[1], out var item) ? item : null; },
+            // A local file becomes an item of its own, not yet in any folder.
+            ["IItemFactory_CreateItemFromPath"] = a =>
+            {
+                var name = Path.GetFileName((string)Obj(a[1]));
+                return Note("getId", Engine.NextId(), "getDisplayName", name, "getFileName", name, "getFileExtension", Path.GetExtension(name),
+                    "behaviors", new List<string> { "CanHaveFileStats" }, "children", new List<object>(), "getIcon", null, "isOffline", false, "isInherit", false);
+            },
+            // The item joins the folder (the behavior is the folder itself) and the observers are told.
+            ["ICanAddItemsTo_addItem"] = a =>
+            {
+                var folder = (Native)Obj(a[0]);
+                var item = (Native)Obj(a[1]);
+                lock (Gate)
+                {
+                    item["parent"] = folder;
+                    item["getAccount"] = folder["getAccount"];
+                    Engine.Items[(int)item["getId"]] = item;
+                    ((List<object>)folder["children"]).Add(item);
+                }
+                AnnounceRemoteItem((int)item["getId"]);
+                return null;
             },
             ["IItemStream_getChildItems"] = a =>
             {

@@ -2,17 +2,26 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Galsarel.General;
 using Galsarel.General.Configuration;
+using Galsarel.General.Content;
 using Galsarel.General.Interfaces.Enums;
+using Galsarel.Hermes;
+using Galsarel.Hermes.Content;
 using Galsarel.Outlook;
 using Galsarel.Outlook.EventHandlers;
+using Galsarel.Outlook.Content;
 using Galsarel.Outlook.Interfaces;
+using Galsarel.Outlook.Interfaces.Enums;
+using Galsarel.Outlook.Upload;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
 using Outlook.StandIn;
 using Xunit;
+using ZenvoLin;
+using ZenvoLin.Client;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -122,6 +131,48 @@ namespace OutlookPart.Tests
 
             Assert.Equal("switch;selection;", explorerHandlers.Events);
             Assert.Equal("add:Report;", folderHandlers.Events);
+        }
+    
+        [Fact]
+        public void MailCopiedToASyncedFolderIsAddedToItsEngineItem()
+        {
+            var application = new OutlookApplication();
+            HostAddIn.Initialize(application);
+            LocalSettings.Instance.AddSetting("EngageUrl", "EngageServer", "http://127.0.0.1:8080/engage");
+            var manager = HermesManager.Instance;
+            Assert.True(manager.Login().Wait(TimeSpan.FromSeconds(10)));
+            var accountAdded = new TaskCompletionSource<IAccount>();
+            manager.AccountObserver.AddNotification += (s, e) => accountAdded.TrySetResult(e.getAccounts().Last());
+            manager.Hermes.addAccount(manager.Hermes.getServiceProviders().First(p => p.getDisplayName().std_str() == "Dropbox"));
+            Assert.True(accountAdded.Task.Wait(TimeSpan.FromSeconds(10)));
+            int docsId = ZenvoLinEngine.AddRemoteItem(accountAdded.Task.Result.getId(), 0, "Docs", true, 0, DateTime.Now, DateTime.Now, "Ann", "Ann", "https://server.test/Docs");
+            var itemAdded = new TaskCompletionSource<string>();
+            manager.ItemsObserver.AddNotification += (s, e) =>
+            {
+                if (e.getItem().getId() == docsId)
+                    itemAdded.TrySetResult(e.getAddedChildItems().Single().getDisplayName().std_str());
+            };
+            var inbox = (Folder)application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
+            var docs = new ContentItem { Name = "Docs" };
+            docs.Add(new PSTFolder { Name = "Docs", StoreItem = (Folder)inbox.Folders.Add("Docs") });
+            docs.Add(new SyncEngineItem { Name = "Docs", StoreItemID = docsId });
+            MailItem mail = inbox.Items.Add();
+            mail.Subject = "Quarterly report";
+            mail.Save();
+
+            try
+            {
+                UploadManager.Instance.UploadFiles(new[] { mail }, docs, UploadItemType.Email, UploadModeType.Copy);
+            }
+            catch (MissingMethodException)
+            {
+                // Mono's WindowsBase has no Dispatcher.Invoke(Action): the toast shown after the
+                // upload is handed over cannot run here.
+            }
+
+            Assert.True(itemAdded.Task.Wait(TimeSpan.FromSeconds(10)), "the engine got no item");
+            Assert.Contains("Quarterly report", itemAdded.Task.Result);
+            Assert.EndsWith(".msg", itemAdded.Task.Result);
         }
     }
 }
