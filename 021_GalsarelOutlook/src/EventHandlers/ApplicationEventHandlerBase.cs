@@ -64,6 +64,25 @@ namespace Galsarel.Outlook.EventHandlers
         /// </summary>
         protected Microsoft.Office.Interop.Outlook.Application m_application;
 
+        /// <summary>
+        /// Sending and new mail reach the handlers below.
+        /// </summary>
+        protected override void Attach()
+        {
+            ApplicationEvents_11_Event events = m_application;
+            events.ItemSend += Application_ItemSend;
+            events.NewMailEx += Application_NewMailEx;
+            base.Attach();
+        }
+
+        protected override void Detach()
+        {
+            ApplicationEvents_11_Event events = m_application;
+            events.ItemSend -= Application_ItemSend;
+            events.NewMailEx -= Application_NewMailEx;
+            base.Detach();
+        }
+
         #region Outlook Application Event Handlers
 
         /// <summary>

@@ -53,6 +53,26 @@ namespace Galsarel.Outlook.EventHandlers
             }
         }
 
+        protected override void Attach()
+        {
+            Office.ItemEvents_10_Event events = m_mailItem;
+            events.Write += MailItem_Write;
+            events.PropertyChange += MailItem_PropertyChange;
+            events.AttachmentAdd += MailItem_AttachmentAdd;
+            events.BeforeDelete += MailItem_BeforeDelete;
+            base.Attach();
+        }
+
+        protected override void Detach()
+        {
+            Office.ItemEvents_10_Event events = m_mailItem;
+            events.Write -= MailItem_Write;
+            events.PropertyChange -= MailItem_PropertyChange;
+            events.AttachmentAdd -= MailItem_AttachmentAdd;
+            events.BeforeDelete -= MailItem_BeforeDelete;
+            base.Detach();
+        }
+
         #region Event Handlers
         /// <summary>
         /// MailItem.Write event handler
