@@ -45,19 +45,12 @@ namespace Galsarel.Outlook.Upload
             get { return _singleton; }
         }
 
-        /// <summary>
-        /// The upload mode setting (Copy, CopyAsPdf or Move) replaces the default when it is set.
-        /// </summary>
         private UploadManager()
         {
             _pendingUploads = new PendingUploads();
             m_UploadLock = new object();
+            // Falls back to 50 when the local setting is absent, as in SendPlusFileManager.
             MaxUploadCount = Galsarel.General.Configuration.LocalSettings.Value<int>("MaxUploads", 50);
-            UploadModeType mode;
-            if (Enum.TryParse(Galsarel.General.Configuration.LocalSettings.Value("UploadMode", null), out mode))
-            {
-                UploadMode = mode;
-            }
             ViewMessenger.Register(MessageReceived, null, ViewMessage.UploadFolder, ViewMessage.DragDropPstFolderAttempt,
                 ViewMessage.FoldersNeedToBeMovedBackToGalsarel, ViewMessage.UploadFailedDueToPermissions, ViewMessage.PreparingLocationForUploadCompleted);
         }
