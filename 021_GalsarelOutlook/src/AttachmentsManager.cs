@@ -10,19 +10,16 @@ using Microsoft.Office.Interop.Outlook;
 using Galsarel.Direct.SharePoint;
 using Galsarel.Diagnostics.Client;
 using Galsarel.General;
-using Galsarel.General.Helpers;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.General.Messenger;
 using Galsarel.General.MessengerArgs;
 using Galsarel.General.Resources;
-using Galsarel.General.Services;
 using Galsarel.Hermes;
 using Galsarel.Hermes.Interfaces;
 using Galsarel.Notifications;
 using Galsarel.Notifications.Interfaces;
 using Galsarel.Outlook.Interfaces;
-using Galsarel.Outlook.Services;
 using Galsarel.Outlook.Utilities;
 using ZenvoLin;
 using Application = System.Windows.Application;
@@ -246,7 +243,7 @@ namespace Galsarel.Outlook
 		public void ShowAddAttachmentsError(string title = "", string message = "")
 		{
 			// Invoke blocks the calling worker thread until the pane is shown on the UI thread.
-			Application.Current.Dispatcher.Invoke(() =>
+			Interfaces.HostAddIn.Dispatcher.Invoke(() =>
 			{
 				INotificationTile tile = Dialogs.ErrorMessageDialog(title, message);
 
@@ -344,7 +341,7 @@ namespace Galsarel.Outlook
 			}
 			catch (Exception)
 			{
-				Application.Current.Dispatcher.Invoke(() => Instance.ShowAddAttachmentsError(
+				Interfaces.HostAddIn.Dispatcher.Invoke(() => Instance.ShowAddAttachmentsError(
 					Strings.Title_OpeningSearchResults, Strings.Label_UnableToOpenOutlookSearchResult));
 			}
 		}

@@ -15,7 +15,6 @@ namespace Galsarel.Outlook
     using Galsarel.General.Configuration;
     using ZenvoLin;
     using Galsarel.Hermes;
-    using Galsarel.General.Util;
     using Galsarel.General.Resources;
     using Galsarel.Outlook.Upload;
     using Galsarel.General;
@@ -175,7 +174,7 @@ namespace Galsarel.Outlook
                     // narrowed to int. The folder keeps -1 when there is no current folder, no
                     // content entry, or no HermesSync storage, and callers treat -1 as "not
                     // synced".
-                    folderId = (int)((StorageItemBase)item[Galsarel.General.Interfaces.Enums.StorageTypes.HermesSync] as SyncEngineItem).StoreItemID;
+                    folderId = (int)(item[Galsarel.General.Interfaces.Enums.StorageTypes.HermesSync] as SyncEngineItem).StoreItemID;
                 }
             }
 
@@ -203,7 +202,7 @@ namespace Galsarel.Outlook
                     // returns null and the click handlers do nothing.
                     if (engItem != null)
                     {
-                        IAccount account = engItem.getAccount();
+                        IAccount account = engItem.Field.getAccount();
                         if (account != null)
                         {
                             itemStream = account.getDefaultItemStream();
@@ -483,8 +482,8 @@ namespace Galsarel.Outlook
                 this._ribbon.InvalidateControl("ButtonCopyFileMailTab_Menu");
                 this._ribbon.InvalidateControl("ButtonCopyFileGalsarelTab");
                 this._ribbon.InvalidateControl("ButtonCopyFileGalsarelTab_Btn");
-                this._ribbon.InvalidateControl("ButtonCopyFileMailTab_Selections");
-                this._ribbon.InvalidateControl("ButtonCopyFileMailTab_Attachments");
+                this._ribbon.InvalidateControl("ButtonCopyFileGalsarelTab_Selections");
+                this._ribbon.InvalidateControl("ButtonCopyFileGalsarelTab_Attachments");
                 this._ribbon.InvalidateControl("ButtonCopyFileGalsarelTab_Menu");
                 this._ribbon.InvalidateControl("ButtonCopyFileExplorerContext");
                 this._ribbon.InvalidateControl("ButtonCopyFileExplorerContext2");

@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Threading.Tasks;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
+using Galsarel.Hermes.Implementation;
 using Galsarel.Hermes.Interfaces;
+using ZenvoLin;
 
 namespace Galsarel.Hermes.Content
 {
@@ -32,7 +35,17 @@ namespace Galsarel.Hermes.Content
         public string Name { get; set; }
         public bool IsAccount { get; set; }
         public Guid Account { get; set; }
-        public bool CanUploadTo { get; set; }
+        public bool CanUploadTo
+        {
+            get { var item = StoreItem; return item?.Field != null && HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(item.Field).first; }
+        }
+
+        public bool IsSubSite
+        {
+            get { var item = StoreItem; return item?.Field != null && !HermesManager.Instance.BehaviorConsultant.everSupportsCanAddItemsTo(item.Field); }
+        }
+
+        public bool HasWebView { get; set; }
         public bool EverCanUploadTo { get; set; }
         public bool CanDownloadFrom { get; set; }
         public bool HasMetadata { get { return ContentTypes.Count > 0; } }
@@ -43,7 +56,7 @@ namespace Galsarel.Hermes.Content
         /// <summary>
         /// Loads the engine item by StoreItemID on first use; null when the id is no engine id.
         /// </summary>
-        public object StoreItem
+        public TItem StoreItem
         {
             get
             {
@@ -80,6 +93,71 @@ namespace Galsarel.Hermes.Content
         public void SetParent(object key) { StoreParentID = key; OnPropertyChanged("StoreParentID"); }
         public void MakeActual() { IsVirtual = false; }
         public void MakeVirtual(bool removeFromStore = true) { IsVirtual = true; }
+
+        /// <summary>
+        /// Drops an engine item held since before a location was prepared; the next read loads it again.
+        /// </summary>
+        public void ClearStoreItemReference()
+        {
+            Release();
+        }
+
+        /// <summary>
+        /// One outcome of two kinds: a value or an error.
+        /// </summary>
+        public class Either<TLeft, TRight>
+        {
+            private readonly TLeft m_left;
+            private readonly TRight m_right;
+            private readonly bool m_isLeft;
+
+            public Either(TLeft left) { m_left = left; m_isLeft = true; }
+            public Either(TRight right) { m_right = right; }
+
+            public void DoEither<L, R>(Action<TLeft> onLeft, Action<TRight> onRight)
+            {
+                if (m_isLeft) onLeft(m_left); else onRight(m_right);
+            }
+        }
+
+        public class AddResult
+        {
+            public IUploadItem uploadItem;
+            public IItem item;
+        }
+
+        public class ItemAddError
+        {
+            public IUploadItem uploadItem;
+            public Exception error;
+        }
+
+        /// <summary>
+        /// Each file becomes an engine item made from its path and is added to this item.
+        /// </summary>
+        public Task<IList<Either<AddResult, ItemAddError>>> AddItemsWithResult(UploadItems items, Func<IEnumerable<IContentItem>, bool, bool, bool, bool?> editMetadata)
+        {
+            IItem parent = StoreItem?.Field;
+            return Task.Run(() =>
+            {
+                IList<Either<AddResult, ItemAddError>> results = new List<Either<AddResult, ItemAddError>>();
+                foreach (IUploadItem uploadItem in items)
+                {
+                    try
+                    {
+                        SupportsCanAddItemsTo canAdd = HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(parent);
+                        IItem item = HermesManager.Instance.ItemFactory.CreateItemFromPath(new SyncString(uploadItem.FilePath));
+                        canAdd.second.addItem(item);
+                        results.Add(new Either<AddResult, ItemAddError>(new AddResult { uploadItem = uploadItem, item = item }));
+                    }
+                    catch (Exception ex)
+                    {
+                        results.Add(new Either<AddResult, ItemAddError>(new ItemAddError { uploadItem = uploadItem, error = ex }));
+                    }
+                }
+                return results;
+            });
+        }
 
         protected void OnPropertyChanged(string name)
         {

@@ -7,6 +7,13 @@ namespace Galsarel.Hermes.Interfaces
     /// </summary>
     public interface ISyncEngineItem : IStorageItem
     {
-        object StoreItem { get; }
+        TItem StoreItem { get; }
+
+        /// <summary>
+        /// A subsite is an item that never supports adding items to it.
+        /// </summary>
+        bool IsSubSite { get; }
+
+        bool HasWebView { get; set; }
     }
 }
