@@ -1,8 +1,6 @@
-using Galsarel.DataObjects;
 using Galsarel.Diagnostics.Client;
 using Galsarel.General;
 using Galsarel.General.Configuration;
-using Galsarel.General.Content;
 using Galsarel.General.Content.Attributes;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;

@@ -10,20 +10,10 @@ using System.Windows.Forms;
 using Galsarel.General.UI;
 using Galsarel.General;
 using Galsarel.General.Utilities;
-using Galsarel.AddIn.Ribbons;
-using Galsarel.ShareDrafts;
-using Galsarel.ShareDrafts.Interfaces;
-using Galsarel.ShareDrafts.Events;
 using Galsarel.Hermes.Interfaces;
 using Galsarel.Hermes;
-using Galsarel.Hermes.Interfaces.CollectionManager;
-using Galsarel.Hermes.CollectionManager;
-using Galsarel.Hermes.SyncEngine;
-using Galsarel.Hermes.SyncEngine.Interfaces;
-using Galsarel.Hermes.Quarantine.Interfaces;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Outlook.Interfaces.Enums;
-using Galsarel.Outlook.UI.Quarantine;
 using Galsarel.Outlook.EventHandlers;
 using Galsarel.Notifications;
 using Galsarel.Notifications.Interface;
@@ -35,12 +25,7 @@ using Galsarel.General.Interfaces;
 using Galsarel.General.Configuration;
 
 using Galsarel.Outlook;
-using Galsarel.NativeMailBrowser;
 using Galsarel.Diagnostics.Client;
-using Galsarel.Hermes.CollectionManager.Commands;
-using Engage.Common.Helpers;
-using Galsarel.General.Interfaces.SyncEngine;
-using Galsarel.Outlook.Services;
 
 namespace Galsarel.AddIn
 {

@@ -5,25 +5,14 @@ using Galsarel.General;
 using Galsarel.General.Configuration;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Messenger;
-using Galsarel.General.Controls.Dialogs;
-using Galsarel.General.UI.Dialogs;
-using Galsarel.General.Util;
 using Galsarel.General.Resources;
 using Galsarel.General.Interfaces.Enums;
-using Galsarel.Outlook.UI.Dialogs;
 using Galsarel.Outlook.Interfaces.Enums;
-using Galsarel.Hermes.Client.Messages;
-using Galsarel.Hermes.Client;
 using Galsarel.Hermes.Content;
 using Galsarel.Diagnostics.Client;
 using Galsarel.Outlook.Content;
-using Galsarel.Hermes.Engine.Dialogs;
-using Galsarel.Hermes.Messages;
-using Galsarel.Hermes.Controls;
 using Hermes = Galsarel.Hermes.Client;
-using Galsarel.Outlook.Dialogs;
 using System.Web.Script.Serialization;
-using Galsarel.General.Web.Auth;
 
 namespace Galsarel.AddIn
 {

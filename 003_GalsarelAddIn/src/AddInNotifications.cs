@@ -10,7 +10,6 @@ using Galsarel.Notifications.Interfaces;
 using Galsarel.Notifications.UI;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Outlook.Interfaces.Enums;
-using Galsarel.Outlook.Panes;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

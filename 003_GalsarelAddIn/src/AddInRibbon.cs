@@ -1,15 +1,9 @@
 using Galsarel.Diagnostics.Client;
 using Galsarel.Direct.Hermes;
 using Galsarel.Direct.SharePoint;
-using Galsarel.Engage.ViewModels.Transfer;
 using Galsarel.General.Configuration;
 using Galsarel.General.Configuration.UI;
-using Galsarel.General.Content;
 using Galsarel.General.Content.Attributes;
-using Galsarel.General.Content.Managers;
-using Galsarel.General.ContentManagement;
-using Galsarel.General.DataTransferObjects.Sync;
-using Galsarel.General.Events.Navigation;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.General.Messenger;
 using Galsarel.General.MessengerArgs;
@@ -17,8 +11,6 @@ using Galsarel.General.Resources;
 using Galsarel.General.UI.Classes;
 using Galsarel.General.UI.Views;
 using Galsarel.Hermes;
-using Galsarel.Hermes.TransferDefinitions;
-using Galsarel.Hermes.TransferDefinitions.TransferConfiguration;
 using Galsarel.Notifications;
 using Galsarel.Notifications.Interfaces;
 using Galsarel.Notifications.Interfaces.Enums;
@@ -37,16 +29,10 @@ using System.Linq;
 using System.Windows;
 using Galsarel.Outlook.UI;
 using Galsarel.Outlook.Interfaces;
-using Galsarel.General.Content.BusinessObjects;
-using Galsarel.Engage.ViewModels;
-using Galsarel.Diagnostics.Client.Contracts;
 using System.Linq.Expressions;
-using Galsarel.General.Account;
 using System.Web;
 using Constants = Microsoft.Office.Interop.Outlook.Constants;
-using Galsarel.General.Enums;
 using Galsarel.Metadata;
-using Galsarel.General.Diagnostics.DataTransferObjects;
 namespace Galsarel.AddIn
 {
     //===========================================================================

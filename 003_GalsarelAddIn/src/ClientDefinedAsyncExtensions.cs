@@ -15,7 +15,7 @@ namespace Galsarel.AddIn
         {
             // Subscribe before calling getAllLocations so a reply cannot arrive before anyone
             // listens; Take(1) completes on the first reply.
-            Task<ILocationsGet> awaitableSubscription = streamObservable.Take(1).ToTask<ILocationsGet>();
+            Task<ILocationsGet> awaitableSubscription = streamObservable.Take<ILocationsGet>(1).ToTask<ILocationsGet>();
 
             stream.getAllLocations();
 

@@ -5,6 +5,7 @@ using System;
 using Galsarel.Diagnostics.Client;
 using Galsarel.Hermes;
 using ZenvoLin;
+using Galsarel.General;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Configuration;
 

@@ -10,7 +10,6 @@ using Galsarel.General.Content.Attributes;
 using Galsarel.Outlook.Content;
 using Galsarel.Outlook.Interfaces;
 using Microsoft.Office.Interop.Outlook;
-using Galsarel.General.Content;
 
 namespace Galsarel.AddIn
 {

@@ -10,7 +10,6 @@ using Galsarel.Hermes.Interfaces;
 using Galsarel.Outlook.Content;
 using Galsarel.Outlook.Interfaces;
 using System.Collections.Generic;
-using Galsarel.General.Content;
 using Galsarel.General.Configuration;
 using Galsarel.General.Resources;
 using Galsarel.General.Interfaces.Enums;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Galsarel.Hermes;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Utilities;
-using Galsarel.General.Content;
 using Galsarel.Outlook.Upload;
 using Galsarel.Diagnostics.Client;
 namespace Galsarel.AddIn

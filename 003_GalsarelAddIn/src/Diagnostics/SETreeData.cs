@@ -6,6 +6,7 @@ using Galsarel.General.Interfaces.Enums;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Hermes.Interfaces;
 using Galsarel.General.Utilities;
+using Galsarel.General.Resources;
 
 namespace Galsarel.AddIn.Diagnostics
 {

@@ -1,4 +1,3 @@
-using Galsarel.AddIn.Models;
 using Galsarel.Diagnostics.Client;
 using Galsarel.Hermes;
 using ZenvoLin;
