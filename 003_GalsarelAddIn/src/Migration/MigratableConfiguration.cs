@@ -39,12 +39,11 @@ namespace Galsarel.AddIn.Migration
         public void RemoveFolderLocation(string url) { RemoveFromStringList(_folderLocations, url); }
 
         /// <summary>
-        /// True when there are no sites and no favorite locations; folder locations do not affect
-        /// the result.
+        /// True when there are no sites, no favorite locations and no folder locations.
         /// </summary>
         public bool IsEmpty()
         {
-            return _sites.Count <= 0 & _favoriteLocations.Count <= 0;
+            return _sites.Count <= 0 & _favoriteLocations.Count <= 0 & _folderLocations.Count <= 0;
         }
  
         private void AddUniqueToStringList(List<string> list, string s)

@@ -1,0 +1,95 @@
+using System;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using Galsarel.AddIn.Configuration;
+using Galsarel.AddIn.Migration;
+using Galsarel.General;
+using Galsarel.General.Content.Attributes;
+using General.Tests;
+using Xunit;
+
+namespace AddIn.Tests
+{
+    /// <summary>A working folder of its own: %LOCALAPPDATA% and AppSettings.WorkingFolder follow XDG_DATA_HOME under Mono.</summary>
+    public class AddInFolder : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "addin-tests-" + Guid.NewGuid().ToString("N"));
+
+        public AddInFolder()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Folder);
+            Directory.CreateDirectory(AppSettings.WorkingFolder);
+        }
+
+        public void Dispose()
+        {
+            SQLiteConnection.ClearAllPools();
+            Directory.Delete(Folder, true);
+        }
+    }
+
+    [Collection("working folder")]
+    public class AddInTests
+    {
+        private const string Sites = "<QuasadexSites><Site><Url>http://127.0.0.1/sites/a/</Url><Title>A</Title></Site><Site><Url>http://127.0.0.1/sites/b</Url></Site></QuasadexSites>";
+
+        [Fact]
+        public void ExportSitesWritesEachAccountWithItsEngineUrl()
+        {
+            using (var folder = new AddInFolder())
+            {
+                using (var conn = new SQLiteConnection("Data Source=" + Path.Combine(AppSettings.WorkingFolder, "data.db")))
+                {
+                    conn.Open();
+                    new SQLiteCommand("create table account(pk integer primary key, rootitemid integer);"
+                        + "create table DynamicFieldInstance(FieldTargetId integer, FieldDisplayName text, StringValue text);"
+                        + "insert into account values (3, 30);"
+                        + "insert into DynamicFieldInstance values (30, 'remote_url', 'http://127.0.0.1/sites/team');", conn).ExecuteNonQuery();
+                }
+                var site = new TestItem { Name = "Team" };
+                site.Attributes.Add(new AccountAttribute { SyncEngineID = 3 });
+                var builtIn = new TestItem { Name = "Engage Server" };
+                builtIn.Attributes.Add(new AccountAttribute { SyncEngineID = 1 });
+                ContentManager.Instance.Add(site);
+                ContentManager.Instance.Add(builtIn);
+                try
+                {
+                    string path = Path.Combine(folder.Folder, "out", "Sites.xml");
+                    typeof(XmlSiteConfig).Assembly.GetType("Galsarel.AddIn.Configuration.SiteExport").GetMethod("ExportSites").Invoke(null, new object[] { path });
+
+                    var written = XmlSiteConfig.Read(path).Sites.Single();
+                    Assert.Equal("Team", written.Title);
+                    Assert.Equal("http://127.0.0.1/sites/team", written.Url);
+                }
+                finally
+                {
+                    ContentManager.Instance.Remove(site.ID);
+                    ContentManager.Instance.Remove(builtIn.ID);
+                }
+            }
+        }
+
+        [Fact]
+        public void XmlConfigurationDroppedInTheImportFolderIsReadThenMovedToHistory()
+        {
+            using (var folder = new AddInFolder())
+            {
+                // MaitakeXmlConfigManager is internal to the add-in: its public members are reached by name.
+                var type = typeof(MigratableConfiguration).Assembly.GetType("Galsarel.AddIn.Migration.MaitakeXmlConfigManager");
+                object xml = type.GetProperty("Instance").GetValue(null);
+                Func<string, object> call = name => type.GetMethod(name).Invoke(xml, name == "CreateImportFolder" ? null : new object[] { null });
+                string import = (string)type.GetField("ConfigImportPath").GetValue(xml);
+                call("CreateImportFolder");
+                File.WriteAllText(Path.Combine(import, "Sites.xml"), Sites);
+
+                Assert.True((bool)call("HasImportsPending"));
+                Assert.Equal(new[] { "http://127.0.0.1/sites/a/", "http://127.0.0.1/sites/b" }, call("GetAccountUrls"));
+                Assert.Equal(1, call("MoveXmlToHistory"));
+
+                Assert.False((bool)call("HasImportsPending"));
+                Assert.Single(Directory.GetFiles(Path.Combine(import, "History"), "Sites.xml", SearchOption.AllDirectories));
+            }
+        }
+    }
+}
