@@ -96,6 +96,7 @@ namespace Galsarel.AddIn
             // method is async void, any exception after this point is not reported back to the
             // caller.
             await System.Threading.Tasks.Task.WhenAll(AddInServiceFactory.Instance.GetHermesManagerInstanceAsync());
+            SyncEngineManager.Instance.Connect();
             m_syncEngineCM.Initialize(AddInServiceFactory.Instance.CheckForValidCECPolicies);
 
             // Note: this needs to be done before the menu is setup b/c the menu needs
@@ -216,6 +217,7 @@ namespace Galsarel.AddIn
             HermesManager.Instance.UiManager.SyncActions = m_syncActions;
             HermesManager.Instance.UiManager.SyncConflicts = m_syncConflicts;
             HermesManager.Instance.SetupNotificationManager();
+            m_notification.SetupSyncPanel();
 
             Application.DoEvents();
 
@@ -252,6 +254,11 @@ namespace Galsarel.AddIn
                  () => AddInServiceFactory.Instance.Dispatcher.Invoke(() => AddInServiceFactory.Instance.AttachmentManager?.RefreshSyncStatus(Outlook.SelectedItems, Outlook.SelectedMailtItems))));
             }
 
+            // Sign in, then load the accounts and streams the observers mirror into the content tree.
+            await SyncEngineManager.Instance.Startup();
+            SyncEngineManager.Instance.GetAccounts();
+            SyncEngineManager.Instance.GetStreams();
+
             var restClient = AddInServiceFactory.Instance.HermesManager.RESTClient;
             // Capability and subscription status are fetched before the library service instances
             // are invalidated, so the instances rebuilt afterwards can see the new values.
@@ -264,13 +271,12 @@ namespace Galsarel.AddIn
         private void EnableOutlookRoamingFolderHomepages()
         {
 
-            // int.Parse throws if the version string is not numeric. That throw happens before the
-            // try block, so it escapes this method and aborts Startup.
-            int outlookMajorVersion = int.Parse(EnvironmentInfo.OutlookMajorVersion);
             using (Microsoft.Win32.RegistryKey outlookRegHive = Microsoft.Win32.Registry.CurrentUser)
             {
                 try
                 {
+                    // A version string that is not numeric is logged below and does not stop Startup.
+                    int outlookMajorVersion = int.Parse(EnvironmentInfo.OutlookMajorVersion);
                     // The registry path uses the Outlook major version plus ".0". For example,
                     // version 16 gives SOFTWARE\Microsoft\Office\16.0\Outlook\Security.
                     string keyLocation = "SOFTWARE\\Microsoft\\Office\\" + outlookMajorVersion.ToString() + ".0" + "\\Outlook\\Security";

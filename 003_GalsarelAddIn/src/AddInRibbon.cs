@@ -1,6 +1,7 @@
 using Galsarel.Diagnostics.Client;
 using Galsarel.Direct.Hermes;
 using Galsarel.Direct.SharePoint;
+using Galsarel.General;
 using Galsarel.General.Configuration;
 using Galsarel.General.Configuration.UI;
 using Galsarel.General.Content.Attributes;
@@ -31,7 +32,6 @@ using Galsarel.Outlook.UI;
 using Galsarel.Outlook.Interfaces;
 using System.Linq.Expressions;
 using System.Web;
-using Constants = Microsoft.Office.Interop.Outlook.Constants;
 using Galsarel.Metadata;
 namespace Galsarel.AddIn
 {
@@ -39,6 +39,29 @@ namespace Galsarel.AddIn
     public class AddInRibbon
     {
         private Galsarel.Outlook.Ribbon m_ribbon;
+
+        public event EventHandler OnCECLogOffEvent;
+        public event EventHandler OnDownloadAttachmentsClickEvent;
+        public event EventHandler OnDownloadAttachmentsEvent;
+
+        /// <summary>
+        /// Creates the Outlook ribbon, takes the view messages handled below and attaches the
+        /// ribbon's events to their handlers.
+        /// </summary>
+        public AddInRibbon()
+        {
+            m_ribbon = new Galsarel.Outlook.Ribbon();
+            ViewMessenger.Register(ViewTarget.OutlookRibbon, MessageReceived, ViewMessage.FiltersChanged, ViewMessage.SelectedNoteUrgencyChanged,
+                ViewMessage.SelectedUploadModeChanged, ViewMessage.InvalidateRibbonControl, ViewMessage.NoConnectionError,
+                ViewMessage.LocationPickerDefaultViewChanged, ViewMessage.LocationPickerRefreshFiltersNode, ViewMessage.SearchForLocations);
+            AttachRibbon(SyncEngineManager.Instance);
+        }
+
+        /// <summary>The product PST was attached or detached: the ribbon's buttons follow.</summary>
+        public void ChangeStatus(object sender, EventArgs e)
+        {
+            InvalidateRibbonItems();
+        }
 
         //-----------------------------------------------------------------------
         private void MessageReceived(object sender, ViewMessageEventArgs e)
@@ -264,6 +287,8 @@ namespace Galsarel.AddIn
             // Opens the site search dialog scoped to the item's root site, with the item's folder
             // preselected when it has a web URL.
             var item = HermesManager.Instance.LoadItemById(itemId);
+            if (item == null)
+                return;
             // When Searching for Locations, undefer login for that account if it's currently deferred, because the user has intent to go to Enterprise Search
             HermesManager.Instance.UndeferLogin(item.getAccount());
             var accountField = ((ContentManager.Instance[item.getAccount().getId()][StorageTypes.ItemStore]) as Galsarel.Hermes.Interfaces.ISyncEngineItem).StoreItem.Field;

@@ -24,6 +24,23 @@ namespace Galsarel.AddIn
         /// </summary>
         private object m_tileLock = new object();
 
+        public event EventHandler OnDownloadFile;
+        public event EventHandler OnDownloadFolder;
+        public event EventHandler OnUploadFile;
+        public event EventHandler OnRedownloadFile;
+        public event EventHandler OnRedownloadFolder;
+        public event EventHandler OnRestoreFolder;
+        public event EventHandler OnPSTDownloadAll;
+        public event EventHandler OnPSTDownloadInbox;
+        public event EventHandler OnUpdateStatusBubble;
+
+        /// <summary>Takes the sync status and data migration messages handled below.</summary>
+        public AddInSyncActions()
+        {
+            ViewMessenger.Register(ViewTarget.SyncAction, MessageReceived, ViewMessage.SyncStatusStart, ViewMessage.SyncStatusUpdate,
+                ViewMessage.SyncStatusEnd, ViewMessage.SyncStatusCancelled, ViewMessage.SyncStatusError, ViewMessage.DataMigrationStart, ViewMessage.DataMigrationEnd);
+        }
+
         /// <summary>
         /// End and cancel are handled alike and both remove the stream's tile. Messages not listed
         /// here are ignored.

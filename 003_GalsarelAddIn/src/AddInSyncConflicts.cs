@@ -19,6 +19,22 @@ namespace Galsarel.AddIn
     /// </summary>
     public class AddInSyncConflicts
     {
+        public delegate void ResolveConflictHandler(object sender, EventArgs e);
+
+        public event ResolveConflictHandler OnResolveConflicts;
+        public event EventHandler OnRenamedRedownloadMenuClickEvent;
+
+        /// <summary>Takes the conflict tile messages and the request to show the conflicts.</summary>
+        public AddInSyncConflicts()
+        {
+            ViewMessenger.Register(ViewTarget.SyncConflict, MessageReceived, ViewMessage.SyncConflictTileAdded, ViewMessage.SyncConflictTileResolved, ViewMessage.ShowSyncConflict);
+        }
+
+        /// <summary>The redownload menu item of a renamed item was clicked: the conflict goes to be resolved.</summary>
+        public void RedownloadMenuActionHandler(object sender, EventArgs e)
+        {
+            OnResolveConflicts?.Invoke(sender, e);
+        }
         private void MessageReceived(object sender, ViewMessageEventArgs e)
         {
             switch (e.Message)

@@ -51,6 +51,14 @@ namespace Galsarel.AddIn
             }
         }
 
+        /// <summary>Asks whether the content server's policies allow the add-in's content; handed in at start-up.</summary>
+        public System.Func<bool> CheckForValidCECPolicies { get; private set; }
+
+        public void Initialize(System.Func<bool> checkForValidCECPolicies)
+        {
+            CheckForValidCECPolicies = checkForValidCECPolicies;
+        }
+
         #region Private methods
 
         /// <summary>

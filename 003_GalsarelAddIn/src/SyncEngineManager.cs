@@ -8,6 +8,7 @@ using System.Runtime.ExceptionServices;
 
 using Galsarel.General;
 using Galsarel.General.Interfaces;
+using Galsarel.General.Interfaces.Enums;
 using Galsarel.General.Controls;
 using Galsarel.Hermes;
 using Galsarel.Hermes.DataViews;
@@ -29,6 +30,7 @@ using Galsarel.General.Messenger;
 using Galsarel.AddIn.Migration;
 using Galsarel.General.Configuration;
 using Galsarel.Metadata;
+using static Galsarel.Metadata.NameConflictEditor;
 
 namespace Galsarel.AddIn
 {
@@ -51,7 +53,12 @@ namespace Galsarel.AddIn
         /// Singleton instance of the manager.
         /// </summary>
         private static SyncEngineManager m_singleton = new SyncEngineManager();
-        private SyncEngineManager() { }
+        private SyncEngineManager()
+        {
+            // Queued work runs one item at a time, in order.
+            _lclTaskScheduler = new LimitedConcurrencyLevelTaskScheduler(1);
+            _taskFactory = new TaskFactory(_lclTaskScheduler);
+        }
         public static SyncEngineManager Instance
         {
             get { return m_singleton; }
@@ -167,6 +174,24 @@ namespace Galsarel.AddIn
         }
         #endregion
 
+        #region Connect
+        /// <summary>
+        /// Attaches the observer handler sets to the engine's observers and takes this class's
+        /// view messages; Shutdown detaches them.
+        /// </summary>
+        public void Connect()
+        {
+            ViewMessenger.Register(ViewTarget.Streams, MessageHandler, ViewMessage.MSG_NEWSTREAM, ViewMessage.MSG_ADDITEMTORECENTS,
+                ViewMessage.MSG_ADD_SYNCENGINEITEM_TO_STREAM, ViewMessage.MSG_ITEM_DELETED);
+            m_accountObserver.Connect();
+            m_configurationObserver.Connect();
+            m_itemsObserver.Connect();
+            m_itemStreamsObserver.Connect();
+            m_syncObserver.Connect();
+            m_uploadManager.Connect();
+        }
+        #endregion
+
         #region Shutdown
         /// <summary>
         /// This is called to shutdown.
@@ -264,8 +289,6 @@ namespace Galsarel.AddIn
             // later.
             if (HermesManager.Instance.IsShuttingDown) return;
 
-            // _taskFactory is not assigned anywhere in this class, so it must be set before this
-            // method is called.
             _taskFactory.StartNew(action);
         }
 
@@ -780,10 +803,9 @@ namespace Galsarel.AddIn
                                 }
                                 else
                                 {
-                                    // Streams whose origin has no account are skipped. The second
-                                    // half of this condition compares the same provider name
-                                    // against two different strings, so it is never true.
-                                    if (origin.getAccount() == null || (origin.getAccount().getProvider().getDisplayName().std_str().ToLowerInvariant() == "galsarel content server" && origin.getAccount().getProvider().getDisplayName().std_str().ToLowerInvariant() == "sharepointadministrator"))
+                                    // Streams whose origin has no account, or a server (CCS or SPA)
+                                    // account, are skipped.
+                                    if (origin.getAccount() == null || (origin.getAccount().getProvider().getDisplayName().std_str().ToLowerInvariant() == "galsarel content server" || origin.getAccount().getProvider().getDisplayName().std_str().ToLowerInvariant() == "sharepointadministrator"))
                                     {
                                         continue;
                                     }

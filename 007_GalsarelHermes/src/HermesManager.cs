@@ -26,7 +26,7 @@ namespace Galsarel.Hermes
     /// initializes it with the AppObserver and registers the other observers. It also keeps the
     /// client-side state of the session (operations, navigation, views, deferred logins).
     /// </summary>
-    public class HermesManager : INotifyPropertyChanged
+    public partial class HermesManager : INotifyPropertyChanged
     {
         private static readonly Lazy<HermesManager> s_instance = new Lazy<HermesManager>(() => new HermesManager());
         public static HermesManager Instance { get { return s_instance.Value; } }

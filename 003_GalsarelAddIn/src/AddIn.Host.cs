@@ -1,0 +1,118 @@
+using System;
+using System.Threading;
+using Galsarel.Diagnostics.Client;
+using Galsarel.General.Configuration;
+using Galsarel.General.Messenger;
+using Galsarel.General.Interfaces;
+using Galsarel.Hermes;
+using Galsarel.Outlook.Interfaces;
+
+namespace Galsarel.AddIn
+{
+    /// <summary>
+    /// What the host calls besides Startup (the first explorer's activation, shutdown) and the
+    /// handlers Startup attaches.
+    /// </summary>
+    public partial class AddIn
+    {
+        /// <summary>The add-in's view of Outlook (mail account, selection).</summary>
+        public OutlookManager Outlook { get { return AddInServiceFactory.Instance.OutlookManager; } }
+
+        /// <summary>
+        /// An explorer was activated: the first time after start-up, the window handles and the
+        /// upload mode are set and new explorers and inspectors get their handlers. Like Startup,
+        /// nothing is done while the business switch is off.
+        /// </summary>
+        public void ExplorerActivated()
+        {
+            if (!Business.SwitchOn || _isExplorerEventsConfigured)
+                return;
+            _isExplorerEventsConfigured = true;
+            SetParentWindowHandle();
+            CheckUploadMode();
+            HostAddIn.Explorers.NewExplorer += Explorers_NewExplorer;
+            HostAddIn.Inspectors.NewInspector += Inspectors_NewInspector;
+        }
+
+        /// <summary>
+        /// Outlook is closing: everything is told, the engine's observers and the ribbon are
+        /// released, and the settings are saved.
+        /// </summary>
+        public void Shutdown()
+        {
+            HostAddIn.IsShuttingDown = true;
+            ViewMessenger.BroadcastAndWait(ViewMessage.ApplicationExited);
+            if (AddInServiceFactory.Instance.HermesManager != null)
+            {
+                AddInServiceFactory.Instance.HermesManager.IsShuttingDown = true;
+                SyncEngineManager.Instance.Shutdown();
+            }
+            m_ribbon.ReleaseRibbon();
+            LocalSettings.Instance.SaveSettings();
+        }
+
+        /// <summary>Signed out of the content server: the product PST is detached.</summary>
+        private void LogOffPSTManager(object sender, EventArgs e)
+        {
+            PSTManager.Instance.DetachPST();
+        }
+
+        private void OnDownloadAttachmentsClick(object sender, EventArgs e)
+        {
+            LoggingManager.Instance.Info("Download attachments clicked.");
+        }
+
+        private void OnDownloadAttachments(object sender, EventArgs e)
+        {
+            LoggingManager.Instance.Info("Download attachments.");
+        }
+
+        private void UiService_UiUpdated(object sender, EventArgs e)
+        {
+            m_ribbon.InvalidateRibbonItems();
+        }
+
+        private void PopupSize_OnSizeUpdated(object sender, EventArgs e)
+        {
+            m_ribbon.InvalidateRibbonItems();
+        }
+
+        private void InspectorEventHandlers_IsFormRegionFirstPageSent(object sender, EventArgs e)
+        {
+            m_ribbon.InvalidateRibbonItems();
+        }
+
+        private void SyncManager_OnQueueActivity(object sender, EventArgs e)
+        {
+            LoggingManager.Instance.Debug(DebugTags.Sync, "Sync action queued.");
+        }
+
+        /// <summary>Whether files dropped onto synced folders are uploaded; off without the client's object API.</summary>
+        public bool IsFileDropEnabled { get; private set; } = true;
+
+        private void EnableFileDropRelatedFieature(bool enable)
+        {
+            IsFileDropEnabled = enable;
+        }
+
+        /// <summary>Runs the action, trying again (one second apart) until it succeeds or has failed the given number of times.</summary>
+        private void RetryControl(int attempts, Action action)
+        {
+            for (int attempt = 1; ; attempt++)
+            {
+                try
+                {
+                    action();
+                    return;
+                }
+                catch (Exception ex)
+                {
+                    LoggingManager.Instance.Error(ex, "Attempt {0} of {1} failed.", attempt, attempts);
+                    if (attempt >= attempts)
+                        return;
+                    Thread.Sleep(1000);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using ZenvoLin;
+
+namespace Galsarel.Hermes
+{
+    /// <summary>
+    /// The members of HermesManager that the add-in (003) uses and 007 lacked: the sync-action
+    /// manager, the UI manager the add-in hands its sync objects to, the client and REST client
+    /// switches, the quarantine state, notification and log settings, recents and stream rules.
+    /// </summary>
+    public partial class HermesManager
+    {
+        public SyncManager SyncManager { get; } = new SyncManager();
+
+        public UiManager UiManager { get; } = new UiManager();
+
+        public ClientManager Client { get; } = new ClientManager();
+
+        public RESTClientManager RESTClient { get; } = new RESTClientManager();
+
+        public QuarantineManager QuarantineManager { get; } = new QuarantineManager();
+
+        /// <summary>Content server notifications are off: the add-in turns them off when server alerts are disabled.</summary>
+        public bool CecNotificationsDisabled { get; private set; }
+
+        public void CecNotificationsDisable()
+        {
+            CecNotificationsDisabled = true;
+        }
+
+        /// <summary>Set once the add-in has handed over its notification objects (UiManager) at start-up.</summary>
+        public bool IsNotificationManagerSetup { get; private set; }
+
+        public void SetupNotificationManager()
+        {
+            IsNotificationManagerSetup = true;
+        }
+
+        /// <summary>Verbose engine logging, from the "VerboseLogging" setting.</summary>
+        public bool LogCallbackVerbose { get; private set; }
+
+        public void SetLogCallbackVerbosity(bool verbose)
+        {
+            LogCallbackVerbose = verbose;
+        }
+
+        private readonly List<int> m_recentItemIds = new List<int>();
+
+        /// <summary>The ids of the items opened most recently, newest first.</summary>
+        public IList<int> RecentItemIds { get { lock (m_recentItemIds) return m_recentItemIds.ToArray(); } }
+
+        public Task AddItemsToRecents(IList<IItem> items)
+        {
+            return Task.Run(() =>
+            {
+                lock (m_recentItemIds)
+                {
+                    foreach (IItem item in items)
+                    {
+                        int id = item.getId();
+                        m_recentItemIds.Remove(id);
+                        m_recentItemIds.Insert(0, id);
+                    }
+                }
+            });
+        }
+
+        /// <summary>Whether items may be added below a stream that is not a base stream: nothing in the product restricts it.</summary>
+        public bool AddSubfolders(IItemStream stream)
+        {
+            return stream != null;
+        }
+    }
+
+    /// <summary>The add-in's sync actions (download, upload, redownload, restore, resolve conflicts) and its queue.</summary>
+    public class SyncManager
+    {
+        /// <summary>Raised when an action is queued.</summary>
+        public event EventHandler OnQueueActivity;
+
+        /// <summary>Whether offline synchronization runs (the add-in turns it on at start-up when SynchronizationAtStartup is set).</summary>
+        public bool SynchronizationsEnabled { get; private set; }
+
+        public void EnableOfflineSynchronizations() { SynchronizationsEnabled = true; }
+
+        public void DisableAllSynchronizations() { SynchronizationsEnabled = false; }
+
+        public void ActionDownloadFile(object sender, EventArgs e) { Queued(sender); }
+        public void ActionDownloadFolder(object sender, EventArgs e) { Queued(sender); }
+        public void ActionUploadFile(object sender, EventArgs e) { Queued(sender); }
+        public void ActionRedownloadFile(object sender, EventArgs e) { Queued(sender); }
+        public void ActionRedownloadFolder(object sender, EventArgs e) { Queued(sender); }
+        public void ActionRestoreFolder(object sender, EventArgs e) { Queued(sender); }
+        public void ActionResolveConflicts(object sender, EventArgs e) { Queued(sender); }
+
+        private void Queued(object sender)
+        {
+            OnQueueActivity?.Invoke(sender, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>Holds the add-in's sync action and sync conflict objects, handed over at start-up.</summary>
+    public class UiManager
+    {
+        public object SyncActions { get; set; }
+        public object SyncConflicts { get; set; }
+    }
+
+    /// <summary>The client SDK switches; the object API (file upload) is on unless switched off.</summary>
+    public class ClientManager
+    {
+        public bool IsObjectApiEnabled { get; set; } = true;
+    }
+
+    /// <summary>The content server's REST client; there is no REST client in the product's code, so it asks nothing.</summary>
+    public class RESTClientManager
+    {
+        public RestClient RestClient { get; } = new RestClient();
+    }
+
+    public class RestClient
+    {
+        public Task GetCapability() { return Task.FromResult(0); }
+        public Task GetEngageSubscriptionStatus() { return Task.FromResult(0); }
+    }
+
+    /// <summary>The sync quarantine; no quarantine code is in the product, so there is no state to fetch.</summary>
+    public class QuarantineManager
+    {
+        public void GetSyncQuarantineState() { }
+    }
+}
