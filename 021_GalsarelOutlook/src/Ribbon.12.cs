@@ -6,38 +6,24 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows;
 using System.Windows.Interop;
-using Galsarel.Outlook.UI.Panes;
-using Util = Galsarel.General.Util;
 using Resources = Galsarel.General.Resources;
 using ContentManager = Galsarel.General.ContentManager;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
 using Galsarel.General;
 using Galsarel.General.Content.Attributes;
-using Galsarel.General.Content.Common;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
-using Galsarel.General.UI.Interfaces;
 using Galsarel.Hermes;
 using Galsarel.Hermes.Content;
-using Galsarel.Hermes.Events.EventArgsClasses;
-using Galsarel.Hermes.Proxies;
 using Galsarel.Notifications.Interfaces;
 using Galsarel.Outlook.Interfaces;
-using Galsarel.Outlook.Interfaces.EventArgsClasses;
 using Galsarel.Outlook.Interfaces.Enums;
-using Galsarel.Outlook.Proxies;
-using Galsarel.Outlook.UI.Dialogs;
-using Galsarel.Outlook.Import;
 using Galsarel.Outlook.Upload;
 using Galsarel.Hermes.Interfaces.Enums;
 using Galsarel.Auth;
-using Galsarel.Auth.Olb;
 using Galsarel.Diagnostics.Client;
 using Galsarel.Outlook.UI;
-using Galsarel.Outlook.ErrorReportingUI;
-using Galsarel.Outlook.UI.Forms;
-using Galsarel.Outlook.UI.Panes;
 using Galsarel.Outlook.Utilities;
 
 namespace Galsarel.Outlook
@@ -410,7 +396,7 @@ namespace Galsarel.Outlook
         /// This is async void because it is a ribbon callback, so exceptions not caught here escape
         /// to the caller's synchronisation context rather than to a task.
         /// </summary>
-        private async void SendAttachmentByMailClick(IRibbonControl control)
+        public async void SendAttachmentByMailClick(IRibbonControl control)
         {
             // The flag is set before any work starts and is not reset anywhere in this method.
             HermesManager.Instance.IsSendingAttachments = true;

@@ -1,11 +1,10 @@
 using Galsarel.General.Interfaces;
 using Galsarel.General.Utilities;
 
-namespace Galsarel.General
+namespace Galsarel.General.Content
 {
     /// <summary>
-    /// A content item's tags (file name, extension, the view's fields), and the names of the
-    /// tags every item may carry.
+    /// A content item's own tags, such as its file name.
     /// </summary>
     public class GeneralProperties : IGeneralProperties
     {

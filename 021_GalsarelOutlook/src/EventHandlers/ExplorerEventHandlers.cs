@@ -24,8 +24,6 @@ using Galsarel.Hermes.Interfaces;
 using Galsarel.Outlook.Upload;
 using Galsarel.Outlook.PST;
 using Galsarel.Outlook.UI.Navigation;
-using Galsarel.Outlook.Navigation;
-using Galsarel.Outlook.LoadingIndicator;
 using Galsarel.Outlook.Interfaces.Enums;
 #endregion
 
@@ -33,7 +31,6 @@ namespace Galsarel.Outlook.EventHandlers
 {
     using Microsoft.Office.Interop.Outlook;
     using System.Runtime.CompilerServices;
-    using Galsarel.General.Messenger.Handlers;
 
     public class ExplorerEventHandlers : ExplorerEventHandlerBase
     {
@@ -183,7 +180,7 @@ namespace Galsarel.Outlook.EventHandlers
             {
                 // Invoke is synchronous, so the earlier loading indicator is closed before any
                 // state for the new folder is set up.
-                System.Windows.Application.Current.Dispatcher.Invoke(
+                Interfaces.HostAddIn.Dispatcher.Invoke(
                     new System.Action(
                             () =>
                             {
@@ -269,7 +266,7 @@ namespace Galsarel.Outlook.EventHandlers
                                                 // The loading window is created and shown through
                                                 // the WPF dispatcher because it is a WPF window and
                                                 // this handler may resume away from its thread.
-                                                System.Windows.Application.Current.Dispatcher.Invoke(
+                                                Interfaces.HostAddIn.Dispatcher.Invoke(
                                                     new System.Action(
                                                         () =>
                                                         {

@@ -93,7 +93,7 @@ namespace Galsarel.Outlook.SendPlusFile
 
             if (wrapper != null)
             {
-                wrapper.Closed += WrapperClosed;
+                wrapper.Closed += sender => WrapperClosed(sender.Id);
                 // Keyed by the wrapper's Id, so wrapping the same inspector again replaces the
                 // entry instead of adding a duplicate. WrapperClosed removes it again.
                 _wrappedInspectors[wrapper.Id] = wrapper;
@@ -320,7 +320,7 @@ namespace Galsarel.Outlook.SendPlusFile
                             // Invoke runs the dialog synchronously on the WPF UI thread. That is
                             // why result, destination and itemsForFiling are already set when the
                             // call returns.
-                            System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                            Interfaces.HostAddIn.Dispatcher.Invoke(() =>
                             {
                                 var uploadWindow = new UploadWindow(checklistitems, root, itemType, false, true);
                                 uploadWindow.WindowStartupLocation = WindowStartupLocation.CenterScreen;

@@ -10,7 +10,6 @@ using Galsarel.Hermes;
 using Galsarel.Hermes.Content;
 using Galsarel.Hermes.Implementation;
 using Galsarel.Hermes.Interfaces;
-using Galsarel.Hermes.Upload;
 using Galsarel.Notifications;
 using Galsarel.Notifications.Interface;
 using Galsarel.Notifications.Interfaces;
@@ -44,6 +43,23 @@ namespace Galsarel.Outlook.Upload
         public static UploadManager Instance
         {
             get { return _singleton; }
+        }
+
+        /// <summary>
+        /// The upload mode setting (Copy, CopyAsPdf or Move) replaces the default when it is set.
+        /// </summary>
+        private UploadManager()
+        {
+            _pendingUploads = new PendingUploads();
+            m_UploadLock = new object();
+            MaxUploadCount = Galsarel.General.Configuration.LocalSettings.Value<int>("MaxUploads", 50);
+            UploadModeType mode;
+            if (Enum.TryParse(Galsarel.General.Configuration.LocalSettings.Value("UploadMode", null), out mode))
+            {
+                UploadMode = mode;
+            }
+            ViewMessenger.Register(MessageReceived, null, ViewMessage.UploadFolder, ViewMessage.DragDropPstFolderAttempt,
+                ViewMessage.FoldersNeedToBeMovedBackToGalsarel, ViewMessage.UploadFailedDueToPermissions, ViewMessage.PreparingLocationForUploadCompleted);
         }
 
         public PendingUploads PendingUploads
@@ -415,7 +431,7 @@ namespace Galsarel.Outlook.Upload
                     var syncItem = destination[StorageTypes.SyncEngine] as SyncEngineItem;
                     // Preparation starts before the tile is shown, so the tile only waits for it
                     // to finish. The false argument is passed through to HermesManager as it is.
-                    HermesManager.Instance.StartPrepareLocationForUpload(((syncItem.StoreItem as TItem).Field as ISyncEngineField), false);
+                    HermesManager.Instance.StartPrepareLocationForUpload((syncItem.StoreItem as TItem).Field, false);
 
                     bool upload = !ShowUnpreparedLocationNotification(destination.Name, syncItem);
                     if (upload)
@@ -477,7 +493,7 @@ namespace Galsarel.Outlook.Upload
 
             if (items.Count > 0)
             {
-                Application.Current.Dispatcher.Invoke(() =>
+                Interfaces.HostAddIn.Dispatcher.Invoke(() =>
                         {
                             var win = new Outlook.UI.Upload.UploadWindow(items, root, itemType, includeRoot, showStreams);
                             win.WindowStartupLocation = WindowStartupLocation.CenterScreen;
@@ -669,7 +685,7 @@ namespace Galsarel.Outlook.Upload
             {
                 LoggingManager.Instance.Gesture(new Gesture(Gesture.EngageGesture.AskToPreapreUploadLocation, -1));
                 var seItem = destination[StorageTypes.SyncEngine] as ISyncEngineItem;
-                HermesManager.Instance.StartPrepareLocationForUpload(((seItem.StoreItem as TItem).Field as ISyncEngineField), false);
+                HermesManager.Instance.StartPrepareLocationForUpload((seItem.StoreItem as TItem).Field, false);
                 syncItem.Release(); //Release SyncEngineItem
 
                 bool unprepared = ShowUnpreparedLocationNotification(destination.Name, syncItem);
@@ -711,7 +727,7 @@ namespace Galsarel.Outlook.Upload
             {
                 LoggingManager.Instance.Gesture(new Gesture(Gesture.EngageGesture.AskToPreapreUploadLocation, -1));
                 var seItem = destination[StorageTypes.SyncEngine] as ISyncEngineItem;
-                HermesManager.Instance.StartPrepareLocationForUpload(((seItem.StoreItem as TItem).Field as ISyncEngineField), false);
+                HermesManager.Instance.StartPrepareLocationForUpload((seItem.StoreItem as TItem).Field, false);
                 syncItem.Release(); //Release SyncEngineItem
 
                 bool unprepared = ShowUnpreparedLocationNotification(destination.Name, syncItem);
@@ -782,7 +798,7 @@ namespace Galsarel.Outlook.Upload
         private bool ShowUnpreparedLocationNotification(string locationName, SyncEngineItem seItem)
         {
             bool success = false;
-            Application.Current.Dispatcher.Invoke(() =>
+            Interfaces.HostAddIn.Dispatcher.Invoke(() =>
             {
                 _isCurrentPrepareComplete = false;
 
@@ -848,7 +864,7 @@ namespace Galsarel.Outlook.Upload
 
         private void ShowInvalidLocationNotification(string locationName)
         {
-            Application.Current.Dispatcher.Invoke(() =>
+            Interfaces.HostAddIn.Dispatcher.Invoke(() =>
             {
                 INotificationTile tile = Dialogs.UnsupportedUploadLocationDialog(locationName);
                 NotificationManager.Instance.ShowPaneWithTile(PaneType.Toast, tile);
@@ -862,7 +878,7 @@ namespace Galsarel.Outlook.Upload
         {
             try
             {
-                Application.Current.Dispatcher.Invoke(() =>
+                Interfaces.HostAddIn.Dispatcher.Invoke(() =>
                 {
                     var vm = new ToastWindowVM(itemCount, destination.Name);
                     vm.Host.WindowStartupLocation = WindowStartupLocation.CenterScreen;
@@ -875,7 +891,7 @@ namespace Galsarel.Outlook.Upload
         }
         public void ShowErrorWindow(int itemCount, int maxCount)
         {
-            Application.Current.Dispatcher.Invoke(() =>
+            Interfaces.HostAddIn.Dispatcher.Invoke(() =>
             {
                 INotificationTile tile = Dialogs.UploadExceedingMaxItemsDialog(itemCount, maxCount);
                 NotificationManager.Instance.ShowPaneWithTile(PaneType.Toast, tile);
@@ -884,7 +900,7 @@ namespace Galsarel.Outlook.Upload
 
         private void ShowAlert(string title, string body)
         {
-            Application.Current.Dispatcher.Invoke(() =>
+            Interfaces.HostAddIn.Dispatcher.Invoke(() =>
             {
                 INotificationTile tile = Dialogs.ErrorMessageDialog(title, body);
                 NotificationManager.Instance.ShowPaneWithTile(PaneType.Toast, tile);
@@ -893,7 +909,7 @@ namespace Galsarel.Outlook.Upload
 
         private void ShowAlertWithoutTryAgainLater(string title, string body)
         {
-            Application.Current.Dispatcher.Invoke(() =>
+            Interfaces.HostAddIn.Dispatcher.Invoke(() =>
             {
                 INotificationTile tile = Dialogs.ErrorMessageDialogWithoutTryAgainLater(title, body);
                 NotificationManager.Instance.ShowPaneWithTile(PaneType.Toast, tile);
