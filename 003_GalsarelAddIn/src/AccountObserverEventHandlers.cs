@@ -1,5 +1,6 @@
 using Galsarel.Diagnostics.Client;
 using Galsarel.General;
+using Galsarel.General.Content;
 using Galsarel.General.Configuration;
 using Galsarel.General.Content.Attributes;
 using Galsarel.General.Interfaces;

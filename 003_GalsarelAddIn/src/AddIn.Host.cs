@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using Galsarel.Outlook;
 using Galsarel.Diagnostics.Client;
 using Galsarel.General.Configuration;
 using Galsarel.General.Messenger;
@@ -41,6 +42,7 @@ namespace Galsarel.AddIn
         public void Shutdown()
         {
             HostAddIn.IsShuttingDown = true;
+            ViewMessenger.IsShuttingDown = true;
             ViewMessenger.BroadcastAndWait(ViewMessage.ApplicationExited);
             if (AddInServiceFactory.Instance.HermesManager != null)
             {

@@ -11,7 +11,6 @@ using Galsarel.Outlook.Interfaces.Enums;
 using Galsarel.Hermes.Content;
 using Galsarel.Diagnostics.Client;
 using Galsarel.Outlook.Content;
-using Hermes = Galsarel.Hermes.Client;
 using System.Web.Script.Serialization;
 
 namespace Galsarel.AddIn
@@ -194,7 +193,7 @@ namespace Galsarel.AddIn
             LocalSettings.Instance.AddSetting("HermesProxy", SettingsCategory.Settings, "", "Proxy address for Hermes.");
             LocalSettings.Instance.AddSetting("UseFolderBlacklist", SettingsCategory.Settings, true, "If true, use the folder blacklist to hide 'special' folders");
             LocalSettings.Instance.AddSetting("FolderBlacklist", SettingsCategory.Settings, "Site Assets;Site Pages;Style Library;Form Templates", "List of sites to hide if blacklist is active");
-            LocalSettings.Instance.AddSetting("AlwaysAuthenticateWithLoginDialog", SettingsCategory.Settings, false, false, "Always use the login dialog to authenticate rather than a web browser experience when available.");
+            LocalSettings.Instance.AddSetting("AlwaysAuthenticateWithLoginDialog", SettingsCategory.Settings, false, false, description: "Always use the login dialog to authenticate rather than a web browser experience when available.");
             LocalSettings.Instance.AddSetting("ShowRequiredMetadataFieldsOnly", SettingsCategory.Settings, false, false, false, "Show only required fields on metadata editor on load out");
             LocalSettings.Instance.AddSetting("MetadataEditingRestricted", SettingsCategory.Settings, false, false, false, "Do not show metadata editor to allow editing of metadata fields");
             LocalSettings.Instance.AddSetting("UseSharePointMetadataEditor", SettingsCategory.Settings, false, false, false, "Use SharePoint metadata editor if allowed to edit metadata fields");

@@ -2,6 +2,7 @@ using Galsarel.Diagnostics.Client;
 using Galsarel.Direct.Hermes;
 using Galsarel.Direct.SharePoint;
 using Galsarel.General;
+using Galsarel.General.Content;
 using Galsarel.General.Configuration;
 using Galsarel.General.Configuration.UI;
 using Galsarel.General.Content.Attributes;

@@ -224,6 +224,15 @@ namespace Galsarel.AddIn
         public void RefreshSyncStatus(List<object> selectedItems, List<object> selectedMailItems) { }
     }
 
+    public enum LibraryViewType { ConsoleLibraries }
+
+    /// <summary>The list of recent messages with their libraries' sync state; no such view is in the product, so there is none to refresh.</summary>
+    public class RecentMessageViewControl
+    {
+        public static RecentMessageViewControl RecentMessageViewControlInstance { get; set; }
+        public void RefreshList(LibraryViewType viewType) { }
+    }
+
     public static class SyncEngineEventHandlers
     {
         public static void UpdateSharepointHostnameWhitelist() { }

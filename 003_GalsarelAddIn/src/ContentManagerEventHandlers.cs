@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.Windows;
 using Galsarel.Diagnostics.Client;
 using Galsarel.General;
+using Galsarel.General.Content;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.Hermes.Interfaces;

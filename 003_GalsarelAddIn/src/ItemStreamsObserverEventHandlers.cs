@@ -2,6 +2,7 @@ using System;
 using Galsarel.Diagnostics.Client;
 using ZenvoLin;
 using Galsarel.General;
+using Galsarel.General.Content;
 using Galsarel.General.Content.Attributes;
 using Galsarel.General.Interfaces;
 using Galsarel.Hermes;

@@ -1,6 +1,7 @@
 using Galsarel.Diagnostics.Client;
 using Galsarel.Direct.Hermes;
 using Galsarel.General;
+using Galsarel.General.Content;
 using Galsarel.General.Configuration;
 using Galsarel.General.Content.Attributes;
 using Galsarel.General.Interfaces;

@@ -4,6 +4,7 @@ using Galsarel.Hermes;
 using Galsarel.Hermes.ConcreteFieldVisitors;
 using Galsarel.General.Interfaces;
 using Galsarel.General;
+using Galsarel.General.Content;
 using Galsarel.General.Utilities;
 using Galsarel.Diagnostics.Client;
 using System.Web;

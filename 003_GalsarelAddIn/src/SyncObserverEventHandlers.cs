@@ -11,6 +11,7 @@ using System.Windows.Interop;
 using Galsarel.Diagnostics.Client;
 using Galsarel.Direct.Hermes;
 using Galsarel.General;
+using Galsarel.General.Content;
 using Galsarel.General.Configuration;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Messenger;

@@ -2,9 +2,11 @@ using System;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using Galsarel.AddIn;
 using Galsarel.AddIn.Configuration;
 using Galsarel.AddIn.Migration;
 using Galsarel.General;
+using Galsarel.General.Configuration;
 using Galsarel.General.Content.Attributes;
 using General.Tests;
 using Xunit;
@@ -33,6 +35,37 @@ namespace AddIn.Tests
     public class AddInTests
     {
         private const string Sites = "<QuasadexSites><Site><Url>http://127.0.0.1/sites/a/</Url><Title>A</Title></Site><Site><Url>http://127.0.0.1/sites/b</Url></Site></QuasadexSites>";
+
+        [Fact]
+        public void SetupLocalSettingsRegistersDefaultsAndUpgradesTheFolderBlacklistOnce()
+        {
+            using (new AddInFolder())
+            {
+                LocalSettings.Instance.Clear();
+                try
+                {
+                    // A version 1 store with a blacklist of its own: the upgrade appends the later entries.
+                    LocalSettings.Instance.AddSetting("FolderBlacklist", "Settings", "Site Assets;Pages", "");
+                    LocalSettings.Instance.AddSetting("LocalSettingsVersion", "Settings", 1, 1, "");
+                    LocalSettings.Instance.SaveSettings();
+                    LocalSettings.Instance.Clear();
+
+                    var settings = new AddInLocalSettings();
+                    settings.SetupLocalSettings();
+                    settings.SetupLocalSettings();
+
+                    Assert.Equal("Site Assets;Pages;Preservation Hold Library;Images;Site Collection Documents;Site Collection Images;Teams Wiki Data", LocalSettings.Value<string>("FolderBlacklist", null));
+                    Assert.Equal(3, LocalSettings.Value<int>("LocalSettingsVersion", 0));
+                    Assert.Equal("Copy", LocalSettings.Value<string>("UploadMode", null));
+                    Assert.Equal(1800, LocalSettings.Value<int>("SyncInterval", 0));
+                    Assert.Equal("{0}_{1:ddMMMyy HH.mm.ss}_{2}", LocalSettings.Value<string>("MsgFilenameFormat", null));
+                }
+                finally
+                {
+                    LocalSettings.Instance.Clear();
+                }
+            }
+        }
 
         [Fact]
         public void ExportSitesWritesEachAccountWithItsEngineUrl()

@@ -59,6 +59,17 @@ namespace Galsarel.General.Content.Attributes
     public class AccountAttribute : ContentAttribute
     {
         public override AttributeTypes Type { get { return AttributeTypes.Account; } }
+
+        /// <summary>The content items of the account's root sites.</summary>
+        public System.Collections.Generic.List<Guid> AssociatedRoots { get; } = new System.Collections.Generic.List<Guid>();
+    }
+
+    /// <summary>Marks a root site of an account: Account is the account's content item.</summary>
+    public class RootAttribute : ContentAttribute
+    {
+        public override AttributeTypes Type { get { return AttributeTypes.Root; } }
+
+        public Guid Account { get; set; }
     }
 
     public class ProviderAttribute : ContentAttribute

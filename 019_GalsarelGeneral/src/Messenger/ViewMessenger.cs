@@ -13,6 +13,9 @@ namespace Galsarel.General.Messenger
     /// </summary>
     public static class ViewMessenger
     {
+        /// <summary>Set when the host application is closing (the add-in's shutdown).</summary>
+        public static bool IsShuttingDown { get; set; }
+
         private static readonly List<ViewMessageClient> _clients = new List<ViewMessageClient>();
 
         public static void Register(ViewTarget clientId, ViewMessageEventHandler handler, params ViewMessage[] messagesWanted)
