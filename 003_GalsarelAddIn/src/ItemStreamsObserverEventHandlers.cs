@@ -392,7 +392,7 @@ namespace Galsarel.AddIn
             if (streamBase != null)
             {
                 var str = streamBase[StorageTypes.PST];
-                var location = HermesManager.Instance.BehaviorConsultant.supportsCanHaveChildren(item.StoreItem);
+                var location = HermesManager.Instance.BehaviorConsultant.supportsCanHaveChildren(item.StoreItem.Field);
                 // The StoreItem reference has already been passed to the consultant before it is
                 // released. Nothing below reads item again.
                 item.Release();

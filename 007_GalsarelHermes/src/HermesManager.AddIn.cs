@@ -67,6 +67,13 @@ namespace Galsarel.Hermes
             });
         }
 
+        /// <summary>The view chosen for the item with this id, else for its account's top item; -1 for none.</summary>
+        public int GetApplicationDefaultViewIdForItemOrParent(int itemId)
+        {
+            IItem item = LoadItemById(itemId);
+            return item == null ? -1 : GetApplicationDefaultViewIdForItemOrParent(item);
+        }
+
         /// <summary>Whether items may be added below a stream that is not a base stream: nothing in the product restricts it.</summary>
         public bool AddSubfolders(IItemStream stream)
         {

@@ -333,7 +333,7 @@ namespace Galsarel.Direct.Hermes
         /// <returns>
         /// <c>true</c> if the item is in the path of an existing stream location; otherwise, <c>false</c>.
         /// </returns>
-        public bool IsItemInThePathOfAStreamLocation(int itemId, bool includeSiblingsOfItem, string dbPathOverride = null)
+        public bool IsItemInThePathOfAStreamLocation(int itemId, bool includeSiblingsOfItem = false, string dbPathOverride = null)
         {
             bool returnValue = false;
             var url = GetItemUrl(itemId, dbPathOverride);
