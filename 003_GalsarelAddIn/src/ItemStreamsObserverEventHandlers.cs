@@ -158,7 +158,7 @@ namespace Galsarel.AddIn
                         store.StoreItemID = newStreamId;
                         store.StoreParentID = FixedContentIDs.CollaborationList;
                         store.IsStream = true;
-                        Int32 s = store.BaseImageID;
+                        string s = store.BaseImageID;
 
                         // add them to the store
                         lock (contentItem.Storages)

@@ -10,6 +10,7 @@ using System.Xml.Linq;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
 using Microsoft.Office.Tools;
+using Outlook.StandIn;
 
 namespace Galsarel.Stubs.OutlookHost
 {
@@ -92,10 +93,21 @@ namespace Galsarel.Stubs.OutlookHost
             AddIn.Shutdown();
         }
 
+        /// <summary>What the add-in's callbacks threw: Office does not stop for them, it reports them as add-in errors.</summary>
+        public List<string> CallbackErrors { get; } = new List<string>();
+
         private object Call(string method, params object[] args)
         {
             MethodInfo info = Ribbon.GetType().GetMethods().First(m => m.Name == method && m.GetParameters().Length == args.Length);
-            return info.Invoke(Ribbon, args);
+            try
+            {
+                return info.Invoke(Ribbon, args);
+            }
+            catch (TargetInvocationException ex)
+            {
+                CallbackErrors.Add(method + ": " + ex.InnerException.Message);
+                return null;
+            }
         }
     }
 
@@ -123,6 +135,8 @@ namespace Galsarel.Stubs.OutlookHost
             foreach (string controlId in args)
                 foreach (var result in host.CallControl(controlId))
                     Console.WriteLine("{0}.{1} = {2}", controlId, result.Key, result.Value);
+            foreach (string error in host.CallbackErrors)
+                Console.WriteLine("Add-in error in {0}", error);
             host.Stop();
             return 0;
         }
