@@ -34,6 +34,8 @@ namespace Galsarel.Hermes.Content
         public bool IsReleased { get; private set; }
         public string Name { get; set; }
         public bool IsAccount { get; set; }
+        public bool IsStream { get; set; }
+        public TItemAttributes Attributes { get { return StoreItem == null ? null : new TItemAttributes(StoreItem.Field); } }
         public Guid Account { get; set; }
         public bool CanUploadTo
         {

@@ -14,6 +14,11 @@ namespace Galsarel.Hermes.Interfaces
         /// </summary>
         bool IsSubSite { get; }
 
+        bool IsAccount { get; }
+
+        /// <summary>The engine item's own attributes; null while no engine item is loaded.</summary>
+        TItemAttributes Attributes { get; }
+
         bool HasWebView { get; set; }
     }
 }

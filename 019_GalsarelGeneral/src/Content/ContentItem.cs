@@ -89,6 +89,9 @@ namespace Galsarel.General.Content
 
         public string Path { get { return string.Join("/", PathList); } }
 
+        /// <summary>The stores themselves, to lock while adding or removing several.</summary>
+        public List<IStorageItem> Storages { get { return m_storageItems; } }
+
         public List<IStorageItem> StorageItems { get { return m_storageItems.ToList(); } }
 
         public ContentAttributes Attributes { get { return m_attributes; } }
