@@ -104,6 +104,29 @@ namespace AddIn.Tests
         }
 
         [Fact]
+        public void LegacyRegistryExportGivesTheSitesAndTheirFolderLocations()
+        {
+            using (var folder = new AddInFolder())
+            {
+                string reg = Path.Combine(folder.Folder, "legacy.reg");
+                File.WriteAllText(reg, "Windows Registry Editor Version 5.00\r\n\r\n"
+                    + "[HKEY_CURRENT_USER\\SOFTWARE\\Galsarel\\Engage\\EmailManager\\Configuration]\r\n"
+                    + "\"ABC\"=\"<ClientItem url=\\\"http://127.0.0.1/sites/a\\\" />\"\r\n\"Size\"=dword:00000001\r\n\r\n"
+                    + "[HKEY_CURRENT_USER\\SOFTWARE\\Galsarel\\Engage\\EmailManager\\NavigationFolders]\r\n"
+                    + "\"1\"=\"<ClientItem RootItemId=\\\"{abc}\\\" Path=\\\"/Shared Documents/Plans/\\\" />\"\r\n");
+
+                Assert.Equal(new[] { "http://127.0.0.1/sites/a" }, MaitakeRegistryManager.Instance.GetAccountUrls(reg));
+                var folders = MaitakeRegistryManager.Instance.GetFolderStreamLocationUrls(reg);
+                Assert.Equal(new[] { "http://127.0.0.1/sites/a/shared documents/plans" }, folders);
+
+                // A configuration of folder locations alone is migrated.
+                var configuration = new MigratableConfiguration();
+                folders.ForEach(configuration.AddFolderLocation);
+                Assert.False(configuration.IsEmpty());
+            }
+        }
+
+        [Fact]
         public void XmlConfigurationDroppedInTheImportFolderIsReadThenMovedToHistory()
         {
             using (var folder = new AddInFolder())
