@@ -218,6 +218,7 @@ namespace Galsarel.AddIn
             HermesManager.Instance.UiManager.SyncConflicts = m_syncConflicts;
             HermesManager.Instance.SetupNotificationManager();
             m_notification.SetupSyncPanel();
+            m_notification.SetupAlertDialog();
 
             Application.DoEvents();
 

@@ -26,6 +26,13 @@ namespace Galsarel.AddIn
 
         bool _isChangedToAutoWhenSyncingUnderShowSyncPaneMode;
 
+        /// <summary>Takes the sync and task pane messages handled below.</summary>
+        public AddInNotifications()
+        {
+            MSG.Register(ViewTarget.AddInNotification, MessageReceived, ViewMessage.HandleSyncStart, ViewMessage.HandleSyncEnd, ViewMessage.HandleSyncProgressEnd,
+                ViewMessage.BringUpTaskPane, ViewMessage.BringUpTaskPaneShowRecovery, ViewMessage.CloseSyncingTaskPane, ViewMessage.ConflictsChanged);
+        }
+
         /// <summary>
         /// Message handler for taskpane shows/hides.
         /// </summary>
