@@ -10,20 +10,10 @@ using System.Windows.Forms;
 using Galsarel.General.UI;
 using Galsarel.General;
 using Galsarel.General.Utilities;
-using Galsarel.AddIn.Ribbons;
-using Galsarel.ShareDrafts;
-using Galsarel.ShareDrafts.Interfaces;
-using Galsarel.ShareDrafts.Events;
 using Galsarel.Hermes.Interfaces;
 using Galsarel.Hermes;
-using Galsarel.Hermes.Interfaces.CollectionManager;
-using Galsarel.Hermes.CollectionManager;
-using Galsarel.Hermes.SyncEngine;
-using Galsarel.Hermes.SyncEngine.Interfaces;
-using Galsarel.Hermes.Quarantine.Interfaces;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Outlook.Interfaces.Enums;
-using Galsarel.Outlook.UI.Quarantine;
 using Galsarel.Outlook.EventHandlers;
 using Galsarel.Notifications;
 using Galsarel.Notifications.Interface;
@@ -35,12 +25,7 @@ using Galsarel.General.Interfaces;
 using Galsarel.General.Configuration;
 
 using Galsarel.Outlook;
-using Galsarel.NativeMailBrowser;
 using Galsarel.Diagnostics.Client;
-using Galsarel.Hermes.CollectionManager.Commands;
-using Engage.Common.Helpers;
-using Galsarel.General.Interfaces.SyncEngine;
-using Galsarel.Outlook.Services;
 
 namespace Galsarel.AddIn
 {
@@ -111,6 +96,7 @@ namespace Galsarel.AddIn
             // method is async void, any exception after this point is not reported back to the
             // caller.
             await System.Threading.Tasks.Task.WhenAll(AddInServiceFactory.Instance.GetHermesManagerInstanceAsync());
+            SyncEngineManager.Instance.Connect();
             m_syncEngineCM.Initialize(AddInServiceFactory.Instance.CheckForValidCECPolicies);
 
             // Note: this needs to be done before the menu is setup b/c the menu needs
@@ -231,6 +217,8 @@ namespace Galsarel.AddIn
             HermesManager.Instance.UiManager.SyncActions = m_syncActions;
             HermesManager.Instance.UiManager.SyncConflicts = m_syncConflicts;
             HermesManager.Instance.SetupNotificationManager();
+            m_notification.SetupSyncPanel();
+            m_notification.SetupAlertDialog();
 
             Application.DoEvents();
 
@@ -267,6 +255,11 @@ namespace Galsarel.AddIn
                  () => AddInServiceFactory.Instance.Dispatcher.Invoke(() => AddInServiceFactory.Instance.AttachmentManager?.RefreshSyncStatus(Outlook.SelectedItems, Outlook.SelectedMailtItems))));
             }
 
+            // Sign in, then load the accounts and streams the observers mirror into the content tree.
+            await SyncEngineManager.Instance.Startup();
+            SyncEngineManager.Instance.GetAccounts();
+            SyncEngineManager.Instance.GetStreams();
+
             var restClient = AddInServiceFactory.Instance.HermesManager.RESTClient;
             // Capability and subscription status are fetched before the library service instances
             // are invalidated, so the instances rebuilt afterwards can see the new values.
@@ -279,13 +272,12 @@ namespace Galsarel.AddIn
         private void EnableOutlookRoamingFolderHomepages()
         {
 
-            // int.Parse throws if the version string is not numeric. That throw happens before the
-            // try block, so it escapes this method and aborts Startup.
-            int outlookMajorVersion = int.Parse(EnvironmentInfo.OutlookMajorVersion);
             using (Microsoft.Win32.RegistryKey outlookRegHive = Microsoft.Win32.Registry.CurrentUser)
             {
                 try
                 {
+                    // A version string that is not numeric is logged below and does not stop Startup.
+                    int outlookMajorVersion = int.Parse(EnvironmentInfo.OutlookMajorVersion);
                     // The registry path uses the Outlook major version plus ".0". For example,
                     // version 16 gives SOFTWARE\Microsoft\Office\16.0\Outlook\Security.
                     string keyLocation = "SOFTWARE\\Microsoft\\Office\\" + outlookMajorVersion.ToString() + ".0" + "\\Outlook\\Security";

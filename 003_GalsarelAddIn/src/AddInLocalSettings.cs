@@ -5,25 +5,13 @@ using Galsarel.General;
 using Galsarel.General.Configuration;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Messenger;
-using Galsarel.General.Controls.Dialogs;
-using Galsarel.General.UI.Dialogs;
-using Galsarel.General.Util;
 using Galsarel.General.Resources;
 using Galsarel.General.Interfaces.Enums;
-using Galsarel.Outlook.UI.Dialogs;
 using Galsarel.Outlook.Interfaces.Enums;
-using Galsarel.Hermes.Client.Messages;
-using Galsarel.Hermes.Client;
 using Galsarel.Hermes.Content;
 using Galsarel.Diagnostics.Client;
 using Galsarel.Outlook.Content;
-using Galsarel.Hermes.Engine.Dialogs;
-using Galsarel.Hermes.Messages;
-using Galsarel.Hermes.Controls;
-using Hermes = Galsarel.Hermes.Client;
-using Galsarel.Outlook.Dialogs;
 using System.Web.Script.Serialization;
-using Galsarel.General.Web.Auth;
 
 namespace Galsarel.AddIn
 {
@@ -205,7 +193,7 @@ namespace Galsarel.AddIn
             LocalSettings.Instance.AddSetting("HermesProxy", SettingsCategory.Settings, "", "Proxy address for Hermes.");
             LocalSettings.Instance.AddSetting("UseFolderBlacklist", SettingsCategory.Settings, true, "If true, use the folder blacklist to hide 'special' folders");
             LocalSettings.Instance.AddSetting("FolderBlacklist", SettingsCategory.Settings, "Site Assets;Site Pages;Style Library;Form Templates", "List of sites to hide if blacklist is active");
-            LocalSettings.Instance.AddSetting("AlwaysAuthenticateWithLoginDialog", SettingsCategory.Settings, false, false, "Always use the login dialog to authenticate rather than a web browser experience when available.");
+            LocalSettings.Instance.AddSetting("AlwaysAuthenticateWithLoginDialog", SettingsCategory.Settings, false, false, description: "Always use the login dialog to authenticate rather than a web browser experience when available.");
             LocalSettings.Instance.AddSetting("ShowRequiredMetadataFieldsOnly", SettingsCategory.Settings, false, false, false, "Show only required fields on metadata editor on load out");
             LocalSettings.Instance.AddSetting("MetadataEditingRestricted", SettingsCategory.Settings, false, false, false, "Do not show metadata editor to allow editing of metadata fields");
             LocalSettings.Instance.AddSetting("UseSharePointMetadataEditor", SettingsCategory.Settings, false, false, false, "Use SharePoint metadata editor if allowed to edit metadata fields");

@@ -10,7 +10,6 @@ using Galsarel.Notifications.Interfaces;
 using Galsarel.Notifications.UI;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Outlook.Interfaces.Enums;
-using Galsarel.Outlook.Panes;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -26,6 +25,13 @@ namespace Galsarel.AddIn
         bool _isChosenToShowPane;
 
         bool _isChangedToAutoWhenSyncingUnderShowSyncPaneMode;
+
+        /// <summary>Takes the sync and task pane messages handled below.</summary>
+        public AddInNotifications()
+        {
+            MSG.Register(ViewTarget.AddInNotification, MessageReceived, ViewMessage.HandleSyncStart, ViewMessage.HandleSyncEnd, ViewMessage.HandleSyncProgressEnd,
+                ViewMessage.BringUpTaskPane, ViewMessage.BringUpTaskPaneShowRecovery, ViewMessage.CloseSyncingTaskPane, ViewMessage.ConflictsChanged);
+        }
 
         /// <summary>
         /// Message handler for taskpane shows/hides.

@@ -1,15 +1,11 @@
 using Galsarel.Diagnostics.Client;
 using Galsarel.Direct.Hermes;
 using Galsarel.Direct.SharePoint;
-using Galsarel.Engage.ViewModels.Transfer;
+using Galsarel.General;
+using Galsarel.General.Content;
 using Galsarel.General.Configuration;
 using Galsarel.General.Configuration.UI;
-using Galsarel.General.Content;
 using Galsarel.General.Content.Attributes;
-using Galsarel.General.Content.Managers;
-using Galsarel.General.ContentManagement;
-using Galsarel.General.DataTransferObjects.Sync;
-using Galsarel.General.Events.Navigation;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.General.Messenger;
 using Galsarel.General.MessengerArgs;
@@ -17,8 +13,6 @@ using Galsarel.General.Resources;
 using Galsarel.General.UI.Classes;
 using Galsarel.General.UI.Views;
 using Galsarel.Hermes;
-using Galsarel.Hermes.TransferDefinitions;
-using Galsarel.Hermes.TransferDefinitions.TransferConfiguration;
 using Galsarel.Notifications;
 using Galsarel.Notifications.Interfaces;
 using Galsarel.Notifications.Interfaces.Enums;
@@ -37,22 +31,38 @@ using System.Linq;
 using System.Windows;
 using Galsarel.Outlook.UI;
 using Galsarel.Outlook.Interfaces;
-using Galsarel.General.Content.BusinessObjects;
-using Galsarel.Engage.ViewModels;
-using Galsarel.Diagnostics.Client.Contracts;
 using System.Linq.Expressions;
-using Galsarel.General.Account;
 using System.Web;
-using Constants = Microsoft.Office.Interop.Outlook.Constants;
-using Galsarel.General.Enums;
 using Galsarel.Metadata;
-using Galsarel.General.Diagnostics.DataTransferObjects;
 namespace Galsarel.AddIn
 {
     //===========================================================================
     public class AddInRibbon
     {
         private Galsarel.Outlook.Ribbon m_ribbon;
+
+        public event EventHandler OnCECLogOffEvent;
+        public event EventHandler OnDownloadAttachmentsClickEvent;
+        public event EventHandler OnDownloadAttachmentsEvent;
+
+        /// <summary>
+        /// Creates the Outlook ribbon, takes the view messages handled below and attaches the
+        /// ribbon's events to their handlers.
+        /// </summary>
+        public AddInRibbon()
+        {
+            m_ribbon = new Galsarel.Outlook.Ribbon();
+            ViewMessenger.Register(ViewTarget.OutlookRibbon, MessageReceived, ViewMessage.FiltersChanged, ViewMessage.SelectedNoteUrgencyChanged,
+                ViewMessage.SelectedUploadModeChanged, ViewMessage.InvalidateRibbonControl, ViewMessage.NoConnectionError,
+                ViewMessage.LocationPickerDefaultViewChanged, ViewMessage.LocationPickerRefreshFiltersNode, ViewMessage.SearchForLocations);
+            AttachRibbon(SyncEngineManager.Instance);
+        }
+
+        /// <summary>The product PST was attached or detached: the ribbon's buttons follow.</summary>
+        public void ChangeStatus(object sender, EventArgs e)
+        {
+            InvalidateRibbonItems();
+        }
 
         //-----------------------------------------------------------------------
         private void MessageReceived(object sender, ViewMessageEventArgs e)
@@ -278,6 +288,8 @@ namespace Galsarel.AddIn
             // Opens the site search dialog scoped to the item's root site, with the item's folder
             // preselected when it has a web URL.
             var item = HermesManager.Instance.LoadItemById(itemId);
+            if (item == null)
+                return;
             // When Searching for Locations, undefer login for that account if it's currently deferred, because the user has intent to go to Enterprise Search
             HermesManager.Instance.UndeferLogin(item.getAccount());
             var accountField = ((ContentManager.Instance[item.getAccount().getId()][StorageTypes.ItemStore]) as Galsarel.Hermes.Interfaces.ISyncEngineItem).StoreItem.Field;

@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.Windows;
 using Galsarel.Diagnostics.Client;
 using Galsarel.General;
+using Galsarel.General.Content;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.Hermes.Interfaces;
@@ -10,7 +11,6 @@ using Galsarel.General.Content.Attributes;
 using Galsarel.Outlook.Content;
 using Galsarel.Outlook.Interfaces;
 using Microsoft.Office.Interop.Outlook;
-using Galsarel.General.Content;
 
 namespace Galsarel.AddIn
 {
@@ -50,6 +50,14 @@ namespace Galsarel.AddIn
                 case NotifyCollectionChangedAction.Move:
                     break;
             }
+        }
+
+        /// <summary>Asks whether the content server's policies allow the add-in's content; handed in at start-up.</summary>
+        public System.Func<bool> CheckForValidCECPolicies { get; private set; }
+
+        public void Initialize(System.Func<bool> checkForValidCECPolicies)
+        {
+            CheckForValidCECPolicies = checkForValidCECPolicies;
         }
 
         #region Private methods

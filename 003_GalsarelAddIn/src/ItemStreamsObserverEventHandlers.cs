@@ -2,6 +2,7 @@ using System;
 using Galsarel.Diagnostics.Client;
 using ZenvoLin;
 using Galsarel.General;
+using Galsarel.General.Content;
 using Galsarel.General.Content.Attributes;
 using Galsarel.General.Interfaces;
 using Galsarel.Hermes;
@@ -10,7 +11,6 @@ using Galsarel.Hermes.Interfaces;
 using Galsarel.Outlook.Content;
 using Galsarel.Outlook.Interfaces;
 using System.Collections.Generic;
-using Galsarel.General.Content;
 using Galsarel.General.Configuration;
 using Galsarel.General.Resources;
 using Galsarel.General.Interfaces.Enums;
@@ -158,7 +158,7 @@ namespace Galsarel.AddIn
                         store.StoreItemID = newStreamId;
                         store.StoreParentID = FixedContentIDs.CollaborationList;
                         store.IsStream = true;
-                        Int32 s = store.BaseImageID;
+                        string s = store.BaseImageID;
 
                         // add them to the store
                         lock (contentItem.Storages)
@@ -392,7 +392,7 @@ namespace Galsarel.AddIn
             if (streamBase != null)
             {
                 var str = streamBase[StorageTypes.PST];
-                var location = HermesManager.Instance.BehaviorConsultant.supportsCanHaveChildren(item.StoreItem);
+                var location = HermesManager.Instance.BehaviorConsultant.supportsCanHaveChildren(item.StoreItem.Field);
                 // The StoreItem reference has already been passed to the consultant before it is
                 // released. Nothing below reads item again.
                 item.Release();

@@ -9,6 +9,7 @@ namespace Galsarel.General.Content
     public class GeneralProperties : IGeneralProperties
     {
         public const string TagFileName = "FileName";
+        public const string TagFileExtension = "FileExtension";
 
         private readonly TagCollection m_tags = new TagCollection();
 
