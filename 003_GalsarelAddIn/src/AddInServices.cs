@@ -276,22 +276,3 @@ namespace Galsarel.ShareDrafts
         public static void ApplyFontFormatForHtmlMails(string fontFamily, string fontSize, string fontColour) { }
     }
 }
-
-namespace Galsarel.Outlook
-{
-    /// <summary>The user's mail account as Outlook's session names it (belongs with 021's Galsarel.Outlook types).</summary>
-    public class AccountInfo
-    {
-        private static Microsoft.Office.Interop.Outlook.Recipient s_currentUser;
-
-        public string UserEmail { get { return s_currentUser?.Address; } }
-        public string UserName { get { return s_currentUser?.Name; } }
-        public string MachineName { get { return Environment.MachineName; } }
-
-        /// <summary>Reads the current user of Outlook's session again.</summary>
-        public static void RefreshMailAccounts()
-        {
-            s_currentUser = Galsarel.Outlook.Interfaces.HostAddIn.GetMapiSession()?.CurrentUser;
-        }
-    }
-}

@@ -75,6 +75,11 @@ namespace Galsarel.Outlook.Content
 
         public bool IsListeningForChildDocuments { get; set; }
 
+        /// <summary>
+        /// A folder that only lies on the path to a stream location.
+        /// </summary>
+        public bool IsHidden { get; set; }
+
         public string ByLink { get; set; }
 
         public string Prefix { get; set; }
@@ -115,16 +120,7 @@ namespace Galsarel.Outlook.Content
                 {
                     return true;
                 }
-                MAPIFolder parentFolder = null;
-                IContentItem parentItem = null;
-                if (StoreParentID != null && ContentManager.Instance.TryGet(StoreParentID, ref parentItem) && parentItem.Contains(StorageTypes.Outlook))
-                {
-                    parentFolder = (parentItem[StorageTypes.Outlook] as IPSTFolder).StoreItem;
-                }
-                if (parentFolder == null && StoreParentID is string)
-                {
-                    parentFolder = HostAddIn.GetMapiSession().GetFolderFromID((string)StoreParentID);
-                }
+                MAPIFolder parentFolder = GetParentFolder();
                 if (parentFolder == null)
                 {
                     return false;
@@ -142,6 +138,42 @@ namespace Galsarel.Outlook.Content
                 StoreParentID = parentFolder.EntryID;
             }
             return true;
+        }
+
+        /// <summary>
+        /// The folder moves into the Outlook folder of its parent (found by StoreParentID).
+        /// </summary>
+        public bool MoveInStore()
+        {
+            lock (m_pstLock)
+            {
+                MAPIFolder parentFolder = GetParentFolder();
+                if (m_StoreItem == null || parentFolder == null)
+                {
+                    return false;
+                }
+                if (m_StoreItem.Parent.EntryID != parentFolder.EntryID)
+                {
+                    m_StoreItem.MoveTo(parentFolder);
+                }
+                StoreParentID = parentFolder.EntryID;
+            }
+            return true;
+        }
+
+        private MAPIFolder GetParentFolder()
+        {
+            MAPIFolder parentFolder = null;
+            IContentItem parentItem = null;
+            if (StoreParentID != null && ContentManager.Instance.TryGet(StoreParentID, ref parentItem) && parentItem.Contains(StorageTypes.Outlook))
+            {
+                parentFolder = (parentItem[StorageTypes.Outlook] as IPSTFolder).StoreItem;
+            }
+            if (parentFolder == null && StoreParentID is string)
+            {
+                parentFolder = HostAddIn.GetMapiSession().GetFolderFromID((string)StoreParentID);
+            }
+            return parentFolder;
         }
 
         public override bool RemoveFromStore()

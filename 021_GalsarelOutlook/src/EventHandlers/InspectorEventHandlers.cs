@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Office.Interop.Outlook;
 
 namespace Galsarel.Outlook.EventHandlers
@@ -7,6 +8,11 @@ namespace Galsarel.Outlook.EventHandlers
     /// </summary>
     public class InspectorEventHandlers : InspectorEventHandlerBase
     {
+        /// <summary>
+        /// Raised once an inspector's form region has sent its first page.
+        /// </summary>
+        public static event EventHandler IsFormRegionFirstPageSent;
+
         #region Constructors
 
         /// <summary>
