@@ -8,6 +8,9 @@ using Galsarel.AddIn.Migration;
 using Galsarel.General;
 using Galsarel.General.Configuration;
 using Galsarel.General.Content.Attributes;
+using Galsarel.Hermes.Implementation;
+using Galsarel.Metadata;
+using Galsarel.Outlook.Upload;
 using General.Tests;
 using Xunit;
 
@@ -145,6 +148,40 @@ namespace AddIn.Tests
 
                 Assert.False((bool)call("HasImportsPending"));
                 Assert.Single(Directory.GetFiles(Path.Combine(import, "History"), "Sites.xml", SearchOption.AllDirectories));
+            }
+        }
+
+        [Fact]
+        public void UploadsAreFoundByTheirEngineNameAndABatchsRememberedConflictChoiceEndsWithItsLastUpload()
+        {
+            var handlers = new UploadManagerEventHandlers();
+            handlers.Connect();
+            Guid batchId = Guid.NewGuid();
+            PendingUploads pending = UploadManager.Instance.PendingUploads;
+            try
+            {
+                string folder = Path.Combine(Path.GetTempPath(), batchId.ToString());
+                pending.Add(new UploadItems
+                {
+                    new UploadItem { BatchID = batchId, FilePath = Path.Combine(folder, "Plans.msg") },
+                    new UploadItem { BatchID = batchId, FilePath = Path.Combine(folder, "Notes.msg") },
+                });
+                SyncEngineManager.Instance.SavedNameConflictActions[batchId] = NameConflictEditor.EditAction.SaveWithName;
+
+                // The name conflict editor renamed one upload: it finishes under the new name.
+                Assert.True(pending.UpdateItem("Plans.msg", "Plans(1).msg"));
+                Assert.False(pending.UpdateItem("Plans.msg"));
+                Assert.True(pending.Remove("Plans(1).msg"));
+                Assert.True(SyncEngineManager.Instance.SavedNameConflictActions.ContainsKey(batchId));
+
+                Assert.True(pending.Remove("Notes.msg"));
+                Assert.False(SyncEngineManager.Instance.SavedNameConflictActions.ContainsKey(batchId));
+                Assert.Empty(pending);
+            }
+            finally
+            {
+                handlers.Disconnect();
+                pending.Clear();
             }
         }
     }
