@@ -174,5 +174,30 @@ namespace OutlookPart.Tests
             Assert.Contains("Quarterly report", itemAdded.Task.Result);
             Assert.EndsWith(".msg", itemAdded.Task.Result);
         }
+
+        [Fact]
+        public void FolderMovedUnderAnotherParentMovesInTheDataFile()
+        {
+            var application = new OutlookApplication();
+            HostAddIn.Initialize(application);
+            var inbox = (Folder)application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
+            var projects = new ContentItem { Name = "Projects" };
+            var projectsFolder = new PSTFolder { Name = "Projects", StoreItem = (Folder)inbox.Folders.Add("Projects") };
+            projects.Add(projectsFolder);
+            var plans = new PSTFolder { Name = "Plans", StoreItem = (Folder)inbox.Folders.Add("Plans") };
+            ContentManager.Instance.Add(projects);
+            try
+            {
+                plans.SetParent(projects.ID);
+                Assert.True(plans.MoveInStore());
+                Assert.Equal(projectsFolder.StoreItemID, plans.StoreItem.Parent.EntryID);
+                Assert.Equal(projectsFolder.StoreItemID, plans.StoreParentID);
+                Assert.DoesNotContain(inbox.Folders.Cast<MAPIFolder>(), f => f.Name == "Plans");
+            }
+            finally
+            {
+                ContentManager.Instance.Remove(projects.ID);
+            }
+        }
     }
 }
