@@ -130,8 +130,7 @@ namespace Galsarel.Outlook
 
 
                         // The result is written back on the dispatcher thread so that the field is
-                        // only set from the UI thread. This needs a WPF Application to exist;
-                        // otherwise Current is null.
+                        // only set from the UI thread.
                         Interfaces.HostAddIn.Dispatcher.Invoke(() =>
                         {
                             // An empty result leaves the previous address in place instead of
