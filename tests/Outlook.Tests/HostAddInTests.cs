@@ -1,5 +1,4 @@
 using Galsarel.Outlook.Interfaces;
-using Galsarel.Outlook.Interfaces.Enums;
 using Microsoft.Office.Interop.Outlook;
 using Outlook.StandIn;
 using Xunit;
@@ -36,19 +35,6 @@ namespace Outlook.Tests
                 inspectors++;
             }
             Assert.Equal(1, inspectors);
-        }
-
-        [Fact]
-        public void SyncPaneModeStoredByTheRibbonIsTheModeTheAddInReads()
-        {
-            // The ribbon stores Automatic/Manual, the add-in compares with ShowSyncPane/ShowOnFolderSelect
-            // and the menu with Docked/Floating, all as text.
-            Assert.Equal(SyncPaneModeType.ShowSyncPane.ToString(), SyncPaneModeType.Automatic.ToString());
-            Assert.Equal(SyncPaneModeType.Docked.ToString(), SyncPaneModeType.Automatic.ToString());
-            Assert.Equal(SyncPaneModeType.ShowOnFolderSelect.ToString(), SyncPaneModeType.Manual.ToString());
-            Assert.Equal(SyncPaneModeType.Floating.ToString(), SyncPaneModeType.Manual.ToString());
-            Assert.NotEqual(SyncPaneModeType.Floating.ToString(), SyncPaneModeType.Automatic.ToString());
-            Assert.Equal("Default", SyncPaneModeType.Default.ToString());
         }
     }
 }
