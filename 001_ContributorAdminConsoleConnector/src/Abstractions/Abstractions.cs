@@ -62,7 +62,6 @@ namespace ContributorAdminConsoleConnector.Abstractions
     public interface IConfigurationProvider
     {
         string SharePointOnlineDomain { get; }
-        double SharePointOnlineExpiry { get; }
         string UserAgent { get; }
     }
 

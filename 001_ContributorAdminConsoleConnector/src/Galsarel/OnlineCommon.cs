@@ -95,7 +95,7 @@ namespace Galsarel.OnlineCommon.Classes
         /// </summary>
         public static string Merge(string text)
         {
-            return text == null ? null : Environment.ExpandEnvironmentVariables(text);
+            return Environment.ExpandEnvironmentVariables(text);
         }
     }
 }

@@ -6,7 +6,6 @@ using System.Diagnostics;
 
 using ContributorAdminConsoleConnector.Abstractions;
 using ContributorAdminConsoleConnector.Managers;
-using ContributorAdminConsoleConnector.Tasks;
 using ContributorAdminConsoleConnector.Classes;
 
 namespace ContributorAdminConsoleConnector.Providers.AuthenticationProviders.SharePoint
