@@ -41,10 +41,6 @@ namespace Auth.Tests
             Assert.Equal("1=2", cookies["a"].Value);
             Assert.Equal("", cookies["b"].Value);
             Assert.Equal("x", cookies["c"].Value);
-
-            CookieContainer created = null;
-            HttpUtility.ParseCookies(Host, null, ref created);
-            Assert.Equal(0, created.Count);
         }
 
         [Fact]
@@ -57,7 +53,6 @@ namespace Auth.Tests
             intermediate[0].IsLeadToEndState = false;
             Assert.False(AuthUtility.AreHintsSatisfiedForSuccessfulAuth(intermediate, 200, url, cookies, ""));
             Assert.False(AuthUtility.AreHintsSatisfiedForSuccessfulAuth(new List<AuthHint>(), 200, url, cookies, ""));
-            Assert.False(AuthUtility.AreHintsSatisfiedForSuccessfulAuth(null, 200, url, cookies, ""));
             // The URL is a prefix compared without case; an empty one matches any page.
             Assert.True(AuthUtility.AreHintsSatisfiedForSuccessfulAuth(EndHint(Host.ToUpperInvariant() + "pages", 200), 200, url, cookies, ""));
             Assert.True(AuthUtility.AreHintsSatisfiedForSuccessfulAuth(EndHint(null, 0, "FedAuth"), 200, url, cookies, ""));

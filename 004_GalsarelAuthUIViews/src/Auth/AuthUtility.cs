@@ -14,19 +14,11 @@ namespace Galsarel.Auth
         /// </summary>
         public static bool AreHintsSatisfiedForSuccessfulAuth(List<AuthHint> hints, int statusCode, string url, CookieContainer cookies, string responseHeaders)
         {
-            if (hints == null || string.IsNullOrEmpty(url))
-            {
-                return false;
-            }
             var cookieNames = new HashSet<string>();
-            if (cookies != null)
+            foreach (Cookie cookie in cookies.GetCookies(new Uri(url)))
             {
-                foreach (Cookie cookie in cookies.GetCookies(new Uri(url)))
-                {
-                    cookieNames.Add(cookie.Name);
-                }
+                cookieNames.Add(cookie.Name);
             }
-            responseHeaders = responseHeaders ?? string.Empty;
 
             return hints.Any(hint => hint.IsLeadToEndState
                 && (string.IsNullOrEmpty(hint.Url) || url.StartsWith(hint.Url, StringComparison.OrdinalIgnoreCase))

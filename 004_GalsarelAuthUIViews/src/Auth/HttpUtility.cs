@@ -11,14 +11,10 @@ namespace Galsarel.Auth
         /// <summary>
         /// Adds the pairs of a cookie string ("a=1; b=2", as WinINet or document.cookie give it) to the
         /// container for the URL. A value keeps any further '='; a pair without a name, or one the
-        /// container refuses, is skipped. A null container is created.
+        /// container refuses, is skipped.
         /// </summary>
         public static void ParseCookies(string url, string cookieString, ref CookieContainer cookieContainer)
         {
-            if (cookieContainer == null)
-            {
-                cookieContainer = new CookieContainer();
-            }
             if (string.IsNullOrEmpty(cookieString))
             {
                 return;
