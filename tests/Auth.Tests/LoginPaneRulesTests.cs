@@ -14,7 +14,7 @@ namespace Auth.Tests
 
         static List<AuthHint> EndHint(string url, int statusCode, params string[] cookieNames)
         {
-            return new List<AuthHint> { new AuthHint { Url = url, StatusCode = statusCode, CookieNames = cookieNames.ToList(), IsLeadToEndState = true } };
+            return new List<AuthHint> { new AuthHint { Url = url, StatusCode = statusCode, CookieNames = cookieNames.ToList(), HeaderNames = new List<string>(), IsLeadToEndState = true } };
         }
 
         static CookieContainer Parse(string cookieString)

@@ -8,12 +8,6 @@ namespace Galsarel.Auth
     /// </summary>
     public class AuthHint
     {
-        public AuthHint()
-        {
-            CookieNames = new List<string>();
-            HeaderNames = new List<string>();
-        }
-
         /// <summary>
         /// The URL the step lands on, matched as a prefix without case; empty matches any URL.
         /// </summary>
