@@ -15,7 +15,6 @@ namespace Galsarel.General.Content
     {
         protected object m_StoreItemID;
         protected object m_StoreParentID;
-        protected int m_attachCount;
         protected readonly object m_pstLock = new object();
         private string m_name;
         private readonly TagCollection m_metadataDefaults = new TagCollection();
