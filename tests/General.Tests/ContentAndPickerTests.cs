@@ -31,6 +31,7 @@ namespace General.Tests
         private TestItem Register(string name, params Galsarel.General.Interfaces.IContentAttribute[] attributes)
         {
             var item = new TestItem { Name = name };
+            item.Add(new TestStore());
             foreach (var attribute in attributes)
                 item.Attributes.Add(attribute);
             Content.Add(item);
@@ -63,7 +64,7 @@ namespace General.Tests
                 Assert.False(Content.Contains(folder.ID));
                 Assert.False(Content.Contains(42));
                 Assert.False(Content.Contains(link.ID));
-                Assert.Equal(1, folder.Resets);
+                Assert.Empty(folder.StorageItems);
                 Assert.Equal(new[] { NotifyCollectionChangedAction.Add, NotifyCollectionChangedAction.Add, NotifyCollectionChangedAction.Add,
                                      NotifyCollectionChangedAction.Remove, NotifyCollectionChangedAction.Remove }, events.ToArray());
 
