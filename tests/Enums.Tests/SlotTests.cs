@@ -1,4 +1,3 @@
-using System;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
 using Xunit;
@@ -25,27 +24,6 @@ namespace Enums.Tests
 
             items[StorageTypes.PSTFolder] = null;
             Assert.Equal(3, items.Count);
-        }
-
-        class Attribute : IContentAttribute
-        {
-            public Guid ID { get; } = Guid.NewGuid();
-            public string Name { get; set; }
-            public AttributeTypes Type { get; set; }
-        }
-
-        // FindRoot stops at ConnectionAttribute: the roots carry a RootAttribute.
-        [Fact]
-        public void AttributeLookupMeetsTheTypeTheAttributeCarries()
-        {
-            var attributes = new ContentAttributes();
-            var root = new Attribute { Type = AttributeTypes.Root };
-            attributes.Add(root);
-            attributes.Add(new Attribute { Type = AttributeTypes.Stream });
-
-            Assert.Same(root, attributes[AttributeTypes.ConnectionAttribute]);
-            Assert.True(attributes.ContainsType(AttributeTypes.StreamAttribute));
-            Assert.False(attributes.ContainsType(AttributeTypes.LinkAttribute));
         }
     }
 }

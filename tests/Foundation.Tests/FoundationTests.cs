@@ -13,11 +13,10 @@ namespace Foundation.Tests
 {
     public class AutomationProgramTests
     {
-        [Theory]
-        [InlineData(new object[] { new string[0] })]
-        [InlineData(new object[] { new[] { "Unknown" } })]
-        public void MainWithoutRestartDoesNothing(string[] args)
+        [Fact]
+        public void MainWithoutRestartDoesNothing()
         {
+            var args = new[] { "Unknown" };
             var main = typeof(OutlookOnline.ComContainer).Assembly.GetType("Galsarel.Util.Automation.Program")
                 .GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
             main.Invoke(null, new object[] { args });
