@@ -22,50 +22,17 @@ namespace Galsarel.Hermes
 
         public QuarantineManager QuarantineManager { get; } = new QuarantineManager();
 
-        /// <summary>Content server notifications are off: the add-in turns them off when server alerts are disabled.</summary>
-        public bool CecNotificationsDisabled { get; private set; }
+        /// <summary>
+        /// Content server notifications, notification set-up, engine log verbosity and recents:
+        /// nothing in the product reads them back, so there is no state to keep.
+        /// </summary>
+        public void CecNotificationsDisable() { }
 
-        public void CecNotificationsDisable()
-        {
-            CecNotificationsDisabled = true;
-        }
+        public void SetupNotificationManager() { }
 
-        /// <summary>Set once the add-in has handed over its notification objects (UiManager) at start-up.</summary>
-        public bool IsNotificationManagerSetup { get; private set; }
+        public void SetLogCallbackVerbosity(bool verbose) { }
 
-        public void SetupNotificationManager()
-        {
-            IsNotificationManagerSetup = true;
-        }
-
-        /// <summary>Verbose engine logging, from the "VerboseLogging" setting.</summary>
-        public bool LogCallbackVerbose { get; private set; }
-
-        public void SetLogCallbackVerbosity(bool verbose)
-        {
-            LogCallbackVerbose = verbose;
-        }
-
-        private readonly List<int> m_recentItemIds = new List<int>();
-
-        /// <summary>The ids of the items opened most recently, newest first.</summary>
-        public IList<int> RecentItemIds { get { lock (m_recentItemIds) return m_recentItemIds.ToArray(); } }
-
-        public Task AddItemsToRecents(IList<IItem> items)
-        {
-            return Task.Run(() =>
-            {
-                lock (m_recentItemIds)
-                {
-                    foreach (IItem item in items)
-                    {
-                        int id = item.getId();
-                        m_recentItemIds.Remove(id);
-                        m_recentItemIds.Insert(0, id);
-                    }
-                }
-            });
-        }
+        public Task AddItemsToRecents(IList<IItem> items) { return Task.FromResult(0); }
 
         /// <summary>The view chosen for the item with this id, else for its account's top item; -1 for none.</summary>
         public int GetApplicationDefaultViewIdForItemOrParent(int itemId)
@@ -87,12 +54,10 @@ namespace Galsarel.Hermes
         /// <summary>Raised when an action is queued.</summary>
         public event EventHandler OnQueueActivity;
 
-        /// <summary>Whether offline synchronization runs (the add-in turns it on at start-up when SynchronizationAtStartup is set).</summary>
-        public bool SynchronizationsEnabled { get; private set; }
+        /// <summary>Offline synchronization on or off at start-up: nothing in the product reads it back.</summary>
+        public void EnableOfflineSynchronizations() { }
 
-        public void EnableOfflineSynchronizations() { SynchronizationsEnabled = true; }
-
-        public void DisableAllSynchronizations() { SynchronizationsEnabled = false; }
+        public void DisableAllSynchronizations() { }
 
         public void ActionDownloadFile(object sender, EventArgs e) { Queued(sender); }
         public void ActionDownloadFolder(object sender, EventArgs e) { Queued(sender); }

@@ -141,7 +141,11 @@ namespace Galsarel.Hermes
 
         public bool LastLoginStatus { get; private set; }
 
-        public bool AlwaysAuthenticateWithLoginDialog { get; set; }
+        /// <summary>The add-in's "AlwaysAuthenticateWithLoginDialog" setting.</summary>
+        public bool AlwaysAuthenticateWithLoginDialog
+        {
+            get { return LocalSettings.Value<bool>("AlwaysAuthenticateWithLoginDialog", false); }
+        }
 
         /// <summary>The window that sign-in dialogs belong to.</summary>
         public IntPtr ParentWindowHandle { get; set; }
