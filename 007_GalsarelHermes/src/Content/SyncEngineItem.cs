@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Threading.Tasks;
+using Galsarel.General.Content;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.Hermes.Implementation;
@@ -15,29 +15,20 @@ namespace Galsarel.Hermes.Content
     /// the engine item loaded on first use, ContentTypes the content types the engine offers
     /// for the item (filled from its metadata notifications).
     /// </summary>
-    public class SyncEngineItem : ISyncEngineItem
+    public class SyncEngineItem : StorageItemBase, ISyncEngineItem
     {
         private TItem m_storeItem;
+        private bool m_isReleased;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        public StorageTypes StorageType { get { return StorageTypes.SyncEngine; } }
-        public Guid ID { get; set; } = Guid.NewGuid();
-        public Guid ParentID { get; set; }
-        public List<string> PathList { get; } = new List<string>();
-        public string Path { get { return string.Join("/", PathList); } }
-        public object StoreItemID { get; set; }
-        public object StoreParentID { get; set; }
-        public bool IsVirtual { get; private set; }
-        public bool IsFolder { get; set; }
-        public bool IsDocument { get; set; }
-        public bool IsReleased { get; private set; }
-        public string Name { get; set; }
+        public override StorageTypes StorageType { get { return StorageTypes.SyncEngine; } }
+        public override List<string> PathList { get; } = new List<string>();
+        public override bool IsDocument { get { return false; } }
+        public override bool IsReleased { get { return m_isReleased; } }
         public bool IsAccount { get; set; }
         public bool IsStream { get; set; }
         public TItemAttributes Attributes { get { return StoreItem == null ? null : new TItemAttributes(StoreItem.Field); } }
         public Guid Account { get; set; }
-        public bool CanUploadTo
+        public override bool CanUploadTo
         {
             get { var item = StoreItem; return item?.Field != null && HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(item.Field).first; }
         }
@@ -48,11 +39,8 @@ namespace Galsarel.Hermes.Content
         }
 
         public bool HasWebView { get; set; }
-        public bool EverCanUploadTo { get; set; }
-        public bool CanDownloadFrom { get; set; }
-        public bool HasMetadata { get { return ContentTypes.Count > 0; } }
-        public string BaseImageID { get; set; }
-        public ITagCollection MetadataDefaults { get; set; }
+        public new bool EverCanUploadTo { get; set; }
+        public override bool HasMetadata { get { return ContentTypes.Count > 0; } }
         public MetadataSet ContentTypes { get; } = new MetadataSet();
 
         /// <summary>
@@ -66,35 +54,26 @@ namespace Galsarel.Hermes.Content
                 {
                     var item = HermesManager.Instance.LoadItemById((int)StoreItemID);
                     m_storeItem = item == null ? null : (TItem)item;
-                    IsReleased = false;
+                    m_isReleased = false;
                 }
                 return m_storeItem;
             }
         }
 
-        public void GetMetadataDefaults(object item = null) { }
-
-        public bool AddToStore() { return true; }
-        public bool RemoveFromStore() { return true; }
-        public bool ReplaceInStore() { return true; }
-
-        public void Show() { }
-        public void Hide() { }
+        public override bool AddToStore() { return true; }
+        public override bool RemoveFromStore() { return true; }
+        public override bool ReplaceInStore() { return true; }
 
         /// <summary>Drops the loaded engine item; the next StoreItem read loads it again.</summary>
-        public void Release(bool force = false)
+        public override void Release(bool force = false)
         {
             if (m_storeItem != null)
                 m_storeItem.Dispose();
             m_storeItem = null;
-            IsReleased = true;
+            m_isReleased = true;
         }
 
-        public void Restore() { IsReleased = false; }
-
-        public void SetParent(object key) { StoreParentID = key; OnPropertyChanged("StoreParentID"); }
-        public void MakeActual() { IsVirtual = false; }
-        public void MakeVirtual(bool removeFromStore = true) { IsVirtual = true; }
+        public override void Restore() { m_isReleased = false; }
 
         /// <summary>
         /// Drops an engine item held since before a location was prepared; the next read loads it again.
@@ -159,11 +138,6 @@ namespace Galsarel.Hermes.Content
                 }
                 return results;
             });
-        }
-
-        protected void OnPropertyChanged(string name)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
     }
 }
