@@ -44,7 +44,7 @@ namespace Galsarel.Hermes
         /// <summary>Whether items may be added below a stream that is not a base stream: nothing in the product restricts it.</summary>
         public bool AddSubfolders(IItemStream stream)
         {
-            return stream != null;
+            return true;
         }
     }
 

@@ -12,7 +12,6 @@ namespace Galsarel.Hermes
     {
         private TChoiceFieldConstraints _constraints;
         private TValueSet _choiceValueSet;
-        private bool _isMultiChoice;
 
         public static implicit operator TChoiceRWField(IChoiceRWField v)
         {
@@ -32,8 +31,7 @@ namespace Galsarel.Hermes
 
         public bool IsMultiChoice
         {
-            get { return Field != null ? ((IChoiceRWField)Field).getChoiceComposer() != null : _isMultiChoice; }
-            set { _isMultiChoice = value; }
+            get { return Field != null && ((IChoiceRWField)Field).getChoiceComposer() != null; }
         }
 
         public TValueSet ChoiceValueSet
@@ -44,7 +42,6 @@ namespace Galsarel.Hermes
                     _choiceValueSet = new TValueSet(((IChoiceRWField)Field).getChoiceValueSet());
                 return _choiceValueSet;
             }
-            set { _choiceValueSet = value; }
         }
 
         /// <summary>
