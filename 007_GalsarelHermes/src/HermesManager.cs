@@ -186,16 +186,14 @@ namespace Galsarel.Hermes
 
         public void UndeferLogin(IItem item)
         {
-            if (item != null)
-                UndeferLogin(item.getAccount());
+            UndeferLogin(item.getAccount());
         }
 
         /// <summary>For a root of the content tree, which carries its account's name.</summary>
         public void UndeferLogin(Galsarel.General.Interfaces.IContentItem root)
         {
-            if (root != null)
-                lock (m_gate)
-                    DeferredAuthTypes.Remove(root.Name);
+            lock (m_gate)
+                DeferredAuthTypes.Remove(root.Name);
         }
 
         public void UndeferLogins()
