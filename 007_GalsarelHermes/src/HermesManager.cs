@@ -141,7 +141,11 @@ namespace Galsarel.Hermes
 
         public bool LastLoginStatus { get; private set; }
 
-        public bool AlwaysAuthenticateWithLoginDialog { get; set; }
+        /// <summary>The add-in's "AlwaysAuthenticateWithLoginDialog" setting.</summary>
+        public bool AlwaysAuthenticateWithLoginDialog
+        {
+            get { return LocalSettings.Value<bool>("AlwaysAuthenticateWithLoginDialog", false); }
+        }
 
         /// <summary>The window that sign-in dialogs belong to.</summary>
         public IntPtr ParentWindowHandle { get; set; }
@@ -182,16 +186,14 @@ namespace Galsarel.Hermes
 
         public void UndeferLogin(IItem item)
         {
-            if (item != null)
-                UndeferLogin(item.getAccount());
+            UndeferLogin(item.getAccount());
         }
 
         /// <summary>For a root of the content tree, which carries its account's name.</summary>
         public void UndeferLogin(Galsarel.General.Interfaces.IContentItem root)
         {
-            if (root != null)
-                lock (m_gate)
-                    DeferredAuthTypes.Remove(root.Name);
+            lock (m_gate)
+                DeferredAuthTypes.Remove(root.Name);
         }
 
         public void UndeferLogins()
