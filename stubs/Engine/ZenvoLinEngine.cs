@@ -357,13 +357,6 @@ namespace ZenvoLin
                 Notify("Account", "handleSettingsChallenge", Note("getChallenge", challenge, "getDescription", "Account settings"));
                 return null;
             },
-            ["IContentType_visitFields"] = a =>
-            {
-                var visitor = (Director)Obj(a[1]);
-                foreach (Native field in (List<object>)((Native)Obj(a[0]))["fields"])
-                    visitor.Delegates.OfType<Delegate>().FirstOrDefault(x => x.Method.Name == "SwigDirectorMethodvisit" + field["kind"] + "Field")?.DynamicInvoke(Ptr(field));
-                return null;
-            },
             ["IStringRWField_setValue"] = a => { lock (Gate) ((Native)Obj(a[0]))["getValue"] = Obj(a[1]); return null; },
             ["IBoolRWField_setValue"] = a => { lock (Gate) ((Native)Obj(a[0]))["getValue"] = a[1]; return null; },
             ["ICanRemoveFrom_IAccount_canRemove__SWIG_1"] = a => Note("id", a[1]),
@@ -407,7 +400,7 @@ namespace ZenvoLin
                 var stream = (Native)Obj(a[0]);
                 return Add(a, "ItemStream", "getAddedLocations", (List<Native>)stream["locations"], op => (Native)op["location"], "handleLocationsAddedNotification");
             },
-            ["ICanRemoveFrom_ILocation_canRemove"] = a => Note("id", a[1] is int ? a[1] : ((Native)Obj(a[1]))["getId"]),
+            ["ICanRemoveFrom_ILocation_canRemove"] = a => Note("id", ((Native)Obj(a[1]))["getId"]),
             ["ICanRemoveFrom_ILocation_remove"] = a => Remove(a, "ItemStream", "getRemovedLocationIds", (List<Native>)((Native)Obj(a[0]))["locations"],
                 id => Note("getLocationIds", new List<object> { id }), "handleLocationsRemovedNotification", "handleLocationRemoveErrorNotification"),
             ["ICanTakeOffline_inherit"] = a =>
