@@ -13,7 +13,6 @@ namespace Engage.ViewModels
 
         public Action this[string name]
         {
-            get { Action action; return m_actions.TryGetValue(name, out action) ? action : null; }
             set { m_actions[name] = value; CanExecuteChanged?.Invoke(this, EventArgs.Empty); }
         }
 

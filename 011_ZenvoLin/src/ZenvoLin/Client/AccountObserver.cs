@@ -14,13 +14,11 @@ namespace ZenvoLin.Client
         #region Class
 
         private readonly Action<string> m_cookiesExpired;
-        private readonly Func<IEnumerable<IAuthContentType>, string, IMetaLink, IAuthContentType> m_authChallenge;
         private readonly SynchronizationContext m_uiContext;
 
         public AccountObserver(Action<string> cookiesExpired, Func<IEnumerable<IAuthContentType>, string, IMetaLink, IAuthContentType> authChallenge) : base()
         {
             m_cookiesExpired = cookiesExpired;
-            m_authChallenge = authChallenge;
             // Observers are made on the UI thread, so its context is the one ObserveOnUIThread uses.
             m_uiContext = SynchronizationContext.Current;
 

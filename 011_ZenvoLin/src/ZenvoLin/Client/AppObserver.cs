@@ -21,11 +21,10 @@ namespace ZenvoLin.Client
         private readonly string m_machineId;
         private readonly string m_machineName;
         private readonly IAppSettings.eOSBitness m_bitness;
-        private readonly int m_reserved;
         private Subject<IInitializationComplete> m_initializationComplete;
 
         /// <summary>
-        /// The last argument is kept as given; the engine's settings have no slot that it fills.
+        /// The engine's settings have no slot that the last argument fills.
         /// </summary>
         public AppObserver(string appName, string appVersion, string productName, string productVersion, string docPath,
             string osName, string osVersion, string machineId, string machineName, IAppSettings.eOSBitness bitness, int reserved) : base()
@@ -40,7 +39,6 @@ namespace ZenvoLin.Client
             m_machineId = machineId;
             m_machineName = machineName;
             m_bitness = bitness;
-            m_reserved = reserved;
             m_initializationComplete = new Subject<IInitializationComplete>();
         }
 
