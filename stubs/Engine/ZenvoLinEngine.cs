@@ -357,8 +357,6 @@ namespace ZenvoLin
                 Notify("Account", "handleSettingsChallenge", Note("getChallenge", challenge, "getDescription", "Account settings"));
                 return null;
             },
-            ["IStringRWField_setValue"] = a => { lock (Gate) ((Native)Obj(a[0]))["getValue"] = Obj(a[1]); return null; },
-            ["IBoolRWField_setValue"] = a => { lock (Gate) ((Native)Obj(a[0]))["getValue"] = a[1]; return null; },
             ["ICanRemoveFrom_IAccount_canRemove__SWIG_1"] = a => Note("id", a[1]),
             ["ICanRemoveFrom_IAccount_remove"] = a => Remove(a, "Account", "getAccountIds", Engine.Accounts,
                 id => Note("getAccountId", id, "getAccount", null, "getErrorMessage", "There is no account with id " + id)),
