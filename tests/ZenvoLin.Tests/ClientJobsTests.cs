@@ -18,9 +18,19 @@ namespace ZenvoLin.Tests
     /// </summary>
     public class ClientJobsTests : IDisposable
     {
+        private class RemoveErrorAccountObserver : AccountObserver
+        {
+            public readonly TaskCompletionSource<string> RemoveError = new TaskCompletionSource<string>();
+            public RemoveErrorAccountObserver() : base(null, null) { }
+            public override void handleRemoveErrorNotification(IAccountRemoveErrorNotification notification)
+            {
+                RemoveError.TrySetResult(notification.getAccountId() + ": " + notification.getErrorMessage().std_str());
+            }
+        }
+
         private readonly IHermes m_hermes;
         private readonly AppObserver m_app;
-        private readonly AccountObserver m_accounts = new AccountObserver(null, null);
+        private readonly RemoveErrorAccountObserver m_accounts = new RemoveErrorAccountObserver();
         private readonly ItemStreamsObserver m_streams = new ItemStreamsObserver();
         private readonly ItemsObserver m_items = new ItemsObserver();
         private readonly SyncObserver m_sync = new SyncObserver();
@@ -89,6 +99,15 @@ namespace ZenvoLin.Tests
             m_hermes.removeAccount(account.getId());
             Assert.Equal(new[] { account.getId() }, Wait(removed).RemovedAccountIds);
             Assert.Empty(Wait(m_hermes.getAllAccounts(m_accounts)));
+        }
+
+        [Fact]
+        public void RemovingAnAccountThatIsNotThereGivesTheEngineErrorNotification()
+        {
+            var account = AddAccount();
+            m_hermes.removeAccount(account.getId() + 100);
+            Assert.StartsWith((account.getId() + 100) + ": ", Wait(m_accounts.RemoveError.Task));
+            Assert.Single(Wait(m_hermes.getAllAccounts(m_accounts)));
         }
 
         [Fact]
