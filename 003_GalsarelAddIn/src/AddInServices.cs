@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using Galsarel.Diagnostics.Client;
@@ -49,15 +48,10 @@ namespace Galsarel.AddIn
         public const string FavoritesHomePage = "FavoritesHomePage";
     }
 
-    /// <summary>The synchronization context of the thread that starts the add-in, kept for async calls.</summary>
+    /// <summary>Start-up's capture of its thread's context for async calls; nothing in the product reads it.</summary>
     public static class OperationContext
     {
-        public static SynchronizationContext Context { get; private set; }
-
-        public static void Capture()
-        {
-            Context = SynchronizationContext.Current;
-        }
+        public static void Capture() { }
     }
 
     /// <summary>
@@ -102,11 +96,9 @@ namespace Galsarel.AddIn
     {
         public static AddInServiceFactory Instance { get; } = new AddInServiceFactory();
 
-        public CustomTaskPaneCollection CustomTaskPanes { get; private set; }
-        public DateTime StartTime { get; private set; }
         public Dispatcher Dispatcher { get; private set; }
         public HermesManager HermesManager { get; private set; }
-        public OutlookManager OutlookManager { get; private set; }
+        public OutlookManager OutlookManager { get; } = new OutlookManager();
         public DookuManager DookuManager { get; } = new DookuManager();
         public WfeManager WfeManager { get; } = new WfeManager();
         public Galsarel.ShareDrafts.ShareDraftsHost ShareDraftsHost { get; } = new Galsarel.ShareDrafts.ShareDraftsHost();
@@ -119,10 +111,7 @@ namespace Galsarel.AddIn
 
         public void Bootstrap(CustomTaskPaneCollection customTaskPanes, DateTime startTime, Action logTiming)
         {
-            CustomTaskPanes = customTaskPanes;
-            StartTime = startTime;
             Dispatcher = HostAddIn.Dispatcher;
-            OutlookManager = HostAddIn.Application != null ? new OutlookManager() : null;
             logTiming();
         }
 
@@ -246,13 +235,12 @@ namespace Galsarel.AddIn
 
 namespace Galsarel.ShareDrafts
 {
-    /// <summary>Share drafts: no code of it is in the product; it turns on and offers its task pane's events.</summary>
+    /// <summary>Share drafts: no code of it is in the product; it offers its task pane's events.</summary>
     public class ShareDraftsHost
     {
-        public bool IsOn { get; private set; }
         public TaskPaneManager TaskPaneManager { get; } = new TaskPaneManager();
         public FolderPickerDialog FolderPickerDialog { get; set; }
-        public void TurnOn() { IsOn = true; }
+        public void TurnOn() { }
     }
 
     public class TaskPaneManager
