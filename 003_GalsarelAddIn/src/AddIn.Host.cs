@@ -89,12 +89,9 @@ namespace Galsarel.AddIn
             LoggingManager.Instance.Debug(DebugTags.Sync, "Sync action queued.");
         }
 
-        /// <summary>Whether files dropped onto synced folders are uploaded; off without the client's object API.</summary>
-        public bool IsFileDropEnabled { get; private set; } = true;
-
+        /// <summary>Files dropped onto synced folders: no code of it is in the product, so there is nothing to turn off.</summary>
         private void EnableFileDropRelatedFieature(bool enable)
         {
-            IsFileDropEnabled = enable;
         }
 
         /// <summary>Runs the action, trying again (one second apart) until it succeeds or has failed the given number of times.</summary>
