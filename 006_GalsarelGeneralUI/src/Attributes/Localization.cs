@@ -53,7 +53,6 @@ namespace Galsarel.General.UI.Attributes
                 Thickness padding = (Thickness)entry;
                 if (d is Border border) border.Padding = padding;
                 else if (d is Control control) control.Padding = padding;
-                else if (d is TextBlock block) block.Padding = padding;
                 else if (d is FrameworkElement element) element.Margin = padding;
             }
             else if (e.Property == LocalizedTitleProperty)
