@@ -30,13 +30,13 @@ namespace Galsarel.General.UI.Attributes
         /// <summary>
         /// The entry of the key in generic.xaml, or null.
         /// </summary>
-        public static object Entry(string key)
+        private static object Entry(string key)
         {
             if (s_entries == null)
             {
                 s_entries = (ResourceDictionary)Application.LoadComponent(new Uri("/Galsarel.General.UI;component/generic.xaml", UriKind.Relative));
             }
-            return key != null && s_entries.Contains(key) ? s_entries[key] : null;
+            return s_entries.Contains(key) ? s_entries[key] : null;
         }
 
         private static void OnKeyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
