@@ -35,6 +35,7 @@ namespace Galsarel.AddIn
         {
             OnResolveConflicts?.Invoke(sender, e);
         }
+
         private void MessageReceived(object sender, ViewMessageEventArgs e)
         {
             switch (e.Message)
