@@ -37,8 +37,8 @@ namespace Outlook.StandIn
     {
         public OutlookApplication(string userName = "User", string userAddress = "user@example.com")
         {
-            Explorers = new ExplorerList(this);
-            Inspectors = new InspectorList(this);
+            Explorers = new ExplorerList();
+            Inspectors = new InspectorList();
             Session = new OutlookSession(this, userName, userAddress);
         }
 
@@ -273,8 +273,6 @@ namespace Outlook.StandIn
         public ItemList(OutlookFolder owner) { _owner = owner; }
 
         public event ItemsEvents_ItemAddEventHandler ItemAdd;
-        public event ItemsEvents_ItemChangeEventHandler ItemChange;
-        public event ItemsEvents_ItemRemoveEventHandler ItemRemove;
 
         /// <summary>A new unsaved item of the message class given ("IPM.Document..." or a mail), to be saved into this folder.</summary>
         public dynamic Add(object Type = null)
@@ -296,13 +294,7 @@ namespace Outlook.StandIn
                 store.Session.Application.RaiseNewMailEx(item.EntryID);
         }
 
-        internal void Changed(OutlookItem item) => ItemChange?.Invoke(item);
-
-        internal void Take(OutlookItem item)
-        {
-            if (List.Remove(item))
-                ItemRemove?.Invoke();
-        }
+        internal void Take(OutlookItem item) => List.Remove(item);
     }
 
     public class ViewList : OutlookList<View>, Views
@@ -327,12 +319,11 @@ namespace Outlook.StandIn
 
         public string Name { get; }
         public string XML { get; set; }
-        public bool Saved { get; private set; }
 
         /// <summary>Makes this the view the folder and the explorers showing it use.</summary>
         public void Apply() => _folder.CurrentView = this;
 
-        public void Save() => Saved = true;
+        public void Save() { }
     }
 
     public class UserDefinedPropertyList : OutlookList<UserDefinedProperty>, UserDefinedProperties
@@ -452,20 +443,15 @@ namespace Outlook.StandIn
         /// <summary>The inspector showing the item, made (not shown) on first use.</summary>
         public Inspector GetInspector => Session.Application.Inspectors.For(this);
 
-        /// <summary>Stores the item in its folder: a first save adds it (ItemAdd), a later one changes it (ItemChange).</summary>
+        /// <summary>Stores the item in its folder: a first save adds it (ItemAdd).</summary>
         public void Save()
         {
             bool cancel = false;
             Write?.Invoke(ref cancel);
-            if (cancel || Folder == null)
+            if (cancel || Folder == null || EntryID != null)
                 return;
-            if (EntryID == null)
-            {
-                EntryID = Guid.NewGuid().ToString("N").ToUpperInvariant() + Guid.NewGuid().ToString("N").ToUpperInvariant();
-                Folder.Items.Insert(this);
-            }
-            else
-                Folder.Items.Changed(this);
+            EntryID = Guid.NewGuid().ToString("N").ToUpperInvariant() + Guid.NewGuid().ToString("N").ToUpperInvariant();
+            Folder.Items.Insert(this);
         }
 
         /// <summary>Moves the item to Deleted Items; an item already there is deleted for good.</summary>
@@ -705,10 +691,6 @@ namespace Outlook.StandIn
 
     public class ExplorerList : OutlookList<Explorer>, Explorers
     {
-        readonly OutlookApplication _application;
-
-        public ExplorerList(OutlookApplication application) { _application = application; }
-
         public event ExplorersEvents_NewExplorerEventHandler NewExplorer;
 
         internal OutlookExplorer Active { get; set; }
@@ -785,14 +767,6 @@ namespace Outlook.StandIn
             SelectionChange?.Invoke();
         }
 
-        /// <summary>Pastes clipboard content into the folder unless BeforeItemPaste cancels; true if pasted.</summary>
-        public bool Paste(object clipboardContent, MAPIFolder target)
-        {
-            bool cancel = false;
-            BeforeItemPaste?.Invoke(ref clipboardContent, target, ref cancel);
-            return !cancel;
-        }
-
         public void Close()
         {
             _owner.List.Remove(this);
@@ -810,10 +784,7 @@ namespace Outlook.StandIn
 
     public class InspectorList : OutlookList<Inspector>, Inspectors
     {
-        readonly OutlookApplication _application;
         readonly Dictionary<object, OutlookInspector> _made = new Dictionary<object, OutlookInspector>();
-
-        public InspectorList(OutlookApplication application) { _application = application; }
 
         public event InspectorsEvents_NewInspectorEventHandler NewInspector;
 

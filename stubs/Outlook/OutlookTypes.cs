@@ -33,8 +33,6 @@ namespace Microsoft.Office.Interop.Outlook
     public delegate void InspectorEvents_10_CloseEventHandler();
     public delegate void InspectorsEvents_NewInspectorEventHandler(Inspector Inspector);
     public delegate void ItemsEvents_ItemAddEventHandler(object Item);
-    public delegate void ItemsEvents_ItemChangeEventHandler(object Item);
-    public delegate void ItemsEvents_ItemRemoveEventHandler();
     public delegate void FoldersEvents_FolderAddEventHandler(MAPIFolder Folder);
     public delegate void MAPIFolderEvents_12_BeforeFolderMoveEventHandler(MAPIFolder MoveTo, ref bool Cancel);
     public delegate void MAPIFolderEvents_12_BeforeItemMoveEventHandler(object Item, MAPIFolder MoveTo, ref bool Cancel);
@@ -160,8 +158,6 @@ namespace Microsoft.Office.Interop.Outlook
         dynamic this[object Index] { get; }
         dynamic Add(object Type = null);
         event ItemsEvents_ItemAddEventHandler ItemAdd;
-        event ItemsEvents_ItemChangeEventHandler ItemChange;
-        event ItemsEvents_ItemRemoveEventHandler ItemRemove;
     }
     public interface Views : IEnumerable { int Count { get; } View this[object Index] { get; } View Add(string Name, OlViewType ViewType, OlViewSaveOption SaveOption); }
     public interface View { string Name { get; } string XML { get; set; } void Apply(); void Save(); }
