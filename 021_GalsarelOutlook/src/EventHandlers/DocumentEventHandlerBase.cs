@@ -32,17 +32,6 @@ namespace Galsarel.Outlook.EventHandlers
             Init();
         }
 
-        /// <summary>
-        /// Document
-        /// </summary>
-        public Office.DocumentItem Document
-        {
-            get
-            {
-                return m_document;
-            }
-        }
-
         protected override void Attach()
         {
             Office.ItemEvents_10_Event events = m_document;

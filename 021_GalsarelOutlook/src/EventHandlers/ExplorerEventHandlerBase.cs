@@ -32,17 +32,6 @@ namespace Galsarel.Outlook.EventHandlers
             Init();
         }
 
-        /// <summary>
-        /// Explorer
-        /// </summary>
-        public Office.Explorer Explorer
-        {
-            get
-            {
-                return m_explorer;
-            }
-        }
-
         protected override void Attach()
         {
             Office.ExplorerEvents_10_Event events = m_explorer;

@@ -37,17 +37,6 @@ namespace Galsarel.Outlook.EventHandlers
             Init();
         }
 
-        /// <summary>
-        /// Folder
-        /// </summary>
-        public Office.Folder Folder
-        {
-            get
-            {
-                return m_folder;
-            }
-        }
-
         protected override void Attach()
         {
             m_folder.BeforeFolderMove += Folder_BeforeFolderMove;

@@ -32,17 +32,6 @@ namespace Galsarel.Outlook.EventHandlers
             Init();
         }
 
-        /// <summary>
-        /// Inspector
-        /// </summary>
-        public Office.Inspector Inspector
-        {
-            get
-            {
-                return m_inspector;
-            }
-        }
-
         protected override void Attach()
         {
             ((Office.InspectorEvents_10_Event)m_inspector).Close += Inspector_Close;
