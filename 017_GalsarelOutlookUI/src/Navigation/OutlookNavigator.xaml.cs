@@ -16,11 +16,7 @@ namespace Galsarel.Outlook.UI.Navigation
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            OutlookNavigatorVM vm = DataContext as OutlookNavigatorVM;
-            if (vm == null)
-            {
-                return;
-            }
+            OutlookNavigatorVM vm = (OutlookNavigatorVM)DataContext;
             hierarchy.TVItems.ItemTemplate = (DataTemplate)FindResource("FolderTemplate");
             hierarchy.TVItems.ItemsSource = vm.Folders;
             hierarchy.TVItems.SelectedItemChanged += (s, args) => vm.Selected = args.NewValue as IContentItem;

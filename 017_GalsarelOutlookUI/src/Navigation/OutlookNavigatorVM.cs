@@ -29,12 +29,12 @@ namespace Galsarel.Outlook.UI.Navigation
 
         public ICommand GoCommand
         {
-            get { return new SimpleCommand(e => { if (GoTo(Selected)) { CloseView(); } }); }
+            get { return new SimpleCommand(e => { if (GoTo(Selected)) { View.Close(); } }); }
         }
 
         public ICommand CancelCommand
         {
-            get { return new SimpleCommand(e => { GoBack(); CloseView(); }); }
+            get { return new SimpleCommand(e => { GoBack(); View.Close(); }); }
         }
 
         /// <summary>
@@ -59,14 +59,6 @@ namespace Galsarel.Outlook.UI.Navigation
             if (!string.IsNullOrEmpty(Previous))
             {
                 HostAddIn.ActiveExplorer.CurrentFolder = HostAddIn.GetMapiSession().GetFolderFromID(Previous);
-            }
-        }
-
-        private void CloseView()
-        {
-            if (View != null)
-            {
-                View.Close();
             }
         }
     }
