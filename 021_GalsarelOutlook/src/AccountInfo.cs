@@ -15,7 +15,7 @@ namespace Galsarel.Outlook
         /// <summary>Reads the current user of Outlook's session again.</summary>
         public static void RefreshMailAccounts()
         {
-            s_currentUser = HostAddIn.GetMapiSession()?.CurrentUser;
+            s_currentUser = HostAddIn.GetMapiSession().CurrentUser;
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Galsarel.Outlook.Upload
         public event EventHandler AddFolder;
 
         /// <summary>
-        /// Raised when the user cancels.
+        /// Raised when the user cancels; the prompt has no cancel button, so closing it cancels.
         /// </summary>
         public event EventHandler Cancel;
 
@@ -36,12 +36,7 @@ namespace Galsarel.Outlook.Upload
 
         public ICommand OKButtonCommand
         {
-            get { return new SimpleCommand(e => { if (!string.IsNullOrWhiteSpace(Name)) AddFolder?.Invoke(this, EventArgs.Empty); }); }
-        }
-
-        public ICommand CancelButtonCommand
-        {
-            get { return new SimpleCommand(e => Cancel?.Invoke(this, EventArgs.Empty)); }
+            get { return new SimpleCommand(e => AddFolder?.Invoke(this, EventArgs.Empty)); }
         }
     }
 }
