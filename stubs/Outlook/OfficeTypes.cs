@@ -4,11 +4,11 @@ using System.Collections.Generic;
 
 namespace Microsoft.Office.Core
 {
-    public enum MsoCTPDockPosition { msoCTPDockPositionLeft = 0, msoCTPDockPositionTop = 1, msoCTPDockPositionRight = 2, msoCTPDockPositionBottom = 3, msoCTPDockPositionFloating = 4 }
+    public enum MsoCTPDockPosition { msoCTPDockPositionRight = 2 }
     public interface IRibbonExtensibility { string GetCustomUI(string RibbonID); }
     public interface IRibbonControl { string Id { get; } dynamic Context { get; } string Tag { get; } }
     public interface IRibbonUI { void Invalidate(); void InvalidateControl(string ControlID); void InvalidateControlMso(string ControlID); }
-    public interface CommandBar { string Name { get; } }
+    public interface CommandBar { }
 }
 
 namespace Microsoft.Office.Interop.Word
@@ -20,7 +20,7 @@ namespace Microsoft.Office.Interop.Word
 namespace Microsoft.Office.Core
 {
     /// <summary>The Office task pane that hosts a control beside the explorer.</summary>
-    public interface CustomTaskPane { string Title { get; } bool Visible { get; set; } MsoCTPDockPosition DockPosition { get; set; } System.Windows.Forms.UserControl Control { get; } }
+    public interface CustomTaskPane { bool Visible { get; set; } MsoCTPDockPosition DockPosition { get; set; } }
 }
 
 namespace Microsoft.Office.Tools
@@ -30,17 +30,15 @@ namespace Microsoft.Office.Tools
     {
         public Microsoft.Office.Core.CustomTaskPane Add(System.Windows.Forms.UserControl control, string title)
         {
-            var pane = new TaskPane { Title = title, Control = control };
+            var pane = new TaskPane();
             Add(pane);
             return pane;
         }
 
         class TaskPane : Microsoft.Office.Core.CustomTaskPane
         {
-            public string Title { get; set; }
             public bool Visible { get; set; }
             public Microsoft.Office.Core.MsoCTPDockPosition DockPosition { get; set; }
-            public System.Windows.Forms.UserControl Control { get; set; }
         }
     }
 }

@@ -35,11 +35,11 @@ namespace Outlook.StandIn
 
     public class OutlookApplication : Application, ApplicationEvents
     {
-        public OutlookApplication(string userName = "User", string userAddress = "user@example.com")
+        public OutlookApplication()
         {
             Explorers = new ExplorerList();
             Inspectors = new InspectorList();
-            Session = new OutlookSession(this, userName, userAddress);
+            Session = new OutlookSession(this, "User", "user@example.com");
         }
 
         public event ApplicationEvents_11_ItemSendEventHandler ItemSend;
@@ -336,7 +336,7 @@ namespace Outlook.StandIn
         {
             if (Find(Name) != null)
                 throw new COMException("The property '" + Name + "' already exists.");
-            var property = new OutlookUserProperty(Name, Type);
+            var property = new OutlookUserProperty(Name);
             List.Add(property);
             return property;
         }
@@ -344,10 +344,9 @@ namespace Outlook.StandIn
 
     public class OutlookUserProperty : UserDefinedProperty, UserProperty
     {
-        public OutlookUserProperty(string name, OlUserPropertyType type) { Name = name; Type = type; }
+        public OutlookUserProperty(string name) { Name = name; }
 
         public string Name { get; }
-        public OlUserPropertyType Type { get; }
         public dynamic Value { get; set; }
     }
 
@@ -359,7 +358,7 @@ namespace Outlook.StandIn
 
         public UserProperty Add(string Name, OlUserPropertyType Type, object AddToFolderFields = null, object DisplayFormat = null)
         {
-            var property = Find(Name) ?? new OutlookUserProperty(Name, Type);
+            var property = Find(Name) ?? new OutlookUserProperty(Name);
             if (!List.Contains(property))
                 List.Add(property);
             return property;
@@ -712,7 +711,6 @@ namespace Outlook.StandIn
         readonly Dictionary<OlPane, bool> _panes = new Dictionary<OlPane, bool> { { OlPane.olPreview, true } };
         readonly SelectionList _selection = new SelectionList();
         MAPIFolder _folder;
-        ExplorerEvents_10_CloseEventHandler _close;
 
         public OutlookExplorer(ExplorerList owner, MAPIFolder folder) { _owner = owner; _folder = folder; _selection.Owner = this; }
 
@@ -720,7 +718,7 @@ namespace Outlook.StandIn
         public event ExplorerEvents_10_FolderSwitchEventHandler FolderSwitch;
         public event ExplorerEvents_10_SelectionChangeEventHandler SelectionChange;
         public event ExplorerEvents_10_BeforeItemPasteEventHandler BeforeItemPaste;
-        event ExplorerEvents_10_CloseEventHandler ExplorerEvents_10_Event.Close { add => _close += value; remove => _close -= value; }
+        public event ExplorerEvents_10_CloseEventHandler Close;
 
         public string Caption => _folder == null ? "Outlook" : _folder.Name + " - Outlook";
 
@@ -765,14 +763,6 @@ namespace Outlook.StandIn
                 return;
             _selection.List.Clear();
             SelectionChange?.Invoke();
-        }
-
-        public void Close()
-        {
-            _owner.List.Remove(this);
-            if (_owner.Active == this)
-                _owner.Active = (OutlookExplorer)_owner.List.LastOrDefault();
-            _close?.Invoke();
         }
     }
 

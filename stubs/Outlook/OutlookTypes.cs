@@ -16,10 +16,10 @@ namespace Microsoft.Office.Interop.Outlook
     public enum OlExchangeConnectionMode { olNoExchange = 0, olOffline = 100, olDisconnected = 300, olCachedDisconnected = 400, olCachedConnectedDrizzle = 600, olCachedConnectedFull = 700, olOnline = 800 }
     public enum OlPane { olPreview = 3 }
     public enum OlBodyFormat { olFormatHTML = 2 }
-    public enum OlImportance { olImportanceLow = 0, olImportanceNormal = 1, olImportanceHigh = 2 }
-    public enum OlSensitivity { olNormal = 0 }
+    public enum OlImportance { }
+    public enum OlSensitivity { }
     public enum OlCategoryColor { }
-    public enum OlContextMenu { olItemContextMenu = 0 }
+    public enum OlContextMenu { }
     public enum OlInspectorClose { olSave = 0, olDiscard = 1, olPromptForSave = 2 }
 
     public delegate void ApplicationEvents_11_ItemSendEventHandler(object Item, ref bool Cancel);
@@ -86,10 +86,10 @@ namespace Microsoft.Office.Interop.Outlook
         MAPIFolder GetRootFolder();
         MAPIFolder GetDefaultFolder(OlDefaultFolders FolderType);
     }
-    public interface Categories : IEnumerable { int Count { get; } Category this[object Index] { get; } Category Add(string Name, object Color = null, object ShortcutKey = null); void Remove(object Index); }
+    public interface Categories : IEnumerable { Category this[object Index] { get; } Category Add(string Name, object Color = null, object ShortcutKey = null); void Remove(object Index); }
     public interface Category { string Name { get; } OlCategoryColor Color { get; set; } }
 
-    public interface Explorers : IEnumerable { int Count { get; } Explorer this[object Index] { get; } event ExplorersEvents_NewExplorerEventHandler NewExplorer; }
+    public interface Explorers : IEnumerable { int Count { get; } event ExplorersEvents_NewExplorerEventHandler NewExplorer; }
     public interface ExplorerEvents_10_Event
     {
         event ExplorerEvents_10_BeforeFolderSwitchEventHandler BeforeFolderSwitch;
@@ -106,18 +106,16 @@ namespace Microsoft.Office.Interop.Outlook
         Selection Selection { get; }
         bool IsPaneVisible(OlPane Pane);
         void ShowPane(OlPane Pane, bool Visible);
-        void Close();
     }
     public interface Explorer : _Explorer, ExplorerEvents_10_Event { }
     public interface Selection : IEnumerable { int Count { get; } dynamic Parent { get; } dynamic this[object Index] { get; } }
 
-    public interface Inspectors : IEnumerable { int Count { get; } Inspector this[object Index] { get; } event InspectorsEvents_NewInspectorEventHandler NewInspector; }
+    public interface Inspectors : IEnumerable { event InspectorsEvents_NewInspectorEventHandler NewInspector; }
     public interface InspectorEvents_10_Event { event InspectorEvents_10_CloseEventHandler Close; }
     public interface _Inspector
     {
         dynamic CurrentItem { get; }
         dynamic WordEditor { get; }
-        void Close(OlInspectorClose SaveMode);
     }
     public interface Inspector : _Inspector, InspectorEvents_10_Event { }
 
@@ -154,7 +152,6 @@ namespace Microsoft.Office.Interop.Outlook
     }
     public interface Items : IEnumerable
     {
-        int Count { get; }
         dynamic this[object Index] { get; }
         dynamic Add(object Type = null);
         event ItemsEvents_ItemAddEventHandler ItemAdd;
@@ -162,7 +159,7 @@ namespace Microsoft.Office.Interop.Outlook
     public interface Views : IEnumerable { int Count { get; } View this[object Index] { get; } View Add(string Name, OlViewType ViewType, OlViewSaveOption SaveOption); }
     public interface View { string Name { get; } string XML { get; set; } void Apply(); void Save(); }
     public interface UserDefinedProperties { UserDefinedProperty Find(string Name); UserDefinedProperty Add(string Name, OlUserPropertyType Type, object DisplayFormat = null, object Formula = null); }
-    public interface UserDefinedProperty { string Name { get; } OlUserPropertyType Type { get; } }
+    public interface UserDefinedProperty { string Name { get; } }
     public interface PropertyAccessor
     {
         dynamic GetProperty(string SchemaName);
@@ -254,8 +251,8 @@ namespace Microsoft.Office.Interop.Outlook
         PropertyAccessor PropertyAccessor { get; }
         void SaveAsFile(string Path);
     }
-    public interface AttachmentSelection : IEnumerable { int Count { get; } }
-    public interface Recipients : IEnumerable { int Count { get; } Recipient this[object Index] { get; } bool ResolveAll(); }
+    public interface AttachmentSelection : IEnumerable { }
+    public interface Recipients : IEnumerable { int Count { get; } bool ResolveAll(); }
     public interface Recipient { string Name { get; } string Address { get; } AddressEntry AddressEntry { get; } PropertyAccessor PropertyAccessor { get; } }
     public interface AddressEntry { string Name { get; } string Address { get; } string Type { get; } PropertyAccessor PropertyAccessor { get; } ExchangeUser GetExchangeUser(); }
     public interface ExchangeUser { string PrimarySmtpAddress { get; } }
