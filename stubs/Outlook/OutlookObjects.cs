@@ -35,11 +35,11 @@ namespace Outlook.StandIn
 
     public class OutlookApplication : Application, ApplicationEvents
     {
-        public OutlookApplication(string userName = "User", string userAddress = "user@example.com")
+        public OutlookApplication()
         {
-            Explorers = new ExplorerList(this);
-            Inspectors = new InspectorList(this);
-            Session = new OutlookSession(this, userName, userAddress);
+            Explorers = new ExplorerList();
+            Inspectors = new InspectorList();
+            Session = new OutlookSession(this, "User", "user@example.com");
         }
 
         public event ApplicationEvents_11_ItemSendEventHandler ItemSend;
@@ -273,8 +273,6 @@ namespace Outlook.StandIn
         public ItemList(OutlookFolder owner) { _owner = owner; }
 
         public event ItemsEvents_ItemAddEventHandler ItemAdd;
-        public event ItemsEvents_ItemChangeEventHandler ItemChange;
-        public event ItemsEvents_ItemRemoveEventHandler ItemRemove;
 
         /// <summary>A new unsaved item of the message class given ("IPM.Document..." or a mail), to be saved into this folder.</summary>
         public dynamic Add(object Type = null)
@@ -296,13 +294,7 @@ namespace Outlook.StandIn
                 store.Session.Application.RaiseNewMailEx(item.EntryID);
         }
 
-        internal void Changed(OutlookItem item) => ItemChange?.Invoke(item);
-
-        internal void Take(OutlookItem item)
-        {
-            if (List.Remove(item))
-                ItemRemove?.Invoke();
-        }
+        internal void Take(OutlookItem item) => List.Remove(item);
     }
 
     public class ViewList : OutlookList<View>, Views
@@ -327,12 +319,11 @@ namespace Outlook.StandIn
 
         public string Name { get; }
         public string XML { get; set; }
-        public bool Saved { get; private set; }
 
         /// <summary>Makes this the view the folder and the explorers showing it use.</summary>
         public void Apply() => _folder.CurrentView = this;
 
-        public void Save() => Saved = true;
+        public void Save() { }
     }
 
     public class UserDefinedPropertyList : OutlookList<UserDefinedProperty>, UserDefinedProperties
@@ -345,7 +336,7 @@ namespace Outlook.StandIn
         {
             if (Find(Name) != null)
                 throw new COMException("The property '" + Name + "' already exists.");
-            var property = new OutlookUserProperty(Name, Type);
+            var property = new OutlookUserProperty(Name);
             List.Add(property);
             return property;
         }
@@ -353,10 +344,9 @@ namespace Outlook.StandIn
 
     public class OutlookUserProperty : UserDefinedProperty, UserProperty
     {
-        public OutlookUserProperty(string name, OlUserPropertyType type) { Name = name; Type = type; }
+        public OutlookUserProperty(string name) { Name = name; }
 
         public string Name { get; }
-        public OlUserPropertyType Type { get; }
         public dynamic Value { get; set; }
     }
 
@@ -368,7 +358,7 @@ namespace Outlook.StandIn
 
         public UserProperty Add(string Name, OlUserPropertyType Type, object AddToFolderFields = null, object DisplayFormat = null)
         {
-            var property = Find(Name) ?? new OutlookUserProperty(Name, Type);
+            var property = Find(Name) ?? new OutlookUserProperty(Name);
             if (!List.Contains(property))
                 List.Add(property);
             return property;
@@ -452,20 +442,15 @@ namespace Outlook.StandIn
         /// <summary>The inspector showing the item, made (not shown) on first use.</summary>
         public Inspector GetInspector => Session.Application.Inspectors.For(this);
 
-        /// <summary>Stores the item in its folder: a first save adds it (ItemAdd), a later one changes it (ItemChange).</summary>
+        /// <summary>Stores the item in its folder: a first save adds it (ItemAdd).</summary>
         public void Save()
         {
             bool cancel = false;
             Write?.Invoke(ref cancel);
-            if (cancel || Folder == null)
+            if (cancel || Folder == null || EntryID != null)
                 return;
-            if (EntryID == null)
-            {
-                EntryID = Guid.NewGuid().ToString("N").ToUpperInvariant() + Guid.NewGuid().ToString("N").ToUpperInvariant();
-                Folder.Items.Insert(this);
-            }
-            else
-                Folder.Items.Changed(this);
+            EntryID = Guid.NewGuid().ToString("N").ToUpperInvariant() + Guid.NewGuid().ToString("N").ToUpperInvariant();
+            Folder.Items.Insert(this);
         }
 
         /// <summary>Moves the item to Deleted Items; an item already there is deleted for good.</summary>
@@ -705,10 +690,6 @@ namespace Outlook.StandIn
 
     public class ExplorerList : OutlookList<Explorer>, Explorers
     {
-        readonly OutlookApplication _application;
-
-        public ExplorerList(OutlookApplication application) { _application = application; }
-
         public event ExplorersEvents_NewExplorerEventHandler NewExplorer;
 
         internal OutlookExplorer Active { get; set; }
@@ -730,7 +711,6 @@ namespace Outlook.StandIn
         readonly Dictionary<OlPane, bool> _panes = new Dictionary<OlPane, bool> { { OlPane.olPreview, true } };
         readonly SelectionList _selection = new SelectionList();
         MAPIFolder _folder;
-        ExplorerEvents_10_CloseEventHandler _close;
 
         public OutlookExplorer(ExplorerList owner, MAPIFolder folder) { _owner = owner; _folder = folder; _selection.Owner = this; }
 
@@ -738,7 +718,7 @@ namespace Outlook.StandIn
         public event ExplorerEvents_10_FolderSwitchEventHandler FolderSwitch;
         public event ExplorerEvents_10_SelectionChangeEventHandler SelectionChange;
         public event ExplorerEvents_10_BeforeItemPasteEventHandler BeforeItemPaste;
-        event ExplorerEvents_10_CloseEventHandler ExplorerEvents_10_Event.Close { add => _close += value; remove => _close -= value; }
+        public event ExplorerEvents_10_CloseEventHandler Close;
 
         public string Caption => _folder == null ? "Outlook" : _folder.Name + " - Outlook";
 
@@ -784,22 +764,6 @@ namespace Outlook.StandIn
             _selection.List.Clear();
             SelectionChange?.Invoke();
         }
-
-        /// <summary>Pastes clipboard content into the folder unless BeforeItemPaste cancels; true if pasted.</summary>
-        public bool Paste(object clipboardContent, MAPIFolder target)
-        {
-            bool cancel = false;
-            BeforeItemPaste?.Invoke(ref clipboardContent, target, ref cancel);
-            return !cancel;
-        }
-
-        public void Close()
-        {
-            _owner.List.Remove(this);
-            if (_owner.Active == this)
-                _owner.Active = (OutlookExplorer)_owner.List.LastOrDefault();
-            _close?.Invoke();
-        }
     }
 
     public class SelectionList : OutlookList<object>, Selection
@@ -810,10 +774,7 @@ namespace Outlook.StandIn
 
     public class InspectorList : OutlookList<Inspector>, Inspectors
     {
-        readonly OutlookApplication _application;
         readonly Dictionary<object, OutlookInspector> _made = new Dictionary<object, OutlookInspector>();
-
-        public InspectorList(OutlookApplication application) { _application = application; }
 
         public event InspectorsEvents_NewInspectorEventHandler NewInspector;
 
