@@ -112,6 +112,7 @@ namespace Galsarel.AddIn
         public void Bootstrap(CustomTaskPaneCollection customTaskPanes, DateTime startTime, Action logTiming)
         {
             Dispatcher = HostAddIn.Dispatcher;
+            Galsarel.Notifications.NotificationManager.Instance.TaskPanes = customTaskPanes;
             logTiming();
         }
 
