@@ -1,4 +1,6 @@
 using System;
+using Galsarel.General.Messenger;
+using Galsarel.General.MessengerArgs;
 using ZenvoLin;
 
 namespace Engage.ViewModels
@@ -24,11 +26,17 @@ namespace Engage.ViewModels
 
     /// <summary>
     /// The browser sign-in's view model: the page to open, the account, and the response that ended
-    /// the sign-in. Defer puts the sign-in off and raises DeferClicked with the account's name.
+    /// the sign-in, which the browser sign-in pane broadcasts while the view model lives. Defer
+    /// puts the sign-in off and raises DeferClicked with the account's name.
     /// </summary>
     public class DeferrableNavigationViewModel : IDisposable
     {
         public event EventHandler<string> DeferClicked;
+
+        public DeferrableNavigationViewModel()
+        {
+            ViewMessenger.Register(ViewTarget.WebAuthNavigation, MessageReceived, ViewMessage.BrowserLoginPane_AuthenticationSuccess);
+        }
 
         public string Url { get; set; }
         public string AccountName { get; set; }
@@ -47,9 +55,19 @@ namespace Engage.ViewModels
             DeferClicked?.Invoke(this, AccountName);
         }
 
+        private void MessageReceived(object sender, ViewMessageEventArgs e)
+        {
+            var args = (WebAuthenticationSuccessArgs)e.Data;
+            ResponseStatusCode = args.StatusCode;
+            ResponseUrl = args.Url;
+            ResponseHeaders = args.Headers;
+            ResponseCookie = args.Cookie;
+        }
+
         public void Dispose()
         {
             DeferClicked = null;
+            ViewMessenger.Deregister(ViewTarget.WebAuthNavigation);
         }
     }
 }

@@ -11,6 +11,8 @@ using Engage.ViewModels;
 using Engage.ViewModels.Abstractions;
 using Engage.ViewModels.Data;
 using Engage.ViewModels.Fields;
+using Galsarel.General.Messenger;
+using Galsarel.General.MessengerArgs;
 using Xunit;
 using ZenvoLin;
 using ZenvoLin.Client;
@@ -398,6 +400,17 @@ namespace Engage.Tests
             picker.SelectByValue(7);
             Assert.Equal("Seven", picker.Caption);
             Assert.Contains(new PickerItemViewModel("other caption", 7, PickerItemViewModel.ValueComparator), picker.Selection);
+        }
+
+        [Fact]
+        public void BrowserSignInSuccessFillsTheLiveNavigationViewModelsResponseAndNoLongerADisposedOnes()
+        {
+            var vm = new DeferrableNavigationViewModel();
+            using (vm)
+                ViewMessenger.BroadcastAndWait(ViewMessage.BrowserLoginPane_AuthenticationSuccess,
+                    new WebAuthenticationSuccessArgs { Url = "https://server.test/done", StatusCode = 200, Headers = "Server: test", Cookie = "FedAuth=1" });
+            ViewMessenger.BroadcastAndWait(ViewMessage.BrowserLoginPane_AuthenticationSuccess, new WebAuthenticationSuccessArgs { StatusCode = 401 });
+            Assert.Equal((200, "https://server.test/done", "Server: test", "FedAuth=1"), (vm.ResponseStatusCode, vm.ResponseUrl, vm.ResponseHeaders, vm.ResponseCookie));
         }
     }
 }
