@@ -128,7 +128,13 @@ namespace Galsarel.AddIn
             return HermesManager != null && HermesManager.IsCECEnabled;
         }
 
-        public void WebLibrarySetHandles() { }
+        /// <summary>Sets the window handles the add-in's windows take as their owner: Outlook's active explorer window.</summary>
+        public void WebLibrarySetHandles()
+        {
+            IntPtr handle;
+            ((Microsoft.VisualStudio.OLE.Interop.IOleWindow)HostAddIn.ActiveExplorer).GetWindow(out handle);
+            HermesManager.Instance.ParentWindowHandle = handle;
+        }
 
         public void ApplyCustomLayouts() { }
     }

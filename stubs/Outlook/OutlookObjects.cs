@@ -11,6 +11,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
 using Microsoft.Office.Interop.Outlook;
+using Microsoft.VisualStudio.OLE.Interop;
 
 namespace Outlook.StandIn
 {
@@ -705,11 +706,12 @@ namespace Outlook.StandIn
         }
     }
 
-    public class OutlookExplorer : Explorer
+    public class OutlookExplorer : Explorer, IOleWindow
     {
         readonly ExplorerList _owner;
         readonly Dictionary<OlPane, bool> _panes = new Dictionary<OlPane, bool> { { OlPane.olPreview, true } };
         readonly SelectionList _selection = new SelectionList();
+        readonly System.Windows.Forms.NativeWindow _window = new System.Windows.Forms.NativeWindow();
         MAPIFolder _folder;
 
         public OutlookExplorer(ExplorerList owner, MAPIFolder folder) { _owner = owner; _folder = folder; _selection.Owner = this; }
@@ -764,6 +766,16 @@ namespace Outlook.StandIn
             _selection.List.Clear();
             SelectionChange?.Invoke();
         }
+
+        /// <summary>The explorer's window, as Outlook's explorer gives it through IOleWindow; made the first time it is asked for.</summary>
+        public void GetWindow(out IntPtr phwnd)
+        {
+            if (_window.Handle == IntPtr.Zero)
+                _window.CreateHandle(new System.Windows.Forms.CreateParams { Caption = Caption });
+            phwnd = _window.Handle;
+        }
+
+        public void ContextSensitiveHelp(int fEnterMode) { }
     }
 
     public class SelectionList : OutlookList<object>, Selection
