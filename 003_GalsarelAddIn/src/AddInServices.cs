@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using Galsarel.Diagnostics.Client;
@@ -14,13 +15,12 @@ using Microsoft.Office.Tools;
 namespace Galsarel.AddIn
 {
     /// <summary>
-    /// The business switch the start-up is gated on. What turns it on is not in the product's
-    /// code, so it stays off: Startup does no work past its first line, and nothing (setting,
-    /// start or stand-in) turns it on.
+    /// The business switch the start-up is gated on (AddIn.Startup, ExplorerActivated). Nothing
+    /// in the product turns it off, so it is on.
     /// </summary>
     public static class Business
     {
-        public static bool SwitchOn { get { return false; } }
+        public static bool SwitchOn { get { return true; } }
     }
 
     /// <summary>The categories the add-in's local settings are filed under.</summary>
@@ -48,10 +48,18 @@ namespace Galsarel.AddIn
         public const string FavoritesHomePage = "FavoritesHomePage";
     }
 
-    /// <summary>Start-up's capture of its thread's context for async calls; nothing in the product reads it.</summary>
+    /// <summary>Start-up's capture of its (UI) thread for async calls.</summary>
     public static class OperationContext
     {
-        public static void Capture() { }
+        /// <summary>
+        /// Gives the thread a WinForms synchronization context when it has none, as an add-in's
+        /// start thread in Outlook has none, so that awaits in Startup continue on this thread.
+        /// </summary>
+        public static void Capture()
+        {
+            if (SynchronizationContext.Current == null)
+                SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
+        }
     }
 
     /// <summary>

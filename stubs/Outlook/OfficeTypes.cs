@@ -1,5 +1,6 @@
 // Stand-in for the Office host's ribbon types (Microsoft.Office.Core), VSTO's custom task panes
-// (Microsoft.Office.Tools) and Word's Document.SaveAs (Microsoft.Office.Interop.Word): only what the add-in uses.
+// (Microsoft.Office.Tools), VSTO's Outlook add-in base (Microsoft.Office.Tools.Outlook) and Word's
+// Document.SaveAs (Microsoft.Office.Interop.Word): only what the add-in uses.
 using System.Collections.Generic;
 
 namespace Microsoft.Office.Core
@@ -40,5 +41,29 @@ namespace Microsoft.Office.Tools
             public bool Visible { get; set; }
             public Microsoft.Office.Core.MsoCTPDockPosition DockPosition { get; set; }
         }
+    }
+}
+
+namespace Microsoft.Office.Tools.Outlook
+{
+    /// <summary>
+    /// VSTO's base of an Outlook add-in. The runtime hands it the application and the task panes,
+    /// asks it for its ribbon (RequestService) and raises Startup and Shutdown (OnStartup, OnShutdown).
+    /// </summary>
+    public abstract class OutlookAddInBase
+    {
+        public Microsoft.Office.Interop.Outlook.Application Application { get; set; }
+        public CustomTaskPaneCollection CustomTaskPanes { get; set; }
+
+        public event System.EventHandler Startup;
+        public event System.EventHandler Shutdown;
+
+        protected virtual Microsoft.Office.Core.IRibbonExtensibility CreateRibbonExtensibilityObject() => null;
+
+        public object RequestService(System.Guid serviceGuid) =>
+            serviceGuid == typeof(Microsoft.Office.Core.IRibbonExtensibility).GUID ? CreateRibbonExtensibilityObject() : null;
+
+        public void OnStartup() => Startup?.Invoke(this, System.EventArgs.Empty);
+        public void OnShutdown() => Shutdown?.Invoke(this, System.EventArgs.Empty);
     }
 }

@@ -719,6 +719,8 @@ namespace Outlook.StandIn
         public event ExplorerEvents_10_SelectionChangeEventHandler SelectionChange;
         public event ExplorerEvents_10_BeforeItemPasteEventHandler BeforeItemPaste;
         public event ExplorerEvents_10_CloseEventHandler Close;
+        ExplorerEvents_10_ActivateEventHandler _activate;
+        event ExplorerEvents_10_ActivateEventHandler ExplorerEvents_10_Event.Activate { add => _activate += value; remove => _activate -= value; }
 
         public string Caption => _folder == null ? "Outlook" : _folder.Name + " - Outlook";
 
@@ -749,7 +751,11 @@ namespace Outlook.StandIn
         public bool IsPaneVisible(OlPane Pane) => _panes.TryGetValue(Pane, out var visible) && visible;
         public void ShowPane(OlPane Pane, bool Visible) => _panes[Pane] = Visible;
 
-        public void Activate() => _owner.Active = this;
+        public void Activate()
+        {
+            _owner.Active = this;
+            _activate?.Invoke();
+        }
 
         public void AddToSelection(object Item)
         {

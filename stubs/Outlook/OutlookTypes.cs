@@ -29,6 +29,7 @@ namespace Microsoft.Office.Interop.Outlook
     public delegate void ExplorerEvents_10_SelectionChangeEventHandler();
     public delegate void ExplorerEvents_10_BeforeItemPasteEventHandler(ref object ClipboardContent, MAPIFolder Target, ref bool Cancel);
     public delegate void ExplorerEvents_10_CloseEventHandler();
+    public delegate void ExplorerEvents_10_ActivateEventHandler();
     public delegate void ExplorersEvents_NewExplorerEventHandler(Explorer Explorer);
     public delegate void InspectorEvents_10_CloseEventHandler();
     public delegate void InspectorsEvents_NewInspectorEventHandler(Inspector Inspector);
@@ -97,6 +98,7 @@ namespace Microsoft.Office.Interop.Outlook
         event ExplorerEvents_10_SelectionChangeEventHandler SelectionChange;
         event ExplorerEvents_10_BeforeItemPasteEventHandler BeforeItemPaste;
         event ExplorerEvents_10_CloseEventHandler Close;
+        event ExplorerEvents_10_ActivateEventHandler Activate;
     }
     public interface _Explorer
     {

@@ -1,7 +1,8 @@
-using System.Linq;
+using System.Collections.Generic;
 using System.Xml.Linq;
 using Galsarel.AddIn;
 using Galsarel.General.Configuration;
+using Galsarel.General.Licensing;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Stubs.OutlookHost;
 using Xunit;
@@ -12,32 +13,36 @@ namespace AddIn.Tests
     public class HostTests
     {
         [Fact]
-        public void HostServesTheRibbonByIdLoadsItAndStartsTheAddInNoFurtherThanTheBusinessSwitch()
+        public void OutlookStartsTheAddInThroughMyAddInWhichRegistersItsSettingsStartsTheEngineAndKeepsTheLicenceRefused()
         {
             using (new AddInFolder())
             {
                 LocalSettings.Instance.Clear();
-                // The settings a previous session of the add-in leaves behind.
-                LocalSettings.Instance.AddSetting("LicenseKey", "EngageServer", true, "", "", "");
+                HostAddIn.TrackEvents = false;
                 var host = new Host();
+                Dictionary<string, object> results = null;
                 try
                 {
-                    host.Start();
+                    host.Run(() => results = host.CallControl("ButtonOptionsMailTab"));
 
                     foreach (string ribbonId in Host.RibbonIds)
                         Assert.Equal("Ribbon_Load", (string)XDocument.Parse(host.CustomUI[ribbonId]).Root.Attribute("onLoad"));
                     Assert.Contains("*", host.RibbonUI.Invalidated);
-                    Assert.Equal("Product Name", host.CallControl("ProductRibbonGroupMailTab")["getLabel"]);
-                    Assert.Empty(host.CallbackErrors);
+                    Assert.Contains("Str_ButtonOptionsMailTab-ExportSites", (string)results["getContent"]);
+                    Assert.DoesNotContain(host.AddInErrors, error => error.StartsWith("Ribbon_Load") || error.StartsWith("GetOptionsMenuItems"));
 
-                    // The business switch is off: Startup stops at it, so nothing was bootstrapped
-                    // and the host application was never handed to the add-in.
-                    Assert.Null(AddInServiceFactory.Instance.HermesManager);
-                    Assert.Null(HostAddIn.Application);
+                    // Startup ran: Outlook's application handed on, the engine started, the
+                    // settings registered and saved at Shutdown, among them an empty licence key.
+                    Assert.Same(host.Application, HostAddIn.Application);
+                    Assert.NotNull(AddInServiceFactory.Instance.HermesManager);
+                    LocalSettings.Instance.Clear();
+                    LocalSettings.Instance.LoadSettings();
+                    Assert.Equal("", LocalSettings.Value<string>("LicenseKey", null));
+                    Assert.Equal("Copy", LocalSettings.Value<string>("UploadMode", null));
+                    Assert.False(LicenseKeyManager.Instance.IsCurrentLicenseKeyActivated());
                 }
                 finally
                 {
-                    host.Stop();
                     LocalSettings.Instance.Clear();
                 }
             }
