@@ -209,6 +209,9 @@ namespace Outlook.StandIn
         public View CurrentView { get; internal set; }
         public UserDefinedProperties UserDefinedProperties { get; } = new UserDefinedPropertyList();
         public PropertyAccessor PropertyAccessor { get; } = new OutlookPropertyAccessor();
+        /// <summary>The folder's home page, shown in place of its items while WebViewOn.</summary>
+        public string WebViewURL { get; set; }
+        public bool WebViewOn { get; set; }
 
         /// <summary>Moves the folder to Deleted Items; a folder already there is deleted for good.</summary>
         public void Delete()

@@ -139,6 +139,8 @@ namespace Microsoft.Office.Interop.Outlook
         Views Views { get; }
         UserDefinedProperties UserDefinedProperties { get; }
         PropertyAccessor PropertyAccessor { get; }
+        string WebViewURL { get; set; }
+        bool WebViewOn { get; set; }
         void Delete();
         void MoveTo(MAPIFolder DestinationFolder);
     }

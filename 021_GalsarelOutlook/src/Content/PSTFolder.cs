@@ -15,7 +15,10 @@ namespace Galsarel.Outlook.Content
     /// </summary>
     public class PSTFolder : StorageItemBase, IPSTFolder
     {
+        private const string HiddenProperty = "http://schemas.microsoft.com/mapi/proptag/0x10F4000B";
         private Folder m_StoreItem;
+        private string m_homePage;
+        private bool m_showHomePage, m_alwaysShowHomePage, m_isHidden;
 
         public override StorageTypes StorageType { get { return StorageTypes.Outlook; } }
 
@@ -24,8 +27,9 @@ namespace Galsarel.Outlook.Content
         public SourceType SourceItemType { get; set; }
 
         /// <summary>
-        /// Setting a folder records its entry ID as StoreItemID; with event tracking on, the
-        /// folder's events are handled from then on.
+        /// Setting a folder records its entry ID as StoreItemID, gives it the home page and a
+        /// hidden state set before; with event tracking on, the folder's events are handled from
+        /// then on.
         /// </summary>
         public Folder StoreItem
         {
@@ -36,6 +40,11 @@ namespace Galsarel.Outlook.Content
                 {
                     m_StoreItem = value;
                     StoreItemID = value?.EntryID;
+                    ApplyWebView();
+                    if (m_isHidden)
+                    {
+                        IsHidden = true;
+                    }
                     if (value != null && HostAddIn.TrackEvents)
                     {
                         new Galsarel.Outlook.EventHandlers.FolderEventHandlers(value);
@@ -57,11 +66,36 @@ namespace Galsarel.Outlook.Content
 
         public bool IsPreviewPaneOn { get; set; }
 
-        public string HomePage { get; set; }
+        public string HomePage
+        {
+            get { return m_homePage; }
+            set { m_homePage = value; ApplyWebView(); }
+        }
 
-        public bool ShowHomePage { get; set; }
+        public bool ShowHomePage
+        {
+            get { return m_showHomePage; }
+            set { m_showHomePage = value; ApplyWebView(); }
+        }
 
-        public bool AlwaysShowHomePage { get; set; }
+        public bool AlwaysShowHomePage
+        {
+            get { return m_alwaysShowHomePage; }
+            set { m_alwaysShowHomePage = value; ApplyWebView(); }
+        }
+
+        /// <summary>
+        /// The Outlook folder's web view: the home page, shown when it is switched on or always shown.
+        /// </summary>
+        private void ApplyWebView()
+        {
+            var folder = m_StoreItem;
+            if (folder != null)
+            {
+                folder.WebViewURL = m_homePage;
+                folder.WebViewOn = m_showHomePage || m_alwaysShowHomePage;
+            }
+        }
 
         public List<IContentItem> ChildFolders
         {
@@ -76,9 +110,18 @@ namespace Galsarel.Outlook.Content
         public bool IsListeningForChildDocuments { get; set; }
 
         /// <summary>
-        /// A folder that only lies on the path to a stream location.
+        /// A folder that only lies on the path to a stream location: the Outlook folder's hidden
+        /// MAPI property.
         /// </summary>
-        public bool IsHidden { get; set; }
+        public bool IsHidden
+        {
+            get { return m_isHidden; }
+            set { m_isHidden = value; m_StoreItem?.PropertyAccessor.SetProperty(HiddenProperty, value); }
+        }
+
+        public override void Hide() { IsHidden = true; }
+
+        public override void Show() { IsHidden = false; }
 
         public string ByLink { get; set; }
 
