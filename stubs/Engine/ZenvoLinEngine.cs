@@ -129,7 +129,8 @@ namespace ZenvoLin
                     "behaviors", new List<string> { "CanHaveModificationStats", "CanHaveUserModificationStats", "CanBeSharedAsURI", "CanBeLocation", "CanTakeOffline", folder ? "CanHaveChildren" : "CanHaveFileStats" },
                     "children", new List<object>(), "getIcon", null, "isOffline", false, "isInherit", false);
                 item["getLocation"] = Note("getId", Engine.NextId(), "getItem", item);
-                if (folder) ((List<string>)item["behaviors"]).Add("CanAddItemsTo");
+                if (folder) ((List<string>)item["behaviors"]).AddRange(new[] { "CanAddItemsTo", "CanBeViewedAsWebPage" });
+                if (folder) item["getURIToViewableWebPage"] = item["getCurrentShareableUri"];
                 if (!folder)
                 {
                     item["getFileName"] = name;

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Galsarel.General.Content;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
+using Galsarel.General.Resources;
 using Galsarel.Hermes.Implementation;
 using Galsarel.Hermes.Interfaces;
 using ZenvoLin;
@@ -38,7 +39,29 @@ namespace Galsarel.Hermes.Content
             get { var item = StoreItem; return item?.Field != null && !HermesManager.Instance.BehaviorConsultant.everSupportsCanAddItemsTo(item.Field); }
         }
 
-        public bool HasWebView { get; set; }
+        /// <summary>Whether the engine item can be viewed as a web page (its folder's home page).</summary>
+        public bool HasWebView
+        {
+            get { var item = StoreItem; return item?.Field != null && HermesManager.Instance.BehaviorConsultant.supportsCanBeViewedAsWebPage(item.Field).first; }
+        }
+
+        /// <summary>
+        /// The engine item's icon URL, which is its icon's id: registered with IconManager on first read. Null when the
+        /// item has no icon.
+        /// </summary>
+        public override string BaseImageID
+        {
+            get
+            {
+                string url = StoreItem?.getIcon()?.Url;
+                if (url != null && !IconManager.Instance.Contains(url))
+                {
+                    IconManager.Instance.Add(url, url);
+                }
+                return url;
+            }
+        }
+
         public new bool EverCanUploadTo { get; set; }
         public override bool HasMetadata { get { return ContentTypes.Count > 0; } }
         public MetadataSet ContentTypes { get; } = new MetadataSet();

@@ -19,6 +19,6 @@ namespace Galsarel.Hermes.Interfaces
         /// <summary>The engine item's own attributes; null while no engine item is loaded.</summary>
         TItemAttributes Attributes { get; }
 
-        bool HasWebView { get; set; }
+        bool HasWebView { get; }
     }
 }
