@@ -1,3 +1,5 @@
+using Galsarel.Direct.Hermes;
+using Galsarel.Direct.SharePoint;
 using ZenvoLin;
 
 namespace Galsarel.Hermes
@@ -8,11 +10,25 @@ namespace Galsarel.Hermes
     public partial class HermesManager
     {
         /// <summary>
-        /// The engine's items hold no change token of their own here, so there is none to find
-        /// invalid: the item stays as it is.
+        /// The change token of the item's SharePoint list is blanked when it is past its time limit
+        /// or SharePoint no longer accepts it, so that the engine fetches the item afresh; the item
+        /// is then read again into the ref. An item with no list token stays as it is.
         /// </summary>
         public void ClearChangeTokenIfInvalid(ref IItem item)
         {
+            int listId;
+            string token = HermesDirect.Instance.GetSyncTokenForParentList(item.getId(), out listId);
+            if (string.IsNullOrEmpty(token))
+            {
+                return;
+            }
+            string listGuid = HermesDirect.Instance.GetListGuid(listId);
+            string siteUrl = HermesDirect.Instance.GetSyncSiteRemoteUrl(listId);
+            if (!SharePointDirect.Instance.IsSharePointChangeTokenValidByTimeLimit(siteUrl, listGuid, token) || !SharePointDirect.Instance.IsSharePointChangeTokenValid(siteUrl, listGuid, token))
+            {
+                HermesDirect.Instance.DeleteSyncTokenForItem(listId);
+                item = LoadItemById(item.getId());
+            }
         }
 
         /// <summary>
