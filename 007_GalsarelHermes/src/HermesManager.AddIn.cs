@@ -54,10 +54,10 @@ namespace Galsarel.Hermes
         /// <summary>Raised when an action is queued.</summary>
         public event EventHandler OnQueueActivity;
 
-        /// <summary>Offline synchronization on or off at start-up: nothing in the product reads it back.</summary>
-        public void EnableOfflineSynchronizations() { }
+        /// <summary>Synchronization on or off at start-up: the engine's sync is started or stopped.</summary>
+        public void EnableOfflineSynchronizations() { HermesManager.Instance.Hermes.startSync(); }
 
-        public void DisableAllSynchronizations() { }
+        public void DisableAllSynchronizations() { HermesManager.Instance.Hermes.stopSync(); }
 
         public void ActionDownloadFile(object sender, EventArgs e) { Queued(sender); }
         public void ActionDownloadFolder(object sender, EventArgs e) { Queued(sender); }

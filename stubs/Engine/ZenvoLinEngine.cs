@@ -42,6 +42,7 @@ namespace ZenvoLin
         private class State
         {
             public int LastId;
+            public bool Syncing;
             public Native Hermes = new Native(), AccountManager = new Native(), StreamManager = new Native(), Consultant = new Native(), SyncManager = new Native(), QueryManager = new Native();
             public Native AppSettings = new Native();
             public List<object> Providers = new List<object>();
@@ -73,6 +74,9 @@ namespace ZenvoLin
             for (int i = 0; i < pairs.Length; i += 2) n[(string)pairs[i]] = pairs[i + 1];
             return n;
         }
+
+        /// <summary>Whether the engine syncs: from startSync until stopSync.</summary>
+        internal static bool Syncing { get { lock (Gate) return Engine.Syncing; } }
 
         private static State Engine
         {
@@ -316,7 +320,7 @@ namespace ZenvoLin
             ["IHermes_startSync"] = a =>
             {
                 List<Native> accounts;
-                lock (Gate) accounts = Engine.Accounts.ToList();
+                lock (Gate) { accounts = Engine.Accounts.ToList(); Engine.Syncing = true; }
                 foreach (var account in accounts)
                 {
                     Notify("Sync", "handleSyncAccountStartNotification", Note("getAccount", account, "getOperation", Operation()));
@@ -324,6 +328,7 @@ namespace ZenvoLin
                 }
                 return null;
             },
+            ["IHermes_stopSync"] = a => { lock (Gate) Engine.Syncing = false; return null; },
             ["IHermes_getQueryManager"] = a => Engine.QueryManager,
             ["IItemQuerySort_SortBy"] = a => Note("property", a[0], "order", a[1]),
             ["IQueryManager_createItemQuery"] = a => Note("sort", Obj(a[1])),
