@@ -21,6 +21,10 @@ namespace Direct.Tests
     /// </summary>
     public class Listener : IDisposable
     {
+        /// <summary>SharePoint's answer to /_api/contextinfo: the form digest.</summary>
+        public const string ContextInfo = "<d:GetContextWebInformation xmlns:d=\"http://schemas.microsoft.com/ado/2007/08/dataservices\">"
+            + "<d:FormDigestValue>0xD1,14 Dec 2026</d:FormDigestValue></d:GetContextWebInformation>";
+
         public class Request
         {
             public string Method, PathAndQuery, Body;

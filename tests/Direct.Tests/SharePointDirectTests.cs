@@ -11,9 +11,6 @@ namespace Direct.Tests
 {
     public class SharePointDirectTests
     {
-        private const string ContextInfo = "<d:GetContextWebInformation xmlns:d=\"http://schemas.microsoft.com/ado/2007/08/dataservices\">"
-            + "<d:FormDigestValue>0xD1,14 Dec 2026</d:FormDigestValue></d:GetContextWebInformation>";
-
         // The engine keeps the site's sign-in cookies in data.db; a flag without '=' stands among them.
         private static Fixture SharePointSite()
         {
@@ -34,7 +31,7 @@ namespace Direct.Tests
             using (var fixture = SharePointSite())
             {
                 string site = fixture.Server.Url + "/sites/team";
-                fixture.Server.Answer = r => r.PathAndQuery.StartsWith("/sites/team/_api/contextinfo") ? ContextInfo
+                fixture.Server.Answer = r => r.PathAndQuery.StartsWith("/sites/team/_api/contextinfo") ? Listener.ContextInfo
                     : r.PathAndQuery.StartsWith("/sites/team/_api/search/query") ? "{\"d\":{\"query\":{\"PrimaryQueryResult\":{\"RelevantResults\":{\"Table\":{\"Rows\":{\"results\":["
                         + "{\"Cells\":{\"results\":[" + Cell("Title", "Plan") + "," + Cell("Path", site + "/Docs/Plan.docx") + "," + Cell("Size", 42) + "," + Cell("IsContainer", "false") + "]}},"
                         + "{\"Cells\":{\"results\":[" + Cell("Title", "Other") + "," + Cell("Path", site + "/Other/Plan.docx") + "]}}]}}}}}}}" : "";
@@ -73,7 +70,7 @@ namespace Direct.Tests
             using (var fixture = SharePointSite())
             {
                 string site = fixture.Server.Url + "/sites/team";
-                fixture.Server.Answer = r => r.PathAndQuery.EndsWith("/_api/contextinfo") ? ContextInfo
+                fixture.Server.Answer = r => r.PathAndQuery.EndsWith("/_api/contextinfo") ? Listener.ContextInfo
                     : r.Body.Contains("'1;3;ab-cd;5;9'") ? "<Changes><Id ChangeType=\"InvalidToken\"/></Changes>" : "<Changes/>";
 
                 Assert.True(SharePointDirect.Instance.IsSharePointChangeTokenValid(site, "{ab-cd}", "1;3;ab-cd;5;8"));

@@ -1,17 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Direct.Tests;
+using Galsarel.General;
 using Galsarel.General.Configuration;
 using Galsarel.General.Utilities;
 using Galsarel.Hermes;
 using Galsarel.Hermes.ConcreteFieldVisitors;
+using Galsarel.Hermes.Content;
 using Xunit;
 using ZenvoLin;
 using ZenvoLin.Client;
-
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Hermes.Tests
 {
@@ -116,6 +118,61 @@ namespace Hermes.Tests
             var added = Next<IItemStreamsAddedNotification>(h => Manager.ItemStreamsObserver.AddNotification += h, e => true);
             Assert.Equal("Projects", Wait(Manager.AddStream("Projects")).getDisplayName().std_str());
             Wait(added);
+        }
+
+        [Fact]
+        public void FoldersCanBeViewedAsWebPagesAndFilesNot()
+        {
+            var account = AddAccount("Dropbox");
+            var docs = ZenvoLinEngine.AddRemoteItem(account.getId(), 0, "Docs", true, 0, DateTime.Now, DateTime.Now, "a", "a", "http://127.0.0.1/docs");
+            var file = ZenvoLinEngine.AddRemoteItem(account.getId(), docs, "a.txt", false, 3, DateTime.Now, DateTime.Now, "a", "a", "http://127.0.0.1/docs/a.txt");
+            Assert.True(new SyncEngineItem { StoreItemID = docs }.HasWebView);
+            Assert.False(new SyncEngineItem { StoreItemID = file }.HasWebView);
+        }
+
+        /// <summary>
+        /// data.db puts the file in a library (a list of a site, with the site's address) whose change token SharePoint
+        /// accepts at first, then refuses.
+        /// </summary>
+        [Fact]
+        public void ChangeTokenRefusedBySharePointIsBlankedAndTheItemReadAgain()
+        {
+            var account = AddAccount("Dropbox");
+            int library = ZenvoLinEngine.AddRemoteItem(account.getId(), 0, "Documents", true, 0, DateTime.Now, DateTime.Now, "a", "a", "");
+            int file = ZenvoLinEngine.AddRemoteItem(account.getId(), library, "a.txt", false, 3, DateTime.Now, DateTime.Now, "a", "a", "");
+            var db = new SQLiteConnection("Data Source=" + Path.Combine(AppSettings.WorkingFolder, "data.db"));
+            Func<string, object> sql = text => { using (var command = new SQLiteCommand(text, db)) return command.ExecuteScalar(); };
+            using (var server = new Listener())
+            using (db.OpenAndReturn())
+            {
+                bool refused = false;
+                server.Headers.Add("MicrosoftSharePointTeamServices", "15.0.0.4420");
+                server.Answer = r => r.PathAndQuery.EndsWith("/_api/contextinfo") ? Listener.ContextInfo : refused ? "<Id ChangeType=\"InvalidToken\"/>" : "<Changes/>";
+                sql(Fixture.Schema + $"insert into DynamicItem values (900, 0, 'site'), ({library}, 900, 'list');"
+                    + "insert into DynamicFieldInstance (FieldTargetId, FieldDisplayName, StringValue, IntegerValue, BooleanValue) values "
+                    + $"(900, 'remote_url', '{server.Url}/sites/team', 0, 0), ({library}, 'GUID', '{{ab-cd}}', 0, 0), ({library}, 'is_library', '', 0, 1), "
+                    + $"({library}, 'sync_token', '1;3;ab-cd;{DateTime.UtcNow.Ticks};9', 0, 0), ({file}, 'list', '', {library}, 0)");
+                IItem item = Manager.LoadItemById(file), read = item;
+
+                Manager.ClearChangeTokenIfInvalid(ref read);
+                Assert.Same(item, read);
+                refused = true;
+                Manager.ClearChangeTokenIfInvalid(ref read);
+
+                Assert.NotSame(item, read);
+                Assert.Equal(file, read.getId());
+                Assert.Equal("", sql("select StringValue from DynamicFieldInstance where FieldDisplayName = 'sync_token'"));
+                Assert.Equal(2, server.Requests.Count(r => r.PathAndQuery == "/sites/team/_api/web/lists(guid'AB-CD')/getListItemChangesSinceToken"));
+            }
+        }
+
+        [Fact]
+        public void SyncAtStartUpStartsAndStopsTheEngineSync()
+        {
+            Manager.SyncManager.EnableOfflineSynchronizations();
+            Assert.True(ZenvoLinEngine.Syncing);
+            Manager.SyncManager.DisableAllSynchronizations();
+            Assert.False(ZenvoLinEngine.Syncing);
         }
 
         [Fact]

@@ -176,6 +176,36 @@ namespace OutlookPart.Tests
         }
 
         [Fact]
+        public void FolderHomePageIsTheOutlookFoldersWebView()
+        {
+            var inbox = (Folder)new OutlookApplication().Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
+            var site = new PSTFolder { Name = "Site", HomePage = "file:///site.html", AlwaysShowHomePage = true, StoreItem = (Folder)inbox.Folders.Add("Site") };
+            Assert.Equal("file:///site.html", site.StoreItem.WebViewURL);
+            Assert.True(site.StoreItem.WebViewOn);
+
+            site.AlwaysShowHomePage = false;
+            Assert.False(site.StoreItem.WebViewOn);
+            site.ShowHomePage = true; // Change View
+            Assert.True(site.StoreItem.WebViewOn);
+        }
+
+        [Fact]
+        public void FolderOnAStreamLocationsPathIsHiddenUntilShown()
+        {
+            const string Hidden = "http://schemas.microsoft.com/mapi/proptag/0x10F4000B";
+            var inbox = (Folder)new OutlookApplication().Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
+            var path = new ContentItem { Name = "Path" };
+            path.Add(new PSTFolder { Name = "Path", IsHidden = true, StoreItem = (Folder)inbox.Folders.Add("Path") });
+            var folder = ((PSTFolder)path[StorageTypes.Outlook]).StoreItem;
+            Assert.True(folder.PropertyAccessor.GetProperty(Hidden));
+
+            path.Show();
+            Assert.False(folder.PropertyAccessor.GetProperty(Hidden));
+            path.Hide();
+            Assert.True(folder.PropertyAccessor.GetProperty(Hidden));
+        }
+
+        [Fact]
         public void FolderMovedUnderAnotherParentMovesInTheDataFile()
         {
             var application = new OutlookApplication();
