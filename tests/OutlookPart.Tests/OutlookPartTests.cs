@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -53,6 +54,9 @@ namespace OutlookPart.Tests
                 .Where(a => a.Name.LocalName.StartsWith("on") || a.Name.LocalName.StartsWith("get"))
                 .Select(a => a.Value).Distinct().ToList();
             Assert.NotEmpty(callbacks);
+            // The explorer's context menus name the hooks that refresh them as they show.
+            if (ribbonId == "Microsoft.Outlook.Explorer")
+                Assert.Subset(new HashSet<string>(callbacks), new HashSet<string> { "OnItemContextMenuDisplay", "OnFolderContextMenuDisplay", "OnStoreContextMenuDisplay" });
             foreach (var callback in callbacks)
             {
                 Assert.True(typeof(Ribbon).GetMethods(BindingFlags.Public | BindingFlags.Instance).Any(m => m.Name == callback), callback);
