@@ -340,7 +340,7 @@ namespace Galsarel.General.Resources
             get { return ResourceManager.GetString("Error_UnauthorizedUpload", resourceCulture); }
         }
 
-        /// <summary>Looks up the localized string "XML Files".</summary>
+        /// <summary>Looks up the localized string "XML Files (*.xml)|*.xml".</summary>
         public static string Filter_XMLFiles
         {
             get { return ResourceManager.GetString("Filter_XMLFiles", resourceCulture); }
