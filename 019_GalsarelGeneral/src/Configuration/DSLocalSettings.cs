@@ -7,7 +7,8 @@ using System.Linq;
 namespace Galsarel.General.Configuration
 {
     /// <summary>
-    /// Typed DataSet behind LocalSettings; LocalSettings.db holds its XML. Null string columns read as null.
+    /// Typed DataSet behind LocalSettings; LocalSettings.db holds its XML. A setting is keyed by its
+    /// name. Null string columns read as null.
     /// </summary>
     public class DSLocalSettings : DataSet
     {
@@ -29,6 +30,7 @@ namespace Galsarel.General.Configuration
                     Columns.Add(name, typeof(string));
                 foreach (var name in new[] { "IsLocked", "IsLocalOnly", "IsFromCEC" })
                     Columns.Add(name, typeof(bool)).DefaultValue = false;
+                PrimaryKey = new[] { Columns["Name"] };
             }
 
             public LocalSettingRow NewLocalSettingRow() { return (LocalSettingRow)NewRow(); }

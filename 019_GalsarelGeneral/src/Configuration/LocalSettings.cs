@@ -235,8 +235,11 @@ namespace Galsarel.General.Configuration
                 using (ZipArchive storage = ZipFile.OpenRead(filename))
                 {
                     var stream = storage.GetEntry("LocalSettings.xml").Open();
-                    _settings.ReadXml(stream);
+                    var stored = new DSLocalSettings();
+                    stored.ReadXml(stream);
                     stream.Close();
+                    // A stored setting replaces the one of the same name.
+                    _settings.Merge(stored);
                     ValidateSettings();
                 }
             }
