@@ -239,7 +239,8 @@ namespace Galsarel.General.Configuration
                     stored.ReadXml(stream);
                     stream.Close();
                     // A stored setting replaces the one of the same name.
-                    _settings.Merge(stored);
+                    lock (rowLocker)
+                        _settings.Merge(stored);
                     ValidateSettings();
                 }
             }
@@ -326,7 +327,8 @@ namespace Galsarel.General.Configuration
         private DSLocalSettings.LocalSettingRow[] FindMatches(string name)
         {
             string filter = string.Format("Name='{0}'", (name ?? string.Empty).Replace("'", "''"));
-            return (DSLocalSettings.LocalSettingRow[])_settings.LocalSetting.Select(filter);
+            lock (rowLocker)
+                return (DSLocalSettings.LocalSettingRow[])_settings.LocalSetting.Select(filter);
         }
 
         public void Clear()
@@ -467,7 +469,8 @@ namespace Galsarel.General.Configuration
             }
 
             ValidateSetting(row);
-            _settings.LocalSetting.AddLocalSettingRow(row);
+            lock (rowLocker)
+                _settings.LocalSetting.AddLocalSettingRow(row);
 
             ViewMessenger.Broadcast(ViewMessage.SettingChanged, new SettingsChangedMessage()
             {
