@@ -40,6 +40,7 @@ namespace Galsarel.AddIn
     public class SyncEngineManager
     {
         private AccountObserverEventHandlers m_accountObserver = new AccountObserverEventHandlers();
+        private AppObserverEventHandlers m_appObserver = new AppObserverEventHandlers();
         private ConfigurationObserverEventHandlers m_configurationObserver = new ConfigurationObserverEventHandlers();
         private ItemsObserverEventHandlers m_itemsObserver = new ItemsObserverEventHandlers();
         private ItemStreamsObserverEventHandlers m_itemStreamsObserver = new ItemStreamsObserverEventHandlers();
@@ -184,6 +185,7 @@ namespace Galsarel.AddIn
             ViewMessenger.Register(ViewTarget.Streams, MessageHandler, ViewMessage.MSG_NEWSTREAM, ViewMessage.MSG_ADDITEMTORECENTS,
                 ViewMessage.MSG_ADD_SYNCENGINEITEM_TO_STREAM, ViewMessage.MSG_ITEM_DELETED);
             m_accountObserver.Connect();
+            m_appObserver.Connect();
             m_configurationObserver.Connect();
             m_itemsObserver.Connect();
             m_itemStreamsObserver.Connect();
@@ -201,6 +203,7 @@ namespace Galsarel.AddIn
             LoggingManager.Instance.Debug(DebugTags.Sync, "Shutdown");
 
             m_accountObserver.Disconnect();
+            m_appObserver.Disconnect();
             m_configurationObserver.Disconnect();
             m_itemsObserver.Disconnect();
             m_itemStreamsObserver.Disconnect();
