@@ -35,7 +35,7 @@ namespace Galsarel.Hermes
         private const string AdministratorProvider = "sharepointadministrator";
 
         private readonly IHermes m_hermes;
-        private readonly TaskCompletionSource<bool> m_initialized = new TaskCompletionSource<bool>();
+        private TaskCompletionSource<bool> m_initialized = new TaskCompletionSource<bool>();
         private readonly object m_gate = new object();
         private readonly Dictionary<int, IAccount> m_accounts = new Dictionary<int, IAccount>();
         private readonly Dictionary<int, bool> m_currentGetList = new Dictionary<int, bool>();
@@ -160,13 +160,19 @@ namespace Galsarel.Hermes
 
         /// <summary>
         /// Waits for the engine's initialization, then asks it for the accounts, which makes it
-        /// sign each in. False when the engine failed to initialize.
+        /// sign each in. False when the engine failed to initialize: the engine is then started
+        /// again, so that the next call waits for that start and its challenges.
         /// </summary>
         public async Task<bool> Login()
         {
             LastLoginStatus = await m_initialized.Task.ConfigureAwait(false);
             if (LastLoginStatus)
                 KeepAccounts(await m_hermes.getAllAccounts(AccountObserver).ConfigureAwait(false), true);
+            else
+            {
+                m_initialized = new TaskCompletionSource<bool>();
+                m_hermes.initialize(AppObserver);
+            }
             return LastLoginStatus;
         }
 
