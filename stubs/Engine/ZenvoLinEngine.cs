@@ -43,9 +43,9 @@ namespace ZenvoLin
         {
             public int LastId;
             public Native Hermes = new Native(), AccountManager = new Native(), StreamManager = new Native(), Consultant = new Native(), SyncManager = new Native(), QueryManager = new Native();
-            public Native AppSettings = new Native();
+            public Native AppSettings = new Native { ["getAppUserSettings"] = new Native() };
             public List<object> Providers = new List<object>();
-            public List<Native> Accounts = new List<Native>(), Streams = new List<Native>();
+            public List<Native> Accounts = new List<Native>(), Streams = new List<Native>(), Conflicts = new List<Native>();
             public Dictionary<int, Native> Items = new Dictionary<int, Native>();
             public Dictionary<string, List<Director>> Observers = new Dictionary<string, List<Director>>();
             public int NextId() { return ++LastId; }
@@ -156,15 +156,32 @@ namespace ZenvoLin
         }
 
         /// <summary>
-        /// A sync found that two items want one name: challenges the item observers to resolve it.
-        /// Resolving carries out the renames chosen for each conflict.
+        /// A sync found that two items want one name: the conflict stays open until it is resolved,
+        /// and the item observers are challenged to resolve it.
         /// </summary>
         internal static void RaiseNamingConflict(int originalId, int conflictingId)
         {
-            Native conflict;
-            lock (Gate) conflict = Note("kind", "Naming", "getOriginalItem", Engine.Items[originalId], "getConflictingItem", Engine.Items[conflictingId], "resolution", null);
-            var challenge = Note("conflicts", new List<object> { conflict }, "cancel", (Action)(() => { }),
-                "resolve", (Action)(() => { lock (Gate) ((Action)conflict["resolution"])?.Invoke(); }));
+            lock (Gate) Engine.Conflicts.Add(Note("kind", "Naming", "getOriginalItem", Engine.Items[originalId], "getConflictingItem", Engine.Items[conflictingId], "resolution", null));
+            ChallengeConflicts();
+        }
+
+        /// <summary>
+        /// Challenges the item observers with the open conflicts. Resolving carries out the renames
+        /// chosen for each conflict; the conflicts with a resolution are closed.
+        /// </summary>
+        private static void ChallengeConflicts()
+        {
+            List<object> conflicts;
+            lock (Gate) conflicts = Engine.Conflicts.Cast<object>().ToList();
+            var challenge = Note("getConflicts", conflicts, "cancel", (Action)(() => { }), "resolve", (Action)(() =>
+            {
+                lock (Gate)
+                    foreach (Native conflict in conflicts.Where(c => ((Native)c)["resolution"] != null))
+                    {
+                        ((Action)conflict["resolution"])();
+                        Engine.Conflicts.Remove(conflict);
+                    }
+            }));
             Notify("Item", "handleSyncConflictsChallenge", Note("getChallenge", challenge));
         }
 
@@ -289,7 +306,7 @@ namespace ZenvoLin
                     if (s_state == null)
                     {
                         s_state = new State();
-                        foreach (var name in new[] { "Galsarel Content Server", "SharePointAdministrator", "Dropbox" })
+                        foreach (var name in new[] { "Galsarel Content Server", "SharePointAdministrator", "Dropbox", "SharePoint" })
                             s_state.Providers.Add(Note("getId", s_state.NextId(), "getDisplayName", name, "getImage", null));
                     }
                     return s_state.Hermes;
@@ -307,6 +324,19 @@ namespace ZenvoLin
                 Post(observer, "handleSettingsChallenge", Note("getChallenge", challenge, "getDescription", "Application settings"));
                 return null;
             },
+            // The engine asks the application for its user settings; their resolution is its settings notification.
+            ["IHermes_setAppUserSettings"] = a =>
+            {
+                var challenge = Note("getContentType", Engine.AppSettings["getAppUserSettings"],
+                    "resolve", (Action)(() => Notify("App", "handleSettingsNotification", Note())),
+                    "cancel", (Action)(() => Notify("App", "handleSettingsErrorNotification", Note())));
+                Notify("App", "handleUserSettingsChallenge", Note("getChallenge", challenge, "getDescription", "Application user settings"));
+                return null;
+            },
+            // The given proxy configuration, asked once per host; the stand-in makes no web requests, so it never asks.
+            ["StandardProxyConfigurations_CreateHostCachedConfiguration"] = a => Note("internal", Obj(a[0])),
+            ["IHermes_getSyncConflictManager"] = a => Engine.Hermes,
+            ["ISyncConflictManager_resolveConflicts__SWIG_0"] = a => { ChallengeConflicts(); return null; },
             ["IHermes_shutdown"] = a => { lock (Gate) Engine.Observers.Clear(); return null; },
             ["IHermes_getServiceProviders"] = a => Engine.Providers,
             ["IHermes_getAccountManager"] = a => Engine.AccountManager,
@@ -355,6 +385,22 @@ namespace ZenvoLin
                     "resolve", (Action)(() => Notify("Account", "handleSettingsNotification", Note("getAccount", account, "getAccountSettings", settings))),
                     "cancel", (Action)(() => Notify("Account", "handleSettingsErrorNotification", Note("getAccount", account))));
                 Notify("Account", "handleSettingsChallenge", Note("getChallenge", challenge, "getDescription", "Account settings"));
+                return null;
+            },
+            ["IAccount_supportsCanSetSyncInterval"] = a => Supports(Obj(a[0])),
+            // The engine asks the account observers for the account's sync interval; resolving keeps the field's value.
+            ["ICanSetSyncInterval_setSyncInterval"] = a =>
+            {
+                var account = (Native)Obj(a[0]);
+                var field = Field("Sync Interval", "Int", account["getSyncInterval"]);
+                var challenge = Note("getAccount", account, "getSyncIntervalField", field,
+                    "resolve", (Action)(() =>
+                    {
+                        lock (Gate) account["getSyncInterval"] = field["getValue"];
+                        Notify("Account", "handleSyncIntervalNotification", Note("getAccount", account, "getSyncInterval", field["getValue"]));
+                    }),
+                    "cancel", (Action)(() => Notify("Account", "handleSyncIntervalCancelNotification", Note("getAccount", account))));
+                Notify("Account", "handleSyncIntervalChallenge", Note("getChallenge", challenge));
                 return null;
             },
             ["ICanRemoveFrom_IAccount_canRemove__SWIG_1"] = a => Note("id", a[1]),
@@ -410,7 +456,7 @@ namespace ZenvoLin
             ["ISyncManager_clean"] = a => null,  // the stand-in keeps no local copies to drop
             ["ISyncConflictsChallenge_visitConflicts"] = a =>
             {
-                foreach (Native conflict in (List<object>)((Native)Obj(a[0]))["conflicts"])
+                foreach (Native conflict in (List<object>)((Native)Obj(a[0]))["getConflicts"])
                     Visit((Director)Obj(a[1]), "visit" + conflict["kind"] + "Conflict", conflict);
                 return null;
             },

@@ -207,7 +207,7 @@ namespace Engage.Tests
         {
             var providers = new AccountProvidersListViewModel(m_hermes.getServiceProviders(), m_accounts);
             Refresh();
-            Until(() => providers.ListViewModels.Count == 3);
+            Until(() => providers.ListViewModels.Count == 4);
             Assert.Equal("Galsarel Content Server", providers.ListViewModels[0].DisplayName);
             Assert.Equal(string.Empty, providers.ListViewModels[0].Icon);
         }
