@@ -209,6 +209,9 @@ namespace Outlook.StandIn
         public View CurrentView { get; internal set; }
         public UserDefinedProperties UserDefinedProperties { get; } = new UserDefinedPropertyList();
         public PropertyAccessor PropertyAccessor { get; } = new OutlookPropertyAccessor();
+        /// <summary>The folder's home page, shown in place of its items while WebViewOn.</summary>
+        public string WebViewURL { get; set; }
+        public bool WebViewOn { get; set; }
 
         /// <summary>Moves the folder to Deleted Items; a folder already there is deleted for good.</summary>
         public void Delete()
@@ -719,6 +722,8 @@ namespace Outlook.StandIn
         public event ExplorerEvents_10_SelectionChangeEventHandler SelectionChange;
         public event ExplorerEvents_10_BeforeItemPasteEventHandler BeforeItemPaste;
         public event ExplorerEvents_10_CloseEventHandler Close;
+        ExplorerEvents_10_ActivateEventHandler _activate;
+        event ExplorerEvents_10_ActivateEventHandler ExplorerEvents_10_Event.Activate { add => _activate += value; remove => _activate -= value; }
 
         public string Caption => _folder == null ? "Outlook" : _folder.Name + " - Outlook";
 
@@ -749,7 +754,11 @@ namespace Outlook.StandIn
         public bool IsPaneVisible(OlPane Pane) => _panes.TryGetValue(Pane, out var visible) && visible;
         public void ShowPane(OlPane Pane, bool Visible) => _panes[Pane] = Visible;
 
-        public void Activate() => _owner.Active = this;
+        public void Activate()
+        {
+            _owner.Active = this;
+            _activate?.Invoke();
+        }
 
         public void AddToSelection(object Item)
         {
