@@ -235,8 +235,12 @@ namespace Galsarel.General.Configuration
                 using (ZipArchive storage = ZipFile.OpenRead(filename))
                 {
                     var stream = storage.GetEntry("LocalSettings.xml").Open();
-                    _settings.ReadXml(stream);
+                    var stored = new DSLocalSettings();
+                    stored.ReadXml(stream);
                     stream.Close();
+                    // A stored setting replaces the one of the same name.
+                    lock (rowLocker)
+                        _settings.Merge(stored);
                     ValidateSettings();
                 }
             }
@@ -323,7 +327,8 @@ namespace Galsarel.General.Configuration
         private DSLocalSettings.LocalSettingRow[] FindMatches(string name)
         {
             string filter = string.Format("Name='{0}'", (name ?? string.Empty).Replace("'", "''"));
-            return (DSLocalSettings.LocalSettingRow[])_settings.LocalSetting.Select(filter);
+            lock (rowLocker)
+                return (DSLocalSettings.LocalSettingRow[])_settings.LocalSetting.Select(filter);
         }
 
         public void Clear()
@@ -464,7 +469,8 @@ namespace Galsarel.General.Configuration
             }
 
             ValidateSetting(row);
-            _settings.LocalSetting.AddLocalSettingRow(row);
+            lock (rowLocker)
+                _settings.LocalSetting.AddLocalSettingRow(row);
 
             ViewMessenger.Broadcast(ViewMessage.SettingChanged, new SettingsChangedMessage()
             {
