@@ -1,6 +1,6 @@
 // Stand-in for Windows' OLE interface IOleWindow (oleidl.h), through which Outlook's explorer gives
-// its window handle: declared as its common managed declaration is, whose package is licensed for
-// use with Visual Studio only.
+// its window handle (only GetWindow, its first method): declared as its common managed declaration
+// is, whose package is licensed for use with Visual Studio only.
 using System;
 using System.Runtime.InteropServices;
 
@@ -10,6 +10,5 @@ namespace Microsoft.VisualStudio.OLE.Interop
     public interface IOleWindow
     {
         void GetWindow(out IntPtr phwnd);
-        void ContextSensitiveHelp(int fEnterMode);
     }
 }

@@ -783,8 +783,6 @@ namespace Outlook.StandIn
                 _window.CreateHandle(new System.Windows.Forms.CreateParams { Caption = Caption });
             phwnd = _window.Handle;
         }
-
-        public void ContextSensitiveHelp(int fEnterMode) { }
     }
 
     public class SelectionList : OutlookList<object>, Selection

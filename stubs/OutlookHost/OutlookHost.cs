@@ -10,7 +10,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Windows.Forms;
 using System.Xml.Linq;
 using Galsarel.AddIn;
 using Galsarel.Outlook.Interfaces;
@@ -185,7 +184,7 @@ namespace Galsarel.Stubs.OutlookHost
         /// </summary>
         private class MessageLoop : SynchronizationContext
         {
-            private readonly SynchronizationContext _loop = new WindowsFormsSynchronizationContext();
+            private readonly SynchronizationContext _loop = new Forms.WindowsFormsSynchronizationContext();
             private readonly Host _host;
 
             public MessageLoop(Host host) { _host = host; }
