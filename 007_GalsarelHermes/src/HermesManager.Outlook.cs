@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using Galsarel.Direct.Hermes;
 using Galsarel.Direct.SharePoint;
+using Galsarel.General.Messenger;
 using ZenvoLin;
 
 namespace Galsarel.Hermes
@@ -31,21 +33,43 @@ namespace Galsarel.Hermes
             }
         }
 
+        /// <summary>The operations of the prepares started, until the engine reports their end.</summary>
+        private readonly HashSet<int> m_prepareOperationIds = new HashSet<int>();
+
         /// <summary>
         /// Starts the engine's preparation of a location for adding items, where the engine asks
-        /// for one.
+        /// for one. Its end is broadcast as PreparingLocationForUploadCompleted.
         /// </summary>
         public void StartPrepareLocationForUpload(IItem item, bool sendIntermediateUpdates)
         {
             IPrepare prepare = BehaviorConsultant.supportsCanAddItemsTo(item).third;
             if (prepare != null)
             {
-                IOperation operation = prepare.Prepare();
-                if (operation != null)
+                // The engine may report the end before Prepare returns: the report waits for the id.
+                lock (m_prepareOperationIds)
                 {
-                    SyncOperationsToTrack.Add(operation);
+                    IOperation operation = prepare.Prepare();
+                    if (operation != null)
+                    {
+                        SyncOperationsToTrack.Add(operation);
+                        m_prepareOperationIds.Add(operation.getId());
+                    }
                 }
             }
+        }
+
+        /// <summary>
+        /// The engine reports a prepare's end as the completion of its sync operation.
+        /// </summary>
+        private void SyncObserver_PrepareComplete(object sender, ISyncAccountCompleteNotification e)
+        {
+            IOperation operation = e.getOperation();
+            lock (m_prepareOperationIds)
+            {
+                if (operation == null || !m_prepareOperationIds.Remove(operation.getId()))
+                    return;
+            }
+            ViewMessenger.Broadcast(ViewMessage.PreparingLocationForUploadCompleted);
         }
     }
 }

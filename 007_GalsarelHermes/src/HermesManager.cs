@@ -71,6 +71,10 @@ namespace Galsarel.Hermes
             AccountObserver.AddNotification += (s, e) => KeepAccounts(e.getAccounts(), false);
             AccountObserver.RemoveNotification += AccountObserver_RemoveNotification;
             AccountObserver.WebIdentityNotification += AccountObserver_WebIdentityNotification;
+            ItemsObserver.ItemMetadataHandler = Content.SyncEngineItem.EditNewItemsMetadata;
+            ItemsObserver.AddNotification += Content.SyncEngineItem.ItemsAdded;
+            ItemsObserver.AddErrorNotification += Content.SyncEngineItem.ItemsNotAdded;
+            SyncObserver.SyncAccountCompleteNotification += SyncObserver_PrepareComplete;
 
             m_hermes = HermesFactory.instance();
             m_hermes.initialize(AppObserver);

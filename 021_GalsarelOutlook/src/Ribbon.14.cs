@@ -22,7 +22,7 @@ namespace Galsarel.Outlook
         /// </summary>
         private IItem GetEngineItem(string entryID)
         {
-            IContentItem citem = entryID == null ? null : ContentManager.Instance.GetUnresolved(entryID);
+            IContentItem citem = entryID == null || !ContentManager.Instance.Contains(entryID) ? null : ContentManager.Instance.GetUnresolved(entryID);
             var syncItem = (citem != null && citem.Contains(StorageTypes.SyncEngine)) ? citem[StorageTypes.SyncEngine] as SyncEngineItem : null;
             return syncItem?.StoreItem?.Field;
         }
@@ -105,11 +105,11 @@ namespace Galsarel.Outlook
         }
 
         /// <summary>
-        /// Uploads the folder shown in the explorer, as the folder menu's item does.
+        /// Uploads to the folder the folder menu was opened on (the context Office hands it).
         /// </summary>
         public void UploadCurrentFolderItem(IRibbonControl control)
         {
-            string id = ((Folder)HostAddIn.ActiveExplorer.CurrentFolder).EntryID;
+            string id = ((Folder)control.Context).EntryID;
             if (ContentManager.Instance.Contains(id))
             {
                 UploadManager.Instance.UploadFolder(ContentManager.Instance[id]);

@@ -18,6 +18,7 @@ using System.Threading;
 [assembly: InternalsVisibleTo("Hermes.Tests")]
 [assembly: InternalsVisibleTo("Engage.Tests")]
 [assembly: InternalsVisibleTo("OutlookPart.Tests")]
+[assembly: InternalsVisibleTo("AddIn.Tests")]
 
 namespace ZenvoLin
 {
@@ -502,28 +503,6 @@ namespace ZenvoLin
             },
             ["IHermes_getItemFactory"] = a => Engine.Hermes,
             ["IItemFactory_LoadItemById"] = a => { lock (Gate) return Engine.Items.TryGetValue((int)a[1], out var item) ? item : null; },
-            // A local file becomes an item of its own, not yet in any folder.
-            ["IItemFactory_CreateItemFromPath"] = a =>
-            {
-                var name = Path.GetFileName((string)Obj(a[1]));
-                return Note("getId", Engine.NextId(), "getDisplayName", name, "getFileName", name, "getFileExtension", Path.GetExtension(name),
-                    "behaviors", new List<string> { "CanHaveFileStats" }, "children", new List<object>(), "getIcon", null, "isOffline", false, "isInherit", false);
-            },
-            // The item joins the folder (the behavior is the folder itself) and the observers are told.
-            ["ICanAddItemsTo_addItem"] = a =>
-            {
-                var folder = (Native)Obj(a[0]);
-                var item = (Native)Obj(a[1]);
-                lock (Gate)
-                {
-                    item["parent"] = folder;
-                    item["getAccount"] = folder["getAccount"];
-                    Engine.Items[(int)item["getId"]] = item;
-                    ((List<object>)folder["children"]).Add(item);
-                }
-                AnnounceRemoteItem((int)item["getId"]);
-                return null;
-            },
             ["IItemStream_getChildItems"] = a =>
             {
                 var item = (Native)Obj(a[1]);
@@ -602,6 +581,183 @@ namespace ZenvoLin
             if (returnType == typeof(void)) return null;
             if (returnType == typeof(IntPtr)) return Ptr(r);
             return r is IConvertible && returnType != typeof(string) ? Convert.ChangeType(r, returnType) : r;
+        }
+
+        // Uploads: items made from local paths join folders (naming-conflict and metadata challenges, add and add-error notifications); locations that take items only once prepared.
+        private static readonly bool UploadEntriesJoined = Join(new Dictionary<string, Func<object[], object>>
+        {
+            // A local file, or a folder, becomes an item of its own with a temp id, not yet in any folder.
+            ["IItemFactory_CreateItemFromPath"] = a =>
+            {
+                var path = (string)Obj(a[1]);
+                var name = Path.GetFileName(path.TrimEnd('/', '\\'));
+                bool folder = Directory.Exists(path);
+                var item = Note("getId", Engine.NextId(), "getDisplayName", name, "path", path, "isFolder", folder,
+                    "behaviors", new List<string> { "HaveTempId", folder ? "CanHaveChildren" : "CanHaveFileStats" }, "children", new List<object>(), "getIcon", null, "isOffline", false, "isInherit", false);
+                item["getTempId"] = -(int)item["getId"];
+                if (!folder)
+                {
+                    item["getFileName"] = name;
+                    item["getFileExtension"] = Path.GetExtension(name);
+                    item["getFileSize"] = File.Exists(path) ? (int)new FileInfo(path).Length : 0;
+                }
+                return item;
+            },
+            // The behavior is the folder itself; the add goes on as the engine's challenges are answered.
+            ["ICanAddItemsTo_addItem"] = a => { AddToFolder((Native)Obj(a[0]), (Native)Obj(a[1])); return null; },
+            ["IItemNamingConflictChallenge_renameConflictingItem"] = Resolution("getConflictingItem"),
+            ["IItemNamingConflictChallenge_renameOriginalItem"] = Resolution("getOriginalItem"),
+            // Overwriting takes the original out of its folder; the new item then joins it under the name.
+            ["IItemNamingConflictChallenge_overwriteOriginalItem"] = a =>
+            {
+                var challenge = (Native)Obj(a[0]);
+                var original = (Native)challenge["getOriginalItem"];
+                lock (Gate) challenge["resolution"] = (Action)(() =>
+                {
+                    ((List<object>)((Native)original["parent"] ?? (Native)original["getAccount"])["children"]).Remove(original);
+                    Engine.Items.Remove((int)original["getId"]);
+                });
+                return null;
+            },
+            ["IBehaviorConsultant_supportsCanAddItemsTo"] = a =>
+            {
+                var item = (Native)Obj(a[1]);
+                Native can;
+                object prepare;
+                lock (Gate)
+                {
+                    can = ((List<string>)item["behaviors"]).Contains("CanAddItemsTo") ? item : null;
+                    item.TryGetValue("prepare", out prepare);
+                }
+                if (a.Length == 3)
+                {
+                    a[2] = Ptr(can);
+                    return can != null;
+                }
+                return Note("first", can != null, "second", can, "third", prepare);
+            },
+            ["IBehaviorConsultant_everSupportsCanAddItemsTo"] = a =>
+            {
+                var item = (Native)Obj(a[1]);
+                lock (Gate) return ((List<string>)item["behaviors"]).Contains("CanAddItemsTo") || item.ContainsKey("prepare");
+            },
+            // The prepare is a sync of the location's account: it starts, the location takes items, it completes.
+            ["IPrepare_Prepare"] = a =>
+            {
+                var item = (Native)((Native)Obj(a[0]))["item"];
+                var operation = Operation();
+                Notify("Sync", "handleSyncAccountStartNotification", Note("getAccount", item["getAccount"], "getOperation", operation));
+                lock (Gate)
+                {
+                    if (item.Remove("prepare"))
+                        ((List<string>)item["behaviors"]).Add("CanAddItemsTo");
+                }
+                Notify("Sync", "handleSyncAccountCompleteNotification", Note("getAccount", item["getAccount"], "getOperation", operation));
+                return operation;
+            },
+        });
+
+        private static bool Join(Dictionary<string, Func<object[], object>> entries)
+        {
+            foreach (var entry in entries)
+                Entries.Add(entry.Key, entry.Value);
+            return true;
+        }
+
+        /// <summary>
+        /// The folder (a remote item) takes items only once the engine has prepared it, as a
+        /// SharePoint library does: until then it offers the prepare.
+        /// </summary>
+        internal static void NeedsPrepare(int folderId)
+        {
+            lock (Gate)
+            {
+                var folder = Engine.Items[folderId];
+                ((List<string>)folder["behaviors"]).Remove("CanAddItemsTo");
+                folder["prepare"] = Note("item", folder);
+            }
+        }
+
+        /// <summary>
+        /// Gives a folder a content type that the items added to it take, with string fields of
+        /// these names, as a SharePoint library's content types; the engine asks for the new
+        /// items' metadata among them.
+        /// </summary>
+        internal static void AddRemoteContentType(int folderId, string contentType, params string[] fieldNames)
+        {
+            lock (Gate)
+            {
+                var folder = Engine.Items[folderId];
+                if (!folder.ContainsKey("contentTypes"))
+                    folder["contentTypes"] = new List<Native>();
+                ((List<Native>)folder["contentTypes"]).Add(Note("getName", contentType, "fieldNames", fieldNames));
+            }
+        }
+
+        /// <summary>
+        /// Adds an item made from a path to a folder: an item of the same name there raises the
+        /// naming-conflict challenge, a folder with content types the metadata challenge for the
+        /// new item; a cancelled challenge refuses the add (add-error notification). The added item
+        /// is a remote item of the folder, announced with the temp id of the item it was made from.
+        /// </summary>
+        private static void AddToFolder(Native folder, Native item)
+        {
+            Native existing;
+            List<Native> contentTypes;
+            lock (Gate)
+            {
+                existing = ((List<object>)folder["children"]).Cast<Native>().FirstOrDefault(c => string.Equals((string)c["getDisplayName"], (string)item["getDisplayName"], StringComparison.OrdinalIgnoreCase));
+                contentTypes = folder.TryGetValue("contentTypes", out var types) ? (List<Native>)types : null;
+            }
+            if (existing != null)
+            {
+                var challenge = Note("getOriginalItem", existing, "getConflictingItem", item, "resolution", null);
+                challenge["resolve"] = (Action)(() =>
+                {
+                    lock (Gate) ((Action)challenge["resolution"])?.Invoke();
+                    AddToFolder(folder, item);
+                });
+                challenge["cancel"] = (Action)(() => Refuse(folder, item, "An item named " + item["getDisplayName"] + " is already there"));
+                Notify("Item", "handleNamingConflictChallenge", Note("getChallenge", challenge));
+            }
+            else if (contentTypes != null)
+            {
+                var offered = contentTypes.Select(t => (object)Note("getName", t["getName"], "fields", ((string[])t["fieldNames"]).Select(n => (object)Field(n, "String", "")).ToList())).ToList();
+                var metadata = Note("getItem", item, "getSupportedContentTypes", offered, "getContentType", offered[0]);
+                var challenge = Note("getChallengeItems", new List<object> { metadata },
+                    "resolve", (Action)(() => Added(folder, item, (Native)metadata["getContentType"])),
+                    "cancel", (Action)(() => Refuse(folder, item, "The metadata of " + item["getDisplayName"] + " was not given")));
+                Notify("Item", "handleItemsMetaDataChallenge", Note("getChallenge", challenge));
+            }
+            else
+                Added(folder, item, null);
+        }
+
+        private static void Added(Native folder, Native item, Native contentType)
+        {
+            Native account = (Native)folder["getAccount"];
+            string name = (string)item["getDisplayName"];
+            string url = (string)((Native)folder["getCurrentShareableUri"])["getUrl"] + "/" + Uri.EscapeDataString(name);
+            int id = AddRemoteItem((int)account["getId"], (int)folder["getId"], name, (bool)item["isFolder"], item.TryGetValue("getFileSize", out var size) ? (int)size : 0,
+                DateTime.Now, DateTime.Now, Environment.UserName, Environment.UserName, url);
+            Native added;
+            lock (Gate)
+            {
+                added = Engine.Items[id];
+                if (contentType != null)
+                {
+                    added["contentType"] = contentType;
+                    ((List<string>)added["behaviors"]).Add("HaveMetaData");
+                }
+            }
+            Notify("Item", "handleAddNotification", Note("getItem", folder, "getStream", account["getDefaultItemStream"],
+                "getAddedChildItems", new List<object> { added }, "getTempIds", new List<object> { item["getTempId"] }));
+        }
+
+        private static void Refuse(Native folder, Native item, string message)
+        {
+            Notify("Item", "handleAddErrorNotification", Note("getItem", folder, "getStream", ((Native)folder["getAccount"])["getDefaultItemStream"],
+                "getFailedItems", new List<object> { item }, "getErrorMessage", message));
         }
     }
 }

@@ -8,9 +8,12 @@ using System.Xml.Linq;
 using Galsarel.General;
 using Galsarel.General.Configuration;
 using Galsarel.General.Content;
+using Galsarel.General.Interfaces;
+using Galsarel.General.Messenger;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.Hermes;
 using Galsarel.Hermes.Content;
+using Galsarel.Hermes.Implementation;
 using Galsarel.Outlook;
 using Galsarel.Outlook.EventHandlers;
 using Galsarel.Outlook.Content;
@@ -141,25 +144,15 @@ namespace OutlookPart.Tests
         public void MailCopiedToASyncedFolderIsAddedToItsEngineItem()
         {
             var application = new OutlookApplication();
-            HostAddIn.Initialize(application);
-            LocalSettings.Instance.AddSetting("EngageUrl", "EngageServer", "http://127.0.0.1:8080/engage");
-            var manager = HermesManager.Instance;
-            Assert.True(manager.Login().Wait(TimeSpan.FromSeconds(10)));
-            var accountAdded = new TaskCompletionSource<IAccount>();
-            manager.AccountObserver.AddNotification += (s, e) => accountAdded.TrySetResult(e.getAccounts().Last());
-            manager.Hermes.addAccount(manager.Hermes.getServiceProviders().First(p => p.getDisplayName().std_str() == "Dropbox"));
-            Assert.True(accountAdded.Task.Wait(TimeSpan.FromSeconds(10)));
-            int docsId = ZenvoLinEngine.AddRemoteItem(accountAdded.Task.Result.getId(), 0, "Docs", true, 0, DateTime.Now, DateTime.Now, "Ann", "Ann", "https://server.test/Docs");
+            var docs = EngineFolders.Add(application, "Docs");
+            int docsId = (int)docs[StorageTypes.SyncEngine].StoreItemID;
             var itemAdded = new TaskCompletionSource<string>();
-            manager.ItemsObserver.AddNotification += (s, e) =>
+            HermesManager.Instance.ItemsObserver.AddNotification += (s, e) =>
             {
                 if (e.getItem().getId() == docsId)
                     itemAdded.TrySetResult(e.getAddedChildItems().Single().getDisplayName().std_str());
             };
             var inbox = (Folder)application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
-            var docs = new ContentItem { Name = "Docs" };
-            docs.Add(new PSTFolder { Name = "Docs", StoreItem = (Folder)inbox.Folders.Add("Docs") });
-            docs.Add(new SyncEngineItem { Name = "Docs", StoreItemID = docsId });
             MailItem mail = inbox.Items.Add();
             mail.Subject = "Quarterly report";
             mail.Save();
@@ -177,6 +170,195 @@ namespace OutlookPart.Tests
             Assert.True(itemAdded.Task.Wait(TimeSpan.FromSeconds(10)), "the engine got no item");
             Assert.Contains("Quarterly report", itemAdded.Task.Result);
             Assert.EndsWith(".msg", itemAdded.Task.Result);
+        }
+
+        /// <summary>
+        /// Uploads a file of this name into the synced folder, with its document and the editor
+        /// the engine's metadata challenge is answered with; the outcome, once the engine has it.
+        /// </summary>
+        private static SyncEngineItem.Either<SyncEngineItem.AddResult, SyncEngineItem.ItemAddError> Upload(ContentItem folder, string fileName, ContentItem document, Func<IEnumerable<IContentItem>, bool, bool, bool, bool?> editMetadata)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), fileName);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, fileName);
+            var upload = new UploadItem { FilePath = path, Document = document, BatchID = Guid.NewGuid() };
+            var outcome = ((SyncEngineItem)folder[StorageTypes.SyncEngine]).AddItemsWithResult(new UploadItems { upload }, editMetadata);
+            Assert.True(outcome.Wait(TimeSpan.FromSeconds(10)), "the engine did not report the upload");
+            return outcome.Result.Single();
+        }
+
+        private static IItem Added(SyncEngineItem.Either<SyncEngineItem.AddResult, SyncEngineItem.ItemAddError> outcome)
+        {
+            IItem item = null;
+            outcome.DoEither<SyncEngineItem.AddResult, SyncEngineItem.ItemAddError>(added => item = added.item, error => Assert.True(false, error.error.Message));
+            return item;
+        }
+
+        [Fact]
+        public void MailCopiedToALibraryGetsItsFromAndSubjectAsFieldsAndEndsWhenTheEngineAddsIt()
+        {
+            var application = new OutlookApplication();
+            var library = EngineFolders.Add(application, "Library");
+            ZenvoLinEngine.AddRemoteContentType((int)library[StorageTypes.SyncEngine].StoreItemID, "Email", "From", "Subject");
+            MailItem mail = ((Folder)application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox)).Items.Add();
+            mail.Subject = "Quarterly report";
+            mail.Sender = new OutlookRecipient("Ann", "ann@example.com");
+            ((OutlookMailItem)mail).SenderName = "Ann";
+            // The document UploadHelper makes for the mail, with the mail's metadata defaults.
+            var document = new ContentItem { Name = "Quarterly report.msg" };
+            var mailDocument = new PSTDocument { Name = document.Name };
+            mailDocument.GetMetadataDefaults(mail);
+            document.Add(mailDocument);
+            List<IContentItem> edited = null;
+
+            IItem item = Added(Upload(library, document.Name, document, (items, editable, isNew, requiredOnly) => { edited = items.ToList(); return true; }));
+
+            Assert.Same(document, edited.Single());
+            Assert.Equal("Quarterly report.msg", item.getDisplayName().std_str());
+            var metadata = new TaskCompletionSource<TContentType>();
+            HermesManager.Instance.ItemsObserver.MetaDataNotification += (s, e) =>
+            {
+                if (e.getItem().getId() == item.getId())
+                    metadata.TrySetResult((TContentType)e.getContentType());
+            };
+            HermesManager.Instance.BehaviorConsultant.supportsHaveMetaData(item).second.getMetaData();
+            Assert.True(metadata.Task.Wait(TimeSpan.FromSeconds(10)));
+            var fields = metadata.Task.Result.Fields.ToDictionary(f => f.Key, f => ((TStringField)f.Value).Value);
+            Assert.Equal("Ann", fields["From"]);
+            Assert.Equal("Quarterly report", fields["Subject"]);
+        }
+
+        [Fact]
+        public void ACancelledMetadataEditAddsNothing()
+        {
+            var application = new OutlookApplication();
+            var library = EngineFolders.Add(application, "Contracts");
+            var sync = (SyncEngineItem)library[StorageTypes.SyncEngine];
+            ZenvoLinEngine.AddRemoteContentType((int)sync.StoreItemID, "Document", "Title");
+
+            var outcome = Upload(library, "Draft.txt", new ContentItem { Name = "Draft.txt" }, (items, editable, isNew, requiredOnly) => false);
+
+            outcome.DoEither<SyncEngineItem.AddResult, SyncEngineItem.ItemAddError>(added => Assert.True(false, "added"), error => Assert.Contains("Draft.txt", error.error.Message));
+            IItem folder = sync.StoreItem.Field;
+            var children = folder.getAccount().getDefaultItemStream().getChildren(folder, HermesManager.Instance.BehaviorConsultant, HermesManager.Instance.ItemsObserver);
+            Assert.True(children.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Empty(children.Result);
+        }
+
+        [Fact]
+        public void ASameNamedUploadRaisesTheNamingConflictChallenge()
+        {
+            var application = new OutlookApplication();
+            var reports = EngineFolders.Add(application, "Reports");
+            IItem folder = ((SyncEngineItem)reports[StorageTypes.SyncEngine]).StoreItem.Field;
+            ZenvoLinEngine.AddRemoteItem(folder.getAccount().getId(), folder.getId(), "Report.txt", false, 1, DateTime.Now, DateTime.Now, "Ann", "Ann", "https://server.test/Reports/Report.txt");
+            string names = null;
+            HermesManager.Instance.ItemsObserver.NamingConflictChallenge += (s, e) =>
+            {
+                var challenge = e.getChallenge();
+                if (challenge.getConflictingItem().getDisplayName().std_str() != "Report.txt")
+                    return;
+                names = challenge.getOriginalItem().getDisplayName().std_str() + "|" + challenge.getConflictingItem().getDisplayName().std_str();
+                challenge.renameConflictingItem(new SyncString("Report-2.txt"));
+                challenge.resolve();
+            };
+
+            IItem item = Added(Upload(reports, "Report.txt", new ContentItem { Name = "Report.txt" }, null));
+
+            Assert.Equal("Report.txt|Report.txt", names);
+            Assert.Equal("Report-2.txt", item.getDisplayName().std_str());
+        }
+
+        [Fact]
+        public void ThePrepareOfALocationIsBroadcastWhenItEnds()
+        {
+            var library = EngineFolders.Add(new OutlookApplication(), "Shared");
+            IItem folder = ((SyncEngineItem)library[StorageTypes.SyncEngine]).StoreItem.Field;
+            ZenvoLinEngine.NeedsPrepare(folder.getId());
+            var prepared = new TaskCompletionSource<bool>();
+            ViewMessenger.Register((s, e) => prepared.TrySetResult(HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(folder).first), null, ViewMessage.PreparingLocationForUploadCompleted);
+
+            HermesManager.Instance.StartPrepareLocationForUpload(folder, false);
+
+            Assert.True(prepared.Task.Wait(TimeSpan.FromSeconds(10)), "no end of the prepare");
+            Assert.True(prepared.Task.Result);
+        }
+
+        private class MenuControl : IRibbonControl
+        {
+            public string Id { get; set; }
+            public string Tag { get; set; }
+            public dynamic Context { get; set; }
+        }
+
+        [Fact]
+        public void TheFolderMenuUploadsToTheFolderItWasOpenedOn()
+        {
+            var application = new OutlookApplication();
+            var shown = EngineFolders.Add(application, "Shown");
+            var clicked = EngineFolders.Add(application, "Clicked");
+            var folders = new[] { shown, clicked }.Select(f => ((SyncEngineItem)f[StorageTypes.SyncEngine]).StoreItem.Field).ToList();
+            foreach (var folder in folders)
+                ZenvoLinEngine.NeedsPrepare(folder.getId());
+            ContentManager.Instance.Add(shown);
+            ContentManager.Instance.Add(clicked);
+            application.Explorers.Add(((PSTFolder)shown[StorageTypes.Outlook]).StoreItem);
+            var prepared = new TaskCompletionSource<bool>();
+            ViewMessenger.Register((s, e) => prepared.TrySetResult(true), null, ViewMessage.PreparingLocationForUploadCompleted);
+            try
+            {
+                try
+                {
+                    new Ribbon().UploadCurrentFolderItem(new MenuControl { Id = "Str_ButtonCopyFileExplorerContext3-CopySelection", Context = ((PSTFolder)clicked[StorageTypes.Outlook]).StoreItem });
+                }
+                catch (MissingMethodException)
+                {
+                    // The "preparing" tile needs Dispatcher.Invoke(Action), which Mono's WindowsBase lacks.
+                }
+
+                Assert.True(prepared.Task.Wait(TimeSpan.FromSeconds(10)), "no folder was prepared");
+                Assert.False(HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(folders[0]).first);
+                Assert.True(HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(folders[1]).first);
+            }
+            finally
+            {
+                ContentManager.Instance.Remove(shown.ID);
+                ContentManager.Instance.Remove(clicked.ID);
+            }
+        }
+
+        [Fact]
+        public void CopyLinkSkipsASelectedItemTheContentTreeDoesNotHold()
+        {
+            var application = new OutlookApplication();
+            var docs = EngineFolders.Add(application, "Links");
+            IItem folder = ((SyncEngineItem)docs[StorageTypes.SyncEngine]).StoreItem.Field;
+            int planId = ZenvoLinEngine.AddRemoteItem(folder.getAccount().getId(), folder.getId(), "Plan.docx", false, 1, DateTime.Now, DateTime.Now, "Ann", "Ann", "https://server.test/Links/Plan.docx");
+            var inbox = (Folder)application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
+            MailItem synced = inbox.Items.Add();
+            synced.Save();
+            MailItem unknown = inbox.Items.Add();
+            unknown.Save();
+            var plan = new ContentItem { Name = "Plan.docx" };
+            plan.Add(new PSTDocument { Name = "Plan.docx", StoreItemID = synced.EntryID });
+            plan.Add(new SyncEngineItem { Name = "Plan.docx", StoreItemID = planId });
+            ContentManager.Instance.Add(plan);
+            OutlookExplorer explorer = application.Explorers.Add(inbox);
+            explorer.AddToSelection(unknown);
+            explorer.AddToSelection(synced);
+            var ribbon = new Ribbon();
+            List<IItem> linked = null;
+            ribbon.CopyLinkToClipboardOnClick += (s, e) => linked = (List<IItem>)e.SyncEntity;
+            try
+            {
+                ribbon.CopyLinkToClipboardClick(new MenuControl { Id = "ButtonCopyLinkToClipboard", Context = explorer });
+
+                Assert.Equal(new[] { planId }, linked.Select(i => i.getId()));
+            }
+            finally
+            {
+                ContentManager.Instance.Remove(plan.ID);
+            }
         }
 
         [Fact]

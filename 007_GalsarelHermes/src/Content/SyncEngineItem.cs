@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
+using Galsarel.General.Configuration;
 using Galsarel.General.Content;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
@@ -8,6 +11,7 @@ using Galsarel.General.Resources;
 using Galsarel.Hermes.Implementation;
 using Galsarel.Hermes.Interfaces;
 using ZenvoLin;
+using ZenvoLin.Client.Extensions;
 
 namespace Galsarel.Hermes.Content
 {
@@ -137,30 +141,125 @@ namespace Galsarel.Hermes.Content
         }
 
         /// <summary>
-        /// Each file becomes an engine item made from its path and is added to this item.
+        /// An upload on its way into the engine: the item made from its path, the metadata editor
+        /// of its batch, and its outcome once the engine has added or refused it.
+        /// </summary>
+        private class PendingAdd
+        {
+            public IUploadItem Upload;
+            public Func<IEnumerable<IContentItem>, bool, bool, bool, bool?> EditMetadata;
+            public readonly TaskCompletionSource<Either<AddResult, ItemAddError>> Outcome = new TaskCompletionSource<Either<AddResult, ItemAddError>>();
+        }
+
+        /// <summary>The uploads the engine has not yet added or refused, by the temp id of their item.</summary>
+        private static readonly ConcurrentDictionary<int, PendingAdd> s_pendingAdds = new ConcurrentDictionary<int, PendingAdd>();
+
+        /// <summary>
+        /// Each file (or folder) becomes an engine item made from its path and is added to this
+        /// item. The engine asks for the new items' metadata through its challenge, answered with
+        /// editMetadata (EditNewItemsMetadata); the task ends when the engine has reported every
+        /// item added or refused.
         /// </summary>
         public Task<IList<Either<AddResult, ItemAddError>>> AddItemsWithResult(UploadItems items, Func<IEnumerable<IContentItem>, bool, bool, bool, bool?> editMetadata)
         {
             IItem parent = StoreItem?.Field;
-            return Task.Run(() =>
+            return Task.Run(async () =>
             {
-                IList<Either<AddResult, ItemAddError>> results = new List<Either<AddResult, ItemAddError>>();
+                var adds = new List<PendingAdd>();
                 foreach (IUploadItem uploadItem in items)
                 {
+                    var add = new PendingAdd { Upload = uploadItem, EditMetadata = editMetadata };
+                    adds.Add(add);
+                    int tempId = -1;
                     try
                     {
                         SupportsCanAddItemsTo canAdd = HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(parent);
                         IItem item = HermesManager.Instance.ItemFactory.CreateItemFromPath(new SyncString(uploadItem.FilePath));
+                        tempId = HermesManager.Instance.BehaviorConsultant.GetTempId(item);
+                        s_pendingAdds[tempId] = add;
                         canAdd.second.addItem(item);
-                        results.Add(new Either<AddResult, ItemAddError>(new AddResult { uploadItem = uploadItem, item = item }));
                     }
                     catch (Exception ex)
                     {
-                        results.Add(new Either<AddResult, ItemAddError>(new ItemAddError { uploadItem = uploadItem, error = ex }));
+                        s_pendingAdds.TryRemove(tempId, out _);
+                        add.Outcome.TrySetResult(new Either<AddResult, ItemAddError>(new ItemAddError { uploadItem = uploadItem, error = ex }));
                     }
                 }
+                IList<Either<AddResult, ItemAddError>> results = await Task.WhenAll(adds.Select(add => add.Outcome.Task));
                 return results;
             });
+        }
+
+        /// <summary>
+        /// The engine added items: each pending upload named by a temp id ends with the item added
+        /// in its place.
+        /// </summary>
+        internal static void ItemsAdded(object sender, IItemsAddedNotification e)
+        {
+            Int_List tempIds = e.getTempIds();
+            IItem_List added = e.getAddedChildItems();
+            for (int i = 0; tempIds != null && i < tempIds.Count; i++)
+            {
+                if (s_pendingAdds.TryRemove(tempIds[i], out PendingAdd add))
+                    add.Outcome.TrySetResult(new Either<AddResult, ItemAddError>(new AddResult { uploadItem = add.Upload, item = added[i] }));
+            }
+        }
+
+        /// <summary>The engine refused items: their pending uploads end with its message.</summary>
+        internal static void ItemsNotAdded(object sender, IItemsAddErrorNotification e)
+        {
+            foreach (IItem item in e.getFailedItems())
+            {
+                if (s_pendingAdds.TryRemove(HermesManager.Instance.BehaviorConsultant.GetTempId(item), out PendingAdd add))
+                    add.Outcome.TrySetResult(new Either<AddResult, ItemAddError>(new ItemAddError { uploadItem = add.Upload, error = new Exception(e.getErrorMessage().std_str()) }));
+            }
+        }
+
+        /// <summary>
+        /// The engine's metadata challenge for new items: each upload's document takes an engine
+        /// storage offering the content types the engine offers for its item, their fields filled
+        /// with the upload's metadata defaults of the same name, and the batch's editor is shown
+        /// (editable unless editing is restricted). True keeps the content type chosen for each
+        /// item; false (cancel) adds none of them.
+        /// </summary>
+        internal static bool EditNewItemsMetadata(ItemMetadata_List challengeItems)
+        {
+            var edits = new List<Tuple<IItemMetaData, SyncEngineItem>>();
+            Func<IEnumerable<IContentItem>, bool, bool, bool, bool?> editMetadata = null;
+            var documents = new List<IContentItem>();
+            foreach (IItemMetaData metadata in challengeItems)
+            {
+                IItem item = metadata.getItem();
+                if (!s_pendingAdds.TryGetValue(HermesManager.Instance.BehaviorConsultant.GetTempId(item), out PendingAdd add))
+                    continue;
+                IContentItem document = add.Upload.Document;
+                var defaults = document.StorageItems.Where(s => s.MetadataDefaults != null).SelectMany(s => s.MetadataDefaults.TagList).ToList();
+                var engineItem = new SyncEngineItem { Name = document.Name, StoreItemID = item.getId() };
+                foreach (IContentType offered in metadata.getSupportedContentTypes())
+                {
+                    var contentType = (TContentType)offered;
+                    foreach (var field in contentType.Fields)
+                    {
+                        ITag value = defaults.FirstOrDefault(tag => tag.Name == field.Key);
+                        if (value != null)
+                        {
+                            field.Value.Parse(value.Data);
+                            field.Value.Commit();
+                        }
+                    }
+                    engineItem.ContentTypes.AddContentType(contentType);
+                }
+                engineItem.ContentTypes.Current = metadata.getContentType().getName().std_str();
+                document.Add(engineItem);
+                documents.Add(document);
+                edits.Add(Tuple.Create(metadata, engineItem));
+                editMetadata = add.EditMetadata;
+            }
+            if (editMetadata == null || editMetadata(documents, !LocalSettings.Value<bool>("MetadataEditingRestricted", false), true, LocalSettings.Value<bool>("ShowRequiredMetadataFieldsOnly", false)) != true)
+                return false;
+            foreach (var edit in edits)
+                edit.Item1.setContentType(edit.Item2.ContentTypes[edit.Item2.ContentTypes.Current].Field);
+            return true;
         }
     }
 }

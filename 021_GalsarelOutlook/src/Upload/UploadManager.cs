@@ -424,6 +424,7 @@ namespace Galsarel.Outlook.Upload
                     var syncItem = destination[StorageTypes.SyncEngine] as SyncEngineItem;
                     // Preparation starts before the tile is shown, so the tile only waits for it
                     // to finish. The false argument is passed through to HermesManager as it is.
+                    _isCurrentPrepareComplete = false;
                     HermesManager.Instance.StartPrepareLocationForUpload((syncItem.StoreItem as TItem).Field, false);
 
                     bool upload = !ShowUnpreparedLocationNotification(destination.Name, syncItem);
@@ -678,6 +679,7 @@ namespace Galsarel.Outlook.Upload
             {
                 LoggingManager.Instance.Gesture(new Gesture(Gesture.EngageGesture.AskToPreapreUploadLocation, -1));
                 var seItem = destination[StorageTypes.SyncEngine] as ISyncEngineItem;
+                _isCurrentPrepareComplete = false;
                 HermesManager.Instance.StartPrepareLocationForUpload((seItem.StoreItem as TItem).Field, false);
                 syncItem.Release(); //Release SyncEngineItem
 
@@ -720,6 +722,7 @@ namespace Galsarel.Outlook.Upload
             {
                 LoggingManager.Instance.Gesture(new Gesture(Gesture.EngageGesture.AskToPreapreUploadLocation, -1));
                 var seItem = destination[StorageTypes.SyncEngine] as ISyncEngineItem;
+                _isCurrentPrepareComplete = false;
                 HermesManager.Instance.StartPrepareLocationForUpload((seItem.StoreItem as TItem).Field, false);
                 syncItem.Release(); //Release SyncEngineItem
 
@@ -784,17 +787,15 @@ namespace Galsarel.Outlook.Upload
         /// <summary>
         /// Returns true when the user did not cancel the tile. Callers treat true as "go ahead and
         /// upload" (UploadFolder and ForcePrepareForUpload store the result in a variable named
-        /// unprepared, but they proceed when it is false). Everything runs on the UI dispatcher,
-        /// and the completion flag is reset before the tile is shown so an earlier prepare cannot
-        /// end this one early.
+        /// unprepared, but they proceed when it is false). Everything runs on the UI dispatcher.
+        /// The callers reset the completion flag before they start the prepare, so an earlier
+        /// prepare cannot end this one early and an end reported before the tile shows still counts.
         /// </summary>
         private bool ShowUnpreparedLocationNotification(string locationName, SyncEngineItem seItem)
         {
             bool success = false;
             Interfaces.HostAddIn.Dispatcher.Invoke(() =>
             {
-                _isCurrentPrepareComplete = false;
-
                 INotificationTile tile = Dialogs.UnpreparedUploadLocationDialog(locationName);
 
                 _locationPrepareTokenSource = new CancellationTokenSource();
