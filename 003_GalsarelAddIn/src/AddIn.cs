@@ -136,6 +136,9 @@ namespace Galsarel.AddIn
                 Galsarel.Outlook.AccountInfo.RefreshMailAccounts();
 
                 PSTManager.Instance.OnStatusChanged += m_ribbon.ChangeStatus;
+
+                // Send & File files a sent mail when it reaches a watched sent folder.
+                Galsarel.Outlook.SendPlusFile.SendPlusFileManager.Instance.InitializeSentItemsMonitor();
             }
 
             // Ensuring that the off-line synchronization is up but the online are off (at startup) through the sync manager.

@@ -93,7 +93,8 @@ namespace Outlook.StandIn
         public Store DefaultStore => Stores.List[0];
         public Recipient CurrentUser { get; }
         public Categories Categories => (Categories)_categories;
-        public OlExchangeConnectionMode ExchangeConnectionMode => OlExchangeConnectionMode.olNoExchange;
+        /// <summary>The session's kind of connection: no Exchange unless a run chooses one.</summary>
+        public OlExchangeConnectionMode ExchangeConnectionMode { get; set; } = OlExchangeConnectionMode.olNoExchange;
 
         /// <summary>Opens the data file at the path as a store; a file already open is not opened twice.</summary>
         public void AddStore(object Store)
@@ -556,7 +557,8 @@ namespace Outlook.StandIn
         public OlBodyFormat BodyFormat { get => (OlBodyFormat)Get<int>(); set => Set((int)value); }
         public string BillingInformation { get => Get<string>(); set => Set(value); }
         public bool DeleteAfterSubmit { get; set; }
-        public DateTime DeferredDeliveryTime { get; set; }
+        /// <summary>Outlook's 4501-01-01 when no deferred delivery is set.</summary>
+        public DateTime DeferredDeliveryTime { get; set; } = new DateTime(4501, 1, 1);
         public MAPIFolder SaveSentMessageFolder { get; set; }
         public DateTime ReceivedTime { get => Get<DateTime>(); set => Set(value); }
         public DateTime SentOn { get => Get<DateTime>(); set => Set(value); }

@@ -1,10 +1,18 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Galsarel.AddIn;
 using Galsarel.General.Configuration;
+using Galsarel.General.Interfaces.Enums;
+using Galsarel.Hermes;
 using Galsarel.General.Licensing;
 using Galsarel.Outlook.Interfaces;
+using Galsarel.Outlook.SendPlusFile;
 using Galsarel.Stubs.OutlookHost;
+using Microsoft.Office.Interop.Outlook;
+using OutlookPart.Tests;
 using Xunit;
 
 namespace AddIn.Tests
@@ -46,6 +54,63 @@ namespace AddIn.Tests
                     LocalSettings.Instance.Clear();
                 }
             }
+        }
+
+        /// <summary>One Outlook session through the host, in a working folder of its own.</summary>
+        private static void Session(Action<Host> session)
+        {
+            using (new AddInFolder())
+            {
+                LocalSettings.Instance.Clear();
+                HostAddIn.TrackEvents = false;
+                var host = new Host();
+                try
+                {
+                    host.Run(() => session(host));
+                }
+                finally
+                {
+                    LocalSettings.Instance.Clear();
+                }
+            }
+        }
+
+        [Fact]
+        public void TheCopyButtonIsDisabledWithNothingSelected()
+        {
+            Dictionary<string, object> results = null;
+
+            Session(host => results = host.CallControl("ButtonCopyFileMailTab"));
+
+            Assert.False((bool)results["getEnabled"]);
+        }
+
+        [Fact]
+        public void AMailSentWithSendAndFileIsFiledToTheEngineFromSentItems()
+        {
+            var filed = new TaskCompletionSource<string>();
+
+            Session(host =>
+            {
+                var contracts = EngineFolders.Add(host.Application, "Contracts");
+                int contractsId = (int)contracts[StorageTypes.SyncEngine].StoreItemID;
+                HermesManager.Instance.ItemsObserver.AddNotification += (s, e) =>
+                {
+                    if (e.getItem().getId() == contractsId)
+                        filed.TrySetResult(e.getAddedChildItems().Single().getDisplayName().std_str());
+                };
+                var mail = (MailItem)host.Application.CreateItem(OlItemType.olMailItem);
+                mail.To = "bob@example.com";
+                mail.Subject = "Signed contract";
+                // What Send & File does once the location is chosen: mark the mail, send it.
+                SendPlusFileManager.Instance.WriteProperties(mail, contracts);
+                mail.Send();
+                // The add-in shuts down when the session ends: the filing is awaited before.
+                filed.Task.Wait(TimeSpan.FromSeconds(10));
+            });
+
+            Assert.True(filed.Task.IsCompleted, "the sent mail was not filed");
+            Assert.Contains("Signed contract", filed.Task.Result);
         }
     }
 }
