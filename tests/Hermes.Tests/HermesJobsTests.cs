@@ -82,6 +82,14 @@ namespace Hermes.Tests
         }
 
         [Fact]
+        public void TheUserSettingsChallengeOfStartupsSetSettingsIsResolved()
+        {
+            var resolved = Next<IAppSettingsNotification>(h => Manager.AppObserver.SettingsNotification += h, e => true);
+            Manager.SetSettings();
+            Wait(resolved);
+        }
+
+        [Fact]
         public void AccountsAddedAndRemovedAreRaisedAsEvents()
         {
             var account = AddAccount("Dropbox");

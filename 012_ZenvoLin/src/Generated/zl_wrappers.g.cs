@@ -4885,6 +4885,18 @@ public class IAppUserSettingsChallengeMessage : IChallengeMessage {
   private HandleRef swigCPtr;
   internal IAppUserSettingsChallengeMessage(IntPtr cPtr, bool cMemoryOwn) : base(ZenvoLinPINVOKE.IAppUserSettingsChallengeMessage_SWIGUpcast(cPtr), cMemoryOwn) { swigCPtr = new HandleRef(this, cPtr); }
   internal static new HandleRef getCPtr(IAppUserSettingsChallengeMessage obj) { return (obj == null) ? new HandleRef(null, IntPtr.Zero) : obj.swigCPtr; }
+  public virtual IAppUserSettingsChallenge getChallenge() {
+    IntPtr cPtr = ZenvoLinPINVOKE.IAppUserSettingsChallengeMessage_getChallenge(swigCPtr);
+    IAppUserSettingsChallenge ret = (cPtr == IntPtr.Zero) ? null : new IAppUserSettingsChallenge(cPtr, true);
+    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
+    return ret;
+  }
+}
+
+public class IAppUserSettingsChallenge : IChallenge {
+  private HandleRef swigCPtr;
+  internal IAppUserSettingsChallenge(IntPtr cPtr, bool cMemoryOwn) : base(ZenvoLinPINVOKE.IAppUserSettingsChallenge_SWIGUpcast(cPtr), cMemoryOwn) { swigCPtr = new HandleRef(this, cPtr); }
+  internal static new HandleRef getCPtr(IAppUserSettingsChallenge obj) { return (obj == null) ? new HandleRef(null, IntPtr.Zero) : obj.swigCPtr; }
 
 }
 

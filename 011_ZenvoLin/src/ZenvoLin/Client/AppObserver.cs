@@ -4,8 +4,9 @@ using System.Reactive.Subjects;
 namespace ZenvoLin.Client
 {
     /// <summary>
-    /// Answers the engine's application settings challenge with the values it was made with and
-    /// allows Rx observation of the initialization complete message.
+    /// Answers the engine's application settings challenge with the values it was made with,
+    /// resolves its user settings challenge, and allows Rx observation of the initialization
+    /// complete message.
     /// </summary>
     public class AppObserver : IAppObserver, IObservable<IInitializationComplete>
     {
@@ -70,6 +71,15 @@ namespace ZenvoLin.Client
             appSettings.setOperatingSystemVersion(new SyncString(m_osVersion));
             appSettings.setMachineId(new SyncString(m_machineId));
             appSettings.setMachineName(new SyncString(m_machineName));
+            challengeMessage.getChallenge().resolve();
+        }
+
+        /// <summary>
+        /// The application keeps no user settings of its own for the engine: the challenge is
+        /// resolved with the engine's values.
+        /// </summary>
+        public override void handleUserSettingsChallenge(IAppUserSettingsChallengeMessage challengeMessage)
+        {
             challengeMessage.getChallenge().resolve();
         }
 
