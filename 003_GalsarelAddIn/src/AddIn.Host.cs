@@ -36,8 +36,8 @@ namespace Galsarel.AddIn
         }
 
         /// <summary>
-        /// Outlook is closing: everything is told, the engine's observers and the ribbon are
-        /// released, and the settings are saved.
+        /// Outlook is closing: everything is told, the engine's observers are released and the
+        /// engine stopped, the ribbon is released, and the settings are saved.
         /// </summary>
         public void Shutdown()
         {
@@ -48,6 +48,7 @@ namespace Galsarel.AddIn
             {
                 AddInServiceFactory.Instance.HermesManager.IsShuttingDown = true;
                 SyncEngineManager.Instance.Shutdown();
+                AddInServiceFactory.Instance.HermesManager.Shutdown();
             }
             m_ribbon.ReleaseRibbon();
             LocalSettings.Instance.SaveSettings();

@@ -28,8 +28,18 @@ namespace Galsarel.Hermes
     /// </summary>
     public partial class HermesManager : INotifyPropertyChanged
     {
-        private static readonly Lazy<HermesManager> s_instance = new Lazy<HermesManager>(() => new HermesManager());
-        public static HermesManager Instance { get { return s_instance.Value; } }
+        private static readonly object s_instanceGate = new object();
+        private static HermesManager s_instance;
+
+        /// <summary>The manager of the running engine: made on first use, and again once Shutdown has released the engine.</summary>
+        public static HermesManager Instance
+        {
+            get
+            {
+                lock (s_instanceGate)
+                    return s_instance ?? (s_instance = new HermesManager());
+            }
+        }
 
         private const string ContentServerProvider = "galsarel content server";
         private const string AdministratorProvider = "sharepointadministrator";
@@ -105,6 +115,18 @@ namespace Galsarel.Hermes
 
         /// <summary>Set while the add-in shuts down: the observers then drop the engine's callbacks.</summary>
         public bool IsShuttingDown { get; set; }
+
+        /// <summary>
+        /// Stops the engine: it lets go of the observers and its instance is released, so no
+        /// manager is kept over it.
+        /// </summary>
+        public void Shutdown()
+        {
+            m_hermes.shutdown();
+            HermesFactory.release();
+            lock (s_instanceGate)
+                s_instance = null;
+        }
 
         /// <summary>Sends the application's user settings to the engine.</summary>
         public void SetSettings()

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Galsarel.AddIn;
 using Galsarel.General.Configuration;
 using Galsarel.General.Licensing;
+using Galsarel.Hermes;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Stubs.OutlookHost;
 using Xunit;
@@ -46,6 +48,37 @@ namespace AddIn.Tests
                     LocalSettings.Instance.Clear();
                 }
             }
+        }
+
+        [Fact]
+        public void OutlooksShutdownOfTheAddInStopsTheEngine()
+        {
+            using (new AddInFolder())
+            {
+                LocalSettings.Instance.Clear();
+                HostAddIn.TrackEvents = false;
+                try
+                {
+                    new Host().Run(() => { });
+                }
+                finally
+                {
+                    LocalSettings.Instance.Clear();
+                }
+            }
+            HermesManager session = AddInServiceFactory.Instance.HermesManager;
+            bool sessionHeard = false;
+            session.AppObserver.SettingsNotification += (s, e) => sessionHeard = true;
+
+            // The session's engine let go of its observers and was released: what follows runs on a new one.
+            HermesManager next = HermesManager.Instance;
+            var heard = new TaskCompletionSource<bool>();
+            next.AppObserver.SettingsNotification += (s, e) => heard.TrySetResult(true);
+            next.SetSettings();
+
+            Assert.NotSame(session, next);
+            Assert.True(heard.Task.Wait(10000));
+            Assert.False(sessionHeard);
         }
     }
 }

@@ -36,12 +36,14 @@ namespace AddIn.Tests
         [Fact]
         public void TheFirstExplorerActivationSetsTheSignInWindowsOwnerToOutlooksExplorerWindow()
         {
-            HermesManager.Instance.ParentWindowHandle = IntPtr.Zero;
+            // The session's manager: its Shutdown releases the engine, and a later one is new.
+            HermesManager session = HermesManager.Instance;
+            session.ParentWindowHandle = IntPtr.Zero;
             var host = RunOutlook();
 
-            Assert.True(SpinWait.SpinUntil(() => HermesManager.Instance.ParentWindowHandle != IntPtr.Zero, 10000));
+            Assert.True(SpinWait.SpinUntil(() => session.ParentWindowHandle != IntPtr.Zero, 10000));
             ((IOleWindow)host.Application.ActiveExplorer()).GetWindow(out IntPtr window);
-            Assert.Equal(window, HermesManager.Instance.ParentWindowHandle);
+            Assert.Equal(window, session.ParentWindowHandle);
         }
 
         [Fact]
