@@ -54,6 +54,17 @@ namespace Galsarel.AddIn
             LocalSettings.Instance.SaveSettings();
         }
 
+        /// <summary>
+        /// Makes the WPF application that the add-in's windows and its calls to WPF's dispatcher
+        /// (Application.Current) need, on Outlook's UI thread, unless there is one. As an add-in's,
+        /// it ends only when shut down explicitly, not when its last window closes.
+        /// </summary>
+        private static void CreateWpfApplication()
+        {
+            if (System.Windows.Application.Current == null)
+                new System.Windows.Application { ShutdownMode = System.Windows.ShutdownMode.OnExplicitShutdown };
+        }
+
         /// <summary>Signed out of the content server: the product PST is detached.</summary>
         private void LogOffPSTManager(object sender, EventArgs e)
         {

@@ -184,6 +184,10 @@ namespace Galsarel.AddIn
             // culture.
             this.SetStringCulture();
 
+            // Outlook makes no WPF application: the add-in makes it before its first step that
+            // needs WPF's dispatcher (the data file's system folders, through the content handlers).
+            CreateWpfApplication();
+
             // The product's data file is set up once the settings it reads (PSTRootName and the
             // home pages) are registered, and before the engine's accounts come in.
             PSTManager.Instance.Initialize(HostAddIn.GetMapiSession(), Path.Combine(AppSettings.WorkingFolder, "Galsarel.pst"));

@@ -115,9 +115,6 @@ namespace Galsarel.Stubs.OutlookHost
                 if (!string.IsNullOrEmpty(CustomUI[ribbonId]))
                     _layouts.Add(XDocument.Parse(CustomUI[ribbonId]));
             }
-            // Outlook's add-ins run with a WPF application object; Mono has no WPF.
-            if (Type.GetType("Mono.Runtime") == null)
-                WpfApplication.EnsureCreated();
             AddIn.OnStartup();
             Application.Explorers.Add(Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
             // Ribbon_Load reads settings (LicenseKey) that Startup registers; right after that,
@@ -221,16 +218,6 @@ namespace Galsarel.Stubs.OutlookHost
                 Report(method, ex.InnerException);
                 return null;
             }
-        }
-    }
-
-    /// <summary>The WPF application object Outlook's add-ins share, made when none exists.</summary>
-    static class WpfApplication
-    {
-        public static void EnsureCreated()
-        {
-            if (System.Windows.Application.Current == null)
-                new System.Windows.Application { ShutdownMode = System.Windows.ShutdownMode.OnExplicitShutdown };
         }
     }
 

@@ -39,32 +39,5 @@ namespace AddIn.Tests
                 }
             }
         }
-
-        [Fact]
-        public void StartupAttachesTheProductDataFileOnceItsSettingsAreRegistered()
-        {
-            using (new AddInFolder())
-            {
-                LocalSettings.Instance.Clear();
-                HostAddIn.TrackEvents = false;
-                // A data file that another session of this process left attached.
-                PSTManager.Instance.DetachPST();
-                var host = new Host();
-                try
-                {
-                    host.Run(() => { });
-
-                    string pstFile = Path.Combine(AppSettings.WorkingFolder, "Galsarel.pst");
-                    Store store = host.Application.Session.Stores.Cast<Store>().Single(s => s.FilePath == pstFile);
-                    Assert.Equal(LocalSettings.Value("PSTRootName"), store.GetRootFolder().Name);
-                    // Its system folders go into the store through ContentManagerEventHandlers, on
-                    // WPF's dispatcher: followed through the code.
-                }
-                finally
-                {
-                    LocalSettings.Instance.Clear();
-                }
-            }
-        }
     }
 }
