@@ -10,8 +10,8 @@ namespace Galsarel.Outlook.UI.SyncConflicts
     public partial class SyncConflictsDialog : Window
     {
         /// <summary>
-        /// The list binds SyncConflicts, but no DataContext is set here, so the caller must supply
-        /// one.
+        /// The view binds the names of its view model (021 SyncConflictsDialogVM) and of each
+        /// conflict; no DataContext is set here: the view model's Show sets itself.
         /// </summary>
         public SyncConflictsDialog()
         {
