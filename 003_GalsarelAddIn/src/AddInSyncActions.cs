@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Threading;
 using System.Windows;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Messenger;
@@ -34,10 +35,13 @@ namespace Galsarel.AddIn
         public event EventHandler OnPSTDownloadInbox;
         public event EventHandler OnUpdateStatusBubble;
 
-        /// <summary>Takes the sync status and data migration messages handled below.</summary>
+        /// <summary>
+        /// Takes the sync status and data migration messages handled below, on the dispatcher of
+        /// the constructing thread (Outlook's UI thread), as the tiles are WPF objects.
+        /// </summary>
         public AddInSyncActions()
         {
-            ViewMessenger.Register(ViewTarget.SyncAction, MessageReceived, ViewMessage.SyncStatusStart, ViewMessage.SyncStatusUpdate,
+            ViewMessenger.Register(ViewTarget.SyncAction, MessageReceived, Dispatcher.CurrentDispatcher, ViewMessage.SyncStatusStart, ViewMessage.SyncStatusUpdate,
                 ViewMessage.SyncStatusEnd, ViewMessage.SyncStatusCancelled, ViewMessage.SyncStatusError, ViewMessage.DataMigrationStart, ViewMessage.DataMigrationEnd);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Threading;
 using Galsarel.General.Commands;
 using Galsarel.General.Messenger;
 using Galsarel.General.Resources;
@@ -24,10 +25,13 @@ namespace Galsarel.AddIn
         public event ResolveConflictHandler OnResolveConflicts;
         public event EventHandler OnRenamedRedownloadMenuClickEvent;
 
-        /// <summary>Takes the conflict tile messages and the request to show the conflicts.</summary>
+        /// <summary>
+        /// Takes the conflict tile messages and the request to show the conflicts, on the
+        /// dispatcher of the constructing thread (Outlook's UI thread), as the tile is a WPF object.
+        /// </summary>
         public AddInSyncConflicts()
         {
-            ViewMessenger.Register(ViewTarget.SyncConflict, MessageReceived, ViewMessage.SyncConflictTileAdded, ViewMessage.SyncConflictTileResolved, ViewMessage.ShowSyncConflict);
+            ViewMessenger.Register(ViewTarget.SyncConflict, MessageReceived, Dispatcher.CurrentDispatcher, ViewMessage.SyncConflictTileAdded, ViewMessage.SyncConflictTileResolved, ViewMessage.ShowSyncConflict);
         }
 
         /// <summary>The redownload menu item of a renamed item was clicked: the conflict goes to be resolved.</summary>
