@@ -20,8 +20,8 @@ namespace Microsoft.Office.Interop.Word
 
 namespace Microsoft.Office.Core
 {
-    /// <summary>The Office task pane that hosts a control beside the explorer.</summary>
-    public interface CustomTaskPane { bool Visible { get; set; } MsoCTPDockPosition DockPosition { get; set; } }
+    /// <summary>The Office task pane that hosts a control beside the explorer; VisibleChanged follows Visible, whoever sets it (the user closing it too).</summary>
+    public interface CustomTaskPane { bool Visible { get; set; } MsoCTPDockPosition DockPosition { get; set; } event System.EventHandler VisibleChanged; }
 }
 
 namespace Microsoft.Office.Tools
@@ -38,8 +38,20 @@ namespace Microsoft.Office.Tools
 
         class TaskPane : Microsoft.Office.Core.CustomTaskPane
         {
-            public bool Visible { get; set; }
+            private bool _visible;
+            public bool Visible
+            {
+                get { return _visible; }
+                set
+                {
+                    if (_visible == value)
+                        return;
+                    _visible = value;
+                    VisibleChanged?.Invoke(this, System.EventArgs.Empty);
+                }
+            }
             public Microsoft.Office.Core.MsoCTPDockPosition DockPosition { get; set; }
+            public event System.EventHandler VisibleChanged;
         }
     }
 }

@@ -9,6 +9,7 @@ namespace Galsarel.Notifications
     /// <summary>
     /// A notification pane docked in Outlook as a custom task pane: its view goes into a
     /// NotificationPaneHost, added to NotificationManager.TaskPanes the first time it is shown.
+    /// The task pane closed by the user hides the pane, which then raises Closed.
     /// </summary>
     public class NotificationTaskPane : NotificationPaneBase, INotificationPane, INotificationTaskPane
     {
@@ -36,6 +37,9 @@ namespace Galsarel.Notifications
 
         protected override void SetHostVisible(bool visible)
         {
+            // The task pane the user closed is hidden already: that close is not the add-in's.
+            if (m_taskPane != null && m_taskPane.Visible == visible)
+                return;
             WasClosedInternally = !visible;
             if (m_taskPane == null)
             {
@@ -43,6 +47,7 @@ namespace Galsarel.Notifications
                     return;
                 var host = new NotificationPaneHost { Name = Name, Title = Title, TileContainer = this };
                 m_taskPane = NotificationManager.Instance.TaskPanes.Add(host, Title);
+                m_taskPane.VisibleChanged += (sender, e) => Visible = m_taskPane.Visible;
             }
             AdjustPane();
             m_taskPane.Visible = visible;
