@@ -53,19 +53,7 @@ namespace AddIn.Tests
         [Fact]
         public void OutlooksShutdownOfTheAddInStopsTheEngine()
         {
-            using (new AddInFolder())
-            {
-                LocalSettings.Instance.Clear();
-                HostAddIn.TrackEvents = false;
-                try
-                {
-                    new Host().Run(() => { });
-                }
-                finally
-                {
-                    LocalSettings.Instance.Clear();
-                }
-            }
+            SignInTests.RunOutlook();
             HermesManager session = AddInServiceFactory.Instance.HermesManager;
             bool sessionHeard = false;
             session.AppObserver.SettingsNotification += (s, e) => sessionHeard = true;

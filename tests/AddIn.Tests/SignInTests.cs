@@ -14,7 +14,8 @@ namespace AddIn.Tests
     [Collection("working folder")]
     public class SignInTests
     {
-        private static Host RunOutlook()
+        /// <summary>One Outlook session with the add-in, from its start to its shutdown.</summary>
+        internal static Host RunOutlook()
         {
             using (new AddInFolder())
             {

@@ -47,19 +47,7 @@ namespace AddIn.Tests
         [Fact]
         public void StartupSendsTheDataFilesAndTheUploadsAlertsToTheAlertDialog()
         {
-            using (new AddInFolder())
-            {
-                LocalSettings.Instance.Clear();
-                HostAddIn.TrackEvents = false;
-                try
-                {
-                    new Host().Run(() => { });
-                }
-                finally
-                {
-                    LocalSettings.Instance.Clear();
-                }
-            }
+            SignInTests.RunOutlook();
 
             // The alert dialog itself is WPF: followed through the code.
             foreach (var alert in new[] { PSTManager.Instance.AlertNotification, UploadManager.Instance.AlertNotification })
