@@ -36,8 +36,8 @@ namespace Galsarel.AddIn
         }
 
         /// <summary>
-        /// Outlook is closing: everything is told, the engine's observers and the ribbon are
-        /// released, and the settings are saved.
+        /// Outlook is closing: everything is told, the engine's observers are released and the
+        /// engine stopped, the ribbon is released, and the settings are saved.
         /// </summary>
         public void Shutdown()
         {
@@ -48,9 +48,21 @@ namespace Galsarel.AddIn
             {
                 AddInServiceFactory.Instance.HermesManager.IsShuttingDown = true;
                 SyncEngineManager.Instance.Shutdown();
+                AddInServiceFactory.Instance.HermesManager.Shutdown();
             }
             m_ribbon.ReleaseRibbon();
             LocalSettings.Instance.SaveSettings();
+        }
+
+        /// <summary>
+        /// Makes the WPF application that the add-in's windows and its calls to WPF's dispatcher
+        /// (Application.Current) need, on Outlook's UI thread, unless there is one. As an add-in's,
+        /// it ends only when shut down explicitly, not when its last window closes.
+        /// </summary>
+        private static void CreateWpfApplication()
+        {
+            if (System.Windows.Application.Current == null)
+                new System.Windows.Application { ShutdownMode = System.Windows.ShutdownMode.OnExplicitShutdown };
         }
 
         /// <summary>Signed out of the content server: the product PST is detached.</summary>

@@ -187,6 +187,10 @@ namespace Galsarel.AddIn
             // culture.
             this.SetStringCulture();
 
+            // Outlook makes no WPF application: the add-in makes it before its first step that
+            // needs WPF's dispatcher (the data file's system folders, through the content handlers).
+            CreateWpfApplication();
+
             // The product's data file is set up once the settings it reads (PSTRootName and the
             // home pages) are registered, and before the engine's accounts come in.
             PSTManager.Instance.Initialize(HostAddIn.GetMapiSession(), Path.Combine(AppSettings.WorkingFolder, "Galsarel.pst"));
@@ -692,6 +696,9 @@ namespace Galsarel.AddIn
                 eE.Name = "AddIn_Explorer";
                 eE.AlertNotification += m_notification.ShowAlertTile_Handler;
             }
+            // The data file's and the uploads' alerts go to the alert dialog too.
+            PSTManager.Instance.AlertNotification += m_notification.ShowAlertTile_Handler;
+            Galsarel.Outlook.Upload.UploadManager.Instance.AlertNotification += m_notification.ShowAlertTile_Handler;
             // Tracking is switched on after all existing windows have their handlers attached.
             HostAddIn.TrackEvents = track;
         }

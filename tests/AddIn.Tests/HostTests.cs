@@ -112,5 +112,24 @@ namespace AddIn.Tests
             Assert.True(filed.Task.IsCompleted, "the sent mail was not filed");
             Assert.Contains("Signed contract", filed.Task.Result);
         }
+
+        [Fact]
+        public void OutlooksShutdownOfTheAddInStopsTheEngine()
+        {
+            SignInTests.RunOutlook();
+            HermesManager session = AddInServiceFactory.Instance.HermesManager;
+            bool sessionHeard = false;
+            session.AppObserver.SettingsNotification += (s, e) => sessionHeard = true;
+
+            // The session's engine let go of its observers and was released: what follows runs on a new one.
+            HermesManager next = HermesManager.Instance;
+            var heard = new TaskCompletionSource<bool>();
+            next.AppObserver.SettingsNotification += (s, e) => heard.TrySetResult(true);
+            next.SetSettings();
+
+            Assert.NotSame(session, next);
+            Assert.True(heard.Task.Wait(10000));
+            Assert.False(sessionHeard);
+        }
     }
 }
