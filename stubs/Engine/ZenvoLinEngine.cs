@@ -18,6 +18,7 @@ using System.Threading;
 [assembly: InternalsVisibleTo("Hermes.Tests")]
 [assembly: InternalsVisibleTo("Engage.Tests")]
 [assembly: InternalsVisibleTo("OutlookPart.Tests")]
+[assembly: InternalsVisibleTo("Outlook.Tests")]
 
 namespace ZenvoLin
 {
@@ -302,6 +303,56 @@ namespace ZenvoLin
             return Operation();
         }
 
+        // Paged child reads and predefined views of synced folders.
+        private const int PageSize = 100;
+
+        /// <summary>
+        /// Gives a remote folder a predefined view of its children (its first view is its
+        /// default), as the server holds the folder's views; the next views get of it returns it.
+        /// </summary>
+        internal static int AddRemoteView(int itemId, string name)
+        {
+            lock (Gate)
+            {
+                var item = Engine.Items[itemId];
+                if (!item.ContainsKey("views"))
+                {
+                    item["views"] = new List<object>();
+                    ((List<string>)item["behaviors"]).Add("HavePredefinedViews");
+                }
+                var view = Note("getId", Engine.NextId(), "getName", name, "getQuery", Note("getSort", null, "getFilter", null),
+                    "getProperties", new List<object>(), "getIsFlat", false);
+                ((List<object>)item["views"]).Add(view);
+                return (int)view["getId"];
+            }
+        }
+
+        /// <summary>A folder's children in the order a query's sort asks (by display name), else as the server holds them.</summary>
+        private static List<object> Children(Native item, Native query)
+        {
+            var sort = (Native)query["getSort"];
+            List<object> children;
+            lock (Gate) children = ((List<object>)item["children"]).ToList();
+            if (sort == null)
+                return children;
+            children = children.OrderBy(c => (string)((Native)c)["getDisplayName"], StringComparer.OrdinalIgnoreCase).ToList();
+            if ((int)sort["order"] == (int)SortOrder.Descending) children.Reverse();
+            return children;
+        }
+
+        /// <summary>
+        /// Sends the next page of a read (at most PageSize children) to the item observers, with
+        /// a cursor to the rest while any are left; each page is an operation of its own.
+        /// </summary>
+        private static Native Page(object stream, Native item, List<object> children)
+        {
+            var op = Operation();
+            var cursor = children.Count > PageSize ? Note("stream", stream, "item", item, "rest", children.Skip(PageSize).ToList()) : null;
+            Notify("Item", "handleGetChildrenByPageNotification", Note("getStream", stream, "getItem", item,
+                "getChildItems", children.Take(PageSize).ToList(), "getNextPageCursor", cursor, "getOperation", op));
+            return op;
+        }
+
         private static readonly Dictionary<string, Func<object[], object>> Entries = new Dictionary<string, Func<object[], object>>
         {
             ["HermesFactory_instance"] = a =>
@@ -361,7 +412,6 @@ namespace ZenvoLin
             ["IHermes_stopSync"] = a => { lock (Gate) Engine.Syncing = false; return null; },
             ["IHermes_getQueryManager"] = a => Engine.QueryManager,
             ["IItemQuerySort_SortBy"] = a => Note("property", a[0], "order", a[1]),
-            ["IQueryManager_createItemQuery"] = a => Note("sort", Obj(a[1])),
             ["IChallenge_resolve"] = a => { ((Action)((Native)Obj(a[0]))["resolve"])(); return null; },
             ["IChallenge_cancel"] = a => { ((Action)((Native)Obj(a[0]))["cancel"])(); return null; },
             ["new_SyncString__SWIG_1"] = a => a[0],
@@ -488,18 +538,6 @@ namespace ZenvoLin
                     Visit((Director)Obj(a[1]), "visit" + field["kind"] + "Field", field);
                 return null;
             },
-            ["IItemStream_getChildItemsByPage"] = a =>
-            {
-                // One page holds all children, ordered by display name as the query's sort asks.
-                var item = (Native)Obj(a[1]);
-                var sort = (Native)((Native)Obj(a[2]))["sort"];
-                List<object> children;
-                lock (Gate) children = ((List<object>)item["children"]).OrderBy(c => (string)((Native)c)["getDisplayName"], StringComparer.OrdinalIgnoreCase).ToList();
-                if ((int)sort["order"] == (int)SortOrder.Descending) children.Reverse();
-                var op = Operation();
-                Notify("Item", "handleGetChildrenByPageNotification", Note("getStream", Obj(a[0]), "getItem", item, "getChildItems", children, "getNextPageCursor", null, "getOperation", op));
-                return op;
-            },
             ["IHermes_getItemFactory"] = a => Engine.Hermes,
             ["IItemFactory_LoadItemById"] = a => { lock (Gate) return Engine.Items.TryGetValue((int)a[1], out var item) ? item : null; },
             // A local file becomes an item of its own, not yet in any folder.
@@ -531,6 +569,29 @@ namespace ZenvoLin
                     Notify("Item", "handleGetChildrenNotification", Note("getStream", Obj(a[0]), "getItem", item, "getChildItems", ((List<object>)item["children"]).ToList()));
                 return Operation();
             },
+
+            // Paged child reads and predefined views of synced folders, unpinning a location by its id, removing an account.
+            ["IQueryManager_createItemQuery__SWIG_0"] = a => Note("getSort", Obj(a[1]), "getFilter", Obj(a[2])),
+            ["IQueryManager_createItemQuery__SWIG_1"] = a => Note("getSort", Obj(a[1]), "getFilter", null),
+            ["IQueryManager_createItemQuery__SWIG_2"] = a => Note("getSort", null, "getFilter", Obj(a[1])),
+            ["IItemStream_getChildItemsByPage__SWIG_0"] = a => Page(Obj(a[0]), (Native)Obj(a[1]), Children((Native)Obj(a[1]), (Native)Obj(a[2]))),
+            ["IItemStream_getChildItemsByPage__SWIG_1"] = a => Page(Obj(a[0]), (Native)Obj(a[1]), Children((Native)Obj(a[1]), (Native)((Native)Obj(a[2]))["getQuery"])),
+            ["IItemStream_getChildItemsByPageContinue"] = a =>
+            {
+                var cursor = (Native)Obj(a[1]);
+                return Page(cursor["stream"], (Native)cursor["item"], (List<object>)cursor["rest"]);
+            },
+            ["IHavePredefinedViews_getPredefinedViews"] = a =>
+            {
+                var item = (Native)Obj(a[0]);
+                List<object> views;
+                lock (Gate) views = ((List<object>)item["views"]).ToList();
+                var op = Operation();
+                Notify("Item", "handleViewsNotification", Note("getItem", item, "getOperation", op, "getDefaultView", views[0], "getViews", views));
+                return op;
+            },
+            ["ICanRemoveFrom_ILocation_canRemove__SWIG_1"] = a => Note("id", a[1]),
+            ["ICanRemoveFrom_IAccount_canRemove__SWIG_0"] = a => Note("id", ((Native)Obj(a[1]))["getId"]),
         };
 
         private static readonly Regex Method = new Regex(@"^(?<cls>\w+?)_(?<m>[a-zA-Z][a-zA-Z0-9]*)(?:_get)?(?:__SWIG_\d+)?$");
