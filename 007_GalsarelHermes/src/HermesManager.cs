@@ -416,15 +416,27 @@ namespace Galsarel.Hermes
             return ItemFactory.LoadItemById(id);
         }
 
-        /// <summary>Starts the get of an item's children in its account's stream.</summary>
+        /// <summary>
+        /// Starts the paged get of an item's children in its account's stream: in the current view
+        /// when it is the item's (whose session keeps the next page), else by the default query in
+        /// a new session. The operation is on the current get list before its pages are checked.
+        /// </summary>
         public void StartGetChildItemsForParent(IItem item, bool sendIntermediateUpdates)
         {
             var canHaveChildren = BehaviorConsultant.supportsCanHaveChildren(item);
             if (!canHaveChildren.first || canHaveChildren.second == null)
                 return;
-            var operation = item.getAccount().getDefaultItemStream().getChildItems(canHaveChildren.second);
-            if (operation != null)
-                AddOperationIdToCurrentGetList(operation.getId(), sendIntermediateUpdates);
+            var current = CurrentView;
+            IView view = current != null && current.Value.Key == item.getId() ? current.Value.Value : null;
+            if (view == null)
+                StartNewViewSession(item.getId(), -1);
+            var stream = item.getAccount().getDefaultItemStream();
+            lock (m_gate)
+            {
+                var operation = view != null ? stream.getChildItemsByPage(canHaveChildren.second, view) : stream.getChildItemsByPage(canHaveChildren.second, DefaultChildQuery);
+                if (operation != null)
+                    AddOperationIdToCurrentGetList(operation.getId(), sendIntermediateUpdates);
+            }
         }
 
         /// <summary>The parent of an item, as its stream reports it.</summary>
@@ -666,10 +678,10 @@ namespace Galsarel.Hermes
             lock (m_gate) return m_views.TryGetValue(viewId, out var view) ? view : null;
         }
 
-        /// <summary>The item's views, the one with defaultViewId (else the engine's default) marked default.</summary>
+        /// <summary>The item's views (none for an item without predefined views), the one with defaultViewId (else the engine's default) marked default.</summary>
         public async Task<List<ItemView>> GetViewsForItem(IItem item, int defaultViewId)
         {
-            var views = await item.GetViews(BehaviorConsultant, ItemsObserver).ConfigureAwait(false);
+            var views = await item.GetViews(BehaviorConsultant, ItemsObserver).ConfigureAwait(false) ?? Tuple.Create((IView)null, Enumerable.Empty<IView>());
             var defaultId = defaultViewId > -1 ? defaultViewId : views.Item1 == null ? -1 : ((IPersistent)views.Item1).getId();
             var list = views.Item2.Select(v => new ItemView(v, ((IPersistent)v).getId() == defaultId)).ToList();
             lock (m_gate)
@@ -735,9 +747,12 @@ namespace Galsarel.Hermes
             var session = Session(itemId, viewId);
             if (session == null || !session.IsThereANextPage)
                 return;
-            var operation = stream.getChildItemsByPageContinue(session.GetAndClearPageCursor());
-            if (operation != null)
-                AddOperationIdToCurrentGetList(operation.getId(), false);
+            lock (m_gate)
+            {
+                var operation = stream.getChildItemsByPageContinue(session.GetAndClearPageCursor());
+                if (operation != null)
+                    AddOperationIdToCurrentGetList(operation.getId(), false);
+            }
         }
 
         /// <summary>Reads the session's folder to its end, page after page.</summary>

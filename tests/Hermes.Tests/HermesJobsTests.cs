@@ -111,7 +111,9 @@ namespace Hermes.Tests
             account.getDefaultItemStream().getTopLevelItems();
             var folder = Wait(top).getItems().Single(i => i.getId() == docs);
 
-            var children = Next<IItemsGetChildrenNotification>(h => Manager.ItemsObserver.GetChildrenNotification += h, e => e.getItem().getId() == docs);
+            // The children come by page, with the operation the read put on the current get list.
+            var children = Next<IItemsGetChildrenByPageNotification>(h => Manager.ItemsObserver.GetChildrenByPageNotification += h,
+                e => e.getItem().getId() == docs && Manager.IsOperationIdOnCurrentGetList(e.getOperation().getId()));
             Manager.StartGetChildItemsForParent(folder, false);
             Assert.Equal("a.txt", Wait(children).getChildItems().Single().getDisplayName().std_str());
 
