@@ -87,11 +87,12 @@ namespace Galsarel.Hermes.Content
         public override bool RemoveFromStore() { return true; }
         public override bool ReplaceInStore() { return true; }
 
-        /// <summary>Drops the loaded engine item; the next StoreItem read loads it again.</summary>
+        /// <summary>
+        /// Drops this store's reference to the loaded engine item, which callers may still hold;
+        /// the next StoreItem read loads it again.
+        /// </summary>
         public override void Release(bool force = false)
         {
-            if (m_storeItem != null)
-                m_storeItem.Dispose();
             m_storeItem = null;
             m_isReleased = true;
         }

@@ -128,7 +128,8 @@ namespace Galsarel.General.Content
 
         public bool IsLink { get { return Attributes.ContainsType(AttributeTypes.Link); } }
 
-        public bool IsRoot { get { return ID == Guid.Empty; } }
+        /// <summary>The data file's root, or the root of a connection (a site under Accounts).</summary>
+        public bool IsRoot { get { return ID == Guid.Empty || Attributes.ContainsType(AttributeTypes.Root); } }
 
         public bool IsFolder { get { return StorageItems.Any(s => s.IsFolder); } }
 
@@ -241,14 +242,21 @@ namespace Galsarel.General.Content
         }
 
         /// <summary>
-        /// Each store that is not virtual and holds no store ID yet is written to its store.
+        /// Each store that is not virtual and holds no store ID yet is written to its store; the
+        /// copy of a visible item that has no place there yet goes into its parent's folder.
         /// </summary>
         public void Sync()
         {
+            IContentItem parent = null;
+            IStorageItem parentFolder = ID != ParentID && ContentManager.Instance.TryGet(ParentID, ref parent) ? parent[StorageTypes.PSTFolder] : null;
             foreach (var store in StorageItems)
             {
                 if (!store.IsVirtual && store.StoreItemID == null)
                 {
+                    if (store.StoreParentID == null && !IsInvisible && parentFolder?.StoreItemID != null)
+                    {
+                        store.SetParent(parentFolder.StoreItemID);
+                    }
                     if (store.AddToStore())
                     {
                         StoreAdded?.Invoke(this, store);

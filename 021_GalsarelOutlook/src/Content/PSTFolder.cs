@@ -153,7 +153,8 @@ namespace Galsarel.Outlook.Content
         }
 
         /// <summary>
-        /// The folder is made in the parent's Outlook folder, or the one of that name there is taken.
+        /// The folder is made in the parent's Outlook folder, or the one of that name there is
+        /// taken; its name starts with its prefix (account, site, subsite, folder or link).
         /// </summary>
         public override bool AddToStore()
         {
@@ -167,6 +168,10 @@ namespace Galsarel.Outlook.Content
                 if (parentFolder == null)
                 {
                     return false;
+                }
+                if (!string.IsNullOrEmpty(Prefix) && !Name.StartsWith(Prefix))
+                {
+                    Name = Prefix + Name;
                 }
                 MAPIFolder folder = null;
                 foreach (MAPIFolder child in parentFolder.Folders)
