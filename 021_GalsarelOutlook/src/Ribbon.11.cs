@@ -133,7 +133,8 @@ namespace Galsarel.Outlook
 				case "ChangeItemView":
 				case "ChangeItemView2":
 					bIsValid = true;
-					var folderEntryID = control.Context.EntryID;
+					// On the tab the context is the explorer: its current folder is the one meant.
+					var folderEntryID = control.Context is Explorer ? ((Explorer)control.Context).CurrentFolder.EntryID : control.Context.EntryID;
 					try
 					{
 						if (ContentManager.Instance.Contains(folderEntryID))

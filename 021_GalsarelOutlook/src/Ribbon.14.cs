@@ -58,15 +58,12 @@ namespace Galsarel.Outlook
             }
         }
 
+        /// <summary>Opens the page of each selected document.</summary>
         public void OpenInSharePointClick(IRibbonControl control)
         {
-            try
+            foreach (IItem item in GetSelectedEngineItems(control))
             {
-                ViewInBrowserClick(((Folder)HostAddIn.ActiveExplorer.CurrentFolder).EntryID);
-            }
-            catch (System.Exception e)
-            {
-                LoggingManager.Instance.Error(e, "Failed to obtain an entry id for the current folder to open.");
+                ViewInBrowserOnClick?.Invoke(this, new SyncEventArgs { SyncEntity = item });
             }
         }
 

@@ -130,7 +130,7 @@ namespace Galsarel.Stubs.OutlookHost
         }
 
         /// <summary>
-        /// Calls the callbacks the ribbon XML names for the control with this id (getLabel,
+        /// Calls the callbacks the ribbon XML names for the control with this id or idMso (getLabel,
         /// getVisible, getEnabled, getContent, onAction ...) with the context Office gives and
         /// returns what each gave. A dynamic menu's content joins the layout, so that its
         /// controls can be called too.
@@ -138,7 +138,8 @@ namespace Galsarel.Stubs.OutlookHost
         public Dictionary<string, object> CallControl(string controlId)
         {
             var results = new Dictionary<string, object>();
-            var element = _layouts.SelectMany(layout => layout.Descendants()).FirstOrDefault(e => (string)e.Attribute("id") == controlId);
+            // Outlook's own controls are named by idMso.
+            var element = _layouts.SelectMany(layout => layout.Descendants()).FirstOrDefault(e => (string)(e.Attribute("id") ?? e.Attribute("idMso")) == controlId);
             if (element == null)
                 return results;
             var control = new RibbonControl { Id = controlId, Tag = (string)element.Attribute("tag"), Context = Context(element) };
