@@ -9,6 +9,7 @@ using System.Runtime.ExceptionServices;
 using Galsarel.General;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
+using Galsarel.General.Content.Attributes;
 using Galsarel.General.Controls;
 using Galsarel.Hermes;
 using Galsarel.Hermes.DataViews;
@@ -184,6 +185,7 @@ namespace Galsarel.AddIn
         {
             ViewMessenger.Register(ViewTarget.Streams, MessageHandler, ViewMessage.MSG_NEWSTREAM, ViewMessage.MSG_ADDITEMTORECENTS,
                 ViewMessage.MSG_ADD_SYNCENGINEITEM_TO_STREAM, ViewMessage.MSG_ITEM_DELETED);
+            ViewMessenger.Register(ViewTarget.Streams, LocationUnchecked, ViewMessage.UncheckLocationNavigator, ViewMessage.InnerItemUncheckRootLocation);
             m_accountObserver.Connect();
             m_appObserver.Connect();
             m_configurationObserver.Connect();
@@ -1024,6 +1026,47 @@ namespace Galsarel.AddIn
                         else
                             LoggingManager.Instance.Info("Not removing item with ID \"{0}\" and name \"{1}\" from stream called \"{2}\" since one of the facets is not supported.", it.getId(), it.getDisplayName(), streamName);
                     }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Pin or Unpin Location: a root location under a stream is unpinned; a folder of an
+        /// account is unpinned from every stream it is pinned to, or pinned (added to a stream)
+        /// when it is in none.
+        /// </summary>
+        private void LocationUnchecked(object sender, ViewMessageEventArgs e)
+        {
+            var item = e.Data as IContentItem;
+            if (item == null)
+                return;
+            var links = e.Message == ViewMessage.UncheckLocationNavigator ? new List<IContentItem> { item }
+                : ContentManager.Instance.Items.FindAll(link => link.IsLink && (link.Attributes[AttributeTypes.Link] as LinkAttribute).LinkID == item.ID);
+            if (links.Count == 0)
+                ViewMessenger.Broadcast(ViewMessage.MSG_ADD_SYNCENGINEITEM_TO_STREAM, item, ViewTarget.Streams);
+            else
+                RemoveLocationsFromStreams(links);
+        }
+
+        /// <summary>
+        /// Removes each link's location from its stream in the engine. The links go when the engine
+        /// reports the removal, which finds their locations among the pending removed ones.
+        /// </summary>
+        private async void RemoveLocationsFromStreams(List<IContentItem> links)
+        {
+            foreach (var link in links)
+            {
+                var linkAttribute = link?.Attributes[AttributeTypes.Link] as LinkAttribute;
+                var streamItem = linkAttribute == null ? null : ContentManager.Instance[linkAttribute.ParentID];
+                if (streamItem == null || !streamItem.IsStream)
+                    continue;
+                var stream = await GetStreamByID((streamItem.Attributes[AttributeTypes.Stream] as StreamAttribute).SyncEngineID);
+                var canRemove = stream == null ? null : HermesManager.Instance.BehaviorConsultant.supportsCanRemoveLocationsFrom(stream);
+                if (canRemove != null && canRemove.first && canRemove.second != null)
+                {
+                    if (!ContentManager.Instance.PendingRemovedLocations.Contains(linkAttribute.LocationID))
+                        ContentManager.Instance.PendingRemovedLocations.Add(linkAttribute.LocationID);
+                    canRemove.second.remove(canRemove.second.canRemove(linkAttribute.LocationID));
                 }
             }
         }

@@ -506,6 +506,7 @@ namespace Galsarel.Outlook.EventHandlers
                 String info = "";
 
                 ViewMessenger.Broadcast(ViewMessage.ClosePreview); //close popup in browsers
+                ViewMessenger.Broadcast(ViewMessage.ItemSelectionChanged);
 
                 try
                 {

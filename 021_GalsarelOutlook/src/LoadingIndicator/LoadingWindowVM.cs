@@ -1,4 +1,6 @@
+using System;
 using System.Windows;
+using Galsarel.General.Messenger;
 using Galsarel.General.Resources;
 
 namespace Galsarel.Outlook.LoadingIndicator
@@ -10,11 +12,31 @@ namespace Galsarel.Outlook.LoadingIndicator
     public class LoadingWindowVM
     {
         private readonly int m_locationID;
-        private Window m_window;
+        // The WPF window, typed dynamic so that the class loads where WPF is absent.
+        private dynamic m_window;
+
+        /// <summary>
+        /// The add-in asks the data file's loading window to hide (to the Outlook controller) as the
+        /// items of its location arrive, and before a dialog that must not be covered.
+        /// </summary>
+        static LoadingWindowVM()
+        {
+            ViewMessenger.Register(ViewTarget.OutlookController, HideRequested, ViewMessage.BeforeAddNewItems, ViewMessage.RequestHideLoadingDialog);
+        }
 
         public LoadingWindowVM(int locationID)
         {
             m_locationID = locationID;
+        }
+
+        private static void HideRequested(object sender, ViewMessageEventArgs e)
+        {
+            var shown = PSTManager.Instance.loadingWindowVM;
+            if (shown != null && (e.Message == ViewMessage.RequestHideLoadingDialog || Equals(e.Data, shown.m_locationID)))
+            {
+                PSTManager.Instance.loadingWindowVM = null;
+                shown.CloseWindow();
+            }
         }
 
         public int getLocationID()
@@ -36,10 +58,12 @@ namespace Galsarel.Outlook.LoadingIndicator
             m_window.Show();
         }
 
+        /// <summary>Closes the window on its own thread.</summary>
         public void CloseWindow()
         {
-            m_window?.Close();
+            var window = m_window;
             m_window = null;
+            window?.Dispatcher.BeginInvoke(new Action(() => window.Close()));
         }
     }
 }
