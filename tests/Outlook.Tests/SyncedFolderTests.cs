@@ -1,0 +1,369 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Direct.Tests;
+using Galsarel.AddIn;
+using Galsarel.General;
+using Galsarel.General.Configuration;
+using Galsarel.General.Content;
+using Galsarel.General.Content.Attributes;
+using Galsarel.General.Interfaces;
+using Galsarel.General.Interfaces.Enums;
+using Galsarel.General.Messenger;
+using Galsarel.General.Resources;
+using Galsarel.Hermes;
+using Galsarel.Hermes.Content;
+using Galsarel.Outlook;
+using Galsarel.Outlook.Content;
+using Galsarel.Outlook.EventHandlers;
+using Galsarel.Outlook.Interfaces;
+using Galsarel.Outlook.LoadingIndicator;
+using Galsarel.Stubs.OutlookHost;
+using Microsoft.Office.Interop.Outlook;
+using Outlook.StandIn;
+using Xunit;
+using ZenvoLin;
+using ZenvoLin.Client;
+
+namespace Outlook.Tests
+{
+    /// <summary>
+    /// Outlook with the product's data file attached, the engine signed in and the add-in's engine
+    /// handlers connected, as the add-in's start leaves them.
+    /// </summary>
+    public class SyncedFolderFixture : IDisposable
+    {
+        public readonly Fixture Folder = new Fixture(Fixture.Schema);
+        public readonly OutlookApplication Application = new OutlookApplication();
+
+        public SyncedFolderFixture()
+        {
+            LocalSettings.Instance.AddSetting("EngageUrl", "EngageServer", Folder.Server.Url + "/engage");
+            new AddInLocalSettings().SetupLocalSettings();
+            HostAddIn.Initialize(Application);
+            PSTManager.Instance.Initialize(Application.Session, Path.Combine(AppSettings.WorkingFolder, "Galsarel.pst"));
+            Assert.True(HermesManager.Instance.Login().Wait(TimeSpan.FromSeconds(10)));
+            SyncEngineManager.Instance.Connect();
+        }
+
+        public void Dispose()
+        {
+            SyncEngineManager.Instance.Shutdown();
+            PSTManager.Instance.DetachPST();
+            Folder.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// Synced folders in Outlook, built as the add-in builds them from the engine's stand-in: what
+    /// they fill with, and what the ribbon and the folder menu offer there.
+    /// </summary>
+    public class SyncedFolderTests : IClassFixture<SyncedFolderFixture>
+    {
+        private readonly SyncedFolderFixture _outlook;
+
+        public SyncedFolderTests(SyncedFolderFixture outlook)
+        {
+            _outlook = outlook;
+            HostAddIn.Initialize(outlook.Application);
+        }
+
+        private static void Until(Func<bool> condition)
+        {
+            Assert.True(SpinWait.SpinUntil(condition, TimeSpan.FromSeconds(10)), "timed out");
+        }
+
+        private static int Remote(IAccount account, int parent, string name, bool folder)
+        {
+            return ZenvoLinEngine.AddRemoteItem(account.getId(), parent, name, folder, 5, DateTime.Now, DateTime.Now, "Ann", "Ann", "http://127.0.0.1:9/" + name);
+        }
+
+        /// <summary>A site under Accounts: a Dropbox account's top-level folder, as the add-in reads it from the engine.</summary>
+        private static IContentItem Site(string name, out IAccount account)
+        {
+            var added = new TaskCompletionSource<IAccount>();
+            HermesManager.Instance.AccountObserver.AddNotification += (s, e) => added.TrySetResult(e.getAccounts().Last());
+            HermesManager.Instance.Hermes.addAccount(HermesManager.Instance.Hermes.getServiceProviders().First(p => p.getDisplayName().std_str() == "Dropbox"));
+            Assert.True(added.Task.Wait(TimeSpan.FromSeconds(10)));
+            account = added.Task.Result;
+            int accountId = account.getId();
+            Until(() => ContentManager.Instance.Contains(accountId));
+            int site = Remote(account, 0, name, true);
+            account.getDefaultItemStream().getTopLevelItems();
+            Until(() => ContentManager.Instance.Contains(site));
+            return ContentManager.Instance[site];
+        }
+
+        private static Folder OutlookFolder(IContentItem item)
+        {
+            return ((PSTFolder)item[StorageTypes.Outlook]).StoreItem;
+        }
+
+        /// <summary>A folder of a site, as the add-in adds it when the site's children arrive.</summary>
+        private static IContentItem SiteFolder(IContentItem site, IAccount account, string name)
+        {
+            int id = Remote(account, (int)site[StorageTypes.SyncEngine].StoreItemID, name, true);
+            var folder = new ContentItem { Name = name, ParentID = site.ID };
+            folder.Add(new SyncEngineItem { Name = name, StoreItemID = id, StoreParentID = site[StorageTypes.SyncEngine].StoreItemID });
+            folder.Add(new PSTFolder { Name = name, Prefix = AppStrings.SelectByWindowsVersion(Strings.Prefix_Folder) });
+            return ContentManager.Instance.Add(folder);
+        }
+
+        /// <summary>An explorer showing the folder, which listens for its documents as the folder switch leaves it.</summary>
+        private OutlookExplorer Explorer(IContentItem shown)
+        {
+            var explorer = _outlook.Application.Explorers.Add(OutlookFolder(shown));
+            ((PSTFolder)shown[StorageTypes.Outlook]).IsListeningForChildDocuments = true;
+            return explorer;
+        }
+
+        // The folder switch itself (ExplorerEventHandlers.Explorer_FolderSwitch) can't load under
+        // Mono: its state machine holds the WPF navigator window. Refresh Contents and Change Item
+        // View start the same read of the folder's children.
+        [Fact]
+        public void ChildrenOfAShownSyncedFolderReachTheDataFileOnRefresh()
+        {
+            var site = Site("Team", out IAccount account);
+            int siteId = (int)site[StorageTypes.SyncEngine].StoreItemID;
+            Remote(account, siteId, "Plans", true);
+            Folder folder = OutlookFolder(site);
+            var ribbon = new AddInRibbon();
+
+            ((Ribbon)ribbon.Ribbon).RefreshContents(new RibbonControl { Id = "RefreshContents", Context = Explorer(site).CurrentFolder });
+
+            Until(() => folder.Folders.Cast<MAPIFolder>().Any(f => f.Name == AppStrings.SelectByWindowsVersion(Strings.Prefix_Folder) + "Plans"));
+        }
+
+        [Fact]
+        public void GetNextBringsTheNextPageOfAFolderShownInAView()
+        {
+            var site = Site("Library", out IAccount account);
+            int siteId = (int)site[StorageTypes.SyncEngine].StoreItemID;
+            ZenvoLinEngine.AddRemoteView(siteId, "All Documents");
+            // A page holds 100 children: the folder listed after the documents comes on the second.
+            for (int i = 1; i <= 100; i++)
+                Remote(account, siteId, string.Format("doc{0:000}.txt", i), false);
+            Remote(account, siteId, "Scans", true);
+            Folder folder = OutlookFolder(site);
+            Func<bool> scansLanded = () => folder.Folders.Cast<MAPIFolder>().Any(f => f.Name.EndsWith("Scans"));
+            var explorer = Explorer(site);
+            var ribbon = (Ribbon)new AddInRibbon().Ribbon;
+            var views = XElement.Parse(ribbon.GetAvailableItemViews(new RibbonControl { Id = "ChangeItemView2", Context = explorer }));
+
+            ribbon.OnChangeItemViewClick(new RibbonControl { Id = (string)views.Elements().Last().Attribute("id"), Context = explorer });
+            Until(() => HermesManager.Instance.CurrentView is KeyValuePair<int, IView> shown && HermesManager.Instance.AreMorePagesAvailableInViewSession(siteId, shown.Value.getId()));
+            Assert.False(scansLanded());
+            var getNext = XElement.Parse(ribbon.GetGetNextMenuItems(new RibbonControl { Id = "ButtonGetNextGalsarelTab", Context = explorer })).Elements()
+                .First(e => ((string)e.Attribute("id")).EndsWith("-GetNextX"));
+            ribbon.GetNextXClick(new RibbonControl { Id = (string)getNext.Attribute("id"), Context = explorer });
+
+            Assert.Equal("true", (string)getNext.Attribute("enabled"));
+            Until(scansLanded);
+        }
+
+        [Fact]
+        public void ChangeItemViewMenuOfAFolderWithoutViewsOpensEachTime()
+        {
+            var site = Site("Drafts", out IAccount account);
+            var ribbon = new Ribbon();
+            var control = new RibbonControl { Id = "ChangeItemView", Context = OutlookFolder(site) };
+
+            for (int opened = 0; opened < 2; opened++)
+                Assert.Equal("menu", XElement.Parse(ribbon.GetAvailableItemViews(control)).Name.LocalName);
+        }
+
+        [Fact]
+        public void DocumentsGoIntoTheFolderOfTheirParent()
+        {
+            var site = Site("Records", out IAccount account);
+            var document = new ContentItem { Name = "minutes.txt", ParentID = site.ID };
+            var copy = new PSTDocument { Name = "minutes.txt" };
+            document.Add(copy);
+
+            try
+            {
+                ContentManager.Instance.Add(document);
+            }
+            catch (MissingMethodException)
+            {
+                // PSTDocument.AddToStore calls Dispatcher.Invoke(Action), which Mono's WindowsBase
+                // lacks: it can't run here.
+            }
+
+            Assert.Equal(OutlookFolder(site).EntryID, copy.StoreParentID);
+        }
+
+        [Fact]
+        public void ASiteIsARootWhoseFolderOffersRemoveAccountAndNoPin()
+        {
+            var site = Site("Sales", out IAccount account);
+            var ribbon = new Ribbon();
+            Folder folder = OutlookFolder(site);
+
+            Assert.True(site.IsRoot);
+            Assert.Same(site, ContentManager.Instance.FindRoot(SiteFolder(site, account, "Leads")));
+            Assert.True(ribbon.IsFolderContextMenuItemVisible(new RibbonControl { Id = "RemoveAccount", Context = folder }));
+            Assert.False(ribbon.IsFolderContextMenuItemVisible(new RibbonControl { Id = "PinOrUnpinLocation", Context = folder }));
+        }
+
+        [Fact]
+        public void ChangeItemViewIsOfferedOnTheFoldersOfASite()
+        {
+            var site = Site("Projects", out IAccount account);
+            var plans = SiteFolder(site, account, "Plans");
+            var ribbon = new Ribbon();
+
+            Assert.True(ribbon.IsFolderContextMenuItemVisible(new RibbonControl { Id = "ChangeItemView", Context = OutlookFolder(plans) }));
+            Assert.False(ribbon.IsFolderContextMenuItemVisible(new RibbonControl { Id = "ChangeItemView", Context = OutlookFolder(site) }));
+        }
+
+        [Fact]
+        public void SwitchOfflineResyncsTheEngineItemOfTheFolder()
+        {
+            var site = Site("Field", out IAccount account);
+            var reports = SiteFolder(site, account, "Reports");
+            var ribbon = new Ribbon();
+            var resynced = new TaskCompletionSource<object>();
+            ribbon.SyncItemOnClick += (s, e) => resynced.TrySetResult(e.SyncEntity);
+
+            ribbon.SwitchOfflinePropertyContextClick(new RibbonControl { Id = "SwitchOfflineProperty", Context = OutlookFolder(reports) });
+
+            Assert.True(resynced.Task.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal(reports[StorageTypes.SyncEngine].StoreItemID, (resynced.Task.Result as IItem)?.getId());
+        }
+
+        [Fact]
+        public void OpenInSharePointOpensTheSelectedDocument()
+        {
+            var site = Site("Legal", out IAccount account);
+            int contractId = Remote(account, (int)site[StorageTypes.SyncEngine].StoreItemID, "contract.docx", false);
+            Folder folder = OutlookFolder(site);
+            DocumentItem item = folder.Items.Add("IPM.Document");
+            item.Subject = "contract.docx";
+            item.Save();
+            var contract = new ContentItem { Name = "contract.docx", ParentID = site.ID };
+            contract.Add(new SyncEngineItem { Name = "contract.docx", StoreItemID = contractId });
+            contract.Add(new PSTDocument { StoreItem = item });
+            ContentManager.Instance.Add(contract);
+            var explorer = Explorer(site);
+            explorer.AddToSelection(item);
+            var ribbon = new Ribbon();
+            var opened = new List<int>();
+            ribbon.ViewInBrowserOnClick += (s, e) => opened.Add(((IItem)e.SyncEntity).getId());
+
+            ribbon.OpenInSharePointClick(new RibbonControl { Id = "ButtonOpenInSharePoint", Context = explorer });
+
+            Assert.Equal(new[] { contractId }, opened);
+        }
+
+        [Fact]
+        public void ChangeItemViewOnTheTabFollowsTheExplorersFolder()
+        {
+            var site = Site("Marketing", out IAccount account);
+
+            Assert.True(new Ribbon().GetControlEnabled(new RibbonControl { Id = "ChangeItemView2", Context = Explorer(site) }));
+        }
+
+        [Fact]
+        public void TheRibbonIsInvalidatedOnAFolderSwitchAndASelectionChange()
+        {
+            var ribbon = new AddInRibbon();
+            var ui = new RibbonUI();
+            ((Ribbon)ribbon.Ribbon).Ribbon_Load(ui);
+            var explorer = _outlook.Application.Explorers.Add(_outlook.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
+            new ExplorerEventHandlers(explorer);
+            MailItem mail = _outlook.Application.CreateItem(OlItemType.olMailItem);
+            mail.Save();
+
+            explorer.AddToSelection(mail);
+            // What ExplorerEventHandlers.Explorer_FolderSwitch sends first (it can't load under Mono).
+            ViewMessenger.Broadcast(ViewMessage.FolderSwitchedHandler);
+            ViewMessenger.Broadcast(ViewMessage.NavigationAction, "ChangeView");
+
+            Until(() => new[] { "CopyAttachmentsMailTab", "ProductRibbonTab", "ViewInBrowser2", "ChangeView" }.All(ui.Invalidated.ToArray().Contains));
+        }
+
+        [Fact]
+        public void TheLoadingWindowClosesWhenItsLocationsItemsArrive()
+        {
+            var site = Site("Archive", out IAccount account);
+            int siteId = (int)site[StorageTypes.SyncEngine].StoreItemID;
+            Remote(account, siteId, "2019.txt", false);
+
+            PSTManager.Instance.loadingWindowVM = new LoadingWindowVM(siteId);
+            HermesManager.Instance.StartGetChildItemsForParent(HermesManager.Instance.LoadItemById(siteId), true);
+
+            Until(() => PSTManager.Instance.loadingWindowVM == null);
+        }
+
+        [Fact]
+        public void UnpinRemovesTheLocationFromItsStreamInTheEngine()
+        {
+            var site = Site("Hub", out IAccount account);
+            var specs = SiteFolder(site, account, "Specs");
+            IItem specsItem = ((SyncEngineItem)specs[StorageTypes.SyncEngine]).StoreItem.Field;
+            IItemStream stream = HermesManager.Instance.AddStream("Pinned").Result;
+            Until(() => ContentManager.Instance.Items.Any(i => i.IsStream && i.Name == "Pinned"));
+            var consultant = HermesManager.Instance.BehaviorConsultant;
+            var canAdd = consultant.supportsCanAddLocationsTo(stream);
+            canAdd.second.add(new LocationAddOperation_List { canAdd.second.canAdd(consultant.supportsCanBeLocation(specsItem).second.getLocation()) });
+            stream.getAllLocations();
+            Func<IContentItem> link = () => ContentManager.Instance.Items.FirstOrDefault(i => i.IsLink && ((LinkAttribute)i.Attributes[AttributeTypes.Link]).LinkID == specs.ID);
+            Until(() => link() != null);
+            var locations = new List<int>();
+            HermesManager.Instance.ItemStreamsObserver.LocationsGetNotification += (s, e) => { if (e.getStream().getId() == stream.getId()) locations.Add(e.getLocations().Count); };
+
+            new Ribbon().PinOrUnpinLocationContextClick(new RibbonControl { Id = "PinOrUnpinLocation", Context = OutlookFolder(specs) });
+
+            Until(() => link() == null);
+            stream.getAllLocations();
+            Until(() => locations.Count > 0);
+            Assert.Equal(0, locations.Last());
+            Assert.Empty(ContentManager.Instance.PendingRemovedLocations);
+        }
+
+        [Fact]
+        public void OutlooksOwnCommandsInTheContextMenusAreRuledByTheVisibilityCallbacks()
+        {
+            var ribbon = new Ribbon();
+            var ui = new RibbonUI();
+            ribbon.Ribbon_Load(ui);
+            XDocument layout = XDocument.Parse(ribbon.GetCustomUI("Microsoft.Outlook.Explorer"));
+            var explorer = _outlook.Application.Explorers.Add(_outlook.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
+            foreach (var subject in new[] { "One", "Two" })
+            {
+                MailItem mail = _outlook.Application.CreateItem(OlItemType.olMailItem);
+                mail.Subject = subject;
+                mail.Save();
+                explorer.AddToSelection(mail);
+                if (subject == "One")
+                    Assert.NotEmpty(BuiltInControlsRuledAsTheirMenuShows(ribbon, ui, layout, "ContextMenuMailItem"));
+            }
+            Assert.NotEmpty(BuiltInControlsRuledAsTheirMenuShows(ribbon, ui, layout, "ContextMenuMultipleItems"));
+            Assert.Contains("NewFolder", BuiltInControlsRuledAsTheirMenuShows(ribbon, ui, layout, "ContextMenuFolder"));
+            Assert.Contains("DataFileProperties", BuiltInControlsRuledAsTheirMenuShows(ribbon, ui, layout, "ContextMenuStore"));
+        }
+
+        /// <summary>
+        /// Shows the menu as Office does (its display hook) and checks that each of Outlook's own
+        /// controls the hook refreshes is listed in the menu with the menu's visibility rule.
+        /// </summary>
+        private static List<string> BuiltInControlsRuledAsTheirMenuShows(Ribbon ribbon, RibbonUI ui, XDocument layout, string menu)
+        {
+            var controls = layout.Descendants().Single(e => (string)e.Attribute("idMso") == menu).Elements().ToList();
+            string hook = (string)controls.First().Attribute("getVisible");
+            string rule = (string)controls.Last().Attribute("getVisible");
+            ui.Invalidated.Clear();
+            typeof(Ribbon).GetMethod(hook).Invoke(ribbon, new object[] { new RibbonControl() });
+            var refreshed = ui.Invalidated.Where(id => layout.Descendants().All(c => (string)c.Attribute("id") != id)).ToList();
+            foreach (string id in refreshed)
+                Assert.Equal(rule, (string)controls.Single(c => (string)c.Attribute("idMso") == id).Attribute("getVisible"));
+            Assert.NotNull(typeof(Ribbon).GetMethod(rule));
+            return refreshed;
+        }
+    }
+}
