@@ -291,10 +291,11 @@ namespace Galsarel.Hermes
             return HermesDirect.Instance.GetAccountUrl(account.getId());
         }
 
-        /// <summary>The top item of an account carries the account's id.</summary>
+        /// <summary>The top item of an account (its site), as the engine's data.db names it for the account; null for none.</summary>
         public IItem GetRootItemForAccount(IAccount account)
         {
-            return LoadItemById(account.getId());
+            int rootItemId = HermesDirect.Instance.GetAccountRootItemId(account.getId());
+            return rootItemId == 0 ? null : LoadItemById(rootItemId);
         }
 
         /// <summary>

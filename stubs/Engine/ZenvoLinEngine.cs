@@ -3,10 +3,13 @@
 // The real engine is a native program that syncs accounts with content servers; it can't be had here.
 // This stand-in keeps its state in memory (app settings, providers, accounts with their remote items,
 // item streams) and answers the entry points that the client jobs reach from that state. Replies go
-// to the registered observers (SWIG directors) on engine threads, as the engine sends them.
+// to the registered observers (SWIG directors) on engine threads, as the engine sends them. Before
+// each reply goes out, the state is written to the engine's SQLite database data.db in the
+// application's document folder, in the tables and columns the product reads there.
 // Any other entry point throws NotImplementedException naming it.
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -49,6 +52,9 @@ namespace ZenvoLin
             public List<Native> Accounts = new List<Native>(), Streams = new List<Native>(), Conflicts = new List<Native>();
             public Dictionary<int, Native> Items = new Dictionary<int, Native>();
             public Dictionary<string, List<Director>> Observers = new Dictionary<string, List<Director>>();
+            public bool Transformed;
+            public HashSet<Native> Synced = new HashSet<Native>();
+            public Dictionary<string, Dictionary<string, object[]>> Written;
             public int NextId() { return ++LastId; }
         }
 
@@ -89,6 +95,7 @@ namespace ZenvoLin
         /// </summary>
         private static void Notify(string kind, string handler, Native notification)
         {
+            Save();
             List<Director> observers;
             lock (Gate)
                 observers = Engine.Observers.TryGetValue(kind, out var l) ? l.ToList() : new List<Director>();
@@ -130,7 +137,7 @@ namespace ZenvoLin
                     "getCreationDate", Date(created), "getLastModificationDate", Date(modified),
                     "getCreatedByUser", Note("getDisplayName", createdBy), "getLastModifiedByUser", Note("getDisplayName", modifiedBy),
                     "getCurrentShareableUri", Note("getUrl", url),
-                    "behaviors", new List<string> { "CanHaveModificationStats", "CanHaveUserModificationStats", "CanBeSharedAsURI", "CanBeLocation", "CanTakeOffline", folder ? "CanHaveChildren" : "CanHaveFileStats" },
+                    "behaviors", new List<string> { "CanHaveModificationStats", "CanHaveUserModificationStats", "CanBeSharedAsURI", "CanBeLocation", "CanTakeOffline", "CanItemRefreshSync", folder ? "CanHaveChildren" : "CanHaveFileStats" },
                     "children", new List<object>(), "getIcon", null, "isOffline", false, "isInherit", false);
                 item["getLocation"] = Note("getId", Engine.NextId(), "getItem", item);
                 if (folder) ((List<string>)item["behaviors"]).AddRange(new[] { "CanAddItemsTo", "CanBeViewedAsWebPage" });
@@ -140,6 +147,7 @@ namespace ZenvoLin
                     item["getFileName"] = name;
                     item["getFileExtension"] = Path.GetExtension(name);
                     item["getFileSize"] = size;
+                    ((List<string>)item["behaviors"]).Add("CanOpen");
                 }
                 item["parent"] = parentId == 0 ? null : Engine.Items[parentId];
                 Engine.Items[(int)item["getId"]] = item;
@@ -302,6 +310,372 @@ namespace ZenvoLin
             return Operation();
         }
 
+        // Accounts, their sign-in and sync, and the engine's data.db: what the add-in's account, sign-in and sync jobs reach.
+
+        /// <summary>The settings each provider asks for when one of its accounts is added; a provider with none asks nothing.</summary>
+        private static readonly Dictionary<string, Func<List<object>>> ProviderSettings = new Dictionary<string, Func<List<object>>>
+        {
+            ["Galsarel Content Server"] = () => new List<object> { Field("Content Server URL", "String", ""), Field("Transform Configuration", "Bool", false) },
+            ["SharePointAdministrator"] = () => new List<object> { Field("Admin Site URL", "String", ""), Field("Transform Configuration", "Bool", false) },
+            ["SharePoint"] = () => new List<object> { Field("Site URL", "String", "") },
+        };
+
+        /// <summary>
+        /// Adds an account of the provider: the account observers are challenged for the provider's settings; the
+        /// answer adds the account with the values it set (a cancel adds nothing). While the engine syncs, the new
+        /// account is synced.
+        /// </summary>
+        private static void AddAccount(Native provider)
+        {
+            var name = (string)provider["getDisplayName"];
+            var fields = ProviderSettings.TryGetValue(name, out var make) ? make() : new List<object>();
+            var account = Note("getId", Engine.NextId(), "getDisplayName", name, "getProvider", provider, "children", new List<object>(), "getSyncInterval", 900,
+                "settings", Note("getName", name, "fields", fields), "signedIn", false, "cookies", new List<object>(), "headers", new List<object>());
+            account["getDefaultItemStream"] = NewStream(name, account);
+            Action add = () =>
+            {
+                lock (Gate)
+                {
+                    var root = Note("getId", Engine.NextId(), "getDisplayName", name, "getAccount", account, "parent", null, "children", account["children"],
+                        "behaviors", new List<string> { "CanHaveChildren", "CanBeViewedAsWebPage", "CanBeSharedAsURI", "CanItemRefreshSync" }, "getIcon", null, "isOffline", false, "isInherit", false);
+                    root["getCurrentShareableUri"] = root["getURIToViewableWebPage"] = Note("getUrl", "", "getDisplayName", name);
+                    root["getLocation"] = Note("getId", Engine.NextId(), "getItem", root);
+                    account["root"] = Engine.Items[(int)root["getId"]] = root;
+                    KeepAddress(account);
+                    Engine.Accounts.Add(account);
+                }
+                Notify("Account", "handleAddNotification", Note("getAccounts", new List<object> { account }));
+                if (Syncing) Sync(new List<Native> { account });
+            };
+            if (fields.Count == 0)
+            {
+                add();
+                return;
+            }
+            var challenge = Note("getAccount", account, "getProvider", provider, "getProviderContentType", account["settings"], "resolve", add,
+                "cancel", (Action)(() => Notify("Account", "handleAddErrorNotification", Note("getProvider", provider))));
+            Notify("Account", "handleSettingsChallenge", Note("getChallenge", challenge, "getDescription", "Account settings"));
+        }
+
+        /// <summary>The address of an account's site: the value of its settings' URL field ("" for none).</summary>
+        private static string Address(Native account)
+        {
+            return ((List<object>)((Native)account["settings"])["fields"]).Cast<Native>()
+                .Where(f => (string)f["kind"] == "String" && ((string)f["getDisplayName"]).EndsWith("URL", StringComparison.OrdinalIgnoreCase))
+                .Select(f => f["getValue"] as string).FirstOrDefault() ?? "";
+        }
+
+        /// <summary>The account's root item (its site) is found at the address its settings give.</summary>
+        private static void KeepAddress(Native account)
+        {
+            lock (Gate)
+                if (account.TryGetValue("root", out var root))
+                    ((Native)((Native)root)["getCurrentShareableUri"])["getUrl"] = Address(account);
+        }
+
+        /// <summary>An account with a site is signed in once a sign-in was answered; one with nothing to sign in to always is.</summary>
+        private static bool SignedIn(Native account)
+        {
+            lock (Gate) return (bool)account["signedIn"] || Address(account) == "";
+        }
+
+        /// <summary>
+        /// Serves an account's items once it is signed in. An account that is not is first challenged to sign in, once
+        /// for all the gets asked meanwhile: the answer signs it in and they are served; a cancel serves none.
+        /// </summary>
+        private static void WhenSignedIn(Native account, Action serve)
+        {
+            lock (Gate)
+            {
+                if (account != null && !SignedIn(account))
+                {
+                    bool asked = account.TryGetValue("waiting", out var waiting) && waiting != null;
+                    if (!asked) account["waiting"] = waiting = new List<Action>();
+                    ((List<Action>)waiting).Add(serve);
+                    if (!asked) ChallengeSignIn(account);
+                    return;
+                }
+            }
+            serve();
+        }
+
+        /// <summary>A web request's result: its address, status, headers and cookies; a sign-in writes its answer in it.</summary>
+        private static Native WebResult(string url, int status)
+        {
+            var result = Note("getRequestUrl", url, "getStatusCode", status, "getResponseHeaders", new List<object>(), "getCookies", new List<object>());
+            result["getWebRWResult"] = result;
+            return result;
+        }
+
+        /// <summary>
+        /// Challenges the account observers to sign the account in, with the web sign-in at its site (reaching the
+        /// site's address ends it) and, for the content server's accounts, the sign-in settings it keeps (the user's
+        /// name or mail). The content type the answer sets signs the account in; a cancel leaves it signed out.
+        /// </summary>
+        private static void ChallengeSignIn(Native account)
+        {
+            var address = Address(account);
+            var web = Note("kind", "Web", "getDisplayName", "Web Sign-In", "getWebResult", WebResult(address, 0),
+                "getHints", new List<object> { Note("webResultHint", WebResult(address, 200), "isLeadToEndState", true) });
+            var types = new List<object> { AuthType("Web Authentication", web) };
+            var provider = (string)((Native)account["getProvider"])["getDisplayName"];
+            if (provider == "Galsarel Content Server" || provider == "SharePointAdministrator")
+                types.Insert(0, AuthType("Web Authentication Settings", Field("Username or Email", "String", "")));
+            var challenge = Note("getAccount", account, "getAuthContentTypes", types, "getAuthContentType", null);
+            challenge["resolve"] = (Action)(() => SignIn(account, (Native)challenge["getAuthContentType"]));
+            challenge["cancel"] = (Action)(() => SignIn(account, null));
+            Notify("Account", "handleAuthenticationChallenge", Note("getChallenge", challenge, "getDescription", "Sign in to " + address));
+        }
+
+        private static Native AuthType(string name, Native field)
+        {
+            var fields = new List<object> { field };
+            return Note("getName", name, "fields", fields, "getFields", fields);
+        }
+
+        /// <summary>
+        /// The answer to a sign-in: with a content type the account is signed in (a web sign-in's result gives its
+        /// cookies and headers), the observers are told, and the gets that waited are served. Without one it stays
+        /// signed out and they are dropped.
+        /// </summary>
+        private static void SignIn(Native account, Native answer)
+        {
+            List<Action> waiting;
+            lock (Gate)
+            {
+                waiting = (List<Action>)account["waiting"];
+                account["waiting"] = null;
+                if (answer != null)
+                {
+                    account["signedIn"] = true;
+                    var result = ((List<object>)answer["fields"]).Cast<Native>().Where(f => (string)f["kind"] == "Web").Select(f => (Native)f["getWebResult"]).FirstOrDefault();
+                    if (result != null)
+                    {
+                        account["cookies"] = result["getCookies"];
+                        account["headers"] = result["getResponseHeaders"];
+                    }
+                }
+            }
+            if (answer == null)
+            {
+                Notify("Account", "handleAuthenticationCancelNotification", Note("getAccount", account));
+                return;
+            }
+            Notify("Account", "handleAuthenticationStatusNotification", Note("getAccount", account, "isAuthenticated", true));
+            foreach (var serve in waiting) serve();
+        }
+
+        /// <summary>
+        /// Sends notifications to the observers of kind in the given order, on one engine thread: pairs of a handler
+        /// and its notification.
+        /// </summary>
+        private static void Sequence(string kind, List<KeyValuePair<string, Native>> notifications)
+        {
+            if (notifications.Count == 0) return;
+            Save();
+            List<Director> observers;
+            lock (Gate)
+                observers = Engine.Observers.TryGetValue(kind, out var l) ? l.ToList() : new List<Director>();
+            new Thread(() =>
+            {
+                foreach (var notification in notifications)
+                    foreach (var observer in observers)
+                    {
+                        var d = observer.Delegates.OfType<Delegate>().FirstOrDefault(x => x.Method.Name == "SwigDirectorMethod" + notification.Key);
+                        try { d?.DynamicInvoke(Ptr(notification.Value)); }
+                        catch (Exception e) { Trace.TraceError("observer {0} failed: {1}", notification.Key, e.InnerException ?? e); }
+                    }
+            }) { IsBackground = true }.Start();
+        }
+
+        /// <summary>Syncs the accounts, one after another: each one's sync start, then its sync complete (under the given operation, else one of its own).</summary>
+        private static void Sync(List<Native> accounts, Native operation = null)
+        {
+            var notifications = new List<KeyValuePair<string, Native>>();
+            lock (Gate)
+                foreach (var account in accounts)
+                {
+                    Engine.Synced.Add(account);
+                    var op = operation ?? Operation();
+                    notifications.Add(new KeyValuePair<string, Native>("handleSyncAccountStartNotification", Note("getAccount", account, "getOperation", op)));
+                    notifications.Add(new KeyValuePair<string, Native>("handleSyncAccountCompleteNotification", Note("getAccount", account, "getOperation", op)));
+                }
+            Sequence("Sync", notifications);
+        }
+
+        /// <summary>Once per start, when it is given the application's user settings, the engine transforms its configuration.</summary>
+        private static void Transform()
+        {
+            lock (Gate)
+            {
+                if (Engine.Transformed) return;
+                Engine.Transformed = true;
+            }
+            Sequence("HermesConfig", new List<KeyValuePair<string, Native>>
+            {
+                new KeyValuePair<string, Native>("handleHermesTransformStartNotification", Note()),
+                new KeyValuePair<string, Native>("handleHermesTransformCompleteNotification", Note()),
+            });
+        }
+
+        /// <summary>
+        /// The local copy of a document that is opened, in the engine's document folder: the file as the server holds
+        /// it (its size), made on the first open.
+        /// </summary>
+        private static string LocalCopy(Native item)
+        {
+            string path;
+            lock (Gate)
+                path = Path.Combine((string)Engine.AppSettings["getDocPath"], "Files", item["getId"].ToString(), (string)item["getFileName"]);
+            if (!File.Exists(path))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                File.WriteAllBytes(path, new byte[item.TryGetValue("getFileSize", out var size) ? Convert.ToInt32(size) : 0]);
+            }
+            return path;
+        }
+
+        /// <summary>A table of data.db the engine writes: its columns, the first Keys of which find a row.</summary>
+        private class Table
+        {
+            public string Name, Stale;
+            public string[] Columns;
+            public int Keys;
+        }
+
+        /// <summary>
+        /// The tables the product reads from data.db. Stale: what an earlier run left that is the engine's own (not the
+        /// cookies the product keeps in DynamicFieldInstance, which have no target).
+        /// </summary>
+        private static readonly Table[] Tables =
+        {
+            new Table { Name = "account", Columns = new[] { "pk", "rootitemid" }, Keys = 1, Stale = "delete from account" },
+            new Table { Name = "DynamicItem", Columns = new[] { "pk", "ParentId", "ItemType" }, Keys = 1, Stale = "delete from DynamicItem" },
+            new Table { Name = "DynamicFieldInstance", Columns = new[] { "FieldTargetId", "FieldDisplayName", "FieldInternalName", "FieldType", "StringValue", "IntegerValue", "BooleanValue" }, Keys = 2, Stale = "delete from DynamicFieldInstance where FieldTargetId is not null" },
+            new Table { Name = "Location", Columns = new[] { "pk", "itemid", "isdefaultlocation" }, Keys = 1, Stale = "delete from Location" },
+            new Table { Name = "LocationPin", Columns = new[] { "locationid", "itemstreamid" }, Keys = 2, Stale = "delete from LocationPin" },
+            new Table { Name = "ItemStream", Columns = new[] { "pk", "DisplayName" }, Keys = 1, Stale = "delete from ItemStream" },
+        };
+
+        private static readonly string[] Schema =
+        {
+            "create table if not exists account(pk integer primary key, rootitemid integer)",
+            "create table if not exists DynamicItem(pk integer primary key, ParentId integer, ItemType text)",
+            "create table if not exists DynamicFieldInstance(pk integer primary key, FieldTargetId integer, FieldInternalName text, FieldDisplayName text, FieldType text, StringValue text, IntegerValue integer, BooleanValue integer)",
+            "create table if not exists Location(pk integer primary key, itemid integer, isdefaultlocation integer)",
+            "create table if not exists LocationPin(locationid integer, itemstreamid integer)",
+            "create table if not exists ItemStream(pk integer primary key, DisplayName text)",
+            "create table if not exists View(pk integer primary key, list integer, view_DATA blob)",
+            "create table if not exists Field(list integer, field_name text, display_name text)",
+        };
+
+        /// <summary>
+        /// The engine's state as rows of data.db, by table and key: each account and its root item (its site, whose
+        /// remote_url is the account's address), the items of the accounts (type, parent, remote_url, metadata
+        /// fields), the streams with their locations (the root of an account is its default stream's default location).
+        /// </summary>
+        private static Dictionary<string, Dictionary<string, object[]>> Rows()
+        {
+            var rows = Tables.ToDictionary(t => t.Name, t => new Dictionary<string, object[]>());
+            Action<string, object[]> row = (table, values) => rows[table][string.Join("\u001f", values.Take(Tables.Single(t => t.Name == table).Keys))] = values;
+            foreach (var account in Engine.Accounts)
+            {
+                var root = (Native)account["root"];
+                var stream = (Native)account["getDefaultItemStream"];
+                var location = (Native)root["getLocation"];
+                row("account", new object[] { account["getId"], root["getId"] });
+                row("Location", new object[] { location["getId"], root["getId"], 1 });
+                row("LocationPin", new object[] { location["getId"], stream["getId"] });
+            }
+            foreach (var item in Engine.Items.Values.Where(i => i.ContainsKey("getAccount") && Engine.Accounts.Contains(i["getAccount"] as Native)))
+            {
+                var account = (Native)item["getAccount"];
+                var parent = item["parent"] as Native;
+                bool isRoot = item == account["root"];
+                string type = isRoot ? "site" : !((List<string>)item["behaviors"]).Contains("CanHaveChildren") ? "document" : parent == null ? "list" : "folder";
+                row("DynamicItem", new object[] { item["getId"], isRoot ? 0 : (parent ?? (Native)account["root"])["getId"], type });
+                var url = item.TryGetValue("getCurrentShareableUri", out var link) && link is Native l ? l["getUrl"] as string : null;
+                if (!string.IsNullOrEmpty(url))
+                    row("DynamicFieldInstance", new object[] { item["getId"], "remote_url", "remote_url", "String", url, null, null });
+                if (item.TryGetValue("contentType", out var contentType))
+                    foreach (Native field in (List<object>)((Native)contentType)["fields"])
+                    {
+                        var value = field["getValue"];
+                        row("DynamicFieldInstance", new object[] { item["getId"], field["getDisplayName"], field["getDisplayName"], field["kind"],
+                            value as string, value is int ? value : null, value is bool b ? (object)(b ? 1 : 0) : null });
+                    }
+            }
+            foreach (var stream in Engine.Accounts.Select(x => (Native)x["getDefaultItemStream"]).Concat(Engine.Streams))
+            {
+                row("ItemStream", new object[] { stream["getId"], stream["getDisplayName"] });
+                foreach (var location in (List<Native>)stream["locations"])
+                {
+                    row("Location", new object[] { location["getId"], ((Native)location["getItem"])["getId"], 0 });
+                    row("LocationPin", new object[] { location["getId"], stream["getId"] });
+                }
+            }
+            return rows;
+        }
+
+        /// <summary>
+        /// Writes the engine's state into data.db in the application's document folder (once its settings gave one):
+        /// the rows that changed since the last write, in one transaction. A failed write is traced, as the engine logs.
+        /// </summary>
+        private static void Save()
+        {
+            lock (Gate)
+            {
+                if (s_state == null || !(Engine.AppSettings.TryGetValue("getDocPath", out var folder) && folder is string dir && dir.Length > 0))
+                    return;
+                try
+                {
+                    var file = Path.Combine(dir, "data.db");
+                    var rows = Rows();
+                    var written = File.Exists(file) ? Engine.Written : null;
+                    if (written != null && Tables.All(t => rows[t.Name].Count == written[t.Name].Count && rows[t.Name].All(r => written[t.Name].TryGetValue(r.Key, out var w) && w.SequenceEqual(r.Value))))
+                        return;
+                    Directory.CreateDirectory(dir);
+                    using (var connection = new SQLiteConnection("Data Source=" + file))
+                    {
+                        connection.Open();
+                        using (var transaction = connection.BeginTransaction())
+                        {
+                            Func<string, string[], object[], int> run = (sql, names, values) =>
+                            {
+                                using (var command = new SQLiteCommand(sql, connection, transaction))
+                                {
+                                    for (int i = 0; i < names.Length; i++) command.Parameters.AddWithValue("@" + names[i], values[i] ?? DBNull.Value);
+                                    return command.ExecuteNonQuery();
+                                }
+                            };
+                            foreach (var sql in written == null ? Schema.Concat(Tables.Select(t => t.Stale)) : new string[0])
+                                run(sql, new string[0], new object[0]);
+                            foreach (var table in Tables)
+                            {
+                                var keys = table.Columns.Take(table.Keys).ToArray();
+                                var delete = "delete from " + table.Name + " where " + string.Join(" and ", keys.Select(k => k + " = @" + k));
+                                var insert = "insert into " + table.Name + " (" + string.Join(", ", table.Columns) + ") values (" + string.Join(", ", table.Columns.Select(c => "@" + c)) + ")";
+                                var before = written == null ? new Dictionary<string, object[]>() : written[table.Name];
+                                foreach (var gone in before.Where(w => !rows[table.Name].ContainsKey(w.Key)))
+                                    run(delete, keys, gone.Value);
+                                foreach (var changed in rows[table.Name].Where(r => !(before.TryGetValue(r.Key, out var w) && w.SequenceEqual(r.Value))))
+                                {
+                                    run(delete, keys, changed.Value);
+                                    run(insert, table.Columns, changed.Value);
+                                }
+                            }
+                            transaction.Commit();
+                        }
+                    }
+                    Engine.Written = rows;
+                }
+                catch (Exception e)
+                {
+                    Trace.TraceError("data.db not written: {0}", e);
+                }
+            }
+        }
+
         private static readonly Dictionary<string, Func<object[], object>> Entries = new Dictionary<string, Func<object[], object>>
         {
             ["HermesFactory_instance"] = a =>
@@ -336,6 +710,7 @@ namespace ZenvoLin
                     "resolve", (Action)(() => Notify("App", "handleSettingsNotification", Note())),
                     "cancel", (Action)(() => Notify("App", "handleSettingsErrorNotification", Note())));
                 Notify("App", "handleUserSettingsChallenge", Note("getChallenge", challenge, "getDescription", "Application user settings"));
+                Transform();
                 return null;
             },
             // The given proxy configuration, asked once per host; the stand-in makes no web requests, so it never asks.
@@ -350,12 +725,8 @@ namespace ZenvoLin
             ["IHermes_startSync"] = a =>
             {
                 List<Native> accounts;
-                lock (Gate) { accounts = Engine.Accounts.ToList(); Engine.Syncing = true; }
-                foreach (var account in accounts)
-                {
-                    Notify("Sync", "handleSyncAccountStartNotification", Note("getAccount", account, "getOperation", Operation()));
-                    Notify("Sync", "handleSyncAccountCompleteNotification", Note("getAccount", account, "getOperation", Operation()));
-                }
+                lock (Gate) { accounts = Engine.Accounts.ToList(); Engine.Syncing = true; Engine.Synced.Clear(); }
+                Sync(accounts);
                 return null;
             },
             ["IHermes_stopSync"] = a => { lock (Gate) Engine.Syncing = false; return null; },
@@ -372,23 +743,22 @@ namespace ZenvoLin
             ["IAccountManager_getAllAccounts"] = a =>
             {
                 lock (Gate) Notify("Account", "handleGetNotification", Note("getAccounts", Engine.Accounts.Cast<object>().ToList()));
+                lock (Gate) Sync(Engine.Syncing ? Engine.Accounts.Where(x => !Engine.Synced.Contains(x)).ToList() : new List<Native>());
                 return null;
             },
             ["ICanAddAccountsTo_canAdd"] = a => Note("provider", Obj(a[1])),
-            ["ICanAddTo_IAccount_add"] = a => Add(a, "Account", "getAccounts", Engine.Accounts, op =>
+            ["ICanAddTo_IAccount_add"] = a =>
             {
-                var provider = (Native)op["provider"];
-                var account = Note("getId", Engine.NextId(), "getDisplayName", provider["getDisplayName"], "getProvider", provider, "children", new List<object>(), "getSyncInterval", 900);
-                account["settings"] = Note("getName", provider["getDisplayName"], "fields", new List<object> { Field("Content Server URL", "String", ""), Field("Transform Configuration", "Bool", false) });
-                account["getDefaultItemStream"] = NewStream((string)provider["getDisplayName"], account);
-                return account;
-            }),
+                foreach (Native op in Elements(Obj(a[1])))
+                    AddAccount((Native)op["provider"]);
+                return Operation();
+            },
             ["IAccount_setAccountSettings"] = a =>
             {
                 var account = (Native)Obj(a[0]);
                 var settings = (Native)account["settings"];
                 var challenge = Note("getAccount", account, "getProvider", account["getProvider"], "getProviderContentType", settings,
-                    "resolve", (Action)(() => Notify("Account", "handleSettingsNotification", Note("getAccount", account, "getAccountSettings", settings))),
+                    "resolve", (Action)(() => { KeepAddress(account); Notify("Account", "handleSettingsNotification", Note("getAccount", account, "getAccountSettings", settings)); }),
                     "cancel", (Action)(() => Notify("Account", "handleSettingsErrorNotification", Note("getAccount", account))));
                 Notify("Account", "handleSettingsChallenge", Note("getChallenge", challenge, "getDescription", "Account settings"));
                 return null;
@@ -433,8 +803,11 @@ namespace ZenvoLin
             {
                 var stream = (Native)Obj(a[0]);
                 var account = (Native)stream["account"];
-                lock (Gate)
-                    Notify("Item", "handleGetItemsNotification", Note("getStream", stream, "getItems", account == null ? new List<object>() : ((List<object>)account["children"]).ToList()));
+                WhenSignedIn(account, () =>
+                {
+                    lock (Gate)
+                        Notify("Item", "handleGetItemsNotification", Note("getStream", stream, "getItems", account == null ? new List<object>() : ((List<object>)account["children"]).ToList()));
+                });
                 return null;
             },
             ["IItemStream_getAllLocations"] = a =>
@@ -497,7 +870,9 @@ namespace ZenvoLin
                 lock (Gate) children = ((List<object>)item["children"]).OrderBy(c => (string)((Native)c)["getDisplayName"], StringComparer.OrdinalIgnoreCase).ToList();
                 if ((int)sort["order"] == (int)SortOrder.Descending) children.Reverse();
                 var op = Operation();
-                Notify("Item", "handleGetChildrenByPageNotification", Note("getStream", Obj(a[0]), "getItem", item, "getChildItems", children, "getNextPageCursor", null, "getOperation", op));
+                var stream = Obj(a[0]);
+                WhenSignedIn((Native)item["getAccount"], () =>
+                    Notify("Item", "handleGetChildrenByPageNotification", Note("getStream", stream, "getItem", item, "getChildItems", children, "getNextPageCursor", null, "getOperation", op)));
                 return op;
             },
             ["IHermes_getItemFactory"] = a => Engine.Hermes,
@@ -527,9 +902,66 @@ namespace ZenvoLin
             ["IItemStream_getChildItems"] = a =>
             {
                 var item = (Native)Obj(a[1]);
-                lock (Gate)
-                    Notify("Item", "handleGetChildrenNotification", Note("getStream", Obj(a[0]), "getItem", item, "getChildItems", ((List<object>)item["children"]).ToList()));
+                var stream = Obj(a[0]);
+                WhenSignedIn((Native)item["getAccount"], () =>
+                {
+                    lock (Gate)
+                        Notify("Item", "handleGetChildrenNotification", Note("getStream", stream, "getItem", item, "getChildItems", ((List<object>)item["children"]).ToList()));
+                });
                 return Operation();
+            },
+
+            // Accounts: sign-in, web identity, removal, account and item syncs, opening documents (helpers above).
+            ["IAccount_isAuthenticated"] = a => SignedIn((Native)Obj(a[0])),
+            ["IAccount_getWebIdentity"] = a =>
+            {
+                var account = (Native)Obj(a[0]);
+                Native request;
+                lock (Gate) request = Note("getRequestUrl", Address(account), "getCookies", account["cookies"], "getHeaders", account["headers"]);
+                Notify("Account", "handleWebIdentityNotification", Note("getAccount", account, "getWebRequest", request));
+                return null;
+            },
+            ["IAuthContentType_visitFields"] = a => Entries["IContentType_visitFields"](a),
+            ["new_SyncStringMap__SWIG_0"] = a => new List<object>(),
+            ["SyncStringMap_Add"] = a => { lock (Gate) ((List<object>)Obj(a[0])).Add(new KeyValuePair<string, string>((string)Obj(a[1]), (string)Obj(a[2]))); return null; },
+            ["SyncStringMap_keyAt"] = a => { lock (Gate) return ((KeyValuePair<string, string>)((List<object>)Obj(a[0]))[(int)a[1]]).Key; },
+            ["SyncStringMap_valueAt"] = a => { lock (Gate) return ((KeyValuePair<string, string>)((List<object>)Obj(a[0]))[(int)a[1]]).Value; },
+            ["ICanRemoveFrom_IAccount_canRemove__SWIG_0"] = a =>
+            {
+                var account = (Native)Obj(a[1]);
+                lock (Gate) return Engine.Accounts.Contains(account) ? Note("id", account["getId"]) : null;
+            },
+            ["ISyncManager_startSync"] = a =>
+            {
+                var op = Operation();
+                Sync(new List<Native> { (Native)Obj(a[1]) }, op);
+                return op;
+            },
+            // A refresh sync reads the item again from its server: the observers get it (a folder, its children) as updated.
+            ["ISyncManager_startItemRefreshSync"] = a =>
+            {
+                var item = (Native)Obj(a[1]);
+                var account = (Native)item["getAccount"];
+                var op = Operation();
+                WhenSignedIn(account, () =>
+                {
+                    lock (Gate)
+                    {
+                        bool folder = ((List<string>)item["behaviors"]).Contains("CanHaveChildren");
+                        Notify("Item", "handleUpdateNotification", Note("getItem", folder ? item : item["parent"] ?? account["root"], "getStream", account["getDefaultItemStream"],
+                            "getUpdatedChildItems", folder ? ((List<object>)item["children"]).ToList() : new List<object> { item }, "getOperation", op));
+                    }
+                });
+                return op;
+            },
+            // Opening a document downloads it: the observers get the path of its local copy.
+            ["ICanOpen_open"] = a =>
+            {
+                var item = (Native)Obj(a[0]);
+                var account = (Native)item["getAccount"];
+                var op = Operation();
+                WhenSignedIn(account, () => Notify("Item", "handleOpenNotification", Note("getItem", item, "getStream", account["getDefaultItemStream"], "getItemPath", LocalCopy(item), "getOperation", op)));
+                return op;
             },
         };
 

@@ -27,8 +27,9 @@ namespace Engage.Tests
     public class EngageJobsTests : IDisposable, IAppContext, IAccountListHandler, IAccountHandler, IItemDetailHandler, IAnalyticsHandler, INetworkStatusProvider, IStreamHandler, IItemHandler, IQueue,
         ISitesSettingsHandler, ISiteInfoHandler, ISyncSettingsHandler
     {
+        private readonly string m_folder = Path.Combine(Path.GetTempPath(), "engage-tests-" + Guid.NewGuid().ToString("N"));
         private readonly IHermes m_hermes;
-        private readonly AccountObserver m_accounts = new AccountObserver(null, null);
+        private readonly AccountObserver m_accounts = new AccountObserver(null, null) { SettingsChallengeHandler = settings => settings };
         private readonly ItemStreamsObserver m_streams = new ItemStreamsObserver();
         private readonly ItemsObserver m_items = new ItemsObserver();
         private readonly List<string> m_toasts = new List<string>();
@@ -39,7 +40,7 @@ namespace Engage.Tests
         {
             DispatcherObservable.SetUIContext(new SynchronizationContext());
             m_hermes = HermesFactory.instance();
-            var app = new AppObserver("Tests", "1.0", "Engage", "1.0", Path.GetTempPath(), "Linux", "6.1", "id", "machine", IAppSettings.eOSBitness.eOSTarget64Bit, -1);
+            var app = new AppObserver("Tests", "1.0", "Engage", "1.0", m_folder, "Linux", "6.1", "id", "machine", IAppSettings.eOSBitness.eOSTarget64Bit, -1);
             var initialized = app.Take(1).ToTask();
             m_hermes.initialize(app);
             Assert.True(initialized.Wait(10000));
@@ -52,6 +53,8 @@ namespace Engage.Tests
         {
             m_hermes.shutdown();
             HermesFactory.release();
+            if (Directory.Exists(m_folder))
+                Directory.Delete(m_folder, true);
         }
 
         #region The host's part

@@ -64,6 +64,25 @@ namespace Hermes.Tests
             return Wait(added).getAccounts().Last(a => a.getProvider().getDisplayName().std_str() == provider);
         }
 
+        /// <summary>Adds a SharePoint site as the add-in does: its address answers the account's settings challenge.</summary>
+        private static IAccount AddSite(string url)
+        {
+            EventHandler<IAccountSettingsChallengeMessage> answer = (s, e) =>
+            {
+                e.getChallenge().getProviderContentType().visitFields(new GenericFieldSetterVisitor("site url", url));
+                e.getChallenge().resolve();
+            };
+            Manager.AccountObserver.SettingsChallenge += answer;
+            try
+            {
+                return AddAccount("SharePoint");
+            }
+            finally
+            {
+                Manager.AccountObserver.SettingsChallenge -= answer;
+            }
+        }
+
         private static IContentType AnsweredSettings(IAccount account)
         {
             var answered = Next<IAccountSettingsNotification>(h => Manager.AccountObserver.SettingsNotification += h,
@@ -131,26 +150,26 @@ namespace Hermes.Tests
         }
 
         /// <summary>
-        /// data.db puts the file in a library (a list of a site, with the site's address) whose change token SharePoint
-        /// accepts at first, then refuses.
+        /// The engine's data.db holds the site, its library (a list) and the file in it; the library's SharePoint
+        /// properties give a change token that SharePoint accepts at first, then refuses.
         /// </summary>
         [Fact]
         public void ChangeTokenRefusedBySharePointIsBlankedAndTheItemReadAgain()
         {
-            var account = AddAccount("Dropbox");
-            int library = ZenvoLinEngine.AddRemoteItem(account.getId(), 0, "Documents", true, 0, DateTime.Now, DateTime.Now, "a", "a", "");
-            int file = ZenvoLinEngine.AddRemoteItem(account.getId(), library, "a.txt", false, 3, DateTime.Now, DateTime.Now, "a", "a", "");
             var db = new SQLiteConnection("Data Source=" + Path.Combine(AppSettings.WorkingFolder, "data.db"));
             Func<string, object> sql = text => { using (var command = new SQLiteCommand(text, db)) return command.ExecuteScalar(); };
             using (var server = new Listener())
-            using (db.OpenAndReturn())
             {
+                var account = AddSite(server.Url + "/sites/team");
+                int library = ZenvoLinEngine.AddRemoteItem(account.getId(), 0, "Documents", true, 0, DateTime.Now, DateTime.Now, "a", "a", "");
+                int file = ZenvoLinEngine.AddRemoteItem(account.getId(), library, "a.txt", false, 3, DateTime.Now, DateTime.Now, "a", "a", "");
+                Assert.Equal(account.getId(), Wait(Manager.LoadAccountMap())[server.Url + "/sites/team"].getId());
                 bool refused = false;
                 server.Headers.Add("MicrosoftSharePointTeamServices", "15.0.0.4420");
                 server.Answer = r => r.PathAndQuery.EndsWith("/_api/contextinfo") ? Listener.ContextInfo : refused ? "<Id ChangeType=\"InvalidToken\"/>" : "<Changes/>";
-                sql(Fixture.Schema + $"insert into DynamicItem values (900, 0, 'site'), ({library}, 900, 'list');"
-                    + "insert into DynamicFieldInstance (FieldTargetId, FieldDisplayName, StringValue, IntegerValue, BooleanValue) values "
-                    + $"(900, 'remote_url', '{server.Url}/sites/team', 0, 0), ({library}, 'GUID', '{{ab-cd}}', 0, 0), ({library}, 'is_library', '', 0, 1), "
+                db.Open();
+                sql("insert into DynamicFieldInstance (FieldTargetId, FieldDisplayName, StringValue, IntegerValue, BooleanValue) values "
+                    + $"({library}, 'GUID', '{{ab-cd}}', 0, 0), ({library}, 'is_library', '', 0, 1), "
                     + $"({library}, 'sync_token', '1;3;ab-cd;{DateTime.UtcNow.Ticks};9', 0, 0), ({file}, 'list', '', {library}, 0)");
                 IItem item = Manager.LoadItemById(file), read = item;
 
@@ -163,6 +182,36 @@ namespace Hermes.Tests
                 Assert.Equal(file, read.getId());
                 Assert.Equal("", sql("select StringValue from DynamicFieldInstance where FieldDisplayName = 'sync_token'"));
                 Assert.Equal(2, server.Requests.Count(r => r.PathAndQuery == "/sites/team/_api/web/lists(guid'AB-CD')/getListItemChangesSinceToken"));
+                db.Close();
+            }
+        }
+
+        [Fact]
+        public void TheSearchRootOfASiteIsItsRootItemAtTheSitesAddress()
+        {
+            var account = AddSite("http://127.0.0.1/sites/search");
+            var root = Manager.GetRootItemForAccount(account);
+            Assert.Equal("http://127.0.0.1/sites/search", Manager.GetFolderWebPageUrl(root));
+        }
+
+        [Fact]
+        public void WhileSyncIsOnAnAddedAccountIsSyncedStartThenComplete()
+        {
+            var order = new List<string>();
+            var complete = Next<ISyncAccountCompleteNotification>(h => Manager.SyncObserver.SyncAccountCompleteNotification += h, e => e.getAccount().getDisplayName().std_str() == "SharePoint");
+            Manager.SyncObserver.SyncAccountStartNotification += (s, e) => { lock (order) order.Add("start " + e.getAccount().getId()); };
+            Manager.SyncObserver.SyncAccountCompleteNotification += (s, e) => { lock (order) order.Add("complete " + e.getAccount().getId()); };
+            Manager.SyncManager.EnableOfflineSynchronizations();
+            try
+            {
+                var account = AddSite("http://127.0.0.1/sites/synced");
+                Wait(complete);
+                lock (order)
+                    Assert.Equal(new[] { "start " + account.getId(), "complete " + account.getId() }, order.Where(o => o.EndsWith(" " + account.getId())));
+            }
+            finally
+            {
+                Manager.SyncManager.DisableAllSynchronizations();
             }
         }
 

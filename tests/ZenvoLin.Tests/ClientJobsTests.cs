@@ -18,27 +18,44 @@ namespace ZenvoLin.Tests
     /// </summary>
     public class ClientJobsTests : IDisposable
     {
-        private class RemoveErrorAccountObserver : AccountObserver
+        private class RecordingAccountObserver : AccountObserver
         {
             public readonly TaskCompletionSource<string> RemoveError = new TaskCompletionSource<string>();
-            public RemoveErrorAccountObserver() : base(null, null) { }
+            public readonly TaskCompletionSource<int> SignInCancelled = new TaskCompletionSource<int>();
+            public RecordingAccountObserver(Func<IEnumerable<IAuthContentType>, string, IMetaLink, IAuthContentType> signIn) : base(null, signIn) { }
             public override void handleRemoveErrorNotification(IAccountRemoveErrorNotification notification)
             {
                 RemoveError.TrySetResult(notification.getAccountId() + ": " + notification.getErrorMessage().std_str());
             }
+            public override void handleAuthenticationCancelNotification(IAuthenticationCancelNotification notification)
+            {
+                SignInCancelled.TrySetResult(0);
+            }
         }
 
+        /// <summary>Answers an account's settings as the add-in does for a site it adds: its address in the URL field.</summary>
+        private class AddressSetter : IFieldVisitor
+        {
+            public string Address;
+            public override void visitStringField(IStringField field) { field.getRWField().setValue(new SyncString(Address)); }
+        }
+
+        private readonly string m_folder = Path.Combine(Path.GetTempPath(), "zenvolin-tests-" + Guid.NewGuid().ToString("N"));
         private readonly IHermes m_hermes;
         private readonly AppObserver m_app;
-        private readonly RemoveErrorAccountObserver m_accounts = new RemoveErrorAccountObserver();
+        private readonly RecordingAccountObserver m_accounts;
+        private readonly AddressSetter m_address = new AddressSetter { Address = "" };
+        private Func<IEnumerable<IAuthContentType>, string, IMetaLink, IAuthContentType> m_signIn;
         private readonly ItemStreamsObserver m_streams = new ItemStreamsObserver();
         private readonly ItemsObserver m_items = new ItemsObserver();
         private readonly SyncObserver m_sync = new SyncObserver();
 
         public ClientJobsTests()
         {
+            m_accounts = new RecordingAccountObserver((types, name, icon) => m_signIn(types, name, icon));
+            m_accounts.SettingsChallengeHandler = settings => { settings.visitFields(m_address); return settings; };
             m_hermes = HermesFactory.instance();
-            m_app = new AppObserver("Tests", "1.0", "Galsarel Engage", "1.0", Path.GetTempPath(), "Linux", "6.1",
+            m_app = new AppObserver("Tests", "1.0", "Galsarel Engage", "1.0", m_folder, "Linux", "6.1",
                 "machine-id", "machine", IAppSettings.eOSBitness.eOSTarget64Bit, -1);
             var initialized = m_app.Take(1).ToTask();
             m_hermes.initialize(m_app);
@@ -53,6 +70,8 @@ namespace ZenvoLin.Tests
         {
             m_hermes.shutdown();
             HermesFactory.release();
+            if (Directory.Exists(m_folder))
+                Directory.Delete(m_folder, true);
         }
 
         private static T Wait<T>(Task<T> task)
@@ -80,6 +99,47 @@ namespace ZenvoLin.Tests
             ids["b.pdf"] = ZenvoLinEngine.AddRemoteItem(account.getId(), ids["Sub"], "b.pdf", false, 2048, created, created, "Bob", "Bob", "https://server.test/Docs/Sub/b.pdf");
             ids["Notes.txt"] = ZenvoLinEngine.AddRemoteItem(account.getId(), 0, "Notes.txt", false, 5, created, created, "Ann", "Ann", "https://server.test/Notes.txt");
             return ids;
+        }
+
+        /// <summary>
+        /// The engine asks for an account's sign-in before it serves its items; the handler given to the account
+        /// observer answers as the add-in does with the stored sign-in settings.
+        /// </summary>
+        [Fact]
+        public void TheSignInHandlersAnswerSignsTheAccountInAndItsItemsCome()
+        {
+            string asked = null;
+            m_signIn = (types, name, icon) =>
+            {
+                asked = name;
+                return types.FirstOrDefault(t => t.getName().std_str().ToLowerInvariant() == "web authentication settings");
+            };
+            m_address.Address = "http://127.0.0.1/engage";
+            var account = AddAccount();
+            AddTree(account);
+            Assert.False(account.isAuthenticated());
+            var status = m_accounts.Take<IAccountStatus>(1).ToTask();
+
+            var tops = Wait(account.getDefaultItemStream().getTopLevelItems(m_items));
+            Assert.Equal("Galsarel Content Server", asked);
+            Assert.True(Wait(status).IsAuthenticated);
+            Assert.True(account.isAuthenticated());
+            Assert.Equal(new[] { "Docs", "Notes.txt" }, tops.Select(i => i.getDisplayName().std_str()).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void ANullSignInAnswerCancelsTheSignInAndServesNothing()
+        {
+            m_signIn = (types, name, icon) => null;
+            m_address.Address = "http://127.0.0.1/engage";
+            var account = AddAccount();
+            AddTree(account);
+            var served = m_items.Take<IItemsGet>(1).ToTask();
+
+            account.getDefaultItemStream().getTopLevelItems();
+            Wait(m_accounts.SignInCancelled.Task);
+            Assert.False(account.isAuthenticated());
+            Assert.False(served.Wait(500));
         }
 
         [Fact]

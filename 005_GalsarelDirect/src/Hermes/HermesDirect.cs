@@ -79,6 +79,38 @@ namespace Galsarel.Direct.Hermes
         }
 
         /// <summary>
+        /// Gets the id of the account's root item (the account row's rootitemid).
+        /// </summary>
+        /// <param name="accountId">The account unique identifier.</param>
+        /// <param name="dbPathOverride">The database path override.</param>
+        /// <returns>The root item's id; 0 when the account has none.</returns>
+        public int GetAccountRootItemId(int accountId, string dbPathOverride = null)
+        {
+            int rootItemId = 0;
+            string dbPath = string.IsNullOrEmpty(dbPathOverride) ? Galsarel.General.AppSettings.WorkingFolder : dbPathOverride;
+            lock (_databaseLock)
+            {
+                using (var conn = new SQLiteConnection($"Data Source=" + Path.Combine(dbPath, "data.db;Version=3;PRAGMA auto_vacuum = FULL; PRAGMA locking_mode = NORMAL; PRAGMA journal_mode = WAL;")))
+                {
+                    conn.Open();
+                    using (var command = new SQLiteCommand("select rootitemid from account where pk = @AccountId", conn))
+                    {
+                        command.Parameters.AddWithValue("AccountId", accountId);
+                        object value = command.ExecuteScalar();
+                        if (value != null && value != DBNull.Value)
+                        {
+                            rootItemId = Convert.ToInt32(value);
+                        }
+                    }
+
+                    conn.Close();
+                }
+            }
+
+            return rootItemId;
+        }
+
+        /// <summary>
         /// Gets the Remote url for item.
         /// </summary>
         /// <param name="itemId">The item unique identifier.</param>

@@ -14,11 +14,13 @@ namespace ZenvoLin.Client
         #region Class
 
         private readonly Action<string> m_cookiesExpired;
+        private readonly Func<IEnumerable<IAuthContentType>, string, IMetaLink, IAuthContentType> m_authChallenge;
         private readonly SynchronizationContext m_uiContext;
 
         public AccountObserver(Action<string> cookiesExpired, Func<IEnumerable<IAuthContentType>, string, IMetaLink, IAuthContentType> authChallenge) : base()
         {
             m_cookiesExpired = cookiesExpired;
+            m_authChallenge = authChallenge;
             // Observers are made on the UI thread, so its context is the one ObserveOnUIThread uses.
             m_uiContext = SynchronizationContext.Current;
 
@@ -103,9 +105,25 @@ namespace ZenvoLin.Client
             m_accountStatus.OnNext(new AccountStatus { Account = notif.getAccount(), IsAuthenticated = notif.isAuthenticated() });
         }
 
+        /// <summary>
+        /// The sign-in handler is given the challenge's content types, the account's name and its provider's icon;
+        /// the content type it returns answers the challenge, and a null result (or no handler) cancels it.
+        /// </summary>
         public override void handleAuthenticationChallenge(IAuthenticationChallengeMessage challengeMessage)
         {
-            m_authenticationChallenge.OnNext(challengeMessage.getChallenge());
+            IAuthenticationChallenge challenge = challengeMessage.getChallenge();
+            m_authenticationChallenge.OnNext(challenge);
+            IAccount account = challenge.getAccount();
+            IAuthContentType answer = m_authChallenge == null ? null
+                : m_authChallenge(challenge.getAuthContentTypes(), account.getDisplayName().std_str(), account.getProvider().getImage());
+            if (answer == null)
+            {
+                challenge.cancel();
+                return;
+            }
+
+            challenge.setAuthContentType(answer);
+            challenge.resolve();
         }
 
         public override void handleAuthenticationSettingsNotification(IAuthenticationSettingsNotification authSettingsNotification)
