@@ -21,6 +21,7 @@ using System.Threading;
 [assembly: InternalsVisibleTo("Hermes.Tests")]
 [assembly: InternalsVisibleTo("Engage.Tests")]
 [assembly: InternalsVisibleTo("OutlookPart.Tests")]
+[assembly: InternalsVisibleTo("AddIn.Tests")]
 
 namespace ZenvoLin
 {
@@ -52,7 +53,6 @@ namespace ZenvoLin
             public List<Native> Accounts = new List<Native>(), Streams = new List<Native>(), Conflicts = new List<Native>();
             public Dictionary<int, Native> Items = new Dictionary<int, Native>();
             public Dictionary<string, List<Director>> Observers = new Dictionary<string, List<Director>>();
-            public bool Transformed;
             public HashSet<Native> Synced = new HashSet<Native>();
             public Dictionary<string, Dictionary<string, object[]>> Written;
             public int NextId() { return ++LastId; }
@@ -503,14 +503,9 @@ namespace ZenvoLin
             Sequence("Sync", notifications);
         }
 
-        /// <summary>Once per start, when it is given the application's user settings, the engine transforms its configuration.</summary>
+        /// <summary>Given the application's user settings, the engine transforms its configuration and tells the configuration observers.</summary>
         private static void Transform()
         {
-            lock (Gate)
-            {
-                if (Engine.Transformed) return;
-                Engine.Transformed = true;
-            }
             Sequence("HermesConfig", new List<KeyValuePair<string, Native>>
             {
                 new KeyValuePair<string, Native>("handleHermesTransformStartNotification", Note()),

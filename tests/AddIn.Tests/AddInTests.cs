@@ -1,18 +1,25 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Galsarel.AddIn;
 using Galsarel.AddIn.Configuration;
 using Galsarel.AddIn.Migration;
 using Galsarel.General;
 using Galsarel.General.Configuration;
 using Galsarel.General.Content.Attributes;
+using Galsarel.General.Interfaces;
+using Galsarel.Hermes;
+using Galsarel.Hermes.Content;
 using Galsarel.Hermes.Implementation;
 using Galsarel.Metadata;
 using Galsarel.Outlook.Upload;
 using General.Tests;
 using Xunit;
+using ZenvoLin;
+using ZenvoLin.Client;
 
 namespace AddIn.Tests
 {
@@ -31,6 +38,64 @@ namespace AddIn.Tests
         {
             SQLiteConnection.ClearAllPools();
             Directory.Delete(Folder, true);
+        }
+    }
+
+    /// <summary>
+    /// The add-in's engine jobs on the engine stand-in. The engine keeps its data.db in the document folder the
+    /// add-in's first start in this process gave it; the add-in reads data.db from its working folder, which follows
+    /// XDG_DATA_HOME: the test works in that folder, with the add-in's settings registered as its start registers
+    /// them and the content tree's Accounts folder (-100). Connect joins
+    /// the add-in's account, item and configuration handlers; the accounts added meanwhile are removed at the end.
+    /// </summary>
+    public sealed class EngineWork : IDisposable
+    {
+        private readonly List<IContentItem> m_before = ContentManager.Instance.Items.ToList();
+        private readonly List<int> m_accounts = new List<int>();
+        private readonly ObserverEventHandlers[] m_handlers = { new AccountObserverEventHandlers(), new ItemsObserverEventHandlers(), new ConfigurationObserverEventHandlers() };
+
+        public EngineWork()
+        {
+            string engineFolder = Path.GetDirectoryName(Path.GetDirectoryName(HermesManager.Instance.AppObserver.DocPath));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", engineFolder);
+            LocalSettings.Instance.Clear();
+            new AddInLocalSettings().SetupLocalSettings();
+            var accounts = new TestItem { Name = "Accounts" };
+            accounts.Add(new SyncEngineItem { Name = "Accounts", StoreItemID = -100 });
+            ContentManager.Instance.Add(accounts);
+            HermesManager.Instance.AccountObserver.AddNotification += Added;
+        }
+
+        private void Added(object sender, IAccountsAddedNotification e)
+        {
+            lock (m_accounts) m_accounts.AddRange(e.getAccounts().Select(a => a.getId()));
+        }
+
+        public void Connect()
+        {
+            foreach (var handlers in m_handlers) handlers.Connect();
+        }
+
+        /// <summary>The next account added, as the engine tells it.</summary>
+        public static IAccount NextAccount(Action add)
+        {
+            var added = new System.Threading.Tasks.TaskCompletionSource<IAccount>();
+            EventHandler<IAccountsAddedNotification> handler = (s, e) => added.TrySetResult(e.getAccounts().Single());
+            HermesManager.Instance.AccountObserver.AddNotification += handler;
+            add();
+            Assert.True(added.Task.Wait(10000), "no account added");
+            HermesManager.Instance.AccountObserver.AddNotification -= handler;
+            return added.Task.Result;
+        }
+
+        public void Dispose()
+        {
+            HermesManager.Instance.AccountObserver.AddNotification -= Added;
+            foreach (var handlers in m_handlers) handlers.Disconnect();
+            lock (m_accounts) m_accounts.ForEach(id => HermesManager.Instance.Hermes.removeAccount(id));
+            foreach (var item in ContentManager.Instance.Items.Except(m_before).ToList())
+                ContentManager.Instance.Remove(item.ID);
+            LocalSettings.Instance.Clear();
         }
     }
 
@@ -70,39 +135,73 @@ namespace AddIn.Tests
             }
         }
 
+        /// <summary>
+        /// Add Site hands the add-in's settings handler the site's address for the engine's settings challenge; Export
+        /// Sites writes the added account with the address the engine keeps in data.db.
+        /// </summary>
         [Fact]
-        public void ExportSitesWritesEachAccountWithItsEngineUrl()
+        public void ExportSitesWritesTheAddedSitesAddressFromTheEngineDatabase()
         {
             using (var folder = new AddInFolder())
+            using (var work = new EngineWork())
             {
-                using (var conn = new SQLiteConnection("Data Source=" + Path.Combine(AppSettings.WorkingFolder, "data.db")))
-                {
-                    conn.Open();
-                    new SQLiteCommand("create table account(pk integer primary key, rootitemid integer);"
-                        + "create table DynamicFieldInstance(FieldTargetId integer, FieldDisplayName text, StringValue text);"
-                        + "insert into account values (3, 30);"
-                        + "insert into DynamicFieldInstance values (30, 'remote_url', 'http://127.0.0.1/sites/team');", conn).ExecuteNonQuery();
-                }
-                var site = new TestItem { Name = "Team" };
-                site.Attributes.Add(new AccountAttribute { SyncEngineID = 3 });
-                var builtIn = new TestItem { Name = "Engage Server" };
-                builtIn.Attributes.Add(new AccountAttribute { SyncEngineID = 1 });
-                ContentManager.Instance.Add(site);
-                ContentManager.Instance.Add(builtIn);
-                try
-                {
-                    string path = Path.Combine(folder.Folder, "out", "Sites.xml");
-                    typeof(XmlSiteConfig).Assembly.GetType("Galsarel.AddIn.Configuration.SiteExport").GetMethod("ExportSites").Invoke(null, new object[] { path });
+                work.Connect();
+                var account = EngineWork.NextAccount(() => HermesManager.Instance.AddAccountByUrl("http://127.0.0.1/sites/team"));
+                Assert.True(SpinWait.SpinUntil(() => ContentManager.Instance.Contains(account.getId()), 10000));
 
-                    var written = XmlSiteConfig.Read(path).Sites.Single();
-                    Assert.Equal("Team", written.Title);
-                    Assert.Equal("http://127.0.0.1/sites/team", written.Url);
-                }
-                finally
-                {
-                    ContentManager.Instance.Remove(site.ID);
-                    ContentManager.Instance.Remove(builtIn.ID);
-                }
+                string path = Path.Combine(folder.Folder, "out", "Sites.xml");
+                typeof(XmlSiteConfig).Assembly.GetType("Galsarel.AddIn.Configuration.SiteExport").GetMethod("ExportSites").Invoke(null, new object[] { path });
+
+                var written = XmlSiteConfig.Read(path).Sites.Single();
+                Assert.Equal(("SharePoint", "http://127.0.0.1/sites/team"), (written.Title, written.Url));
+            }
+        }
+
+        /// <summary>
+        /// At the start the engine's accounts are got: the add-in asks each whether it is signed in and for its web
+        /// identity, then for its top-level items, which become folders of the content tree under Accounts.
+        /// </summary>
+        [Fact]
+        public void AnAccountsTopLevelItemsReachTheContentTree()
+        {
+            using (new AddInFolder())
+            using (var work = new EngineWork())
+            {
+                var dropbox = HermesManager.Instance.Hermes.getServiceProviders().First(p => p.getDisplayName().std_str() == "Dropbox");
+                var account = EngineWork.NextAccount(() => HermesManager.Instance.Hermes.addAccount(dropbox));
+                int docs = ZenvoLinEngine.AddRemoteItem(account.getId(), 0, "Docs", true, 0, DateTime.Now, DateTime.Now, "Ann", "Ann", "http://127.0.0.1/docs");
+                work.Connect();
+
+                SyncEngineManager.Instance.GetAccounts();
+
+                Assert.True(SpinWait.SpinUntil(() => ContentManager.Instance.Contains(docs), 10000), "the folder did not reach the content tree");
+                Assert.Equal("Docs", ContentManager.Instance[docs].Name);
+                Assert.Equal(ContentManager.Instance[-100].ID, ContentManager.Instance[docs].ParentID);
+            }
+        }
+
+        /// <summary>
+        /// At the first start the engine's configuration transform leads the add-in to migrate: with the migration
+        /// behavior "1" the sites of an XML configuration in the import folder are added, with their addresses.
+        /// </summary>
+        [Fact]
+        public void MigrationRunsAtTheFirstStart()
+        {
+            using (new AddInFolder())
+            using (var work = new EngineWork())
+            {
+                LocalSettings.Instance.AddSetting("MigrationBehavior", "Migration", "1", "");
+                var type = typeof(MigratableConfiguration).Assembly.GetType("Galsarel.AddIn.Migration.MaitakeXmlConfigManager");
+                object xml = type.GetProperty("Instance").GetValue(null);
+                type.GetMethod("CreateImportFolder").Invoke(xml, null);
+                File.WriteAllText(Path.Combine((string)type.GetField("ConfigImportPath").GetValue(xml), "Sites.xml"),
+                    "<QuasadexSites><Site><Url>http://127.0.0.1/sites/migrated</Url></Site></QuasadexSites>");
+                work.Connect();
+
+                var account = EngineWork.NextAccount(() => HermesManager.Instance.SetSettings());
+
+                Assert.True(LocalSettings.Value<bool>("ConfigurationMigrationComplete", false));
+                Assert.Equal("http://127.0.0.1/sites/migrated", HermesManager.Instance.GetAccountWebPageUrl(account));
             }
         }
 

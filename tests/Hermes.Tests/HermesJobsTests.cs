@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Direct.Tests;
 using Galsarel.General;
@@ -186,6 +187,23 @@ namespace Hermes.Tests
             }
         }
 
+        /// <summary>Opening a synced document (a selection's preview, an attachment to send) downloads it: the engine tells where its local copy is.</summary>
+        [Fact]
+        public void OpeningADocumentGivesItsLocalCopy()
+        {
+            var account = AddAccount("Dropbox");
+            int file = ZenvoLinEngine.AddRemoteItem(account.getId(), 0, "Plan.docx", false, 42, DateTime.Now, DateTime.Now, "a", "a", "http://127.0.0.1/Plan.docx");
+            var item = Manager.LoadItemById(file);
+            var opened = Next<IItemOpenNotification>(h => Manager.ItemsObserver.OpenNotification += h, e => e.getItem().getId() == file);
+
+            var canOpen = Manager.BehaviorConsultant.supportsCanOpen(item);
+            Assert.True(canOpen.first);
+            canOpen.second.open();
+
+            var path = Wait(opened).getItemPath().std_str();
+            Assert.Equal(("Plan.docx", 42L), (Path.GetFileName(path), new FileInfo(path).Length));
+        }
+
         [Fact]
         public void TheSearchRootOfASiteIsItsRootItemAtTheSitesAddress()
         {
@@ -198,14 +216,13 @@ namespace Hermes.Tests
         public void WhileSyncIsOnAnAddedAccountIsSyncedStartThenComplete()
         {
             var order = new List<string>();
-            var complete = Next<ISyncAccountCompleteNotification>(h => Manager.SyncObserver.SyncAccountCompleteNotification += h, e => e.getAccount().getDisplayName().std_str() == "SharePoint");
             Manager.SyncObserver.SyncAccountStartNotification += (s, e) => { lock (order) order.Add("start " + e.getAccount().getId()); };
             Manager.SyncObserver.SyncAccountCompleteNotification += (s, e) => { lock (order) order.Add("complete " + e.getAccount().getId()); };
             Manager.SyncManager.EnableOfflineSynchronizations();
             try
             {
                 var account = AddSite("http://127.0.0.1/sites/synced");
-                Wait(complete);
+                Assert.True(SpinWait.SpinUntil(() => { lock (order) return order.Contains("complete " + account.getId()); }, 10000));
                 lock (order)
                     Assert.Equal(new[] { "start " + account.getId(), "complete " + account.getId() }, order.Where(o => o.EndsWith(" " + account.getId())));
             }
