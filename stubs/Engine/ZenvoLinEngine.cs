@@ -443,7 +443,7 @@ namespace ZenvoLin
             List<Action> waiting;
             lock (Gate)
             {
-                waiting = (List<Action>)account["waiting"];
+                waiting = account["waiting"] as List<Action> ?? new List<Action>();
                 account["waiting"] = null;
                 if (answer != null)
                 {
@@ -629,7 +629,6 @@ namespace ZenvoLin
                     var written = File.Exists(file) ? Engine.Written : null;
                     if (written != null && Tables.All(t => rows[t.Name].Count == written[t.Name].Count && rows[t.Name].All(r => written[t.Name].TryGetValue(r.Key, out var w) && w.SequenceEqual(r.Value))))
                         return;
-                    Directory.CreateDirectory(dir);
                     using (var connection = new SQLiteConnection("Data Source=" + file))
                     {
                         connection.Open();

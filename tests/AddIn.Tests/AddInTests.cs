@@ -58,6 +58,7 @@ namespace AddIn.Tests
         {
             string engineFolder = Path.GetDirectoryName(Path.GetDirectoryName(HermesManager.Instance.AppObserver.DocPath));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", engineFolder);
+            Directory.CreateDirectory(AppSettings.WorkingFolder);
             LocalSettings.Instance.Clear();
             new AddInLocalSettings().SetupLocalSettings();
             var accounts = new TestItem { Name = "Accounts" };

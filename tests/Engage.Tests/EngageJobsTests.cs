@@ -38,6 +38,7 @@ namespace Engage.Tests
 
         public EngageJobsTests()
         {
+            Directory.CreateDirectory(m_folder);
             DispatcherObservable.SetUIContext(new SynchronizationContext());
             m_hermes = HermesFactory.instance();
             var app = new AppObserver("Tests", "1.0", "Engage", "1.0", m_folder, "Linux", "6.1", "id", "machine", IAppSettings.eOSBitness.eOSTarget64Bit, -1);

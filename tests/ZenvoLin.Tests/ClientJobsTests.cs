@@ -52,6 +52,7 @@ namespace ZenvoLin.Tests
 
         public ClientJobsTests()
         {
+            Directory.CreateDirectory(m_folder);
             m_accounts = new RecordingAccountObserver((types, name, icon) => m_signIn(types, name, icon));
             m_accounts.SettingsChallengeHandler = settings => { settings.visitFields(m_address); return settings; };
             m_hermes = HermesFactory.instance();
