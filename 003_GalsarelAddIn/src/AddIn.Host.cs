@@ -16,6 +16,25 @@ namespace Galsarel.AddIn
     /// </summary>
     public partial class AddIn
     {
+        /// <summary>
+        /// The explorer's folder switch and selection change (its event handlers broadcast them)
+        /// reach the add-in's handlers; a navigation names the ribbon control to ask again.
+        /// </summary>
+        public AddIn()
+        {
+            ViewMessenger.Register(ViewTarget.OutlookRibbon, ExplorerChanged, ViewMessage.FolderSwitchedHandler, ViewMessage.ItemSelectionChanged, ViewMessage.NavigationAction);
+        }
+
+        private void ExplorerChanged(object sender, ViewMessageEventArgs e)
+        {
+            if (e.Message == ViewMessage.FolderSwitchedHandler)
+                FolderSwitch_Handler();
+            else if (e.Message == ViewMessage.ItemSelectionChanged)
+                SelectionChangeHandler();
+            else if (e.Data is string controlId)
+                ((Galsarel.Outlook.Ribbon)m_ribbon.Ribbon).InvalidateControlID(controlId);
+        }
+
         /// <summary>The add-in's view of Outlook (mail account, selection).</summary>
         public OutlookManager Outlook { get { return AddInServiceFactory.Instance.OutlookManager; } }
 

@@ -55,22 +55,7 @@ namespace Galsarel.AddIn
             ViewMessenger.Register(ViewTarget.OutlookRibbon, MessageReceived, ViewMessage.FiltersChanged, ViewMessage.SelectedNoteUrgencyChanged,
                 ViewMessage.SelectedUploadModeChanged, ViewMessage.InvalidateRibbonControl, ViewMessage.NoConnectionError,
                 ViewMessage.LocationPickerDefaultViewChanged, ViewMessage.LocationPickerRefreshFiltersNode, ViewMessage.SearchForLocations);
-            ViewMessenger.Register(ViewTarget.OutlookRibbon, ExplorerChanged, ViewMessage.FolderSwitchedHandler, ViewMessage.ItemSelectionChanged, ViewMessage.NavigationAction);
             AttachRibbon(SyncEngineManager.Instance);
-        }
-
-        /// <summary>
-        /// The explorer's folder or selection changed (its event handlers tell): the controls that
-        /// follow them, or the one the message names, are asked again.
-        /// </summary>
-        private void ExplorerChanged(object sender, ViewMessageEventArgs e)
-        {
-            if (e.Message == ViewMessage.FolderSwitchedHandler)
-                OnFolderSwitch();
-            else if (e.Message == ViewMessage.ItemSelectionChanged)
-                OnSelectionChanged();
-            else if (e.Data is string)
-                m_ribbon.InvalidateControlID((string)e.Data);
         }
 
         /// <summary>The product PST was attached or detached: the ribbon's buttons follow.</summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Galsarel.AddIn;
@@ -8,10 +9,12 @@ using Galsarel.General.Configuration;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.Hermes;
 using Galsarel.General.Licensing;
+using Galsarel.General.Messenger;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Outlook.SendPlusFile;
 using Galsarel.Stubs.OutlookHost;
 using Microsoft.Office.Interop.Outlook;
+using Outlook.StandIn;
 using OutlookPart.Tests;
 using Xunit;
 
@@ -83,6 +86,27 @@ namespace AddIn.Tests
             Session(host => results = host.CallControl("ButtonCopyFileMailTab"));
 
             Assert.False((bool)results["getEnabled"]);
+        }
+
+        [Fact]
+        public void TheRibbonIsAskedAgainOnASelectionChangeAndAFolderSwitch()
+        {
+            var expected = new[] { "CopyAttachmentsMailTab", "ButtonCopyFileMailTab", "ProductRibbonTab", "ViewInBrowser2", "ChangeView" };
+            bool asked = false;
+
+            Session(host =>
+            {
+                MailItem mail = host.Application.CreateItem(OlItemType.olMailItem);
+                mail.Save();
+                host.RibbonUI.Invalidated.Clear();
+                ((OutlookExplorer)host.Application.ActiveExplorer()).AddToSelection(mail);
+                // What the explorer's folder switch sends first (its handler can't load under Mono: it holds a WPF window).
+                ViewMessenger.Broadcast(ViewMessage.FolderSwitchedHandler);
+                ViewMessenger.Broadcast(ViewMessage.NavigationAction, "ChangeView");
+                asked = SpinWait.SpinUntil(() => expected.All(host.RibbonUI.Invalidated.ToArray().Contains), 10000);
+            });
+
+            Assert.True(asked);
         }
 
         [Fact]

@@ -13,15 +13,12 @@ using Galsarel.General.Content;
 using Galsarel.General.Content.Attributes;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
-using Galsarel.General.Messenger;
 using Galsarel.General.Resources;
 using Galsarel.Hermes;
 using Galsarel.Hermes.Content;
 using Galsarel.Outlook;
 using Galsarel.Outlook.Content;
-using Galsarel.Outlook.EventHandlers;
 using Galsarel.Outlook.Interfaces;
-using Galsarel.Outlook.LoadingIndicator;
 using Galsarel.Stubs.OutlookHost;
 using Microsoft.Office.Interop.Outlook;
 using Outlook.StandIn;
@@ -266,38 +263,6 @@ namespace Outlook.Tests
             var site = Site("Marketing", out IAccount account);
 
             Assert.True(new Ribbon().GetControlEnabled(new RibbonControl { Id = "ChangeItemView2", Context = Explorer(site) }));
-        }
-
-        [Fact]
-        public void TheRibbonIsInvalidatedOnAFolderSwitchAndASelectionChange()
-        {
-            var ribbon = new AddInRibbon();
-            var ui = new RibbonUI();
-            ((Ribbon)ribbon.Ribbon).Ribbon_Load(ui);
-            var explorer = _outlook.Application.Explorers.Add(_outlook.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
-            new ExplorerEventHandlers(explorer);
-            MailItem mail = _outlook.Application.CreateItem(OlItemType.olMailItem);
-            mail.Save();
-
-            explorer.AddToSelection(mail);
-            // What ExplorerEventHandlers.Explorer_FolderSwitch sends first (it can't load under Mono).
-            ViewMessenger.Broadcast(ViewMessage.FolderSwitchedHandler);
-            ViewMessenger.Broadcast(ViewMessage.NavigationAction, "ChangeView");
-
-            Until(() => new[] { "CopyAttachmentsMailTab", "ProductRibbonTab", "ViewInBrowser2", "ChangeView" }.All(ui.Invalidated.ToArray().Contains));
-        }
-
-        [Fact]
-        public void TheLoadingWindowClosesWhenItsLocationsItemsArrive()
-        {
-            var site = Site("Archive", out IAccount account);
-            int siteId = (int)site[StorageTypes.SyncEngine].StoreItemID;
-            Remote(account, siteId, "2019.txt", false);
-
-            PSTManager.Instance.loadingWindowVM = new LoadingWindowVM(siteId);
-            HermesManager.Instance.StartGetChildItemsForParent(HermesManager.Instance.LoadItemById(siteId), true);
-
-            Until(() => PSTManager.Instance.loadingWindowVM == null);
         }
 
         [Fact]

@@ -12,8 +12,7 @@ namespace Galsarel.Outlook.LoadingIndicator
     public class LoadingWindowVM
     {
         private readonly int m_locationID;
-        // The WPF window, typed dynamic so that the class loads where WPF is absent.
-        private dynamic m_window;
+        private Window m_window;
 
         /// <summary>
         /// The add-in asks the data file's loading window to hide (to the Outlook controller) as the
