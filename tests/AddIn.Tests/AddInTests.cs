@@ -37,7 +37,19 @@ namespace AddIn.Tests
         public void Dispose()
         {
             SQLiteConnection.ClearAllPools();
-            Directory.Delete(Folder, true);
+            // The add-in's work of the session (the migration its start set off) may still be writing here: try again.
+            for (int attempt = 1; ; attempt++)
+            {
+                try
+                {
+                    Directory.Delete(Folder, true);
+                    return;
+                }
+                catch (IOException) when (attempt < 10)
+                {
+                    Thread.Sleep(200);
+                }
+            }
         }
     }
 
