@@ -380,19 +380,14 @@ namespace ZenvoLin
         {
             var name = (string)provider["getDisplayName"];
             var fields = ProviderSettings.TryGetValue(name, out var make) ? make() : new List<object>();
-            var account = Note("getId", Engine.NextId(), "getDisplayName", name, "getProvider", provider, "children", new List<object>(), "getSyncInterval", 900,
-                "settings", Note("getName", name, "fields", fields), "signedIn", false, "cookies", new List<object>(), "headers", new List<object>());
+            var account = NewAccount(Engine.NextId(), provider, fields);
             account["getDefaultItemStream"] = NewStream(name, account);
             Action add = () =>
             {
                 lock (Gate)
                 {
-                    var root = Note("getId", Engine.NextId(), "getDisplayName", name, "getAccount", account, "parent", null, "children", account["children"],
-                        "behaviors", new List<string> { "CanHaveChildren", "CanBeViewedAsWebPage", "CanBeSharedAsURI", "CanItemRefreshSync" }, "getIcon", null, "isOffline", false, "isInherit", false);
-                    root["getCurrentShareableUri"] = root["getURIToViewableWebPage"] = Note("getUrl", "", "getDisplayName", name);
+                    var root = NewRoot(account, Engine.NextId());
                     root["getLocation"] = Note("getId", Engine.NextId(), "getItem", root);
-                    account["root"] = Engine.Items[(int)root["getId"]] = root;
-                    KeepAddress(account);
                     Engine.Accounts.Add(account);
                 }
                 Notify("Account", "handleAddNotification", Note("getAccounts", new List<object> { account }));
@@ -406,6 +401,96 @@ namespace ZenvoLin
             var challenge = Note("getAccount", account, "getProvider", provider, "getProviderContentType", account["settings"], "resolve", add,
                 "cancel", (Action)(() => Notify("Account", "handleAddErrorNotification", Note("getProvider", provider))));
             Notify("Account", "handleSettingsChallenge", Note("getChallenge", challenge, "getDescription", "Account settings"));
+        }
+
+        /// <summary>An account of the provider with these settings fields, signed out, with nothing in it yet.</summary>
+        private static Native NewAccount(int id, Native provider, List<object> fields)
+        {
+            var name = (string)provider["getDisplayName"];
+            return Note("getId", id, "getDisplayName", name, "getProvider", provider, "children", new List<object>(), "getSyncInterval", 900,
+                "settings", Note("getName", name, "fields", fields), "signedIn", false, "cookies", new List<object>(), "headers", new List<object>());
+        }
+
+        /// <summary>The account's root item (its site, at its address), whose children are the account's top-level items.</summary>
+        private static Native NewRoot(Native account, int id)
+        {
+            var name = (string)account["getDisplayName"];
+            var root = Note("getId", id, "getDisplayName", name, "getAccount", account, "parent", null, "children", account["children"],
+                "behaviors", new List<string> { "CanHaveChildren", "CanBeViewedAsWebPage", "CanBeSharedAsURI", "CanItemRefreshSync" }, "getIcon", null, "isOffline", false, "isInherit", false);
+            root["getCurrentShareableUri"] = root["getURIToViewableWebPage"] = Note("getUrl", "", "getDisplayName", name);
+            account["root"] = Engine.Items[id] = root;
+            KeepAddress(account);
+            return root;
+        }
+
+        /// <summary>
+        /// The accounts (their provider, settings and site) and the streams an earlier run kept in data.db come back once
+        /// the application has given the engine its document folder: the engine keeps them from one run to the next.
+        /// </summary>
+        private static void Load()
+        {
+            lock (Gate)
+            {
+                var file = Engine.AppSettings.TryGetValue("getDocPath", out var folder) && folder is string dir && dir.Length > 0 ? Path.Combine(dir, "data.db") : null;
+                if (file == null || !File.Exists(file) || Engine.Accounts.Count > 0)
+                    return;
+                try
+                {
+                    using (var connection = new SQLiteConnection("Data Source=" + file))
+                    {
+                        connection.Open();
+                        Func<string, int, List<object[]>> read = (sql, id) =>
+                        {
+                            var rows = new List<object[]>();
+                            using (var command = new SQLiteCommand(sql, connection))
+                            {
+                                command.Parameters.AddWithValue("@id", id);
+                                using (var reader = command.ExecuteReader())
+                                    while (reader.Read())
+                                    {
+                                        var row = new object[reader.FieldCount];
+                                        reader.GetValues(row);
+                                        rows.Add(row);
+                                    }
+                            }
+                            return rows;
+                        };
+                        var streams = new Dictionary<int, Native>();
+                        foreach (var row in read("select a.pk, a.rootitemid, l.pk, p.itemstreamid, s.DisplayName from account a join Location l on l.itemid = a.rootitemid and l.isdefaultlocation = 1 join LocationPin p on p.locationid = l.pk join ItemStream s on s.pk = p.itemstreamid", 0))
+                        {
+                            int id = Convert.ToInt32(row[0]);
+                            var settings = read("select FieldDisplayName, FieldType, StringValue, IntegerValue, BooleanValue from DynamicFieldInstance where FieldTargetId = @id", id);
+                            var provider = Engine.Providers.Cast<Native>().FirstOrDefault(x => settings.Any(f => (string)f[0] == "provider" && (string)f[2] == (string)x["getDisplayName"]));
+                            if (provider == null)
+                                continue;
+                            var fields = settings.Where(f => (string)f[0] != "provider").Select(f => (object)Field((string)f[0], (string)f[1],
+                                (string)f[1] == "Bool" ? (object)(Convert.ToInt32(f[4]) != 0) : (string)f[1] == "Int" ? (object)Convert.ToInt32(f[3]) : f[2])).ToList();
+                            var account = NewAccount(id, provider, fields);
+                            var stream = NewStream((string)row[4], account);
+                            stream["getId"] = Convert.ToInt32(row[3]);
+                            account["getDefaultItemStream"] = streams[(int)stream["getId"]] = stream;
+                            var root = NewRoot(account, Convert.ToInt32(row[1]));
+                            root["getLocation"] = Note("getId", Convert.ToInt32(row[2]), "getItem", root);
+                            Engine.Accounts.Add(account);
+                        }
+                        foreach (var row in read("select pk, DisplayName from ItemStream", 0).Where(r => !streams.ContainsKey(Convert.ToInt32(r[0]))))
+                        {
+                            var stream = NewStream((string)row[1], null);
+                            streams[(int)(stream["getId"] = Convert.ToInt32(row[0]))] = stream;
+                            Engine.Streams.Add(stream);
+                        }
+                        foreach (var row in read("select l.pk, l.itemid, p.itemstreamid from Location l join LocationPin p on p.locationid = l.pk where l.isdefaultlocation = 0", 0))
+                            if (streams.TryGetValue(Convert.ToInt32(row[2]), out var stream) && Engine.Items.TryGetValue(Convert.ToInt32(row[1]), out var item))
+                                ((List<Native>)stream["locations"]).Add(Note("getId", Convert.ToInt32(row[0]), "getItem", item));
+                        foreach (var row in read("select max(pk) from (select pk from account union select pk from DynamicItem union select pk from Location union select pk from ItemStream)", 0))
+                            Engine.LastId = Math.Max(Engine.LastId, row[0] is DBNull ? 0 : Convert.ToInt32(row[0]));
+                    }
+                }
+                catch (Exception e)
+                {
+                    Trace.TraceError("data.db not read: {0}", e);
+                }
+            }
         }
 
         /// <summary>The address of an account's site: the value of its settings' URL field ("" for none).</summary>
@@ -630,6 +715,14 @@ namespace ZenvoLin
                 var stream = (Native)account["getDefaultItemStream"];
                 var location = (Native)root["getLocation"];
                 row("account", new object[] { account["getId"], root["getId"] });
+                // The account's provider and settings, which the engine reads back at its next start.
+                row("DynamicFieldInstance", new object[] { account["getId"], "provider", "provider", "String", ((Native)account["getProvider"])["getDisplayName"], null, null });
+                foreach (Native field in (List<object>)((Native)account["settings"])["fields"])
+                {
+                    var value = field["getValue"];
+                    row("DynamicFieldInstance", new object[] { account["getId"], field["getDisplayName"], field["getDisplayName"], field["kind"],
+                        value as string, value is int ? value : null, value is bool b ? (object)(b ? 1 : 0) : null });
+                }
                 row("Location", new object[] { location["getId"], root["getId"], 1 });
                 row("LocationPin", new object[] { location["getId"], stream["getId"] });
             }
@@ -743,7 +836,7 @@ namespace ZenvoLin
                 lock (Gate) Engine.Observers["App"] = new List<Director> { observer };
                 var settings = Engine.AppSettings;
                 var challenge = Note("getContentType", settings,
-                    "resolve", (Action)(() => Notify("App", "handleInitializationCompleteNotification", Note("getAppSettings", settings))),
+                    "resolve", (Action)(() => { Load(); Notify("App", "handleInitializationCompleteNotification", Note("getAppSettings", settings)); }),
                     "cancel", (Action)(() => Notify("App", "handleInitializationFailedNotification", Note())));
                 Post(observer, "handleSettingsChallenge", Note("getChallenge", challenge, "getDescription", "Application settings"));
                 return null;

@@ -222,6 +222,18 @@ namespace Hermes.Tests
             Assert.Equal("http://127.0.0.1/sites/search", Manager.GetFolderWebPageUrl(root));
         }
 
+        /// <summary>Outlook closes and starts again: the engine's next start has the site the last one added, at its address.</summary>
+        [Fact]
+        public void TheEngineKeepsItsAccountsFromOneStartToTheNext()
+        {
+            int site = AddSite("http://127.0.0.1/sites/kept").getId();
+
+            Manager.Shutdown();
+            Assert.True(Wait(Manager.Login()));
+
+            Assert.Equal(site, Wait(Manager.LoadAccountMap())["http://127.0.0.1/sites/kept"].getId());
+        }
+
         [Fact]
         public void WhileSyncIsOnAnAddedAccountIsSyncedStartThenComplete()
         {
