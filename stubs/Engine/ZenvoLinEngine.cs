@@ -2,12 +2,15 @@
 // 012_ZenvoLin/src/Generated/ZenvoLinPINVOKE.g.cs calls ZenvoLinEngine.Call for every entry point).
 // The real engine is a native program that syncs accounts with content servers; it can't be had here.
 // This stand-in keeps its state in memory (app settings, providers, accounts with their remote items,
-// item streams) and answers the entry points that the client jobs reach from that state. Replies go
-// to the registered observers (SWIG directors) on engine threads, as the engine sends them. Before
-// each reply goes out, the state is written to the engine's SQLite database data.db in the
-// application's document folder, in the tables and columns the product reads there.
+// item streams) and answers the entry points that the client jobs reach from that state. What it
+// tells (notifications and challenges) goes to the registered observers (SWIG directors) on the
+// engine's own thread, after the call that asked for it has returned, one thing after another in the
+// order the engine told them. Before each goes out, the state is written to the engine's SQLite
+// database data.db in the application's document folder, in the tables and columns the product
+// reads there.
 // Any other entry point throws NotImplementedException naming it.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Diagnostics;
@@ -49,7 +52,7 @@ namespace ZenvoLin
             public int LastId;
             public bool Syncing;
             public Native Hermes = new Native(), AccountManager = new Native(), StreamManager = new Native(), Consultant = new Native(), SyncManager = new Native(), QueryManager = new Native();
-            public Native AppSettings = new Native { ["getAppUserSettings"] = new Native() };
+            public Native AppSettings = new Native { ["getAppUserSettings"] = Note("getName", "Application user settings", "fields", new List<object> { Field("Transform Configuration", "Bool", true) }) };
             public List<object> Providers = new List<object>();
             public List<Native> Accounts = new List<Native>(), Streams = new List<Native>(), Conflicts = new List<Native>();
             public Dictionary<int, Native> Items = new Dictionary<int, Native>();
@@ -91,8 +94,8 @@ namespace ZenvoLin
         }
 
         /// <summary>
-        /// Sends a notification to every observer registered for kind, on an engine thread, by
-        /// calling the director delegate bound to the observer's override of handler.
+        /// Tells every observer registered for kind: the director delegate bound to the observer's override of handler
+        /// is called on the engine's thread (Tell).
         /// </summary>
         private static void Notify(string kind, string handler, Native notification)
         {
@@ -100,19 +103,76 @@ namespace ZenvoLin
             List<Director> observers;
             lock (Gate)
                 observers = Engine.Observers.TryGetValue(kind, out var l) ? l.ToList() : new List<Director>();
-            foreach (var observer in observers)
-                Post(observer, handler, notification);
+            Tell(observers, handler, notification);
         }
 
-        private static void Post(Director observer, string handler, Native notification)
+        // The engine's thread. What the engine tells goes out one thing after another, in the order it was told; what a
+        // call tells goes out once the call has returned. An observer that keeps a notification longer than Patience
+        // waits for someone else (the user, or what the engine tells next): the engine goes on on a new thread, and the
+        // waiting one ends once its observer returns.
+        private const int Patience = 2000;
+        private static readonly BlockingCollection<Action> s_told = new BlockingCollection<Action>();
+        private static readonly bool EngineThreadStarted = StartEngineThread();
+        [ThreadStatic] private static int t_calls;
+        [ThreadStatic] private static List<Action> t_held;
+
+        private static bool StartEngineThread()
         {
-            var d = observer.Delegates.OfType<Delegate>().FirstOrDefault(x => x.Method.Name == "SwigDirectorMethod" + handler);
-            if (d == null) return;
             new Thread(() =>
             {
-                try { d.DynamicInvoke(Ptr(notification)); }
-                catch (Exception e) { Trace.TraceError("observer {0} failed: {1}", handler, e.InnerException ?? e); }
-            }) { IsBackground = true }.Start();
+                Teller teller = null;
+                foreach (var tell in s_told.GetConsumingEnumerable())
+                    if (!(teller = teller ?? new Teller()).Tell(tell))
+                        teller = null;
+            }) { IsBackground = true, Name = "ZenvoLin engine" }.Start();
+            return true;
+        }
+
+        /// <summary>A thread of the engine that tells the observers one thing at a time.</summary>
+        private class Teller
+        {
+            private readonly BlockingCollection<Action> m_next = new BlockingCollection<Action>();
+            private readonly SemaphoreSlim m_told = new SemaphoreSlim(0);
+
+            public Teller()
+            {
+                new Thread(() =>
+                {
+                    foreach (var tell in m_next.GetConsumingEnumerable())
+                    {
+                        tell();
+                        m_told.Release();
+                    }
+                }) { IsBackground = true, Name = "ZenvoLin engine" }.Start();
+            }
+
+            /// <summary>Tells on this thread; false when the observers keep it past Patience (the thread then ends after it).</summary>
+            public bool Tell(Action tell)
+            {
+                m_next.Add(tell);
+                if (m_told.Wait(Patience))
+                    return true;
+                m_next.CompleteAdding();
+                return false;
+            }
+        }
+
+        /// <summary>Queues a notification for the observers on the engine's thread; during a call, until the call returns.</summary>
+        private static void Tell(List<Director> observers, string handler, Native notification)
+        {
+            Action tell = () =>
+            {
+                foreach (var observer in observers)
+                {
+                    var d = observer.Delegates.OfType<Delegate>().FirstOrDefault(x => x.Method.Name == "SwigDirectorMethod" + handler);
+                    try { d?.DynamicInvoke(Ptr(notification)); }
+                    catch (Exception e) { Trace.TraceError("observer {0} failed: {1}", handler, e.InnerException ?? e); }
+                }
+            };
+            if (t_calls > 0)
+                (t_held ?? (t_held = new List<Action>())).Add(tell);
+            else
+                s_told.Add(tell);
         }
 
         private static Native Operation()
@@ -165,7 +225,7 @@ namespace ZenvoLin
         {
             Native item;
             lock (Gate) item = Engine.Items[itemId];
-            Notify("Item", "handleAddNotification", Note("getItem", item["parent"], "getStream", ((Native)item["getAccount"])["getDefaultItemStream"],
+            Notify("Item", "handleAddNotification", Note("getItem", Parent(item), "getStream", ((Native)item["getAccount"])["getDefaultItemStream"],
                 "getAddedChildItems", new List<object> { item }, "getTempIds", new List<object>()));
         }
 
@@ -243,9 +303,7 @@ namespace ZenvoLin
                     item["contentType"] = Note("getName", contentType, "fields", new List<object>());
                     ((List<string>)item["behaviors"]).Add("HaveMetaData");
                 }
-                var field = Note("kind", "String", "getDisplayName", name, "getValue", value);
-                field["getRWField"] = field;
-                ((List<object>)((Native)item["contentType"])["fields"]).Add(field);
+                ((List<object>)((Native)item["contentType"])["fields"]).Add(Field(name, "String", value));
             }
         }
 
@@ -261,18 +319,47 @@ namespace ZenvoLin
             return Note("getYear", d.Year, "getMonth", d.Month, "getDay", d.Day, "getHour", d.Hour, "getMinute", d.Minute, "getSecond", d.Second);
         }
 
-        /// <summary>A settings field of an account: its writable form is the field itself.</summary>
+        /// <summary>A field of settings or metadata: its writable form is the field itself, with the constraints of its kind.</summary>
         private static Native Field(string name, string kind, object value)
         {
             var field = Note("getDisplayName", name, "kind", kind, "getValue", value);
             field["getRWField"] = field;
+            field["getConstraints"] = Constraints(field);
             return field;
+        }
+
+        /// <summary>
+        /// A field's constraints as its kind has them: whether a value is required (an address is: an account is found
+        /// at it), the bounds and step of a whole number (any count from 0), a date's range (none) and whether it is a
+        /// date alone.
+        /// </summary>
+        private static Native Constraints(Native field)
+        {
+            var constraints = Note("isRequired", IsAddress(field));
+            if ((string)field["kind"] == "Int")
+            {
+                constraints["getMinValue"] = 0;
+                constraints["getMaxValue"] = int.MaxValue;
+                constraints["getIncrement"] = 1u;
+            }
+            if ((string)field["kind"] == "DateTime")
+            {
+                constraints["getMinDate"] = constraints["getMaxDate"] = null;
+                constraints["getIsDateOnly"] = false;
+            }
+            return constraints;
+        }
+
+        /// <summary>An address among settings: a string field named "... URL".</summary>
+        private static bool IsAddress(Native field)
+        {
+            return (string)field["kind"] == "String" && ((string)field["getDisplayName"]).EndsWith("URL", StringComparison.OrdinalIgnoreCase);
         }
 
         private static Native NewStream(string name, Native account)
         {
             return Note("getId", Engine.NextId(), "getDisplayName", name, "account", account, "isDefaultStream", account != null,
-                "behaviors", new List<string> { "CanAddLocationsTo", "CanRemoveLocationsFrom" }, "locations", new List<Native>());
+                "behaviors", new List<string> { "CanAddLocationsTo", "CanRemoveLocationsFrom", "HaveStrongShare" }, "locations", new List<Native>());
         }
 
         private static IEnumerable<object> Elements(object listOrOne)
@@ -316,9 +403,10 @@ namespace ZenvoLin
 
         /// <summary>
         /// Gives a remote folder a predefined view of its children (its first view is its
-        /// default), as the server holds the folder's views; the next views get of it returns it.
+        /// default) showing these columns, as the server holds the folder's views; the next views
+        /// get of it returns it.
         /// </summary>
-        internal static int AddRemoteView(int itemId, string name)
+        internal static int AddRemoteView(int itemId, string name, params string[] columns)
         {
             lock (Gate)
             {
@@ -329,10 +417,61 @@ namespace ZenvoLin
                     ((List<string>)item["behaviors"]).Add("HavePredefinedViews");
                 }
                 var view = Note("getId", Engine.NextId(), "getName", name, "getQuery", Note("getSort", null, "getFilter", null),
-                    "getProperties", new List<object>(), "getIsFlat", false);
+                    "getProperties", columns.Select(c => (object)Note("getDisplayName", c)).ToList(), "getIsFlat", false);
                 ((List<object>)item["views"]).Add(view);
                 return (int)view["getId"];
             }
+        }
+
+        /// <summary>
+        /// An item's fields as a view shows them: its name, its creation and last change (date and user), a document's
+        /// file size and the fields of its metadata.
+        /// </summary>
+        private static List<Native> ItemFields(Native item)
+        {
+            Func<string, string, object, Native> field = (name, kind, value) =>
+                Note("getDisplayName", name, "kind", kind, "getValue", value, "getDisplayValue", value is Native d ? new DateTime((int)d["getYear"], (int)d["getMonth"], (int)d["getDay"],
+                    (int)d["getHour"], (int)d["getMinute"], (int)d["getSecond"]).ToString("yyyy-MM-ddTHH:mm:ssZ") : value?.ToString(), "getRWField", null);
+            var fields = new List<Native> { field("Name", "String", item["getDisplayName"]) };
+            foreach (var change in new[] { new[] { "Created", "getCreationDate", "getCreatedByUser" }, new[] { "Modified", "getLastModificationDate", "getLastModifiedByUser" } })
+            {
+                if (item.TryGetValue(change[1], out var date))
+                    fields.Add(field(change[0], "DateTime", date));
+                if (item.TryGetValue(change[2], out var user))
+                    fields.Add(field(change[0] + " By", "String", ((Native)user)["getDisplayName"]));
+            }
+            if (item.TryGetValue("getFileSize", out var size))
+                fields.Add(field("File Size", "Int", size));
+            if (item.TryGetValue("contentType", out var type))
+                fields.AddRange(((List<object>)((Native)type)["fields"]).Cast<Native>().Select(f => field((string)f["getDisplayName"], (string)f["kind"], f["getValue"])));
+            return fields;
+        }
+
+        /// <summary>The folder an item is in: a top-level item's is its account's site (none for the site itself).</summary>
+        private static Native Parent(Native item)
+        {
+            var root = (Native)((Native)item["getAccount"])["root"];
+            return item == root ? null : item["parent"] as Native ?? root;
+        }
+
+        /// <summary>Takes an item off its server (out of its folder) and tells the item observers it is gone.</summary>
+        private static void Removed(Native item)
+        {
+            lock (Gate)
+            {
+                ((List<object>)(item["parent"] as Native ?? (Native)item["getAccount"])["children"]).Remove(item);
+                Engine.Items.Remove((int)item["getId"]);
+            }
+            Notify("Item", "handleRemoveNotification", Note("getItem", Parent(item), "getStream", ((Native)item["getAccount"])["getDefaultItemStream"],
+                "getRemovedChildIds", new List<object> { item["getId"] }));
+        }
+
+        /// <summary>Adds locations to a stream and tells the item stream observers which, in which stream.</summary>
+        private static Native AddLocations(Native stream, List<Native> locations)
+        {
+            lock (Gate) ((List<Native>)stream["locations"]).AddRange(locations);
+            Notify("ItemStream", "handleLocationsAddedNotification", Note("getStream", stream, "getAddedLocations", locations.Cast<object>().ToList()));
+            return Operation();
         }
 
         /// <summary>A folder's children in the order a query's sort asks (by display name), else as the server holds them.</summary>
@@ -386,6 +525,7 @@ namespace ZenvoLin
             {
                 lock (Gate)
                 {
+                    account["getDisplayName"] = AccountName(account);
                     var root = NewRoot(account, Engine.NextId());
                     root["getLocation"] = Note("getId", Engine.NextId(), "getItem", root);
                     Engine.Accounts.Add(account);
@@ -407,8 +547,24 @@ namespace ZenvoLin
         private static Native NewAccount(int id, Native provider, List<object> fields)
         {
             var name = (string)provider["getDisplayName"];
-            return Note("getId", id, "getDisplayName", name, "getProvider", provider, "children", new List<object>(), "getSyncInterval", 900,
+            var account = Note("getId", id, "getProvider", provider, "children", new List<object>(), "getSyncInterval", 900,
                 "settings", Note("getName", name, "fields", fields), "signedIn", false, "cookies", new List<object>(), "headers", new List<object>());
+            account["getDisplayName"] = AccountName(account);
+            return account;
+        }
+
+        /// <summary>The content server's and the administrator site's providers.</summary>
+        private static readonly string[] ServerProviders = { "Galsarel Content Server", "SharePointAdministrator" };
+
+        /// <summary>
+        /// The name the engine gives an account, from its provider's kind and its site: the content server's account is
+        /// "Engage Server", an account with a site is named after the site's address, any other after its provider.
+        /// </summary>
+        private static string AccountName(Native account)
+        {
+            var provider = (string)((Native)account["getProvider"])["getDisplayName"];
+            var address = Address(account);
+            return ServerProviders.Contains(provider) ? "Engage Server" : address != "" ? address : provider;
         }
 
         /// <summary>The account's root item (its site, at its address), whose children are the account's top-level items.</summary>
@@ -496,9 +652,7 @@ namespace ZenvoLin
         /// <summary>The address of an account's site: the value of its settings' URL field ("" for none).</summary>
         private static string Address(Native account)
         {
-            return ((List<object>)((Native)account["settings"])["fields"]).Cast<Native>()
-                .Where(f => (string)f["kind"] == "String" && ((string)f["getDisplayName"]).EndsWith("URL", StringComparison.OrdinalIgnoreCase))
-                .Select(f => f["getValue"] as string).FirstOrDefault() ?? "";
+            return ((List<object>)((Native)account["settings"])["fields"]).Cast<Native>().Where(IsAddress).Select(f => f["getValue"] as string).FirstOrDefault() ?? "";
         }
 
         /// <summary>The account's root item (its site) is found at the address its settings give.</summary>
@@ -555,7 +709,7 @@ namespace ZenvoLin
                 "getHints", new List<object> { Note("webResultHint", WebResult(address, 200), "isLeadToEndState", true) });
             var types = new List<object> { AuthType("Web Authentication", web) };
             var provider = (string)((Native)account["getProvider"])["getDisplayName"];
-            if (provider == "Galsarel Content Server" || provider == "SharePointAdministrator")
+            if (ServerProviders.Contains(provider))
                 types.Insert(0, AuthType("Web Authentication Settings", Field("Username or Email", "String", "")));
             var challenge = Note("getAccount", account, "getAuthContentTypes", types, "getAuthContentType", null);
             challenge["resolve"] = (Action)(() => SignIn(account, (Native)challenge["getAuthContentType"]));
@@ -602,51 +756,32 @@ namespace ZenvoLin
         }
 
         /// <summary>
-        /// Sends notifications to the observers of kind in the given order, on one engine thread: pairs of a handler
-        /// and its notification.
+        /// Syncs the accounts, one after another: each one's sync start, then its sync complete (under the given operation,
+        /// else one of its own). An account that is not signed in is first challenged to sign in, as before its items are read.
         /// </summary>
-        private static void Sequence(string kind, List<KeyValuePair<string, Native>> notifications)
-        {
-            if (notifications.Count == 0) return;
-            Save();
-            List<Director> observers;
-            lock (Gate)
-                observers = Engine.Observers.TryGetValue(kind, out var l) ? l.ToList() : new List<Director>();
-            new Thread(() =>
-            {
-                foreach (var notification in notifications)
-                    foreach (var observer in observers)
-                    {
-                        var d = observer.Delegates.OfType<Delegate>().FirstOrDefault(x => x.Method.Name == "SwigDirectorMethod" + notification.Key);
-                        try { d?.DynamicInvoke(Ptr(notification.Value)); }
-                        catch (Exception e) { Trace.TraceError("observer {0} failed: {1}", notification.Key, e.InnerException ?? e); }
-                    }
-            }) { IsBackground = true }.Start();
-        }
-
-        /// <summary>Syncs the accounts, one after another: each one's sync start, then its sync complete (under the given operation, else one of its own).</summary>
         private static void Sync(List<Native> accounts, Native operation = null)
         {
-            var notifications = new List<KeyValuePair<string, Native>>();
-            lock (Gate)
-                foreach (var account in accounts)
+            foreach (var account in accounts)
+            {
+                Native op;
+                lock (Gate)
                 {
                     Engine.Synced.Add(account);
-                    var op = operation ?? Operation();
-                    notifications.Add(new KeyValuePair<string, Native>("handleSyncAccountStartNotification", Note("getAccount", account, "getOperation", op)));
-                    notifications.Add(new KeyValuePair<string, Native>("handleSyncAccountCompleteNotification", Note("getAccount", account, "getOperation", op)));
+                    op = operation ?? Operation();
                 }
-            Sequence("Sync", notifications);
+                WhenSignedIn(account, () =>
+                {
+                    Notify("Sync", "handleSyncAccountStartNotification", Note("getAccount", account, "getOperation", op));
+                    Notify("Sync", "handleSyncAccountCompleteNotification", Note("getAccount", account, "getOperation", op));
+                });
+            }
         }
 
-        /// <summary>Given the application's user settings, the engine transforms its configuration and tells the configuration observers.</summary>
+        /// <summary>The engine transforms its configuration and tells the configuration observers.</summary>
         private static void Transform()
         {
-            Sequence("HermesConfig", new List<KeyValuePair<string, Native>>
-            {
-                new KeyValuePair<string, Native>("handleHermesTransformStartNotification", Note()),
-                new KeyValuePair<string, Native>("handleHermesTransformCompleteNotification", Note()),
-            });
+            Notify("HermesConfig", "handleHermesTransformStartNotification", Note());
+            Notify("HermesConfig", "handleHermesTransformCompleteNotification", Note());
         }
 
         /// <summary>
@@ -838,17 +973,24 @@ namespace ZenvoLin
                 var challenge = Note("getContentType", settings,
                     "resolve", (Action)(() => { Load(); Notify("App", "handleInitializationCompleteNotification", Note("getAppSettings", settings)); }),
                     "cancel", (Action)(() => Notify("App", "handleInitializationFailedNotification", Note())));
-                Post(observer, "handleSettingsChallenge", Note("getChallenge", challenge, "getDescription", "Application settings"));
+                Tell(new List<Director> { observer }, "handleSettingsChallenge", Note("getChallenge", challenge, "getDescription", "Application settings"));
                 return null;
             },
-            // The engine asks the application for its user settings; their resolution is its settings notification.
+            // The engine asks the application for its user settings; their resolution is its settings notification, and
+            // the configuration transform when they ask for it.
             ["IHermes_setAppUserSettings"] = a =>
             {
-                var challenge = Note("getContentType", Engine.AppSettings["getAppUserSettings"],
-                    "resolve", (Action)(() => Notify("App", "handleSettingsNotification", Note())),
+                var settings = (Native)Engine.AppSettings["getAppUserSettings"];
+                var challenge = Note("getContentType", settings,
+                    "resolve", (Action)(() =>
+                    {
+                        Notify("App", "handleSettingsNotification", Note());
+                        bool transform;
+                        lock (Gate) transform = ((List<object>)settings["fields"]).Cast<Native>().Any(f => (string)f["getDisplayName"] == "Transform Configuration" && (bool)f["getValue"]);
+                        if (transform) Transform();
+                    }),
                     "cancel", (Action)(() => Notify("App", "handleSettingsErrorNotification", Note())));
                 Notify("App", "handleUserSettingsChallenge", Note("getChallenge", challenge, "getDescription", "Application user settings"));
-                Transform();
                 return null;
             },
             // The given proxy configuration, asked once per host; the stand-in makes no web requests, so it never asks.
@@ -943,7 +1085,7 @@ namespace ZenvoLin
                 WhenSignedIn(account, () =>
                 {
                     lock (Gate)
-                        Notify("Item", "handleGetItemsNotification", Note("getStream", stream, "getItems", account == null ? new List<object>() : ((List<object>)account["children"]).ToList()));
+                        Notify("Item", "handleGetItemsNotification", Note("getStream", stream, "getItems", account == null ? new List<object>() : new List<object> { account["root"] }));
                 });
                 return null;
             },
@@ -955,11 +1097,7 @@ namespace ZenvoLin
                 return Operation();
             },
             ["ICanAddLocationsTo_canAdd"] = a => Note("location", Obj(a[1])),
-            ["ICanAddTo_ILocation_add"] = a =>
-            {
-                var stream = (Native)Obj(a[0]);
-                return Add(a, "ItemStream", "getAddedLocations", (List<Native>)stream["locations"], op => (Native)op["location"], "handleLocationsAddedNotification");
-            },
+            ["ICanAddTo_ILocation_add"] = a => AddLocations((Native)Obj(a[0]), Elements(Obj(a[1])).Select(op => (Native)((Native)op)["location"]).ToList()),
             ["ICanRemoveFrom_ILocation_canRemove"] = a => Note("id", ((Native)Obj(a[1]))["getId"]),
             ["ICanRemoveFrom_ILocation_remove"] = a => Remove(a, "ItemStream", "getRemovedLocationIds", (List<Native>)((Native)Obj(a[0]))["locations"],
                 id => Note("getLocationIds", new List<object> { id }), "handleLocationsRemovedNotification", "handleLocationRemoveErrorNotification"),
@@ -978,7 +1116,13 @@ namespace ZenvoLin
             },
             ["ISyncNamingConflict_renameOriginalItem"] = Resolution("getOriginalItem"),
             ["ISyncNamingConflict_renameConflictingItem"] = Resolution("getConflictingItem"),
-            ["ISyncNamingConflict_overwriteOriginalItem"] = Resolution("getOriginalItem"),
+            // Overwriting replaces the original: it goes, the conflicting item keeps the name.
+            ["ISyncNamingConflict_overwriteOriginalItem"] = a =>
+            {
+                var conflict = (Native)Obj(a[0]);
+                lock (Gate) conflict["resolution"] = (Action)(() => Removed((Native)conflict["getOriginalItem"]));
+                return null;
+            },
             ["ISyncConflict_isValidResolution"] = a =>
             {
                 var chosen = ((Native)Obj(a[0]))["resolution"] != null;
@@ -1033,6 +1177,58 @@ namespace ZenvoLin
                 return op;
             },
             ["ICanRemoveFrom_ILocation_canRemove__SWIG_1"] = a => Note("id", a[1]),
+
+            // An item's parent, the fields a view shows of an item, items by their address, stream locations added by the
+            // stream manager (an account's default stream is the base of its paths).
+            ["IItemStream_getParentItem"] = a =>
+            {
+                var stream = Obj(a[0]);
+                var item = (Native)Obj(a[1]);
+                WhenSignedIn((Native)item["getAccount"], () => Notify("Item", "handleGetParentNotification", Note("getStream", stream, "getItem", item, "getParentItem", Parent(item))));
+                return null;
+            },
+            ["IView_visitItemFields"] = a =>
+            {
+                var item = (Native)Obj(a[2]);
+                List<Native> shown;
+                lock (Gate)
+                {
+                    var fields = ItemFields(item);
+                    shown = ((List<object>)((Native)Obj(a[0]))["getProperties"]).SelectMany(p => fields.Where(f => (string)f["getDisplayName"] == (string)((Native)p)["getDisplayName"])).ToList();
+                }
+                foreach (var field in shown)
+                    Visit((Director)Obj(a[1]), "visit" + field["kind"] + "Field", field);
+                return null;
+            },
+            ["IAccount_supportsCanGetItemFromString"] = a => Supports(Obj(a[0])),
+            ["ICanGetItemFromString_getItemFromString"] = a =>
+            {
+                var account = (Native)Obj(a[0]);
+                var url = Uri.UnescapeDataString(((string)Obj(a[1])).TrimEnd('/'));
+                WhenSignedIn(account, () =>
+                {
+                    Native item;
+                    lock (Gate)
+                        item = Engine.Items.Values.FirstOrDefault(i => i.TryGetValue("getAccount", out var owner) && owner == account && i.TryGetValue("getCurrentShareableUri", out var link)
+                            && string.Equals(Uri.UnescapeDataString(((((Native)link)["getUrl"] as string) ?? "").TrimEnd('/')), url, StringComparison.OrdinalIgnoreCase));
+                    if (item != null)
+                        Notify("Item", "handleGetItemFromStringNotification", Note("getStream", account["getDefaultItemStream"], "getItem", item));
+                    else
+                        Notify("Item", "handleGetItemFromStringErrorNotification", Note("getStream", account["getDefaultItemStream"], "getItem", account["root"], "getErrorMessage", "There is no item at " + url));
+                });
+                return null;
+            },
+            ["IStreamManager_supportsCanAddLocationsTo"] = a => Supports(Engine.StreamManager),
+            ["IStreamManager_supportsCanRemoveLocationsFrom"] = a => Supports(Engine.StreamManager),
+            ["ICanAddLocationsTo_addLocation"] = a => { lock (Gate) return Note("stream", Obj(a[1]), "location", ((Native)Obj(a[2]))["getLocation"]); },
+            ["ICanAddLocationsTo_supportsHasPath"] = a => Supports(Obj(a[0])),
+            ["IHasPath_isBase"] = a => { lock (Gate) return ((Native)Obj(a[1]))["isDefaultStream"]; },
+            ["ICanAddLocationsTo_add"] = a =>
+            {
+                var op = (Native)Obj(a[1]);
+                AddLocations((Native)op["stream"], new List<Native> { (Native)op["location"] });
+                return null;
+            },
 
             // Accounts: sign-in, web identity, removal, account and item syncs, opening documents (helpers above).
             ["IAccount_isAuthenticated"] = a => SignedIn((Native)Obj(a[0])),
@@ -1096,7 +1292,27 @@ namespace ZenvoLin
             return setter.StartsWith("setIs") ? "is" + setter.Substring(5) : "get" + setter.Substring(3);
         }
 
+        /// <summary>Answers an entry point; what the answer tells goes out once it has returned.</summary>
         internal static object Call(string name, Type returnType, object[] args)
+        {
+            t_calls++;
+            try
+            {
+                return Answer(name, returnType, args);
+            }
+            finally
+            {
+                if (--t_calls == 0 && t_held != null)
+                {
+                    var held = t_held;
+                    t_held = null;
+                    foreach (var tell in held)
+                        s_told.Add(tell);
+                }
+            }
+        }
+
+        private static object Answer(string name, Type returnType, object[] args)
         {
             var entry = Regex.Replace(name, @"__SWIG_\d+$", "");
             object r;
@@ -1187,12 +1403,7 @@ namespace ZenvoLin
             ["IItemNamingConflictChallenge_overwriteOriginalItem"] = a =>
             {
                 var challenge = (Native)Obj(a[0]);
-                var original = (Native)challenge["getOriginalItem"];
-                lock (Gate) challenge["resolution"] = (Action)(() =>
-                {
-                    ((List<object>)((Native)original["parent"] ?? (Native)original["getAccount"])["children"]).Remove(original);
-                    Engine.Items.Remove((int)original["getId"]);
-                });
+                lock (Gate) challenge["resolution"] = (Action)(() => Removed((Native)challenge["getOriginalItem"]));
                 return null;
             },
             ["IBehaviorConsultant_supportsCanAddItemsTo"] = a =>

@@ -11,6 +11,7 @@ using Galsarel.General;
 using Galsarel.General.Configuration;
 using Galsarel.General.Content.Attributes;
 using Galsarel.General.Interfaces;
+using Galsarel.General.Interfaces.Enums;
 using Galsarel.Hermes;
 using Galsarel.Hermes.Content;
 using Galsarel.Hermes.Implementation;
@@ -166,30 +167,32 @@ namespace AddIn.Tests
                 typeof(XmlSiteConfig).Assembly.GetType("Galsarel.AddIn.Configuration.SiteExport").GetMethod("ExportSites").Invoke(null, new object[] { path });
 
                 var written = XmlSiteConfig.Read(path).Sites.Single();
-                Assert.Equal(("SharePoint", "http://127.0.0.1/sites/team"), (written.Title, written.Url));
+                Assert.Equal(("http://127.0.0.1/sites/team", "http://127.0.0.1/sites/team"), (written.Title, written.Url));
             }
         }
 
         /// <summary>
         /// At the start the engine's accounts are got: the add-in asks each whether it is signed in and for its web
-        /// identity, then for its top-level items, which become folders of the content tree under Accounts.
+        /// identity, then for its top-level items: its site, which becomes a root of the content tree under Accounts,
+        /// named after the account, that takes no uploads: a location the search offers.
         /// </summary>
         [Fact]
-        public void AnAccountsTopLevelItemsReachTheContentTree()
+        public void AnAccountsSiteReachesTheContentTreeAsARoot()
         {
             using (new AddInFolder())
             using (var work = new EngineWork())
             {
                 var dropbox = HermesManager.Instance.Hermes.getServiceProviders().First(p => p.getDisplayName().std_str() == "Dropbox");
                 var account = EngineWork.NextAccount(() => HermesManager.Instance.Hermes.addAccount(dropbox));
-                int docs = ZenvoLinEngine.AddRemoteItem(account.getId(), 0, "Docs", true, 0, DateTime.Now, DateTime.Now, "Ann", "Ann", "http://127.0.0.1/docs");
+                int site = HermesManager.Instance.GetRootItemForAccount(account).getId();
                 work.Connect();
 
                 SyncEngineManager.Instance.GetAccounts();
 
-                Assert.True(SpinWait.SpinUntil(() => ContentManager.Instance.Contains(docs), 10000), "the folder did not reach the content tree");
-                Assert.Equal("Docs", ContentManager.Instance[docs].Name);
-                Assert.Equal(ContentManager.Instance[-100].ID, ContentManager.Instance[docs].ParentID);
+                Assert.True(SpinWait.SpinUntil(() => ContentManager.Instance.Contains(site), 10000), "the site did not reach the content tree");
+                var root = ContentManager.Instance[site];
+                Assert.Equal(("Dropbox", ContentManager.Instance[-100].ID, true), (root.Name, root.ParentID, root.IsRoot));
+                Assert.False(((SyncEngineItem)root[StorageTypes.SyncEngine]).EverCanUploadTo);
             }
         }
 

@@ -136,14 +136,22 @@ namespace Engage.Tests
             return added.Result.AddedAccounts.Single();
         }
 
-        /// <summary>Top-level remote items of a new account, by name (names ending in "/" are folders).</summary>
+        /// <summary>The site of an account: the top level of its stream.</summary>
+        private IItem Site(IAccount account)
+        {
+            var site = account.getDefaultItemStream().getTopLevelItems(m_items);
+            Assert.True(site.Wait(10000));
+            return site.Result.Single();
+        }
+
+        /// <summary>Remote items at the top of a new account's site, by name (names ending in "/" are folders).</summary>
         private Dictionary<string, IItem> AddItems(params string[] names)
         {
             var account = AddAccount();
             var day = new DateTime(2021, 5, 1);
             foreach (var name in names)
                 ZenvoLinEngine.AddRemoteItem(account.getId(), 0, name.TrimEnd('/'), name.EndsWith("/"), 10, day, day.AddDays(Array.IndexOf(names, name)), "Ann", "Bob", "https://server.test/" + name);
-            var items = account.getDefaultItemStream().getTopLevelItems(m_items);
+            var items = account.getDefaultItemStream().getChildren(Site(account), BehaviorConsultant, m_items);
             Assert.True(items.Wait(10000));
             return items.Result.ToDictionary(i => i.getDisplayName().std_str());
         }
@@ -191,7 +199,7 @@ namespace Engage.Tests
             Until(() => !settings.HasNoAccounts);
             settings.SelectedViewModel = settings.AccountListViewModel.Accounts.Single();
             settings.ActionCommand.Execute("ShowSiteInfo");
-            Assert.Equal(("Galsarel Content Server", "15", "https://server.test/"), (m_siteInfo.AccountName, m_siteInfo.SyncInterval, m_siteInfo.AccountUrl));
+            Assert.Equal(("Engage Server", "15", "https://server.test/"), (m_siteInfo.AccountName, m_siteInfo.SyncInterval, m_siteInfo.AccountUrl));
             m_siteInfo.RemoveAccountCommand.Execute(null);
             Until(() => settings.HasNoAccounts);
         }
@@ -310,10 +318,11 @@ namespace Engage.Tests
         }
 
         [Fact]
-        public void StreamOfTheTopLevelFilters()
+        public void StreamOfASiteFilters()
         {
             var items = AddItems("Docs/", "Report.txt", "notes.txt");
-            var stream = new StreamViewModel(this, items["Docs"].getAccount().getDefaultItemStream(), null, this, true);
+            var account = items["Docs"].getAccount();
+            var stream = new StreamViewModel(this, account.getDefaultItemStream(), Site(account), this);
             stream.ActionCommand.Execute("Attach");
             Until(() => stream.Items.Count == 3);
             stream.Filter = "REP";

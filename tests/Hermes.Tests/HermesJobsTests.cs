@@ -135,9 +135,11 @@ namespace Hermes.Tests
             var docs = ZenvoLinEngine.AddRemoteItem(account.getId(), 0, "Docs", true, 0, DateTime.Now, DateTime.Now, "a", "a", "http://127.0.0.1/docs");
             ZenvoLinEngine.AddRemoteItem(account.getId(), docs, "a.txt", false, 3, DateTime.Now, DateTime.Now, "a", "a", "http://127.0.0.1/docs/a.txt");
 
-            var top = Next<IItemsGetItemsNotification>(h => Manager.ItemsObserver.GetItemsNotification += h, e => e.getItems().Any(i => i.getId() == docs));
+            // The top level is the account's site, the folder is in it.
+            var top = Next<IItemsGetItemsNotification>(h => Manager.ItemsObserver.GetItemsNotification += h, e => e.getStream().getId() == account.getDefaultItemStream().getId());
             account.getDefaultItemStream().getTopLevelItems();
-            var folder = Wait(top).getItems().Single(i => i.getId() == docs);
+            Assert.Equal(Manager.GetRootItemForAccount(account).getId(), Wait(top).getItems().Single().getId());
+            var folder = Manager.LoadItemById(docs);
 
             // The children come by page, with the operation the read put on the current get list.
             var children = Next<IItemsGetChildrenByPageNotification>(h => Manager.ItemsObserver.GetChildrenByPageNotification += h,
@@ -234,24 +236,31 @@ namespace Hermes.Tests
             Assert.Equal(site, Wait(Manager.LoadAccountMap())["http://127.0.0.1/sites/kept"].getId());
         }
 
+        /// <summary>
+        /// The engine tells one thing after another, on its thread: while it syncs, each added account is told added
+        /// before its sync starts, and its sync completes after.
+        /// </summary>
         [Fact]
-        public void WhileSyncIsOnAnAddedAccountIsSyncedStartThenComplete()
+        public void WhileSyncIsOnAnAddedAccountIsToldAddedThenSyncedStartThenComplete()
         {
-            var order = new List<string>();
-            Manager.SyncObserver.SyncAccountStartNotification += (s, e) => { lock (order) order.Add("start " + e.getAccount().getId()); };
-            Manager.SyncObserver.SyncAccountCompleteNotification += (s, e) => { lock (order) order.Add("complete " + e.getAccount().getId()); };
+            var told = new List<string>();
+            Manager.AccountObserver.AddNotification += (s, e) => { lock (told) told.AddRange(e.getAccounts().Select(a => "added " + a.getId())); };
+            Manager.SyncObserver.SyncAccountStartNotification += (s, e) => { lock (told) told.Add("start " + e.getAccount().getId()); };
+            Manager.SyncObserver.SyncAccountCompleteNotification += (s, e) => { lock (told) told.Add("complete " + e.getAccount().getId()); };
+            Func<IAccount, List<string>> toldOf = a => { lock (told) return told.Where(t => t.Split(' ')[1] == a.getId().ToString()).Select(t => t.Split(' ')[0]).ToList(); };
             Manager.SyncManager.EnableOfflineSynchronizations();
+            List<IAccount> accounts;
             try
             {
-                var account = AddSite("http://127.0.0.1/sites/synced");
-                Assert.True(SpinWait.SpinUntil(() => { lock (order) return order.Contains("complete " + account.getId()); }, 10000));
-                lock (order)
-                    Assert.Equal(new[] { "start " + account.getId(), "complete " + account.getId() }, order.Where(o => o.EndsWith(" " + account.getId())));
+                accounts = Enumerable.Range(0, 10).Select(i => AddAccount("Dropbox")).ToList();
+                Assert.True(SpinWait.SpinUntil(() => accounts.All(a => toldOf(a).Contains("complete")), 10000));
             }
             finally
             {
                 Manager.SyncManager.DisableAllSynchronizations();
             }
+            foreach (var account in accounts)
+                Assert.Equal(new[] { "added", "start", "complete" }, toldOf(account));
         }
 
         [Fact]

@@ -30,7 +30,8 @@ namespace Outlook.Tests
 {
     /// <summary>
     /// Outlook with the product's data file attached, the engine signed in and the add-in's engine
-    /// handlers connected, as the add-in's start leaves them.
+    /// handlers connected, as the add-in's start leaves them; the explorer's window is the sign-in's
+    /// owner, and the user answers each site's sign-in with the web sign-in.
     /// </summary>
     public class SyncedFolderFixture : IDisposable
     {
@@ -45,6 +46,13 @@ namespace Outlook.Tests
             PSTManager.Instance.Initialize(Application.Session, Path.Combine(AppSettings.WorkingFolder, "Galsarel.pst"));
             Assert.True(HermesManager.Instance.Login().Wait(TimeSpan.FromSeconds(10)));
             SyncEngineManager.Instance.Connect();
+            HermesManager.Instance.ParentWindowHandle = new IntPtr(1);
+            HermesManager.Instance.AccountObserver.AuthenticationChallenge += (s, e) =>
+            {
+                var challenge = e.getChallenge();
+                challenge.setAuthContentType(challenge.getAuthContentTypes().Last());
+                challenge.resolve();
+            };
         }
 
         public void Dispose()
@@ -79,18 +87,15 @@ namespace Outlook.Tests
             return ZenvoLinEngine.AddRemoteItem(account.getId(), parent, name, folder, 5, DateTime.Now, DateTime.Now, "Ann", "Ann", "http://127.0.0.1:9/" + name);
         }
 
-        /// <summary>A site under Accounts: a Dropbox account's top-level folder, as the add-in reads it from the engine.</summary>
-        private static IContentItem Site(string name, out IAccount account)
+        /// <summary>A site under Accounts: the top level the add-in reads when a site is added by its address, once signed in.</summary>
+        private static IContentItem Site(out IAccount account)
         {
             var added = new TaskCompletionSource<IAccount>();
             HermesManager.Instance.AccountObserver.AddNotification += (s, e) => added.TrySetResult(e.getAccounts().Last());
-            HermesManager.Instance.Hermes.addAccount(HermesManager.Instance.Hermes.getServiceProviders().First(p => p.getDisplayName().std_str() == "Dropbox"));
+            HermesManager.Instance.AddAccountByUrl("http://127.0.0.1:9/sites/" + Guid.NewGuid().ToString("N"));
             Assert.True(added.Task.Wait(TimeSpan.FromSeconds(10)));
             account = added.Task.Result;
-            int accountId = account.getId();
-            Until(() => ContentManager.Instance.Contains(accountId));
-            int site = Remote(account, 0, name, true);
-            account.getDefaultItemStream().getTopLevelItems();
+            int site = HermesManager.Instance.GetRootItemForAccount(account).getId();
             Until(() => ContentManager.Instance.Contains(site));
             return ContentManager.Instance[site];
         }
@@ -124,7 +129,7 @@ namespace Outlook.Tests
         [Fact]
         public void ChildrenOfAShownSyncedFolderReachTheDataFileOnRefresh()
         {
-            var site = Site("Team", out IAccount account);
+            var site = Site(out IAccount account);
             int siteId = (int)site[StorageTypes.SyncEngine].StoreItemID;
             Remote(account, siteId, "Plans", true);
             Folder folder = OutlookFolder(site);
@@ -138,7 +143,7 @@ namespace Outlook.Tests
         [Fact]
         public void GetNextBringsTheNextPageOfAFolderShownInAView()
         {
-            var site = Site("Library", out IAccount account);
+            var site = Site(out IAccount account);
             int siteId = (int)site[StorageTypes.SyncEngine].StoreItemID;
             ZenvoLinEngine.AddRemoteView(siteId, "All Documents");
             // A page holds 100 children: the folder listed after the documents comes on the second.
@@ -165,7 +170,7 @@ namespace Outlook.Tests
         [Fact]
         public void ChangeItemViewMenuOfAFolderWithoutViewsOpensEachTime()
         {
-            var site = Site("Drafts", out IAccount account);
+            var site = Site(out IAccount account);
             var ribbon = new Ribbon();
             var control = new RibbonControl { Id = "ChangeItemView", Context = OutlookFolder(site) };
 
@@ -176,7 +181,7 @@ namespace Outlook.Tests
         [Fact]
         public void DocumentsGoIntoTheFolderOfTheirParent()
         {
-            var site = Site("Records", out IAccount account);
+            var site = Site(out IAccount account);
             var document = new ContentItem { Name = "minutes.txt", ParentID = site.ID };
             var copy = new PSTDocument { Name = "minutes.txt" };
             document.Add(copy);
@@ -197,7 +202,7 @@ namespace Outlook.Tests
         [Fact]
         public void ASiteIsARootWhoseFolderOffersRemoveAccountAndNoPin()
         {
-            var site = Site("Sales", out IAccount account);
+            var site = Site(out IAccount account);
             var ribbon = new Ribbon();
             Folder folder = OutlookFolder(site);
 
@@ -210,7 +215,7 @@ namespace Outlook.Tests
         [Fact]
         public void ChangeItemViewIsOfferedOnTheFoldersOfASite()
         {
-            var site = Site("Projects", out IAccount account);
+            var site = Site(out IAccount account);
             var plans = SiteFolder(site, account, "Plans");
             var ribbon = new Ribbon();
 
@@ -221,7 +226,7 @@ namespace Outlook.Tests
         [Fact]
         public void SwitchOfflineResyncsTheEngineItemOfTheFolder()
         {
-            var site = Site("Field", out IAccount account);
+            var site = Site(out IAccount account);
             var reports = SiteFolder(site, account, "Reports");
             var ribbon = new Ribbon();
             var resynced = new TaskCompletionSource<object>();
@@ -236,7 +241,7 @@ namespace Outlook.Tests
         [Fact]
         public void OpenInSharePointOpensTheSelectedDocument()
         {
-            var site = Site("Legal", out IAccount account);
+            var site = Site(out IAccount account);
             int contractId = Remote(account, (int)site[StorageTypes.SyncEngine].StoreItemID, "contract.docx", false);
             Folder folder = OutlookFolder(site);
             DocumentItem item = folder.Items.Add("IPM.Document");
@@ -260,7 +265,7 @@ namespace Outlook.Tests
         [Fact]
         public void ChangeItemViewOnTheTabFollowsTheExplorersFolder()
         {
-            var site = Site("Marketing", out IAccount account);
+            var site = Site(out IAccount account);
 
             Assert.True(new Ribbon().GetControlEnabled(new RibbonControl { Id = "ChangeItemView2", Context = Explorer(site) }));
         }
@@ -268,7 +273,7 @@ namespace Outlook.Tests
         [Fact]
         public void UnpinRemovesTheLocationFromItsStreamInTheEngine()
         {
-            var site = Site("Hub", out IAccount account);
+            var site = Site(out IAccount account);
             var specs = SiteFolder(site, account, "Specs");
             IItem specsItem = ((SyncEngineItem)specs[StorageTypes.SyncEngine]).StoreItem.Field;
             IItemStream stream = HermesManager.Instance.AddStream("Pinned").Result;

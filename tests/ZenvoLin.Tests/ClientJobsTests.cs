@@ -122,10 +122,10 @@ namespace ZenvoLin.Tests
             var status = m_accounts.Take<IAccountStatus>(1).ToTask();
 
             var tops = Wait(account.getDefaultItemStream().getTopLevelItems(m_items));
-            Assert.Equal("Galsarel Content Server", asked);
+            Assert.Equal("Engage Server", asked);
             Assert.True(Wait(status).IsAuthenticated);
             Assert.True(account.isAuthenticated());
-            Assert.Equal(new[] { "Docs", "Notes.txt" }, tops.Select(i => i.getDisplayName().std_str()).OrderBy(n => n));
+            Assert.Equal(new[] { "Engage Server" }, tops.Select(i => i.getDisplayName().std_str()));
         }
 
         [Fact]
@@ -191,7 +191,8 @@ namespace ZenvoLin.Tests
             var stream = account.getDefaultItemStream();
             var consultant = m_hermes.getBehaviorConsultant();
 
-            var tops = Wait(stream.getTopLevelItems(m_items)).ToList();
+            var site = Wait(stream.getTopLevelItems(m_items)).Single();
+            var tops = Wait(stream.getChildren(site, consultant, m_items)).ToList();
             Assert.Equal(new[] { "Docs", "Notes.txt" }, tops.Select(i => i.getDisplayName().std_str()).OrderBy(n => n));
             var docs = tops.Single(i => i.getId() == ids["Docs"]);
             Assert.Equal(new[] { ids["Sub"], ids["a.txt"] }.OrderBy(i => i), Wait(stream.getChildren(docs, consultant, m_items)).Select(i => i.getId()).OrderBy(i => i));
@@ -204,11 +205,11 @@ namespace ZenvoLin.Tests
             var account = AddAccount();
             var ids = AddTree(account);
             var map = account.getDefaultItemStream().ToItemPathMap(m_hermes.getBehaviorConsultant(), m_items).ToDictionary(p => p.Key, p => p.Value.getId());
-            Assert.Equal(ids["Docs"], map["Docs"]);
-            Assert.Equal(ids["Notes.txt"], map["Notes.txt"]);
-            Assert.Equal(ids["a.txt"], map[Path.Combine("Docs", "a.txt")]);
-            Assert.Equal(ids["Sub"], map[Path.Combine("Docs", "Sub")]);
-            Assert.Equal(ids["b.pdf"], map[Path.Combine("Docs", "Sub", "b.pdf")]);
+            Assert.Equal(ids["Docs"], map[Path.Combine("Engage Server", "Docs")]);
+            Assert.Equal(ids["Notes.txt"], map[Path.Combine("Engage Server", "Notes.txt")]);
+            Assert.Equal(ids["a.txt"], map[Path.Combine("Engage Server", "Docs", "a.txt")]);
+            Assert.Equal(ids["Sub"], map[Path.Combine("Engage Server", "Docs", "Sub")]);
+            Assert.Equal(ids["b.pdf"], map[Path.Combine("Engage Server", "Docs", "Sub", "b.pdf")]);
         }
 
         [Fact]
@@ -231,7 +232,7 @@ namespace ZenvoLin.Tests
             var ids = AddTree(account);
             var stream = account.getDefaultItemStream();
             var consultant = m_hermes.getBehaviorConsultant();
-            var docs = Wait(stream.getTopLevelItems(m_items)).Single(i => i.getId() == ids["Docs"]);
+            var docs = Wait(stream.getChildren(Wait(stream.getTopLevelItems(m_items)).Single(), consultant, m_items)).Single(i => i.getId() == ids["Docs"]);
             var a = Wait(stream.getChildren(docs, consultant, m_items)).Single(i => i.getId() == ids["a.txt"]);
 
             Assert.Equal(new DateTime(2020, 3, 15, 9, 5, 7), consultant.GetItemCreatedDate(a));
