@@ -152,6 +152,18 @@ namespace Hermes.Tests
             Wait(added);
         }
 
+        /// <summary>A refresh asks for each child's parent: the folder it is in, or for a top-level item the account's site.</summary>
+        [Fact]
+        public void AnItemsParentIsItsFolderOrTheSite()
+        {
+            var account = AddAccount("Dropbox");
+            var docs = ZenvoLinEngine.AddRemoteItem(account.getId(), 0, "Docs", true, 0, DateTime.Now, DateTime.Now, "a", "a", "http://127.0.0.1/docs");
+            var file = ZenvoLinEngine.AddRemoteItem(account.getId(), docs, "a.txt", false, 3, DateTime.Now, DateTime.Now, "a", "a", "http://127.0.0.1/docs/a.txt");
+
+            Assert.Equal(docs, Wait(Manager.GetItemParent(Manager.LoadItemById(file))).getId());
+            Assert.Equal(Manager.GetRootItemForAccount(account).getId(), Wait(Manager.GetItemParent(Manager.LoadItemById(docs))).getId());
+        }
+
         [Fact]
         public void FoldersCanBeViewedAsWebPagesAndFilesNot()
         {

@@ -14,6 +14,7 @@ using Galsarel.General.Content.Attributes;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.General.Resources;
+using Galsarel.General.Utilities;
 using Galsarel.Hermes;
 using Galsarel.Hermes.Content;
 using Galsarel.Outlook;
@@ -165,6 +166,35 @@ namespace Outlook.Tests
 
             Assert.Equal("true", (string)getNext.Attribute("enabled"));
             Until(scansLanded);
+        }
+
+        /// <summary>The tags the add-in gives a document it adds to the content tree (AddNewItemsToContentManager).</summary>
+        private class DocumentTags : ItemsObserverEventHandlers
+        {
+            public TagCollection Of(IItem document, int folderId) { return GetTagCollectionOfFileProperties(document, folderId); }
+        }
+
+        /// <summary>
+        /// A document of a folder shown in a view gets the columns the view shows and its file name, which opening it on
+        /// selection (its preview) needs. (Adding it to the content tree stops under Mono: PSTDocument calls
+        /// Dispatcher.Invoke(Action), which Mono's WindowsBase lacks.)
+        /// </summary>
+        [Fact]
+        public void ADocumentOfAFolderShownInAViewIsTaggedWithTheViewsColumnsAndItsFileName()
+        {
+            var site = Site(out IAccount account);
+            int siteId = (int)site[StorageTypes.SyncEngine].StoreItemID;
+            ZenvoLinEngine.AddRemoteView(siteId, "All Documents", "Name", "Modified By");
+            int report = Remote(account, siteId, "report.docx", false);
+            var explorer = Explorer(site);
+            var ribbon = (Ribbon)new AddInRibbon().Ribbon;
+            var views = XElement.Parse(ribbon.GetAvailableItemViews(new RibbonControl { Id = "ChangeItemView2", Context = explorer }));
+            ribbon.OnChangeItemViewClick(new RibbonControl { Id = (string)views.Elements().Last().Attribute("id"), Context = explorer });
+            Until(() => HermesManager.Instance.CurrentView?.Key == siteId);
+
+            var tags = new DocumentTags().Of(HermesManager.Instance.LoadItemById(report), siteId);
+
+            Assert.Equal(new object[] { "report.docx", "report.docx", "Ann" }, new[] { "Name", GeneralProperties.TagFileName, "ModifiedBy" }.Select(t => tags[t]?.Data));
         }
 
         [Fact]
