@@ -128,6 +128,33 @@ namespace Hermes.Tests
             Assert.True(((TBoolRWField)fields["Transform Configuration"]).Value);
         }
 
+        /// <summary>
+        /// Add Site: the editor reads the constraints of each field of the provider's settings that the engine's
+        /// challenge carries, from its typed field; the site's address is required.
+        /// </summary>
+        [Fact]
+        public void AddSitesSettingsGiveTheConstraintsTheirTypedFieldsRead()
+        {
+            TStringRWField address = null;
+            EventHandler<IAccountSettingsChallengeMessage> edit = (s, e) =>
+            {
+                address = (TStringRWField)((TContentType)e.getChallenge().getProviderContentType()).Fields.Single().Value;
+                e.getChallenge().cancel();
+            };
+            Manager.AccountObserver.SettingsChallenge += edit;
+            var refused = Next<IAccountAddErrorNotification>(h => Manager.AccountObserver.AddErrorNotification += h, e => true);
+            try
+            {
+                Manager.Hermes.addAccount(Manager.Hermes.getServiceProviders().First(p => p.getDisplayName().std_str() == "SharePoint"));
+                Wait(refused);
+            }
+            finally
+            {
+                Manager.AccountObserver.SettingsChallenge -= edit;
+            }
+            Assert.Equal(("Site URL", true), (address.DisplayName, address.Constraints.IsRequired));
+        }
+
         [Fact]
         public void ItemsAndStreamsArriveAsEvents()
         {
