@@ -467,11 +467,10 @@ namespace ZenvoLin
         }
 
         /// <summary>Adds locations to a stream and tells the item stream observers which, in which stream.</summary>
-        private static Native AddLocations(Native stream, List<Native> locations)
+        private static void AddLocations(Native stream, List<Native> locations)
         {
             lock (Gate) ((List<Native>)stream["locations"]).AddRange(locations);
             Notify("ItemStream", "handleLocationsAddedNotification", Note("getStream", stream, "getAddedLocations", locations.Cast<object>().ToList()));
-            return Operation();
         }
 
         /// <summary>A folder's children in the order a query's sort asks (by display name), else as the server holds them.</summary>
@@ -1097,7 +1096,13 @@ namespace ZenvoLin
                 return Operation();
             },
             ["ICanAddLocationsTo_canAdd"] = a => Note("location", Obj(a[1])),
-            ["ICanAddTo_ILocation_add"] = a => AddLocations((Native)Obj(a[0]), Elements(Obj(a[1])).Select(op => (Native)((Native)op)["location"]).ToList()),
+            // A stream's own facet adds to the stream; the stream manager's, to the stream each operation names.
+            ["ICanAddTo_ILocation_add"] = a =>
+            {
+                foreach (var added in Elements(Obj(a[1])).Cast<Native>().GroupBy(op => (Native)(op.TryGetValue("stream", out var stream) ? stream : Obj(a[0]))))
+                    AddLocations(added.Key, added.Select(op => (Native)op["location"]).ToList());
+                return Operation();
+            },
             ["ICanRemoveFrom_ILocation_canRemove"] = a => Note("id", ((Native)Obj(a[1]))["getId"]),
             ["ICanRemoveFrom_ILocation_remove"] = a => Remove(a, "ItemStream", "getRemovedLocationIds", (List<Native>)((Native)Obj(a[0]))["locations"],
                 id => Note("getLocationIds", new List<object> { id }), "handleLocationsRemovedNotification", "handleLocationRemoveErrorNotification"),
@@ -1223,12 +1228,6 @@ namespace ZenvoLin
             ["ICanAddLocationsTo_addLocation"] = a => { lock (Gate) return Note("stream", Obj(a[1]), "location", ((Native)Obj(a[2]))["getLocation"]); },
             ["ICanAddLocationsTo_supportsHasPath"] = a => Supports(Obj(a[0])),
             ["IHasPath_isBase"] = a => { lock (Gate) return ((Native)Obj(a[1]))["isDefaultStream"]; },
-            ["ICanAddLocationsTo_add"] = a =>
-            {
-                var op = (Native)Obj(a[1]);
-                AddLocations((Native)op["stream"], new List<Native> { (Native)op["location"] });
-                return null;
-            },
 
             // Accounts: sign-in, web identity, removal, account and item syncs, opening documents (helpers above).
             ["IAccount_isAuthenticated"] = a => SignedIn((Native)Obj(a[0])),
@@ -1353,7 +1352,8 @@ namespace ZenvoLin
             else if (Obj(args.FirstOrDefault()) is Native n && Regex.IsMatch(name, @"^IBehaviorConsultant_(everS|s)upports\w+$"))
             {
                 var item = (Native)Obj(args[1]);
-                var behavior = ((List<string>)item["behaviors"]).Contains(Regex.Match(entry, @"_(?:everS|s)upports(\w+)").Groups[1].Value) ? item : null;
+                // An object without behaviors (a location) supports none.
+                var behavior = item.TryGetValue("behaviors", out var behaviors) && ((List<string>)behaviors).Contains(Regex.Match(entry, @"_(?:everS|s)upports(\w+)").Groups[1].Value) ? item : null;
                 if (args.Length == 3)
                     args[2] = Ptr(behavior);
                 if (returnType == typeof(bool))

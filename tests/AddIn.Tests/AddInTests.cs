@@ -15,6 +15,7 @@ using Galsarel.General.Interfaces.Enums;
 using Galsarel.Hermes;
 using Galsarel.Hermes.Content;
 using Galsarel.Hermes.Implementation;
+using Galsarel.Hermes.Interfaces;
 using Galsarel.Metadata;
 using Galsarel.Outlook.Upload;
 using General.Tests;
@@ -59,13 +60,15 @@ namespace AddIn.Tests
     /// add-in's first start in this process gave it; the add-in reads data.db from its working folder, which follows
     /// XDG_DATA_HOME: the test works in that folder, with the add-in's settings registered as its start registers
     /// them and the content tree's Accounts folder (-100). Connect joins
-    /// the add-in's account, item and configuration handlers; the accounts added meanwhile are removed at the end.
+    /// the add-in's account, item, stream, sync and configuration handlers; the accounts added meanwhile are removed at
+    /// the end. SignInAsTheUser answers the sign-ins as the user does in the web sign-in, once Outlook's explorer is up.
     /// </summary>
     public sealed class EngineWork : IDisposable
     {
         private readonly List<IContentItem> m_before = ContentManager.Instance.Items.ToList();
         private readonly List<int> m_accounts = new List<int>();
-        private readonly ObserverEventHandlers[] m_handlers = { new AccountObserverEventHandlers(), new ItemsObserverEventHandlers(), new ConfigurationObserverEventHandlers() };
+        private readonly ObserverEventHandlers[] m_handlers = { new AccountObserverEventHandlers(), new ItemsObserverEventHandlers(), new ItemStreamsObserverEventHandlers(),
+            new SyncObserverEventHandlers(), new ConfigurationObserverEventHandlers() };
 
         public EngineWork()
         {
@@ -90,6 +93,19 @@ namespace AddIn.Tests
             foreach (var handlers in m_handlers) handlers.Connect();
         }
 
+        public void SignInAsTheUser()
+        {
+            HermesManager.Instance.ParentWindowHandle = new IntPtr(1);
+            HermesManager.Instance.AccountObserver.AuthenticationChallenge += SignIn;
+        }
+
+        private static void SignIn(object sender, IAuthenticationChallengeMessage e)
+        {
+            var challenge = e.getChallenge();
+            challenge.setAuthContentType(challenge.getAuthContentTypes().Last());
+            challenge.resolve();
+        }
+
         /// <summary>The next account added, as the engine tells it.</summary>
         public static IAccount NextAccount(Action add)
         {
@@ -105,6 +121,7 @@ namespace AddIn.Tests
         public void Dispose()
         {
             HermesManager.Instance.AccountObserver.AddNotification -= Added;
+            HermesManager.Instance.AccountObserver.AuthenticationChallenge -= SignIn;
             foreach (var handlers in m_handlers) handlers.Disconnect();
             lock (m_accounts) m_accounts.ForEach(id => HermesManager.Instance.Hermes.removeAccount(id));
             foreach (var item in ContentManager.Instance.Items.Except(m_before).ToList())
@@ -151,7 +168,8 @@ namespace AddIn.Tests
 
         /// <summary>
         /// Add Site hands the add-in's settings handler the site's address for the engine's settings challenge; Export
-        /// Sites writes the added account with the address the engine keeps in data.db.
+        /// Sites writes the added account, named after its site, with the address the engine keeps in data.db, and
+        /// leaves out the content server's account, known as "Engage Server".
         /// </summary>
         [Fact]
         public void ExportSitesWritesTheAddedSitesAddressFromTheEngineDatabase()
@@ -160,8 +178,10 @@ namespace AddIn.Tests
             using (var work = new EngineWork())
             {
                 work.Connect();
-                var account = EngineWork.NextAccount(() => HermesManager.Instance.AddAccountByUrl("http://127.0.0.1/sites/team"));
-                Assert.True(SpinWait.SpinUntil(() => ContentManager.Instance.Contains(account.getId()), 10000));
+                var server = HermesManager.Instance.Hermes.getServiceProviders().First(p => p.getDisplayName().std_str() == "Galsarel Content Server");
+                var accounts = new[] { EngineWork.NextAccount(() => HermesManager.Instance.Hermes.addAccount(server)),
+                    EngineWork.NextAccount(() => HermesManager.Instance.AddAccountByUrl("http://127.0.0.1/sites/team")) };
+                Assert.True(SpinWait.SpinUntil(() => accounts.All(a => ContentManager.Instance.Contains(a.getId())), 10000));
 
                 string path = Path.Combine(folder.Folder, "out", "Sites.xml");
                 typeof(XmlSiteConfig).Assembly.GetType("Galsarel.AddIn.Configuration.SiteExport").GetMethod("ExportSites").Invoke(null, new object[] { path });
@@ -193,6 +213,81 @@ namespace AddIn.Tests
                 var root = ContentManager.Instance[site];
                 Assert.Equal(("Dropbox", ContentManager.Instance[-100].ID, true), (root.Name, root.ParentID, root.IsRoot));
                 Assert.False(((SyncEngineItem)root[StorageTypes.SyncEngine]).EverCanUploadTo);
+            }
+        }
+
+        /// <summary>
+        /// Migration of an earlier version's folder location: the folder at its address is found in the site's account,
+        /// added to the "Folders" stream as a location, and its link under the stream waits for the folder.
+        /// </summary>
+        [Fact]
+        public void MigrationAddsAFolderLocationToTheFoldersStream()
+        {
+            using (new AddInFolder())
+            using (var work = new EngineWork())
+            {
+                work.Connect();
+                work.SignInAsTheUser();
+                var account = EngineWork.NextAccount(() => HermesManager.Instance.AddAccountByUrl("http://127.0.0.1/sites/moved"));
+                int plans = ZenvoLinEngine.AddRemoteItem(account.getId(), 0, "Plans", true, 0, DateTime.Now, DateTime.Now, "Ann", "Ann", "http://127.0.0.1/sites/moved/Plans");
+                var configuration = new MigratableConfiguration();
+                configuration.AddFolderLocation("http://127.0.0.1/sites/moved/plans");
+
+                MigrationUtil.StartMigration(configuration);
+
+                Assert.True(SpinWait.SpinUntil(() => { lock (ContentManager.Instance.UnlinkedStreamItems) return ContentManager.Instance.UnlinkedStreamItems.ContainsKey(plans); }, 10000));
+                var folders = SyncEngineManager.Instance.GetStreamByName("Folders").Result;
+                Assert.True(SyncEngineManager.Instance.isItemAlreadyInStream(HermesManager.Instance.LoadItemById(plans), folders).Result);
+            }
+        }
+
+        /// <summary>
+        /// Sync on an account: the engine's sync start reaches the add-in after StartSyncingAccount has noted the
+        /// operation, so the account shows as syncing, and the sync's end stamps its last sync.
+        /// </summary>
+        [Fact]
+        public void AnAccountsSyncIsNotedBeforeItsStartReachesTheAddIn()
+        {
+            using (new AddInFolder())
+            using (var work = new EngineWork())
+            {
+                work.Connect();
+                var statuses = new System.Collections.Concurrent.ConcurrentBag<IAccountSyncStatusItem>();
+                HermesManager.Instance.AccountSyncStatusList.CollectionChanged += (s, e) => (e.NewItems ?? new object[0]).Cast<IAccountSyncStatusItem>().ToList().ForEach(statuses.Add);
+                var dropbox = HermesManager.Instance.Hermes.getServiceProviders().First(p => p.getDisplayName().std_str() == "Dropbox");
+                var account = EngineWork.NextAccount(() => HermesManager.Instance.Hermes.addAccount(dropbox));
+                Assert.True(SpinWait.SpinUntil(() => statuses.Any(a => a.AccountId == account.getId()), 10000));
+                var status = statuses.Single(a => a.AccountId == account.getId());
+
+                SyncEngineManager.Instance.StartSyncingAccount(account, true);
+
+                Assert.True(SpinWait.SpinUntil(() => status.LastSyncDateTime != null, 10000));
+            }
+        }
+
+        /// <summary>
+        /// The content server's account is signed out when added: its sync first asks the user to sign in, and the
+        /// add-in then knows the content server is signed in.
+        /// </summary>
+        [Fact]
+        public void TheContentServersSyncSignsItInFirst()
+        {
+            using (new AddInFolder())
+            using (var work = new EngineWork())
+            {
+                LocalSettings.Instance.AddSetting("EngageUrl", "EngageServer", "http://127.0.0.1:9/engage");
+                work.Connect();
+                work.SignInAsTheUser();
+                HermesManager.Instance.IsCECLoggedIn = false;
+                var server = HermesManager.Instance.Hermes.getServiceProviders().First(p => p.getDisplayName().std_str() == "Galsarel Content Server");
+                var account = EngineWork.NextAccount(() => HermesManager.Instance.Hermes.addAccount(server));
+                var synced = new System.Threading.Tasks.TaskCompletionSource<bool>();
+                HermesManager.Instance.SyncObserver.SyncAccountCompleteNotification += (s, e) => { if (e.getAccount().getId() == account.getId()) synced.TrySetResult(true); };
+
+                SyncEngineManager.Instance.StartSyncingAccount(account);
+
+                Assert.True(synced.Task.Wait(10000));
+                Assert.True(HermesManager.Instance.IsCECLoggedIn);
             }
         }
 
