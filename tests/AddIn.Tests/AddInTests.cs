@@ -243,7 +243,7 @@ namespace AddIn.Tests
 
         /// <summary>
         /// Sync on an account: the engine's sync start reaches the add-in after StartSyncingAccount has noted the
-        /// operation, so the account shows as syncing, and the sync's end stamps its last sync.
+        /// operation, so the account shows as syncing, and the sync's end stamps its last sync; for each account synced.
         /// </summary>
         [Fact]
         public void AnAccountsSyncIsNotedBeforeItsStartReachesTheAddIn()
@@ -255,13 +255,13 @@ namespace AddIn.Tests
                 var statuses = new System.Collections.Concurrent.ConcurrentBag<IAccountSyncStatusItem>();
                 HermesManager.Instance.AccountSyncStatusList.CollectionChanged += (s, e) => (e.NewItems ?? new object[0]).Cast<IAccountSyncStatusItem>().ToList().ForEach(statuses.Add);
                 var dropbox = HermesManager.Instance.Hermes.getServiceProviders().First(p => p.getDisplayName().std_str() == "Dropbox");
-                var account = EngineWork.NextAccount(() => HermesManager.Instance.Hermes.addAccount(dropbox));
-                Assert.True(SpinWait.SpinUntil(() => statuses.Any(a => a.AccountId == account.getId()), 10000));
-                var status = statuses.Single(a => a.AccountId == account.getId());
+                var accounts = Enumerable.Range(0, 10).Select(i => EngineWork.NextAccount(() => HermesManager.Instance.Hermes.addAccount(dropbox)).getId()).ToList();
+                Assert.True(SpinWait.SpinUntil(() => accounts.All(id => statuses.Any(a => a.AccountId == id)), 10000));
 
-                SyncEngineManager.Instance.StartSyncingAccount(account, true);
+                foreach (int id in accounts)
+                    SyncEngineManager.Instance.StartSyncingAccount(HermesManager.Instance.LoadAccountById(id).Result, true);
 
-                Assert.True(SpinWait.SpinUntil(() => status.LastSyncDateTime != null, 10000));
+                Assert.True(SpinWait.SpinUntil(() => statuses.Where(a => accounts.Contains(a.AccountId)).All(a => a.LastSyncDateTime != null), 10000));
             }
         }
 
