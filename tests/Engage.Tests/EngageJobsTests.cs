@@ -367,6 +367,28 @@ namespace Engage.Tests
             Assert.Equal("b (2).txt", items["b.txt"].getDisplayName().std_str());
         }
 
+        [Fact]
+        public void NamingConflictOverwriteReplacesTheOriginal()
+        {
+            var items = AddItems("a.txt", "b.txt");
+            ISyncConflictsChallenge challenge = null;
+            m_items.ConflictsChallengeHandler = message => challenge = message.getChallenge();
+            ZenvoLinEngine.RaiseNamingConflict(items["a.txt"].getId(), items["b.txt"].getId());
+            Until(() => challenge != null);
+            var removed = m_items.Take<IItemRemoved>(1).ToTask();
+
+            var conflicts = new SyncNamingConflictsViewModel(BehaviorConsultant, challenge);
+            conflicts.ResolveOverwriteItem(conflicts.GetItemDetails(conflicts.Items.Single()));
+            conflicts.CommitConflictResolution();
+
+            Assert.True(removed.Wait(10000));
+            Assert.Equal(new[] { items["a.txt"].getId() }, removed.Result.RemovedItemIds);
+            var account = items["b.txt"].getAccount();
+            var left = account.getDefaultItemStream().getChildren(Site(account), BehaviorConsultant, m_items);
+            Assert.True(left.Wait(10000));
+            Assert.Equal(new[] { "b.txt" }, left.Result.Select(i => i.getDisplayName().std_str()));
+        }
+
         private ContentTypeViewModel Metadata(IItem item)
         {
             var got = m_items.Where<IItemMetadata>(m => m.Item.getId() == item.getId()).Take(1).ToTask();
