@@ -32,6 +32,14 @@ namespace Hermes.Tests
             public override void visitStringField(IStringField field) { Fields.Add(field); }
         }
 
+        /// <summary>Sets the application's user setting that asks for the configuration transform.</summary>
+        private class TransformSwitch : IFieldVisitor
+        {
+            private readonly bool m_on;
+            public TransformSwitch(bool on) { m_on = on; }
+            public override void visitBoolField(IBoolField field) { if (field.getDisplayName().std_str() == "Transform Configuration") field.getRWField().setValue(m_on); }
+        }
+
         private static HermesManager Manager { get { return HermesManager.Instance; } }
 
         static HermesJobsTests()
@@ -107,6 +115,29 @@ namespace Hermes.Tests
             var resolved = Next<IAppSettingsNotification>(h => Manager.AppObserver.SettingsNotification += h, e => true);
             Manager.SetSettings();
             Wait(resolved);
+        }
+
+        /// <summary>The engine transforms its configuration when the user settings it is given ask for it, not otherwise.</summary>
+        [Fact]
+        public void TheConfigurationIsTransformedAsTheUserSettingsAsk()
+        {
+            var complete = Next<IAppInitializationCompleteNotification>(h => Manager.AppObserver.InitializationCompleteNotification += h, e => true);
+            Manager.Hermes.initialize(Manager.AppObserver);
+            var userSettings = Wait(complete).getAppSettings().getAppUserSettings();
+            int transforms = 0;
+            Manager.ConfigurationObserver.HermesTransformCompleteNotification += (s, e) => Interlocked.Increment(ref transforms);
+
+            foreach (bool ask in new[] { false, true })
+            {
+                userSettings.visitFields(new TransformSwitch(ask));
+                var answered = Next<IAppSettingsNotification>(h => Manager.AppObserver.SettingsNotification += h, e => true);
+                Manager.SetSettings();
+                Wait(answered);
+            }
+
+            // What the engine tells comes in order: the first answer's transform would have come before the second answer.
+            Assert.Equal(0, transforms);
+            Assert.True(SpinWait.SpinUntil(() => transforms == 1, 10000));
         }
 
         [Fact]
