@@ -1,4 +1,4 @@
-// Stand-in for the Office host's ribbon types (Microsoft.Office.Core), VSTO's custom task panes
+// Stand-in for the Office host's ribbon and task pane types (Microsoft.Office.Core), VSTO's custom task panes
 // (Microsoft.Office.Tools), VSTO's Outlook add-in base (Microsoft.Office.Tools.Outlook) and Word's
 // Document.SaveAs (Microsoft.Office.Interop.Word): only what the add-in uses.
 using System.Collections.Generic;
@@ -20,23 +20,26 @@ namespace Microsoft.Office.Interop.Word
 
 namespace Microsoft.Office.Core
 {
-    /// <summary>The Office task pane that hosts a control beside the explorer; VisibleChanged follows Visible, whoever sets it (the user closing it too).</summary>
-    public interface CustomTaskPane { bool Visible { get; set; } MsoCTPDockPosition DockPosition { get; set; } event System.EventHandler VisibleChanged; }
+    /// <summary>Office's own (COM) task pane, which VSTO's wraps; the add-in names the type and uses none of its members.</summary>
+    public interface CustomTaskPane { }
 }
 
 namespace Microsoft.Office.Tools
 {
+    /// <summary>VSTO's task pane that hosts a control beside the explorer; VisibleChanged follows Visible, whoever sets it (the user closing it too).</summary>
+    public interface CustomTaskPane { bool Visible { get; set; } Microsoft.Office.Core.MsoCTPDockPosition DockPosition { get; set; } event System.EventHandler VisibleChanged; }
+
     /// <summary>VSTO's task panes of the add-in: a list that Add fills, in memory.</summary>
-    public class CustomTaskPaneCollection : List<Microsoft.Office.Core.CustomTaskPane>
+    public class CustomTaskPaneCollection : List<CustomTaskPane>
     {
-        public Microsoft.Office.Core.CustomTaskPane Add(System.Windows.Forms.UserControl control, string title)
+        public CustomTaskPane Add(System.Windows.Forms.UserControl control, string title)
         {
             var pane = new TaskPane();
             Add(pane);
             return pane;
         }
 
-        class TaskPane : Microsoft.Office.Core.CustomTaskPane
+        class TaskPane : CustomTaskPane
         {
             private bool _visible;
             public bool Visible

@@ -559,7 +559,9 @@ namespace Outlook.StandIn
         public bool DeleteAfterSubmit { get; set; }
         /// <summary>Outlook's 4501-01-01 when no deferred delivery is set.</summary>
         public DateTime DeferredDeliveryTime { get; set; } = new DateTime(4501, 1, 1);
-        public MAPIFolder SaveSentMessageFolder { get; set; }
+        MAPIFolder _saveSentMessageFolder;
+        /// <summary>Where the mail goes once sent: the session's Sent Items, unless another folder is set.</summary>
+        public MAPIFolder SaveSentMessageFolder { get => _saveSentMessageFolder ?? Session.GetDefaultFolder(OlDefaultFolders.olFolderSentMail); set => _saveSentMessageFolder = value; }
         public DateTime ReceivedTime { get => Get<DateTime>(); set => Set(value); }
         public DateTime SentOn { get => Get<DateTime>(); set => Set(value); }
         public AddressEntry Sender { get; set; }
@@ -592,7 +594,7 @@ namespace Outlook.StandIn
             if (DeleteAfterSubmit)
                 Folder?.Items.Take(this);
             else
-                Move(SaveSentMessageFolder ?? Session.GetDefaultFolder(OlDefaultFolders.olFolderSentMail));
+                Move(SaveSentMessageFolder);
         }
     }
 

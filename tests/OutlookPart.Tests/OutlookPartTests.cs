@@ -19,6 +19,7 @@ using Galsarel.Outlook.EventHandlers;
 using Galsarel.Outlook.Content;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Outlook.Interfaces.Enums;
+using Galsarel.Outlook.SendPlusFile;
 using Galsarel.Outlook.Upload;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
@@ -64,6 +65,25 @@ namespace OutlookPart.Tests
             {
                 Assert.True(typeof(Ribbon).GetMethods(BindingFlags.Public | BindingFlags.Instance).Any(m => m.Name == callback), callback);
             }
+        }
+
+        /// <summary>
+        /// Send & File on Exchange: a new mail is filed once sent to Sent Items, where the add-in watches, so the mail
+        /// may be sent and filed. (The check's caller asks for the location in the WPF upload window first.)
+        /// </summary>
+        [Fact]
+        public void SendAndFileOnExchangeFindsTheMailsSentItemsFolderWatched()
+        {
+            var application = new OutlookApplication();
+            HostAddIn.Initialize(application);
+            ((OutlookSession)application.Session).ExchangeConnectionMode = OlExchangeConnectionMode.olOnline;
+            SendPlusFileManager.Instance.InitializeSentItemsMonitor();
+            var mail = (MailItem)application.CreateItem(OlItemType.olMailItem);
+            var check = new object[] { mail, null, null };
+
+            bool canSend = (bool)typeof(SendPlusFileManager).GetMethod("CanSendWithFileNow", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(SendPlusFileManager.Instance, check);
+
+            Assert.Equal((true, false), (canSend, (bool)check[2]));
         }
 
         [Fact]

@@ -13,7 +13,7 @@ namespace Galsarel.Notifications
     /// </summary>
     public class NotificationTaskPane : NotificationPaneBase, INotificationPane, INotificationTaskPane
     {
-        CustomTaskPane m_taskPane;
+        Microsoft.Office.Tools.CustomTaskPane m_taskPane;
 
         public NotificationTaskPane(UIElement view)
         {
