@@ -124,8 +124,9 @@ namespace Hermes.Tests
             var complete = Next<IAppInitializationCompleteNotification>(h => Manager.AppObserver.InitializationCompleteNotification += h, e => true);
             Manager.Hermes.initialize(Manager.AppObserver);
             var userSettings = Wait(complete).getAppSettings().getAppUserSettings();
-            int transforms = 0;
-            Manager.ConfigurationObserver.HermesTransformCompleteNotification += (s, e) => Interlocked.Increment(ref transforms);
+            var told = new List<string>();
+            Manager.AppObserver.SettingsNotification += (s, e) => { lock (told) told.Add("settings"); };
+            Manager.ConfigurationObserver.HermesTransformCompleteNotification += (s, e) => { lock (told) told.Add("transformed"); };
 
             foreach (bool ask in new[] { false, true })
             {
@@ -135,9 +136,10 @@ namespace Hermes.Tests
                 Wait(answered);
             }
 
-            // What the engine tells comes in order: the first answer's transform would have come before the second answer.
-            Assert.Equal(0, transforms);
-            Assert.True(SpinWait.SpinUntil(() => transforms == 1, 10000));
+            // What the engine tells comes in order: a transform follows the answer that asked for it.
+            Assert.True(SpinWait.SpinUntil(() => { lock (told) return told.LastOrDefault() == "transformed"; }, 10000));
+            lock (told)
+                Assert.Equal(new[] { "settings", "settings", "transformed" }, told.SkipWhile(t => t != "settings"));
         }
 
         [Fact]
