@@ -152,6 +152,7 @@ namespace ZenvoLin
                 m_next.Add(tell);
                 if (m_told.Wait(Patience))
                     return true;
+                Trace.TraceWarning("an observer keeps the engine's thread: the engine goes on on a new one");
                 m_next.CompleteAdding();
                 return false;
             }
@@ -566,7 +567,7 @@ namespace ZenvoLin
             return ServerProviders.Contains(provider) ? "Engage Server" : address != "" ? address : provider;
         }
 
-        /// <summary>The account's root item (its site, at its address), whose children are the account's top-level items.</summary>
+        /// <summary>The account's root item (its site, at its address): the top level of its stream, the account's items are its children.</summary>
         private static Native NewRoot(Native account, int id)
         {
             var name = (string)account["getDisplayName"];
