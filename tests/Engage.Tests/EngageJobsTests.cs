@@ -347,16 +347,21 @@ namespace Engage.Tests
             Assert.Equal(new[] { "b.txt", "c.txt", "d.txt" }, stream.Items.Select(i => i.DisplayName));
         }
 
+        /// <summary>The conflicts view model of the engine's challenge for a naming conflict between the two items.</summary>
+        private SyncNamingConflictsViewModel NamingConflict(IItem original, IItem conflicting)
+        {
+            ISyncConflictsChallenge challenge = null;
+            m_items.ConflictsChallengeHandler = message => challenge = message.getChallenge();
+            ZenvoLinEngine.RaiseNamingConflict(original.getId(), conflicting.getId());
+            Until(() => challenge != null);
+            return new SyncNamingConflictsViewModel(BehaviorConsultant, challenge);
+        }
+
         [Fact]
         public void NamingConflictIsRenamedOnCommit()
         {
             var items = AddItems("a.txt", "b.txt");
-            ISyncConflictsChallenge challenge = null;
-            m_items.ConflictsChallengeHandler = message => challenge = message.getChallenge();
-            ZenvoLinEngine.RaiseNamingConflict(items["a.txt"].getId(), items["b.txt"].getId());
-            Until(() => challenge != null);
-
-            var conflicts = new SyncNamingConflictsViewModel(BehaviorConsultant, challenge);
+            var conflicts = NamingConflict(items["a.txt"], items["b.txt"]);
             var detail = conflicts.GetItemDetails(conflicts.Items.Single());
             Assert.Equal(("Ann", "Bob", 10), (detail.ConflictItemCreatedUser, detail.ConflictItemLastModifiedUser, detail.ConflictItemFileSize));
             Assert.Single(conflicts.GetUnresolvedItems());
@@ -371,13 +376,9 @@ namespace Engage.Tests
         public void NamingConflictOverwriteReplacesTheOriginal()
         {
             var items = AddItems("a.txt", "b.txt");
-            ISyncConflictsChallenge challenge = null;
-            m_items.ConflictsChallengeHandler = message => challenge = message.getChallenge();
-            ZenvoLinEngine.RaiseNamingConflict(items["a.txt"].getId(), items["b.txt"].getId());
-            Until(() => challenge != null);
+            var conflicts = NamingConflict(items["a.txt"], items["b.txt"]);
             var removed = m_items.Take<IItemRemoved>(1).ToTask();
 
-            var conflicts = new SyncNamingConflictsViewModel(BehaviorConsultant, challenge);
             conflicts.ResolveOverwriteItem(conflicts.GetItemDetails(conflicts.Items.Single()));
             conflicts.CommitConflictResolution();
 
