@@ -446,7 +446,9 @@ namespace Galsarel.Hermes
         /// <summary>
         /// Starts the paged get of an item's children in its account's stream: in the current view
         /// when it is the item's (whose session keeps the next page), else by the default query in
-        /// a new session. The operation is on the current get list before its pages are checked.
+        /// a new session, kept under the view its pages and the ribbon look it up by (the view
+        /// chosen for the item or its account, else the one shown). The operation is on the
+        /// current get list before its pages are checked.
         /// </summary>
         public void StartGetChildItemsForParent(IItem item, bool sendIntermediateUpdates)
         {
@@ -456,7 +458,7 @@ namespace Galsarel.Hermes
             var current = CurrentView;
             IView view = current != null && current.Value.Key == item.getId() ? current.Value.Value : null;
             if (view == null)
-                StartNewViewSession(item.getId(), -1);
+                StartNewViewSession(item.getId(), (LoadViewById(GetApplicationDefaultViewIdForItemOrParent(item)) ?? current?.Value)?.getId() ?? -1);
             var stream = item.getAccount().getDefaultItemStream();
             lock (m_gate)
             {

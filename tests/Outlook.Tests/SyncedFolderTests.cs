@@ -118,6 +118,22 @@ namespace Outlook.Tests
             return explorer;
         }
 
+        /// <summary>Change Item View on the tab: the explorer's folder is shown in the last view its menu lists.</summary>
+        private static void ShowInLastView(Ribbon ribbon, OutlookExplorer explorer)
+        {
+            var views = XElement.Parse(ribbon.GetAvailableItemViews(new RibbonControl { Id = "ChangeItemView2", Context = explorer }));
+            ribbon.OnChangeItemViewClick(new RibbonControl { Id = (string)views.Elements().Last().Attribute("id"), Context = explorer });
+        }
+
+        /// <summary>Get Next on the tab, clicked: whether its menu enabled it.</summary>
+        private static string ClickGetNext(Ribbon ribbon, OutlookExplorer explorer)
+        {
+            var getNext = XElement.Parse(ribbon.GetGetNextMenuItems(new RibbonControl { Id = "ButtonGetNextGalsarelTab", Context = explorer })).Elements()
+                .First(e => ((string)e.Attribute("id")).EndsWith("-GetNextX"));
+            ribbon.GetNextXClick(new RibbonControl { Id = (string)getNext.Attribute("id"), Context = explorer });
+            return (string)getNext.Attribute("enabled");
+        }
+
         // The folder switch itself (ExplorerEventHandlers.Explorer_FolderSwitch) can't load under
         // Mono: its state machine holds the WPF navigator window. Refresh Contents and Change Item
         // View start the same read of the folder's children.
@@ -149,17 +165,39 @@ namespace Outlook.Tests
             Func<bool> scansLanded = () => folder.Folders.Cast<MAPIFolder>().Any(f => f.Name.EndsWith("Scans"));
             var explorer = Explorer(site);
             var ribbon = (Ribbon)new AddInRibbon().Ribbon;
-            var views = XElement.Parse(ribbon.GetAvailableItemViews(new RibbonControl { Id = "ChangeItemView2", Context = explorer }));
 
-            ribbon.OnChangeItemViewClick(new RibbonControl { Id = (string)views.Elements().Last().Attribute("id"), Context = explorer });
+            ShowInLastView(ribbon, explorer);
             Until(() => HermesManager.Instance.CurrentView is KeyValuePair<int, IView> shown && HermesManager.Instance.AreMorePagesAvailableInViewSession(siteId, shown.Value.getId()));
             Assert.False(scansLanded());
-            var getNext = XElement.Parse(ribbon.GetGetNextMenuItems(new RibbonControl { Id = "ButtonGetNextGalsarelTab", Context = explorer })).Elements()
-                .First(e => ((string)e.Attribute("id")).EndsWith("-GetNextX"));
-            ribbon.GetNextXClick(new RibbonControl { Id = (string)getNext.Attribute("id"), Context = explorer });
 
-            Assert.Equal("true", (string)getNext.Attribute("enabled"));
+            Assert.Equal("true", ClickGetNext(ribbon, explorer));
             Until(scansLanded);
+        }
+
+        [Fact]
+        public void GetNextBringsTheNextPageOfAFolderWithoutViewsOpenedFromItsSitesView()
+        {
+            var site = Site("Archive", out IAccount account);
+            int siteId = (int)site[StorageTypes.SyncEngine].StoreItemID;
+            ZenvoLinEngine.AddRemoteView(siteId, "All Documents");
+            int scansId = Remote(account, siteId, "Scans", true);
+            for (int i = 1; i <= 100; i++)
+                Remote(account, scansId, string.Format("scan{0:000}.pdf", i), false);
+            Remote(account, scansId, "Old", true);
+            var ribbon = (Ribbon)new AddInRibbon().Ribbon;
+            ShowInLastView(ribbon, Explorer(site));
+            Until(() => HermesManager.Instance.CurrentView?.Key == siteId && ContentManager.Instance.Contains(scansId));
+            Folder folder = OutlookFolder(ContentManager.Instance[scansId]);
+            Func<bool> oldLanded = () => folder.Folders.Cast<MAPIFolder>().Any(f => f.Name.EndsWith("Old"));
+            var explorer = Explorer(ContentManager.Instance[scansId]);
+
+            // Its first page is read without a view of its own: the session is kept under the view shown.
+            ribbon.RefreshContents(new RibbonControl { Id = "RefreshContents", Context = explorer.CurrentFolder });
+            Until(() => HermesManager.Instance.AreMorePagesAvailableInViewSession(scansId, HermesManager.Instance.CurrentView.Value.Value.getId()));
+            Assert.False(oldLanded());
+
+            Assert.Equal("true", ClickGetNext(ribbon, explorer));
+            Until(oldLanded);
         }
 
         [Fact]
