@@ -212,24 +212,19 @@ namespace Outlook.Tests
         }
 
         [Fact]
-        public void DocumentsGoIntoTheFolderOfTheirParent()
+        public void ADocumentIsLeftToTheAddsHandlerToFileWhereItIsViewed()
         {
             var site = Site("Records", out IAccount account);
             var document = new ContentItem { Name = "minutes.txt", ParentID = site.ID };
             var copy = new PSTDocument { Name = "minutes.txt" };
             document.Add(copy);
 
-            try
-            {
-                ContentManager.Instance.Add(document);
-            }
-            catch (MissingMethodException)
-            {
-                // PSTDocument.AddToStore calls Dispatcher.Invoke(Action), which Mono's WindowsBase
-                // lacks: it can't run here.
-            }
+            ContentManager.Instance.Add(document);
 
-            Assert.Equal(OutlookFolder(site).EntryID, copy.StoreParentID);
+            // Not filed ahead into its parent's folder: the add's handler (ContentManagerEventHandlers, on WPF's
+            // dispatcher: not on Mono) files it where it is viewed, in the link folder of a stream too.
+            Assert.Null(copy.StoreParentID);
+            Assert.Empty(OutlookFolder(site).Items);
         }
 
         [Fact]

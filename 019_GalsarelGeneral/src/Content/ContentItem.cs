@@ -243,7 +243,9 @@ namespace Galsarel.General.Content
 
         /// <summary>
         /// Each store that is not virtual and holds no store ID yet is written to its store; the
-        /// copy of a visible item that has no place there yet goes into its parent's folder.
+        /// folder of a visible item that has no place there yet goes into its parent's folder. A
+        /// document without a place is left to the add's handler, which files it where it is
+        /// viewed (its folder, or the link folder it is reached through).
         /// </summary>
         public void Sync()
         {
@@ -251,7 +253,7 @@ namespace Galsarel.General.Content
             IStorageItem parentFolder = ID != ParentID && ContentManager.Instance.TryGet(ParentID, ref parent) ? parent[StorageTypes.PSTFolder] : null;
             foreach (var store in StorageItems)
             {
-                if (!store.IsVirtual && store.StoreItemID == null)
+                if (!store.IsVirtual && store.StoreItemID == null && (store.StoreParentID != null || store.IsFolder))
                 {
                     if (store.StoreParentID == null && !IsInvisible && parentFolder?.StoreItemID != null)
                     {
