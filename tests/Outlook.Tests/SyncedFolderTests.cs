@@ -228,6 +228,16 @@ namespace Outlook.Tests
         }
 
         [Fact]
+        public void AFolderNamedLikeAPrefixKeepsItsNameInOutlookAndInItsDocumentsPath()
+        {
+            var site = Site("Board", out IAccount account);
+            var notes = SiteFolder(site, account, "Folder Notes");
+
+            Assert.Equal(AppStrings.SelectByWindowsVersion(Strings.Prefix_Folder) + "Folder Notes", OutlookFolder(notes).Name);
+            Assert.Equal("Folder Notes", new PSTDocument { StoreParentID = OutlookFolder(notes).EntryID }.PathList.Last());
+        }
+
+        [Fact]
         public void ASiteIsARootWhoseFolderOffersRemoveAccountAndNoPin()
         {
             var site = Site("Sales", out IAccount account);
