@@ -64,7 +64,8 @@ namespace General.Tests
                 Assert.False(Content.Contains(folder.ID));
                 Assert.False(Content.Contains(42));
                 Assert.False(Content.Contains(link.ID));
-                Assert.Empty(folder.StorageItems);
+                // The removed item keeps its stores for the removal's handlers (the data file's folder goes with it).
+                Assert.Equal(42, folder.StorageItems.Single().StoreItemID);
                 Assert.Equal(new[] { NotifyCollectionChangedAction.Add, NotifyCollectionChangedAction.Add, NotifyCollectionChangedAction.Add,
                                      NotifyCollectionChangedAction.Remove, NotifyCollectionChangedAction.Remove }, events.ToArray());
 

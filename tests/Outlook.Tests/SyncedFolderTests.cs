@@ -238,6 +238,27 @@ namespace Outlook.Tests
         }
 
         [Fact]
+        public void AFolderRenamedInTheEngineIsRenamedInOutlookAndSearchedAtItsNewPath()
+        {
+            var site = Site("Studio", out IAccount account);
+            var sketches = SiteFolder(site, account, "Sketches");
+
+            // The refresh's rename (ItemsObserverEventHandlers.UpdateItemsInContentManager): a renamed copy takes the item's place.
+            IContentItem renamed = sketches.Copy();
+            renamed.Name = "Drawings";
+            ContentManager.Instance[sketches.ID] = renamed;
+            // What the replace's handler (ContentManagerEventHandlers, on WPF's dispatcher: not on Mono) does for the same item renamed.
+            Assert.Equal(sketches.ID, renamed.ID);
+            var folder = (PSTFolder)renamed[StorageTypes.Outlook];
+            folder.Name = renamed.Name;
+            Assert.True(folder.ReplaceInStore());
+
+            Assert.Equal(AppStrings.SelectByWindowsVersion(Strings.Prefix_Folder) + "Drawings", OutlookFolder(renamed).Name);
+            Assert.Same(renamed, ContentManager.Instance[folder.StoreItemID]);
+            Assert.Equal("Drawings", folder.PathList.Last());
+        }
+
+        [Fact]
         public void ASiteIsARootWhoseFolderOffersRemoveAccountAndNoPin()
         {
             var site = Site("Sales", out IAccount account);

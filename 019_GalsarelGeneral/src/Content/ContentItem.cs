@@ -164,12 +164,15 @@ namespace Galsarel.General.Content
             return StorageItems.FirstOrDefault(s => s.StoreItemID != null && s.StoreItemID.Equals(id));
         }
 
+        /// <summary>
+        /// Lets go of the item's listeners (the content manager's), as it is replaced or removed:
+        /// its stores stay, for the handlers of the replacement or removal.
+        /// </summary>
         public void Reset()
         {
-            foreach (var store in StorageItems)
-            {
-                Remove(store);
-            }
+            StoreAdded = null;
+            StoreRemoved = null;
+            PropertyChanged = null;
         }
 
         /// <summary>
@@ -267,16 +270,27 @@ namespace Galsarel.General.Content
             }
         }
 
+        /// <summary>
+        /// The item to change and put in the original's place (the content manager's indexer): the
+        /// same item, by its ID, with its stores, attributes and properties.
+        /// </summary>
         public IContentItem Copy()
         {
-            var copy = new ContentItem
+            var copy = new ContentItem(ID)
             {
                 Name = Name,
                 ParentID = ParentID,
                 Document = Document,
                 OverridenDocumentName = OverridenDocumentName,
                 RecoveryId = RecoveryId,
+                IsInvisible = IsInvisible,
+                IsTemporaryHidden = IsTemporaryHidden,
+                ChildFolderCountAtLeast = ChildFolderCountAtLeast,
             };
+            foreach (var store in StorageItems)
+            {
+                copy.Add(store);
+            }
             foreach (var attribute in Attributes.Values)
             {
                 copy.Attributes.Add(attribute);

@@ -169,10 +169,7 @@ namespace Galsarel.Outlook.Content
                 {
                     return false;
                 }
-                if (!string.IsNullOrEmpty(Prefix) && !Name.StartsWith(Prefix))
-                {
-                    Name = Prefix + Name;
-                }
+                ApplyPrefix();
                 MAPIFolder folder = null;
                 foreach (MAPIFolder child in parentFolder.Folders)
                 {
@@ -186,6 +183,40 @@ namespace Galsarel.Outlook.Content
                 StoreParentID = parentFolder.EntryID;
             }
             return true;
+        }
+
+        private void ApplyPrefix()
+        {
+            if (!string.IsNullOrEmpty(Prefix) && !Name.StartsWith(Prefix))
+            {
+                Name = Prefix + Name;
+            }
+        }
+
+        /// <summary>
+        /// The Outlook folder takes the folder's name (renamed in the engine), with its prefix.
+        /// </summary>
+        public override bool ReplaceInStore()
+        {
+            lock (m_pstLock)
+            {
+                if (m_StoreItem == null)
+                {
+                    return false;
+                }
+                ApplyPrefix();
+                m_StoreItem.Name = Name;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The names of the folders from below the account down to this one, prefixes taken out:
+        /// the path of a document in this folder.
+        /// </summary>
+        public override List<string> PathList
+        {
+            get { return new PSTDocument { StoreParentID = StoreItemID }.PathList; }
         }
 
         /// <summary>
