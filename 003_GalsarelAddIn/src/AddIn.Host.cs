@@ -18,11 +18,13 @@ namespace Galsarel.AddIn
     {
         /// <summary>
         /// The explorer's folder switch and selection change (its event handlers broadcast them)
-        /// reach the add-in's handlers; a navigation names the ribbon control to ask again.
+        /// reach the add-in's handlers; a navigation names the ribbon control to ask again. They
+        /// are taken one after another on the dispatcher of the constructing thread (Outlook's UI
+        /// thread), as the ribbon's are.
         /// </summary>
         public AddIn()
         {
-            ViewMessenger.Register(ViewTarget.OutlookRibbon, ExplorerChanged, ViewMessage.FolderSwitchedHandler, ViewMessage.ItemSelectionChanged, ViewMessage.NavigationAction);
+            ViewMessenger.Register(ViewTarget.OutlookRibbon, ExplorerChanged, System.Windows.Threading.Dispatcher.CurrentDispatcher, ViewMessage.FolderSwitchedHandler, ViewMessage.ItemSelectionChanged, ViewMessage.NavigationAction);
         }
 
         private void ExplorerChanged(object sender, ViewMessageEventArgs e)

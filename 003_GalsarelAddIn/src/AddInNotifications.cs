@@ -26,10 +26,13 @@ namespace Galsarel.AddIn
 
         bool _isChangedToAutoWhenSyncingUnderShowSyncPaneMode;
 
-        /// <summary>Takes the sync and task pane messages handled below.</summary>
+        /// <summary>
+        /// Takes the sync and task pane messages handled below, one after another on the dispatcher
+        /// of the constructing thread (Outlook's UI thread), where the pane is shown.
+        /// </summary>
         public AddInNotifications()
         {
-            MSG.Register(ViewTarget.AddInNotification, MessageReceived, ViewMessage.HandleSyncStart, ViewMessage.HandleSyncEnd, ViewMessage.HandleSyncProgressEnd,
+            MSG.Register(ViewTarget.AddInNotification, MessageReceived, System.Windows.Threading.Dispatcher.CurrentDispatcher, ViewMessage.HandleSyncStart, ViewMessage.HandleSyncEnd, ViewMessage.HandleSyncProgressEnd,
                 ViewMessage.BringUpTaskPane, ViewMessage.BringUpTaskPaneShowRecovery, ViewMessage.CloseSyncingTaskPane, ViewMessage.ConflictsChanged);
         }
 

@@ -124,10 +124,18 @@ namespace Galsarel.AddIn
             logTiming();
         }
 
-        /// <summary>Starts the sync engine (HermesManager.Instance) away from the UI thread.</summary>
+        /// <summary>
+        /// Starts the sync engine (HermesManager.Instance) away from the UI thread; its account
+        /// observer is handed the caller's context (Startup's: Outlook's UI thread) to deliver on.
+        /// </summary>
         public Task GetHermesManagerInstanceAsync()
         {
-            return Task.Run(() => { HermesManager = HermesManager.Instance; });
+            var uiContext = SynchronizationContext.Current;
+            return Task.Run(() =>
+            {
+                HermesManager = HermesManager.Instance;
+                HermesManager.AccountObserver.UIContext = uiContext;
+            });
         }
 
         /// <summary>Whether the content server's policies are in force: they are when a content server is set up.</summary>

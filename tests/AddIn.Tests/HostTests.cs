@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Reflection;
+using System.Windows.Threading;
 using System.Xml.Linq;
 using Galsarel.AddIn;
 using Galsarel.General.Configuration;
@@ -88,25 +90,46 @@ namespace AddIn.Tests
             Assert.False((bool)results["getEnabled"]);
         }
 
+        /// <summary>The receivers of a view message, as the view messenger holds them.</summary>
+        private static List<ViewMessageClient> Receivers(ViewMessage message)
+        {
+            var clients = (List<ViewMessageClient>)typeof(ViewMessenger).GetField("_clients", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            lock (clients)
+                return clients.Where(client => client.MessagesWanted.Contains(message)).ToList();
+        }
+
         [Fact]
-        public void TheRibbonIsAskedAgainOnASelectionChangeAndAFolderSwitch()
+        public void TheAddInTakesItsMessagesOnOutlooksUIThreadWhereTheRibbonIsAskedAgainOnASelectionChangeAndAFolderSwitch()
         {
             var expected = new[] { "CopyAttachmentsMailTab", "ButtonCopyFileMailTab", "ProductRibbonTab", "ViewInBrowser2", "ChangeView" };
-            bool asked = false;
+            List<string> invalidated = null;
+            Dispatcher ui = null, ribbonReceiver = null, syncReceiver = null;
+            SynchronizationContext uiContext = null, accountsContext = null;
 
             Session(host =>
             {
-                MailItem mail = host.Application.CreateItem(OlItemType.olMailItem);
-                mail.Save();
+                ui = Dispatcher.CurrentDispatcher;
+                uiContext = SynchronizationContext.Current;
+                accountsContext = AddInServiceFactory.Instance.HermesManager.AccountObserver.UIContext;
+                var explorerChanged = Receivers(ViewMessage.FolderSwitchedHandler).Single(r => r.MessageHandler.Target is Galsarel.AddIn.AddIn a && a.Ribbon.Ribbon == host.Ribbon);
+                var addIn = (Galsarel.AddIn.AddIn)explorerChanged.MessageHandler.Target;
+                ribbonReceiver = explorerChanged.DispatchTo;
+                syncReceiver = Receivers(ViewMessage.HandleSyncStart).Single(r => r.MessageHandler.Target == addIn.m_notification).DispatchTo;
                 host.RibbonUI.Invalidated.Clear();
-                ((OutlookExplorer)host.Application.ActiveExplorer()).AddToSelection(mail);
-                // What the explorer's folder switch sends first (its handler can't load under Mono: it holds a WPF window).
-                ViewMessenger.Broadcast(ViewMessage.FolderSwitchedHandler);
-                ViewMessenger.Broadcast(ViewMessage.NavigationAction, "ChangeView");
-                asked = SpinWait.SpinUntil(() => expected.All(host.RibbonUI.Invalidated.ToArray().Contains), 10000);
+                // What the explorer's selection change and folder switch send (the switch's handler can't load under Mono:
+                // it holds a WPF window), handed to the receiver as its dispatcher does (WPF's does not run under Mono).
+                foreach (var message in new[] { new ViewMessageEventArgs(ViewMessage.ItemSelectionChanged, null),
+                    new ViewMessageEventArgs(ViewMessage.FolderSwitchedHandler, null), new ViewMessageEventArgs(ViewMessage.NavigationAction, "ChangeView") })
+                    explorerChanged.MessageHandler(explorerChanged, message);
+                invalidated = host.RibbonUI.Invalidated.ToList();
             });
 
-            Assert.True(asked);
+            // The explorer's and the syncs' messages are taken one after another on Outlook's UI thread, where the
+            // engine's account observer delivers too.
+            Assert.Same(ui, ribbonReceiver);
+            Assert.Same(ui, syncReceiver);
+            Assert.Same(uiContext, accountsContext);
+            Assert.Subset(new HashSet<string>(invalidated), new HashSet<string>(expected));
         }
 
         [Fact]

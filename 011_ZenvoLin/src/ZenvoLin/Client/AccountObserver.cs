@@ -15,14 +15,19 @@ namespace ZenvoLin.Client
 
         private readonly Action<string> m_cookiesExpired;
         private readonly Func<IEnumerable<IAuthContentType>, string, IMetaLink, IAuthContentType> m_authChallenge;
-        private readonly SynchronizationContext m_uiContext;
+
+        /// <summary>
+        /// The UI thread's context, which ObserveOnUIThread delivers on: the constructing thread's,
+        /// unless the host hands in its UI thread's (the engine's observers may be made on a pool
+        /// thread).
+        /// </summary>
+        public SynchronizationContext UIContext { get; set; }
 
         public AccountObserver(Action<string> cookiesExpired, Func<IEnumerable<IAuthContentType>, string, IMetaLink, IAuthContentType> authChallenge) : base()
         {
             m_cookiesExpired = cookiesExpired;
             m_authChallenge = authChallenge;
-            // Observers are made on the UI thread, so its context is the one ObserveOnUIThread uses.
-            m_uiContext = SynchronizationContext.Current;
+            UIContext = SynchronizationContext.Current;
 
             m_accountAdded = new Subject<IAccountAdded>();
             m_accountRemoved = new Subject<IAccountRemoved>();
@@ -236,7 +241,7 @@ namespace ZenvoLin.Client
             private IDisposable Observe<T>(IObserver<T> observer)
             {
                 IObservable<T> source = (IObservable<T>)m_source;
-                return (m_source.m_uiContext == null ? source : source.ObserveOn(m_source.m_uiContext)).Subscribe(observer);
+                return (m_source.UIContext == null ? source : source.ObserveOn(m_source.UIContext)).Subscribe(observer);
             }
 
             public IDisposable Subscribe(IObserver<IAccountAdded> observer) { return Observe(observer); }
