@@ -13,7 +13,8 @@ namespace Galsarel.AddIn
     {
         /// <summary>
         /// An account's sync finished: its status and operation are cleared as on cancel, and the
-        /// end of the sync is broadcast (SyncDone, which the sync tiles and pane take as the end).
+        /// end of the sync is broadcast for an account in the content tree (SyncDone, which the sync
+        /// tiles and pane take as the end).
         /// </summary>
         void SyncObserver_SyncAccountCompleteNotification(object sender, ZenvoLin.ISyncAccountCompleteNotification e)
         {
@@ -36,7 +37,11 @@ namespace Galsarel.AddIn
                 }
                 HermesManager.Instance.RemoveFromActiveSyncOperations(operationId);
                 IContentItem contentItem = ContentManager.Instance.Contains(accountId) ? ContentManager.Instance[accountId] : null;
-                ViewMessenger.Broadcast(ViewMessage.SyncDone, new SyncStatusMessage() { Stream = contentItem, StreamName = accountName, StreamID = accountId.ToString(), ItemsSync = 100, ItemsTotal = 100, OperationID = operationId, Text = "" });
+                // As the start and progress, the end is told only for an account in the content tree: its receivers read the stream.
+                if (contentItem != null)
+                {
+                    ViewMessenger.Broadcast(ViewMessage.SyncDone, new SyncStatusMessage() { Stream = contentItem, StreamName = accountName, StreamID = accountId.ToString(), ItemsSync = 100, ItemsTotal = 100, OperationID = operationId, Text = "" });
+                }
             }
             catch (Exception ex)
             {

@@ -11,6 +11,7 @@ using Galsarel.General;
 using Galsarel.General.Configuration;
 using Galsarel.General.Content;
 using Galsarel.General.Content.Attributes;
+using Galsarel.General.Messenger;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.General.Resources;
@@ -256,6 +257,30 @@ namespace Outlook.Tests
             Assert.Equal(AppStrings.SelectByWindowsVersion(Strings.Prefix_Folder) + "Drawings", OutlookFolder(renamed).Name);
             Assert.Same(renamed, ContentManager.Instance[folder.StoreItemID]);
             Assert.Equal("Drawings", folder.PathList.Last());
+        }
+
+        [Fact]
+        public void TheEndOfASyncIsToldOnlyForAnAccountInTheContentTree()
+        {
+            Site("Outpost", out IAccount account);
+            string accountId = account.getId().ToString();
+            ContentManager.Instance.Remove(account.getId());
+            var ends = new List<SyncStatusMessage>();
+            ViewMessenger.Register(ViewTarget.TestClassA, (s, e) => { lock (ends) ends.Add((SyncStatusMessage)e.Data); }, ViewMessage.SyncDone);
+            var completed = new TaskCompletionSource<bool>();
+            HermesManager.Instance.SyncObserver.SyncAccountCompleteNotification += (s, e) => { if (e.getAccount().getId().ToString() == accountId) completed.TrySetResult(true); };
+            try
+            {
+                HermesManager.Instance.Hermes.getSyncManager().startSync(account);
+
+                // The add-in's handler of the end ran before this test's: what it told reaches the receivers at once.
+                Assert.True(completed.Task.Wait(TimeSpan.FromSeconds(10)));
+                Assert.False(SpinWait.SpinUntil(() => { lock (ends) return ends.Any(m => m.StreamID == accountId); }, 1000));
+            }
+            finally
+            {
+                ViewMessenger.Deregister(ViewTarget.TestClassA);
+            }
         }
 
         [Fact]
