@@ -284,6 +284,35 @@ namespace Outlook.Tests
         }
 
         [Fact]
+        public void OpenInSharePointShowsForTheProductsDocumentsAsItsSettingSays()
+        {
+            var ribbon = new Ribbon();
+            string rule = (string)XDocument.Parse(ribbon.GetCustomUI("Microsoft.Outlook.Explorer")).Descendants()
+                .Single(e => (string)e.Attribute("id") == "ButtonOpenInSharePoint").Attribute("getVisible");
+            Func<Explorer, bool> visible = shown => (bool)typeof(Ribbon).GetMethod(rule).Invoke(ribbon, new object[] { new RibbonControl { Id = "ButtonOpenInSharePoint", Context = shown.Selection } });
+            var inbox = _outlook.Application.Explorers.Add(_outlook.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
+            MailItem mail = _outlook.Application.CreateItem(OlItemType.olMailItem);
+            mail.Save();
+            inbox.AddToSelection(mail);
+            var site = Site("Press", out IAccount account);
+            DocumentItem document = OutlookFolder(site).Items.Add("IPM.Document");
+            document.Save();
+            var explorer = Explorer(site);
+            explorer.AddToSelection(document);
+
+            LocalSettings.Instance.UpdateSetting("EnableOfficeDocEditingInSharePoint", true);
+            try
+            {
+                Assert.False(visible(inbox));
+                Assert.True(visible(explorer));
+            }
+            finally
+            {
+                LocalSettings.Instance.UpdateSetting("EnableOfficeDocEditingInSharePoint", false);
+            }
+        }
+
+        [Fact]
         public void ASiteIsARootWhoseFolderOffersRemoveAccountAndNoPin()
         {
             var site = Site("Sales", out IAccount account);
