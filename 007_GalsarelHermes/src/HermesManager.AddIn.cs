@@ -23,14 +23,18 @@ namespace Galsarel.Hermes
         public QuarantineManager QuarantineManager { get; } = new QuarantineManager();
 
         /// <summary>
-        /// Content server notifications, notification set-up, engine log verbosity and recents:
-        /// nothing in the product reads them back, so there is no state to keep.
+        /// Content server notifications, notification set-up and recents: nothing in the product
+        /// reads them back, so there is no state to keep.
         /// </summary>
         public void CecNotificationsDisable() { }
 
         public void SetupNotificationManager() { }
 
-        public void SetLogCallbackVerbosity(bool verbose) { }
+        /// <summary>The engine's logger sends every message (Verbose logging) or only its errors to the event log.</summary>
+        public void SetLogCallbackVerbosity(bool verbose)
+        {
+            m_logger.setVerbosity(verbose ? ILogger.LogVerbosity.VERBOSITY_VERBOSE : ILogger.LogVerbosity.VERBOSITY_ERROR);
+        }
 
         public Task AddItemsToRecents(IList<IItem> items) { return Task.FromResult(0); }
 

@@ -66,6 +66,8 @@ namespace Galsarel.Hermes
         private bool m_isCECLoggedIn;
         private IBehaviorConsultant m_behaviorConsultant;
         private IItemFactory m_itemFactory;
+        private readonly ILogger m_logger;
+        private readonly LoggerCallback m_loggerCallback = new LoggerCallback();
 
         private HermesManager()
         {
@@ -93,6 +95,11 @@ namespace Galsarel.Hermes
             m_hermes.registerItemObserver(ItemsObserver);
             m_hermes.registerSyncObserver(SyncObserver);
             m_hermes.registerHermesConfigObserver(ConfigurationObserver);
+
+            // The engine's log goes to the event log: all of it with Verbose logging, else its errors.
+            m_logger = m_hermes.getLogger();
+            m_logger.registerCallback(m_loggerCallback);
+            SetLogCallbackVerbosity(LocalSettings.Value<bool>("VerboseLogging", false));
         }
 
         #region Engine and observers

@@ -56,6 +56,7 @@ namespace ZenvoLin
             public Dictionary<string, List<Director>> Observers = new Dictionary<string, List<Director>>();
             public HashSet<Native> Synced = new HashSet<Native>();
             public Dictionary<string, Dictionary<string, object[]>> Written;
+            public Native Logger = new Native { ["verbosity"] = (int)ILogger.LogVerbosity.VERBOSITY_ERROR, ["callbacks"] = new List<Director>() };
             public int NextId() { return ++LastId; }
         }
 
@@ -96,6 +97,7 @@ namespace ZenvoLin
         /// </summary>
         private static void Notify(string kind, string handler, Native notification)
         {
+            Log(ILogger.LogVerbosity.VERBOSITY_VERBOSE, kind + " observers: " + handler);
             Save();
             List<Director> observers;
             lock (Gate)
@@ -608,6 +610,7 @@ namespace ZenvoLin
         private static void Sequence(string kind, List<KeyValuePair<string, Native>> notifications)
         {
             if (notifications.Count == 0) return;
+            Log(ILogger.LogVerbosity.VERBOSITY_VERBOSE, kind + " observers: " + string.Join(", ", notifications.Select(n => n.Key)));
             Save();
             List<Director> observers;
             lock (Gate)
@@ -1152,7 +1155,10 @@ namespace ZenvoLin
             else if (Obj(args.FirstOrDefault()) is Native obj && Method.Match(name) is Match g && g.Success && obj.ContainsKey(g.Groups["m"].Value) && args.Length == 1)
                 r = obj[g.Groups["m"].Value];
             else
+            {
+                Log(ILogger.LogVerbosity.VERBOSITY_ERROR, "no entry point " + name);
                 throw new NotImplementedException("ZenvoLin engine entry point " + name);
+            }
 
             if (returnType == typeof(void)) return null;
             if (returnType == typeof(IntPtr)) return Ptr(r);
@@ -1334,6 +1340,57 @@ namespace ZenvoLin
         {
             Notify("Item", "handleAddErrorNotification", Note("getItem", folder, "getStream", ((Native)folder["getAccount"])["getDefaultItemStream"],
                 "getFailedItems", new List<object> { item }, "getErrorMessage", message));
+        }
+
+        // The engine's logger: the callbacks registered with it get the engine's log, at the verbosity set (errors until then).
+        private static readonly bool LoggerEntriesJoined = Join(new Dictionary<string, Func<object[], object>>
+        {
+            ["IHermes_getLogger"] = a => Engine.Logger,
+            ["ILogger_registerCallback"] = a => { lock (Gate) ((List<Director>)Engine.Logger["callbacks"]).Add((Director)Obj(a[1])); return null; },
+            ["ILogger_setVerbosity"] = a =>
+            {
+                List<Director> callbacks;
+                lock (Gate)
+                {
+                    Engine.Logger["verbosity"] = (int)a[1];
+                    callbacks = ((List<Director>)Engine.Logger["callbacks"]).ToList();
+                }
+                foreach (var callback in callbacks)
+                    Callback(callback, "verbosityChanged", (int)a[1]);
+                return null;
+            },
+        });
+
+        [ThreadStatic] private static bool t_logging;
+
+        /// <summary>
+        /// Logs the engine's work to the logger's callbacks, at once on the working thread, when the
+        /// verbosity set takes messages of this level; what a callback calls meanwhile is not logged.
+        /// </summary>
+        private static void Log(ILogger.LogVerbosity level, string message)
+        {
+            List<Director> callbacks;
+            lock (Gate)
+            {
+                if (t_logging || s_state == null || (int)level > (int)s_state.Logger["verbosity"]) return;
+                callbacks = ((List<Director>)s_state.Logger["callbacks"]).ToList();
+            }
+            t_logging = true;
+            try
+            {
+                foreach (var callback in callbacks)
+                    Callback(callback, "messageLogged", Ptr(Date(DateTime.UtcNow)), (int)level, Ptr(message));
+            }
+            finally
+            {
+                t_logging = false;
+            }
+        }
+
+        /// <summary>Calls a callback's handler at once, on the caller's thread.</summary>
+        private static void Callback(Director callback, string handler, params object[] args)
+        {
+            callback.Delegates.OfType<Delegate>().FirstOrDefault(x => x.Method.Name == "SwigDirectorMethod" + handler)?.DynamicInvoke(args);
         }
     }
 }

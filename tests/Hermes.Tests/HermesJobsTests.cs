@@ -34,11 +34,15 @@ namespace Hermes.Tests
 
         private static HermesManager Manager { get { return HermesManager.Instance; } }
 
+        /// <summary>The event log (Mono keeps it in files): the engine's logger writes there from its start.</summary>
+        private static readonly string EventLog = Path.Combine(Path.GetTempPath(), "hermes-tests-eventlog-" + Guid.NewGuid().ToString("N"));
+
         static HermesJobsTests()
         {
             var folder = Path.Combine(Path.GetTempPath(), "hermes-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
             Environment.SetEnvironmentVariable("LOCALAPPDATA", folder);
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + EventLog);
             LocalSettings.Instance.AddSetting(LocalSettingID.EngageUrl, "EngageServer", EngageUrl);
             Assert.True(Wait(Manager.Login()));
         }
@@ -107,6 +111,25 @@ namespace Hermes.Tests
             var resolved = Next<IAppSettingsNotification>(h => Manager.AppObserver.SettingsNotification += h, e => true);
             Manager.SetSettings();
             Wait(resolved);
+        }
+
+        [Fact]
+        public void VerboseLoggingSendsTheEnginesWorkToTheEventLog()
+        {
+            Func<string> logged = () => Directory.Exists(EventLog) ? string.Concat(Directory.GetFiles(EventLog, "*", SearchOption.AllDirectories).Select(File.ReadAllText)) : "";
+            Assert.DoesNotContain("[VERBOSITY_VERBOSE]", logged());
+
+            Manager.SetLogCallbackVerbosity(true);
+            try
+            {
+                AddAccount("Dropbox");
+                Assert.Contains("[VERBOSITY_VERBOSE] Account observers: handleAddNotification", logged());
+            }
+            finally
+            {
+                Manager.SetLogCallbackVerbosity(false);
+            }
+            Assert.Contains("ONLY ERROR messages", logged());
         }
 
         [Fact]

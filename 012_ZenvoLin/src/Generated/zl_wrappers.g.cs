@@ -903,6 +903,14 @@ public class ILogger : IDisposable {
   }
   public enum LogVerbosity { VERBOSITY_SILENT, VERBOSITY_ERROR, VERBOSITY_WARNING, VERBOSITY_INFORMATIONAL, VERBOSITY_VERBOSE, VERBOSITY_DEBUG }
   public enum GestureType { }
+  public virtual void registerCallback(ILoggerCallback callback) {
+    ZenvoLinPINVOKE.ILogger_registerCallback(swigCPtr, ILoggerCallback.getCPtr(callback));
+    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
+  }
+  public virtual void setVerbosity(LogVerbosity verbosity) {
+    ZenvoLinPINVOKE.ILogger_setVerbosity(swigCPtr, (int)verbosity);
+    if (ZenvoLinPINVOKE.SWIGPendingException.Pending) throw ZenvoLinPINVOKE.SWIGPendingException.Retrieve();
+  }
 }
 
 public class IItemQuery : IDisposable {
