@@ -28,18 +28,10 @@ namespace Galsarel.Hermes
     /// </summary>
     public partial class HermesManager : INotifyPropertyChanged
     {
-        private static readonly object s_instanceGate = new object();
-        private static HermesManager s_instance;
+        private static readonly Lazy<HermesManager> s_instance = new Lazy<HermesManager>(() => new HermesManager());
 
-        /// <summary>The manager of the running engine: made on first use, and again once Shutdown has released the engine.</summary>
-        public static HermesManager Instance
-        {
-            get
-            {
-                lock (s_instanceGate)
-                    return s_instance ?? (s_instance = new HermesManager());
-            }
-        }
+        /// <summary>The one manager of the process, made on first use: after Shutdown it stays, shutting down, and starts no engine.</summary>
+        public static HermesManager Instance { get { return s_instance.Value; } }
 
         private const string ContentServerProvider = "galsarel content server";
         private const string AdministratorProvider = "sharepointadministrator";
@@ -64,6 +56,7 @@ namespace Galsarel.Hermes
         private string m_currentDiscoveryUrl;
         private int m_lastGroupingFolderId = -1000000;
         private bool m_isCECLoggedIn;
+        private bool m_isStopped;
         private IBehaviorConsultant m_behaviorConsultant;
         private IItemFactory m_itemFactory;
 
@@ -117,19 +110,21 @@ namespace Galsarel.Hermes
 
         public ISyncConflictManager SyncConflictManager { get { return m_hermes.getSyncConflictManager(); } }
 
-        /// <summary>Set while the add-in shuts down: the observers then drop the engine's callbacks.</summary>
+        /// <summary>Set when the add-in shuts down, and left set: the observers then drop the engine's callbacks.</summary>
         public bool IsShuttingDown { get; set; }
 
         /// <summary>
-        /// Stops the engine: it lets go of the observers and its instance is released, so no
-        /// manager is kept over it.
+        /// Stops the engine, once: it lets go of the observers and its instance is released.
+        /// IsShuttingDown stays set, so late work that reaches the manager leaves the engine be.
         /// </summary>
         public void Shutdown()
         {
+            if (m_isStopped)
+                return;
+            m_isStopped = true;
+            IsShuttingDown = true;
             m_hermes.shutdown();
             HermesFactory.release();
-            lock (s_instanceGate)
-                s_instance = null;
         }
 
         /// <summary>Sends the application's user settings to the engine.</summary>
