@@ -696,9 +696,8 @@ namespace Galsarel.AddIn
                 eE.Name = "AddIn_Explorer";
                 eE.AlertNotification += m_notification.ShowAlertTile_Handler;
             }
-            // The data file's and the uploads' alerts go to the alert dialog too.
+            // The data file's alerts go to the alert dialog too.
             PSTManager.Instance.AlertNotification += m_notification.ShowAlertTile_Handler;
-            Galsarel.Outlook.Upload.UploadManager.Instance.AlertNotification += m_notification.ShowAlertTile_Handler;
             // Tracking is switched on after all existing windows have their handlers attached.
             HostAddIn.TrackEvents = track;
         }
