@@ -37,25 +37,13 @@ namespace AddIn.Tests
         public void Dispose()
         {
             SQLiteConnection.ClearAllPools();
-            // The add-in's work of the session (the migration its start set off) may still be writing here: try again.
-            for (int attempt = 1; ; attempt++)
-            {
-                try
-                {
-                    Directory.Delete(Folder, true);
-                    return;
-                }
-                catch (IOException) when (attempt < 10)
-                {
-                    Thread.Sleep(200);
-                }
-            }
+            Directory.Delete(Folder, true);
         }
     }
 
     /// <summary>
     /// The add-in's engine jobs on the engine stand-in. The engine keeps its data.db in the document folder the
-    /// add-in's first start in this process gave it; the add-in reads data.db from its working folder, which follows
+    /// manager's first use in this process gave it; the add-in reads data.db from its working folder, which follows
     /// XDG_DATA_HOME: the test works in that folder, with the add-in's settings registered as its start registers
     /// them and the content tree's Accounts folder (-100). Connect joins
     /// the add-in's account, item and configuration handlers; the accounts added meanwhile are removed at the end.
@@ -150,7 +138,7 @@ namespace AddIn.Tests
 
         /// <summary>
         /// Add Site hands the add-in's settings handler the site's address for the engine's settings challenge; Export
-        /// Sites writes the added account with the address the engine keeps in data.db.
+        /// Sites writes the added account with the address the engine keeps in data.db, and not the built-in account.
         /// </summary>
         [Fact]
         public void ExportSitesWritesTheAddedSitesAddressFromTheEngineDatabase()
@@ -161,6 +149,10 @@ namespace AddIn.Tests
                 work.Connect();
                 var account = EngineWork.NextAccount(() => HermesManager.Instance.AddAccountByUrl("http://127.0.0.1/sites/team"));
                 Assert.True(SpinWait.SpinUntil(() => ContentManager.Instance.Contains(account.getId()), 10000));
+                // The built-in account, under the name the engine gives it (the stand-in names accounts by provider).
+                var builtIn = new TestItem { Name = "Engage Server" };
+                builtIn.Attributes.Add(new AccountAttribute { SyncEngineID = 1 });
+                ContentManager.Instance.Add(builtIn);
 
                 string path = Path.Combine(folder.Folder, "out", "Sites.xml");
                 typeof(XmlSiteConfig).Assembly.GetType("Galsarel.AddIn.Configuration.SiteExport").GetMethod("ExportSites").Invoke(null, new object[] { path });

@@ -16,6 +16,7 @@ using Galsarel.Stubs.OutlookHost;
 using Microsoft.Office.Interop.Outlook;
 using Outlook.StandIn;
 using OutlookPart.Tests;
+using Tests;
 using Xunit;
 
 namespace AddIn.Tests
@@ -24,7 +25,9 @@ namespace AddIn.Tests
     public class HostTests
     {
         [Fact]
-        public void OutlookStartsTheAddInThroughMyAddInWhichRegistersItsSettingsStartsTheEngineAndKeepsTheLicenceRefused()
+        public void OutlookStartsTheAddInThroughMyAddInWhichRegistersItsSettingsStartsTheEngineAndKeepsTheLicenceRefused() => OwnDomain.Run(StartThroughMyAddIn);
+
+        private static void StartThroughMyAddIn()
         {
             using (new AddInFolder())
             {
@@ -32,89 +35,79 @@ namespace AddIn.Tests
                 HostAddIn.TrackEvents = false;
                 var host = new Host();
                 Dictionary<string, object> results = null;
-                try
-                {
-                    host.Run(() => results = host.CallControl("ButtonOptionsMailTab"));
+                host.Run(() => results = host.CallControl("ButtonOptionsMailTab"));
 
-                    foreach (string ribbonId in Host.RibbonIds)
-                        Assert.Equal("Ribbon_Load", (string)XDocument.Parse(host.CustomUI[ribbonId]).Root.Attribute("onLoad"));
-                    Assert.Contains("*", host.RibbonUI.Invalidated);
-                    Assert.Contains("Str_ButtonOptionsMailTab-ExportSites", (string)results["getContent"]);
-                    Assert.DoesNotContain(host.AddInErrors, error => error.StartsWith("Ribbon_Load") || error.StartsWith("GetOptionsMenuItems"));
+                foreach (string ribbonId in Host.RibbonIds)
+                    Assert.Equal("Ribbon_Load", (string)XDocument.Parse(host.CustomUI[ribbonId]).Root.Attribute("onLoad"));
+                Assert.Contains("*", host.RibbonUI.Invalidated);
+                Assert.Contains("Str_ButtonOptionsMailTab-ExportSites", (string)results["getContent"]);
+                Assert.DoesNotContain(host.AddInErrors, error => error.StartsWith("Ribbon_Load") || error.StartsWith("GetOptionsMenuItems"));
 
-                    // Startup ran: Outlook's application handed on, the engine started, the
-                    // settings registered and saved at Shutdown, among them an empty licence key.
-                    Assert.Same(host.Application, HostAddIn.Application);
-                    Assert.NotNull(AddInServiceFactory.Instance.HermesManager);
-                    LocalSettings.Instance.Clear();
-                    LocalSettings.Instance.LoadSettings();
-                    Assert.Equal("", LocalSettings.Value<string>("LicenseKey", null));
-                    Assert.Equal("Copy", LocalSettings.Value<string>("UploadMode", null));
-                    Assert.False(LicenseKeyManager.Instance.IsCurrentLicenseKeyActivated());
-                }
-                finally
-                {
-                    LocalSettings.Instance.Clear();
-                }
-            }
-        }
-
-        /// <summary>One Outlook session through the host, in a working folder of its own.</summary>
-        private static void Session(Action<Host> session)
-        {
-            using (new AddInFolder())
-            {
+                // Startup ran: Outlook's application handed on, the engine started, the
+                // settings registered and saved at Shutdown, among them an empty licence key.
+                Assert.Same(host.Application, HostAddIn.Application);
+                Assert.NotNull(AddInServiceFactory.Instance.HermesManager);
                 LocalSettings.Instance.Clear();
-                HostAddIn.TrackEvents = false;
-                var host = new Host();
-                try
-                {
-                    host.Run(() => session(host));
-                }
-                finally
-                {
-                    LocalSettings.Instance.Clear();
-                }
+                LocalSettings.Instance.LoadSettings();
+                Assert.Equal("", LocalSettings.Value<string>("LicenseKey", null));
+                Assert.Equal("Copy", LocalSettings.Value<string>("UploadMode", null));
+                Assert.False(LicenseKeyManager.Instance.IsCurrentLicenseKeyActivated());
             }
         }
 
         [Fact]
-        public void TheCopyButtonIsDisabledWithNothingSelected()
+        public void TheCopyButtonIsEnabledForASelectedMailAndDisabledWithNothingSelected() => OwnDomain.Run(CopyButton);
+
+        private static void CopyButton()
         {
-            Dictionary<string, object> results = null;
+            var enabled = new List<bool>();
 
-            Session(host => results = host.CallControl("ButtonCopyFileMailTab"));
+            SignInTests.RunOutlook(host =>
+            {
+                enabled.Add((bool)host.CallControl("ButtonCopyFileMailTab")["getEnabled"]);
+                MailItem mail = host.Application.CreateItem(OlItemType.olMailItem);
+                mail.Save();
+                ((OutlookExplorer)host.Application.ActiveExplorer()).AddToSelection(mail);
+                enabled.Add((bool)host.CallControl("ButtonCopyFileMailTab")["getEnabled"]);
+            });
 
-            Assert.False((bool)results["getEnabled"]);
+            Assert.Equal(new[] { false, true }, enabled);
         }
 
         [Fact]
-        public void TheRibbonIsAskedAgainOnASelectionChangeAndAFolderSwitch()
-        {
-            var expected = new[] { "CopyAttachmentsMailTab", "ButtonCopyFileMailTab", "ProductRibbonTab", "ViewInBrowser2", "ChangeView" };
-            bool asked = false;
+        public void TheRibbonIsAskedAgainOnASelectionChangeAndAFolderSwitch() => OwnDomain.Run(RibbonAskedAgain);
 
-            Session(host =>
+        private static void RibbonAskedAgain()
+        {
+            bool selected = false, switched = false;
+
+            SignInTests.RunOutlook(host =>
             {
+                Func<string[], bool> asked = ids => SpinWait.SpinUntil(() => ids.All(host.RibbonUI.Invalidated.ToArray().Contains), 10000);
                 MailItem mail = host.Application.CreateItem(OlItemType.olMailItem);
                 mail.Save();
                 host.RibbonUI.Invalidated.Clear();
                 ((OutlookExplorer)host.Application.ActiveExplorer()).AddToSelection(mail);
-                // What the explorer's folder switch sends first (its handler can't load under Mono: it holds a WPF window).
+                selected = asked(new[] { "CopyAttachmentsMailTab", "ButtonCopyFileMailTab" });
+                host.RibbonUI.Invalidated.Clear();
+                // What the explorer's folder switch sends first: its handler can't load under Mono (it holds a WPF window).
                 ViewMessenger.Broadcast(ViewMessage.FolderSwitchedHandler);
                 ViewMessenger.Broadcast(ViewMessage.NavigationAction, "ChangeView");
-                asked = SpinWait.SpinUntil(() => expected.All(host.RibbonUI.Invalidated.ToArray().Contains), 10000);
+                switched = asked(new[] { "CopyAttachmentsMailTab", "ButtonCopyFileMailTab", "ProductRibbonTab", "ViewInBrowser2", "ChangeView" });
             });
 
-            Assert.True(asked);
+            Assert.True(selected, "not asked again on the selection change");
+            Assert.True(switched, "not asked again on the folder switch");
         }
 
         [Fact]
-        public void AMailSentWithSendAndFileIsFiledToTheEngineFromSentItems()
+        public void AMailSentWithSendAndFileIsFiledToTheEngineFromSentItems() => OwnDomain.Run(SendAndFile);
+
+        private static void SendAndFile()
         {
             var filed = new TaskCompletionSource<string>();
 
-            Session(host =>
+            SignInTests.RunOutlook(host =>
             {
                 var contracts = EngineFolders.Add(host.Application, "Contracts");
                 int contractsId = (int)contracts[StorageTypes.SyncEngine].StoreItemID;
@@ -138,22 +131,17 @@ namespace AddIn.Tests
         }
 
         [Fact]
-        public void OutlooksShutdownOfTheAddInStopsTheEngine()
+        public void OutlooksShutdownOfTheAddInStopsTheEngine() => OwnDomain.Run(ShutdownStopsTheEngine);
+
+        private static void ShutdownStopsTheEngine()
         {
             SignInTests.RunOutlook();
             HermesManager session = AddInServiceFactory.Instance.HermesManager;
-            bool sessionHeard = false;
-            session.AppObserver.SettingsNotification += (s, e) => sessionHeard = true;
 
-            // The session's engine let go of its observers and was released: what follows runs on a new one.
-            HermesManager next = HermesManager.Instance;
-            var heard = new TaskCompletionSource<bool>();
-            next.AppObserver.SettingsNotification += (s, e) => heard.TrySetResult(true);
-            next.SetSettings();
-
-            Assert.NotSame(session, next);
-            Assert.True(heard.Task.Wait(10000));
-            Assert.False(sessionHeard);
+            // The one manager stays, shutting down, over its released engine: nothing after starts another.
+            Assert.Same(session, HermesManager.Instance);
+            Assert.True(session.IsShuttingDown);
+            Assert.Throws<InvalidOperationException>(() => session.Hermes.getServiceProviders());
         }
     }
 }

@@ -6,6 +6,7 @@ using Galsarel.Hermes;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Stubs.OutlookHost;
 using Microsoft.VisualStudio.OLE.Interop;
+using Tests;
 using Xunit;
 
 namespace AddIn.Tests
@@ -14,8 +15,11 @@ namespace AddIn.Tests
     [Collection("working folder")]
     public class SignInTests
     {
-        /// <summary>One Outlook session with the add-in, from its start to its shutdown.</summary>
-        internal static Host RunOutlook()
+        /// <summary>
+        /// One Outlook session with the add-in, from its start through the user's work to its shutdown, in a
+        /// working folder of its own. Its Shutdown stops the engine for good: the test runs in a domain of its own.
+        /// </summary>
+        internal static Host RunOutlook(Action<Host> session = null)
         {
             using (new AddInFolder())
             {
@@ -24,7 +28,7 @@ namespace AddIn.Tests
                 var host = new Host();
                 try
                 {
-                    host.Run(() => { });
+                    host.Run(() => session?.Invoke(host));
                 }
                 finally
                 {
@@ -35,22 +39,23 @@ namespace AddIn.Tests
         }
 
         [Fact]
-        public void TheFirstExplorerActivationSetsTheSignInWindowsOwnerToOutlooksExplorerWindow()
+        public void TheFirstExplorerActivationSetsTheSignInWindowsOwnerToOutlooksExplorerWindow() => OwnDomain.Run(ExplorerActivation);
+
+        private static void ExplorerActivation()
         {
-            // The session's manager: its Shutdown releases the engine, and a later one is new.
-            HermesManager session = HermesManager.Instance;
-            session.ParentWindowHandle = IntPtr.Zero;
             var host = RunOutlook();
 
-            Assert.True(SpinWait.SpinUntil(() => session.ParentWindowHandle != IntPtr.Zero, 10000));
+            // The activation's task may end after the session: it sets the handle on the one manager, stopped by then.
+            Assert.True(SpinWait.SpinUntil(() => HermesManager.Instance.ParentWindowHandle != IntPtr.Zero, 10000));
             ((IOleWindow)host.Application.ActiveExplorer()).GetWindow(out IntPtr window);
-            Assert.Equal(window, session.ParentWindowHandle);
+            Assert.Equal(window, HermesManager.Instance.ParentWindowHandle);
         }
 
         [Fact]
-        public void StartupsIdentityCarriesTheOutlookSessionUsersEmail()
+        public void StartupsIdentityCarriesTheOutlookSessionUsersEmail() => OwnDomain.Run(Identity);
+
+        private static void Identity()
         {
-            IdentityManager.Instance.UpdateEmailIdentifier(null, null);
             var user = RunOutlook().Application.Session.CurrentUser;
 
             Assert.Equal((user.Address, user.Name), (IdentityManager.Instance.EmailAddress, IdentityManager.Instance.UserName));

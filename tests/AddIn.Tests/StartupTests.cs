@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -8,7 +10,13 @@ using Galsarel.General;
 using Galsarel.General.Configuration;
 using Galsarel.Outlook;
 using Galsarel.Outlook.Interfaces;
-using Galsarel.Outlook.Upload;
+using Galsarel.General.Content;
+using Galsarel.General.Resources;
+using Galsarel.Hermes.Content;
+using Galsarel.Outlook.Content;
+using Microsoft.Office.Interop.Outlook;
+using Outlook.StandIn;
+using Tests;
 using Galsarel.Stubs.OutlookHost;
 using Xunit;
 
@@ -25,14 +33,12 @@ namespace AddIn.Tests
             {
                 try
                 {
-                    for (int start = 0; start < 2; start++)
-                    {
-                        // Like Outlook's, each start begins with no settings in memory.
-                        LocalSettings.Instance.Clear();
-                        HostAddIn.TrackEvents = false;
-                        new Host().Run(() => { });
-                    }
+                    // Like Outlook's, each start is a process of its own, with no settings in memory.
+                    OwnDomain.Run(Start);
+                    OwnDomain.Run(Start);
 
+                    LocalSettings.Instance.Clear();
+                    LocalSettings.Instance.LoadSettings();
                     var names = LocalSettings.Instance.Settings.LocalSetting.Select(setting => setting.Name).ToList();
                     Assert.Contains("PSTRootName", names);
                     Assert.Equal(names.Distinct().Count(), names.Count);
@@ -44,14 +50,53 @@ namespace AddIn.Tests
             }
         }
 
-        [Fact]
-        public void StartupSendsTheDataFilesAndTheUploadsAlertsToTheAlertDialog()
+        /// <summary>One start of the add-in, in the working folder the test made, ended by its shutdown.</summary>
+        private static void Start()
         {
-            SignInTests.RunOutlook();
+            HostAddIn.TrackEvents = false;
+            new Host().Run(() => { });
+        }
 
-            // The alert dialog itself is WPF: followed through the code.
-            foreach (var alert in new[] { PSTManager.Instance.AlertNotification, UploadManager.Instance.AlertNotification })
-                Assert.Contains(alert.GetInvocationList(), handler => handler.Target is AddInNotifications && handler.Method.Name == nameof(AddInNotifications.ShowAlertTile_Handler));
+        [Fact]
+        public void ASyncedDocumentMovedOutOfTheDataFileStaysAndItsAlertGoesToTheAddInsAlertDialog() => OwnDomain.Run(DataFileAlert);
+
+        /// <summary>
+        /// The data file refuses to let a synced document out of its folder and raises its alert, which Startup's
+        /// HookupEventHandlers sends to the add-in's alert dialog. In a host session the data file's set-up and the
+        /// dialog are WPF (the content handlers use WPF's dispatcher; no notification pane loads under Mono): the
+        /// data file is set up without the content handlers, and the alert is followed to the add-in's handler.
+        /// </summary>
+        private static void DataFileAlert()
+        {
+            using (new AddInFolder())
+                Refuse();
+        }
+
+        private static void Refuse()
+        {
+            var application = new OutlookApplication();
+            HostAddIn.Initialize(application);
+            new AddInLocalSettings().SetupLocalSettings();
+            PSTManager.Instance.Initialize(application.Session, Path.Combine(AppSettings.WorkingFolder, "Galsarel.pst"));
+            var folder = (Folder)PSTManager.Instance.AccountsFolder.Folders.Add("Team");
+            DocumentItem document = folder.Items.Add("IPM.Document");
+            document.Subject = "Plan.docx";
+            document.Save();
+            var synced = new ContentItem { Name = "Plan.docx" };
+            synced.Add(new PSTDocument { StoreItem = document });
+            ContentManager.Instance.Add(synced);
+            new Galsarel.AddIn.AddIn().HookupEventHandlers(false);
+            // As the explorer's folder switch (WPF too) does for the folder it shows.
+            PSTManager.Instance.SetCurrentFolder(folder);
+            Delegate[] receivers = PSTManager.Instance.AlertNotification.GetInvocationList();
+            var alerts = new List<string>();
+            PSTManager.Instance.AlertNotification += (s, e) => alerts.Add(e.Body);
+
+            document.Move(application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
+
+            Assert.Equal(1, folder.Items.Cast<object>().Count());
+            Assert.Equal(new[] { AppStrings.Format("Error_MovingItemsNotSupported") }, alerts);
+            Assert.Contains(receivers, handler => handler.Target is AddInNotifications && handler.Method.Name == nameof(AddInNotifications.ShowAlertTile_Handler));
         }
 
         [Fact]
