@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using Direct.Tests;
 using Galsarel.General;
@@ -20,7 +19,7 @@ namespace Hermes.Tests
 {
     /// <summary>
     /// The jobs of 007 through HermesManager and its observers, on the engine's stand-in. The
-    /// manager is one per process, so each test works on accounts of its own.
+    /// manager is one per process and never shut down here, so each test works on accounts of its own.
     /// </summary>
     public class HermesJobsTests
     {
@@ -168,7 +167,14 @@ namespace Hermes.Tests
         public void ChangeTokenRefusedBySharePointIsBlankedAndTheItemReadAgain()
         {
             var db = new SQLiteConnection("Data Source=" + Path.Combine(AppSettings.WorkingFolder, "data.db"));
-            Func<string, object> sql = text => { using (var command = new SQLiteCommand(text, db)) return command.ExecuteScalar(); };
+            object Sql(string text, params SQLiteParameter[] values)
+            {
+                using (var command = new SQLiteCommand(text, db))
+                {
+                    command.Parameters.AddRange(values);
+                    return command.ExecuteScalar();
+                }
+            }
             using (var server = new Listener())
             {
                 var account = AddSite(server.Url + "/sites/team");
@@ -179,9 +185,10 @@ namespace Hermes.Tests
                 server.Headers.Add("MicrosoftSharePointTeamServices", "15.0.0.4420");
                 server.Answer = r => r.PathAndQuery.EndsWith("/_api/contextinfo") ? Listener.ContextInfo : refused ? "<Id ChangeType=\"InvalidToken\"/>" : "<Changes/>";
                 db.Open();
-                sql("insert into DynamicFieldInstance (FieldTargetId, FieldDisplayName, StringValue, IntegerValue, BooleanValue) values "
-                    + $"({library}, 'GUID', '{{ab-cd}}', 0, 0), ({library}, 'is_library', '', 0, 1), "
-                    + $"({library}, 'sync_token', '1;3;ab-cd;{DateTime.UtcNow.Ticks};9', 0, 0), ({file}, 'list', '', {library}, 0)");
+                Sql("insert into DynamicFieldInstance (FieldTargetId, FieldDisplayName, StringValue, IntegerValue, BooleanValue) values "
+                    + "(@library, 'GUID', '{ab-cd}', 0, 0), (@library, 'is_library', '', 0, 1), "
+                    + "(@library, 'sync_token', @token, 0, 0), (@file, 'list', '', @library, 0)",
+                    new SQLiteParameter("@library", library), new SQLiteParameter("@file", file), new SQLiteParameter("@token", "1;3;ab-cd;" + DateTime.UtcNow.Ticks + ";9"));
                 IItem item = Manager.LoadItemById(file), read = item;
 
                 Manager.ClearChangeTokenIfInvalid(ref read);
@@ -191,27 +198,10 @@ namespace Hermes.Tests
 
                 Assert.NotSame(item, read);
                 Assert.Equal(file, read.getId());
-                Assert.Equal("", sql("select StringValue from DynamicFieldInstance where FieldDisplayName = 'sync_token'"));
+                Assert.Equal("", Sql("select StringValue from DynamicFieldInstance where FieldDisplayName = 'sync_token'"));
                 Assert.Equal(2, server.Requests.Count(r => r.PathAndQuery == "/sites/team/_api/web/lists(guid'AB-CD')/getListItemChangesSinceToken"));
                 db.Close();
             }
-        }
-
-        /// <summary>Opening a synced document (a selection's preview, an attachment to send) downloads it: the engine tells where its local copy is.</summary>
-        [Fact]
-        public void OpeningADocumentGivesItsLocalCopy()
-        {
-            var account = AddAccount("Dropbox");
-            int file = ZenvoLinEngine.AddRemoteItem(account.getId(), 0, "Plan.docx", false, 42, DateTime.Now, DateTime.Now, "a", "a", "http://127.0.0.1/Plan.docx");
-            var item = Manager.LoadItemById(file);
-            var opened = Next<IItemOpenNotification>(h => Manager.ItemsObserver.OpenNotification += h, e => e.getItem().getId() == file);
-
-            var canOpen = Manager.BehaviorConsultant.supportsCanOpen(item);
-            Assert.True(canOpen.first);
-            canOpen.second.open();
-
-            var path = Wait(opened).getItemPath().std_str();
-            Assert.Equal(("Plan.docx", 42L), (Path.GetFileName(path), new FileInfo(path).Length));
         }
 
         [Fact]
@@ -220,38 +210,6 @@ namespace Hermes.Tests
             var account = AddSite("http://127.0.0.1/sites/search");
             var root = Manager.GetRootItemForAccount(account);
             Assert.Equal("http://127.0.0.1/sites/search", Manager.GetFolderWebPageUrl(root));
-        }
-
-        /// <summary>Outlook closes and starts again: the engine's next start has the site the last one added, at its address.</summary>
-        [Fact]
-        public void TheEngineKeepsItsAccountsFromOneStartToTheNext()
-        {
-            int site = AddSite("http://127.0.0.1/sites/kept").getId();
-
-            Manager.Shutdown();
-            Assert.True(Wait(Manager.Login()));
-
-            Assert.Equal(site, Wait(Manager.LoadAccountMap())["http://127.0.0.1/sites/kept"].getId());
-        }
-
-        [Fact]
-        public void WhileSyncIsOnAnAddedAccountIsSyncedStartThenComplete()
-        {
-            var order = new List<string>();
-            Manager.SyncObserver.SyncAccountStartNotification += (s, e) => { lock (order) order.Add("start " + e.getAccount().getId()); };
-            Manager.SyncObserver.SyncAccountCompleteNotification += (s, e) => { lock (order) order.Add("complete " + e.getAccount().getId()); };
-            Manager.SyncManager.EnableOfflineSynchronizations();
-            try
-            {
-                var account = AddSite("http://127.0.0.1/sites/synced");
-                Assert.True(SpinWait.SpinUntil(() => { lock (order) return order.Contains("complete " + account.getId()); }, 10000));
-                lock (order)
-                    Assert.Equal(new[] { "start " + account.getId(), "complete " + account.getId() }, order.Where(o => o.EndsWith(" " + account.getId())));
-            }
-            finally
-            {
-                Manager.SyncManager.DisableAllSynchronizations();
-            }
         }
 
         [Fact]

@@ -173,25 +173,22 @@ namespace Outlook.Tests
                 Assert.Equal("menu", XElement.Parse(ribbon.GetAvailableItemViews(control)).Name.LocalName);
         }
 
+        /// <summary>
+        /// A visible item's copy with no place in its store yet goes into its parent's folder. A document's copy
+        /// (PSTDocument) is written through WPF's dispatcher, which Mono lacks: a folder's copy is placed here.
+        /// </summary>
         [Fact]
-        public void DocumentsGoIntoTheFolderOfTheirParent()
+        public void ACopyWithoutAPlaceGoesIntoTheFolderOfItsParent()
         {
             var site = Site("Records", out IAccount account);
-            var document = new ContentItem { Name = "minutes.txt", ParentID = site.ID };
-            var copy = new PSTDocument { Name = "minutes.txt" };
-            document.Add(copy);
+            var minutes = new ContentItem { Name = "Minutes", ParentID = site.ID };
+            var copy = new PSTFolder { Name = "Minutes" };
+            minutes.Add(copy);
 
-            try
-            {
-                ContentManager.Instance.Add(document);
-            }
-            catch (MissingMethodException)
-            {
-                // PSTDocument.AddToStore calls Dispatcher.Invoke(Action), which Mono's WindowsBase
-                // lacks: it can't run here.
-            }
+            ContentManager.Instance.Add(minutes);
 
             Assert.Equal(OutlookFolder(site).EntryID, copy.StoreParentID);
+            Assert.Equal(OutlookFolder(site).EntryID, copy.StoreItem.Parent.EntryID);
         }
 
         [Fact]
@@ -233,21 +230,27 @@ namespace Outlook.Tests
             Assert.Equal(reports[StorageTypes.SyncEngine].StoreItemID, (resynced.Task.Result as IItem)?.getId());
         }
 
+        /// <summary>An explorer on the site with a synced document of it selected: the engine's item and the data file's copy.</summary>
+        private OutlookExplorer SelectedDocument(IContentItem site, IAccount account, string name, out int itemId)
+        {
+            itemId = Remote(account, (int)site[StorageTypes.SyncEngine].StoreItemID, name, false);
+            DocumentItem item = OutlookFolder(site).Items.Add("IPM.Document");
+            item.Subject = name;
+            item.Save();
+            var document = new ContentItem { Name = name, ParentID = site.ID };
+            document.Add(new SyncEngineItem { Name = name, StoreItemID = itemId });
+            document.Add(new PSTDocument { StoreItem = item });
+            ContentManager.Instance.Add(document);
+            var explorer = Explorer(site);
+            explorer.AddToSelection(item);
+            return explorer;
+        }
+
         [Fact]
         public void OpenInSharePointOpensTheSelectedDocument()
         {
             var site = Site("Legal", out IAccount account);
-            int contractId = Remote(account, (int)site[StorageTypes.SyncEngine].StoreItemID, "contract.docx", false);
-            Folder folder = OutlookFolder(site);
-            DocumentItem item = folder.Items.Add("IPM.Document");
-            item.Subject = "contract.docx";
-            item.Save();
-            var contract = new ContentItem { Name = "contract.docx", ParentID = site.ID };
-            contract.Add(new SyncEngineItem { Name = "contract.docx", StoreItemID = contractId });
-            contract.Add(new PSTDocument { StoreItem = item });
-            ContentManager.Instance.Add(contract);
-            var explorer = Explorer(site);
-            explorer.AddToSelection(item);
+            var explorer = SelectedDocument(site, account, "contract.docx", out int contractId);
             var ribbon = new Ribbon();
             var opened = new List<int>();
             ribbon.ViewInBrowserOnClick += (s, e) => opened.Add(((IItem)e.SyncEntity).getId());
@@ -257,12 +260,36 @@ namespace Outlook.Tests
             Assert.Equal(new[] { contractId }, opened);
         }
 
+        /// <summary>Send as Attachment: the engine opens the selected document, and a new mail carries its local copy.</summary>
+        [Fact]
+        public void SendAsAttachmentMailsTheLocalCopyOfTheSelectedDocument()
+        {
+            var site = Site("Board", out IAccount account);
+            var explorer = SelectedDocument(site, account, "agenda.docx", out int agendaId);
+            Func<MailItem> mail = () => _outlook.Application.Inspectors.Cast<Inspector>().Select(i => i.CurrentItem).OfType<MailItem>().FirstOrDefault(m => m.Attachments.Count > 0);
+
+            new Ribbon().SendAttachmentByMailClick(new RibbonControl { Id = "ButtonSendAttachmentByMail", Context = explorer });
+
+            Until(() => mail() != null);
+            Attachment attachment = mail().Attachments[1];
+            string saved = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            attachment.SaveAsFile(saved);
+            Assert.Equal(("agenda.docx", 5L), (attachment.FileName, new FileInfo(saved).Length));
+            File.Delete(saved);
+        }
+
         [Fact]
         public void ChangeItemViewOnTheTabFollowsTheExplorersFolder()
         {
             var site = Site("Marketing", out IAccount account);
+            var explorer = Explorer(site);
+            var control = new RibbonControl { Id = "ChangeItemView2", Context = explorer };
+            var ribbon = new Ribbon();
 
-            Assert.True(new Ribbon().GetControlEnabled(new RibbonControl { Id = "ChangeItemView2", Context = Explorer(site) }));
+            Assert.True(ribbon.GetControlEnabled(control));
+            // The data file's system folders never offer it.
+            explorer.CurrentFolder = PSTManager.Instance.AccountsFolder;
+            Assert.False(ribbon.GetControlEnabled(control));
         }
 
         [Fact]
@@ -291,44 +318,51 @@ namespace Outlook.Tests
             Assert.Empty(ContentManager.Instance.PendingRemovedLocations);
         }
 
+        /// <summary>
+        /// Each context menu's display hook asks Office again for Outlook's own commands in it, which carry the
+        /// menu's visibility rule: they show outside the data file and hide in its synced folders, where the store
+        /// menu keeps the data file's properties.
+        /// </summary>
         [Fact]
-        public void OutlooksOwnCommandsInTheContextMenusAreRuledByTheVisibilityCallbacks()
+        public void OutlooksOwnCommandsInTheContextMenusShowOutsideTheDataFileAndHideInItsSyncedFolders()
         {
+            var site = Site("Operations", out IAccount account);
             var ribbon = new Ribbon();
             var ui = new RibbonUI();
             ribbon.Ribbon_Load(ui);
             XDocument layout = XDocument.Parse(ribbon.GetCustomUI("Microsoft.Outlook.Explorer"));
-            var explorer = _outlook.Application.Explorers.Add(_outlook.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
+            var inbox = (Folder)_outlook.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
+            Folder synced = OutlookFolder(site);
+            var mails = _outlook.Application.Explorers.Add(inbox);
             foreach (var subject in new[] { "One", "Two" })
             {
                 MailItem mail = _outlook.Application.CreateItem(OlItemType.olMailItem);
                 mail.Subject = subject;
                 mail.Save();
-                explorer.AddToSelection(mail);
-                if (subject == "One")
-                    Assert.NotEmpty(BuiltInControlsRuledAsTheirMenuShows(ribbon, ui, layout, "ContextMenuMailItem"));
+                mails.AddToSelection(mail);
             }
-            Assert.NotEmpty(BuiltInControlsRuledAsTheirMenuShows(ribbon, ui, layout, "ContextMenuMultipleItems"));
-            Assert.Contains("NewFolder", BuiltInControlsRuledAsTheirMenuShows(ribbon, ui, layout, "ContextMenuFolder"));
-            Assert.Contains("DataFileProperties", BuiltInControlsRuledAsTheirMenuShows(ribbon, ui, layout, "ContextMenuStore"));
+            var documents = SelectedDocument(site, account, "memo.docx", out int memoId);
+            documents.AddToSelection(OutlookFolder(site).Items.Add("IPM.Document"));
+            Func<string, string, object, bool> visible = (menu, command, context) => Visible(ribbon, ui, layout, menu, command, context);
+
+            Assert.Equal((true, false), (visible("ContextMenuFolder", "NewFolder", inbox), visible("ContextMenuFolder", "NewFolder", synced)));
+            Assert.Equal((true, false), (visible("ContextMenuStore", "NewFolder", inbox.Store), visible("ContextMenuStore", "NewFolder", synced.Store)));
+            Assert.True(visible("ContextMenuStore", "DataFileProperties", synced.Store));
+            Assert.Equal((true, false), (visible("ContextMenuMultipleItems", "Copy", mails.Selection), visible("ContextMenuMultipleItems", "Copy", documents.Selection)));
         }
 
         /// <summary>
-        /// Shows the menu as Office does (its display hook) and checks that each of Outlook's own
-        /// controls the hook refreshes is listed in the menu with the menu's visibility rule.
+        /// Shows the menu as Office does (its display hook asks again for the command) and calls the visibility
+        /// rule the menu gives the command, with the context Office hands it.
         /// </summary>
-        private static List<string> BuiltInControlsRuledAsTheirMenuShows(Ribbon ribbon, RibbonUI ui, XDocument layout, string menu)
+        private static bool Visible(Ribbon ribbon, RibbonUI ui, XDocument layout, string menu, string command, object context)
         {
             var controls = layout.Descendants().Single(e => (string)e.Attribute("idMso") == menu).Elements().ToList();
-            string hook = (string)controls.First().Attribute("getVisible");
-            string rule = (string)controls.Last().Attribute("getVisible");
             ui.Invalidated.Clear();
-            typeof(Ribbon).GetMethod(hook).Invoke(ribbon, new object[] { new RibbonControl() });
-            var refreshed = ui.Invalidated.Where(id => layout.Descendants().All(c => (string)c.Attribute("id") != id)).ToList();
-            foreach (string id in refreshed)
-                Assert.Equal(rule, (string)controls.Single(c => (string)c.Attribute("idMso") == id).Attribute("getVisible"));
-            Assert.NotNull(typeof(Ribbon).GetMethod(rule));
-            return refreshed;
+            typeof(Ribbon).GetMethod((string)controls.First().Attribute("getVisible")).Invoke(ribbon, new object[] { new RibbonControl { Context = context } });
+            Assert.Contains(command, ui.Invalidated);
+            string rule = (string)controls.Single(c => (string)c.Attribute("idMso") == command).Attribute("getVisible");
+            return (bool)typeof(Ribbon).GetMethod(rule).Invoke(ribbon, new object[] { new RibbonControl { Id = command, Context = context } });
         }
     }
 }

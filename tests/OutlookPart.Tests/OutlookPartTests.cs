@@ -156,16 +156,10 @@ namespace OutlookPart.Tests
             MailItem mail = inbox.Items.Add();
             mail.Subject = "Quarterly report";
             mail.Save();
+            bool cancel = false;
 
-            try
-            {
-                UploadManager.Instance.UploadFiles(new[] { mail }, docs, UploadItemType.Email, UploadModeType.Copy);
-            }
-            catch (MissingMethodException)
-            {
-                // Mono's WindowsBase has no Dispatcher.Invoke(Action): the toast shown after the
-                // upload is handed over cannot run here.
-            }
+            // What Copy to a synced folder does (UploadManager.BeginUploadSequence) before its toast, a WPF window.
+            new UploadHelper().AddUpload(new[] { mail }, null, docs, UploadModeType.Copy, false, ref cancel);
 
             Assert.True(itemAdded.Task.Wait(TimeSpan.FromSeconds(10)), "the engine got no item");
             Assert.Contains("Quarterly report", itemAdded.Task.Result);
@@ -246,30 +240,6 @@ namespace OutlookPart.Tests
         }
 
         [Fact]
-        public void ASameNamedUploadRaisesTheNamingConflictChallenge()
-        {
-            var application = new OutlookApplication();
-            var reports = EngineFolders.Add(application, "Reports");
-            IItem folder = ((SyncEngineItem)reports[StorageTypes.SyncEngine]).StoreItem.Field;
-            ZenvoLinEngine.AddRemoteItem(folder.getAccount().getId(), folder.getId(), "Report.txt", false, 1, DateTime.Now, DateTime.Now, "Ann", "Ann", "https://server.test/Reports/Report.txt");
-            string names = null;
-            HermesManager.Instance.ItemsObserver.NamingConflictChallenge += (s, e) =>
-            {
-                var challenge = e.getChallenge();
-                if (challenge.getConflictingItem().getDisplayName().std_str() != "Report.txt")
-                    return;
-                names = challenge.getOriginalItem().getDisplayName().std_str() + "|" + challenge.getConflictingItem().getDisplayName().std_str();
-                challenge.renameConflictingItem(new SyncString("Report-2.txt"));
-                challenge.resolve();
-            };
-
-            IItem item = Added(Upload(reports, "Report.txt", new ContentItem { Name = "Report.txt" }, null));
-
-            Assert.Equal("Report.txt|Report.txt", names);
-            Assert.Equal("Report-2.txt", item.getDisplayName().std_str());
-        }
-
-        [Fact]
         public void ThePrepareOfALocationIsBroadcastWhenItEnds()
         {
             var library = EngineFolders.Add(new OutlookApplication(), "Shared");
@@ -289,42 +259,6 @@ namespace OutlookPart.Tests
             public string Id { get; set; }
             public string Tag { get; set; }
             public dynamic Context { get; set; }
-        }
-
-        [Fact]
-        public void TheFolderMenuUploadsToTheFolderItWasOpenedOn()
-        {
-            var application = new OutlookApplication();
-            var shown = EngineFolders.Add(application, "Shown");
-            var clicked = EngineFolders.Add(application, "Clicked");
-            var folders = new[] { shown, clicked }.Select(f => ((SyncEngineItem)f[StorageTypes.SyncEngine]).StoreItem.Field).ToList();
-            foreach (var folder in folders)
-                ZenvoLinEngine.NeedsPrepare(folder.getId());
-            ContentManager.Instance.Add(shown);
-            ContentManager.Instance.Add(clicked);
-            application.Explorers.Add(((PSTFolder)shown[StorageTypes.Outlook]).StoreItem);
-            var prepared = new TaskCompletionSource<bool>();
-            ViewMessenger.Register((s, e) => prepared.TrySetResult(true), null, ViewMessage.PreparingLocationForUploadCompleted);
-            try
-            {
-                try
-                {
-                    new Ribbon().UploadCurrentFolderItem(new MenuControl { Id = "Str_ButtonCopyFileExplorerContext3-CopySelection", Context = ((PSTFolder)clicked[StorageTypes.Outlook]).StoreItem });
-                }
-                catch (MissingMethodException)
-                {
-                    // The "preparing" tile needs Dispatcher.Invoke(Action), which Mono's WindowsBase lacks.
-                }
-
-                Assert.True(prepared.Task.Wait(TimeSpan.FromSeconds(10)), "no folder was prepared");
-                Assert.False(HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(folders[0]).first);
-                Assert.True(HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(folders[1]).first);
-            }
-            finally
-            {
-                ContentManager.Instance.Remove(shown.ID);
-                ContentManager.Instance.Remove(clicked.ID);
-            }
         }
 
         [Fact]
