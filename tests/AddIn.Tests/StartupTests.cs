@@ -55,6 +55,8 @@ namespace AddIn.Tests
         {
             HostAddIn.TrackEvents = false;
             new Host().Run(() => { });
+            // Startup turns the tracking of Outlook's events on once its settings are registered.
+            Assert.True(HostAddIn.TrackEvents, "the start did not get past registering its settings");
         }
 
         [Fact]
