@@ -8,16 +8,15 @@ using System.Threading;
 using Galsarel.AddIn;
 using Galsarel.General;
 using Galsarel.General.Configuration;
-using Galsarel.Outlook;
-using Galsarel.Outlook.Interfaces;
 using Galsarel.General.Content;
 using Galsarel.General.Resources;
-using Galsarel.Hermes.Content;
+using Galsarel.Outlook;
 using Galsarel.Outlook.Content;
+using Galsarel.Outlook.Interfaces;
+using Galsarel.Stubs.OutlookHost;
 using Microsoft.Office.Interop.Outlook;
 using Outlook.StandIn;
 using Tests;
-using Galsarel.Stubs.OutlookHost;
 using Xunit;
 
 namespace AddIn.Tests
@@ -71,34 +70,31 @@ namespace AddIn.Tests
         private static void DataFileAlert()
         {
             using (new AddInFolder())
-                Refuse();
-        }
+            {
+                var application = new OutlookApplication();
+                HostAddIn.Initialize(application);
+                new AddInLocalSettings().SetupLocalSettings();
+                PSTManager.Instance.Initialize(application.Session, Path.Combine(AppSettings.WorkingFolder, "Galsarel.pst"));
+                var folder = (Folder)PSTManager.Instance.AccountsFolder.Folders.Add("Team");
+                DocumentItem document = folder.Items.Add("IPM.Document");
+                document.Subject = "Plan.docx";
+                document.Save();
+                var synced = new ContentItem { Name = "Plan.docx" };
+                synced.Add(new PSTDocument { StoreItem = document });
+                ContentManager.Instance.Add(synced);
+                new Galsarel.AddIn.AddIn().HookupEventHandlers(false);
+                // As the explorer's folder switch (WPF too) does for the folder it shows.
+                PSTManager.Instance.SetCurrentFolder(folder);
+                Delegate[] receivers = PSTManager.Instance.AlertNotification.GetInvocationList();
+                var alerts = new List<string>();
+                PSTManager.Instance.AlertNotification += (s, e) => alerts.Add(e.Body);
 
-        private static void Refuse()
-        {
-            var application = new OutlookApplication();
-            HostAddIn.Initialize(application);
-            new AddInLocalSettings().SetupLocalSettings();
-            PSTManager.Instance.Initialize(application.Session, Path.Combine(AppSettings.WorkingFolder, "Galsarel.pst"));
-            var folder = (Folder)PSTManager.Instance.AccountsFolder.Folders.Add("Team");
-            DocumentItem document = folder.Items.Add("IPM.Document");
-            document.Subject = "Plan.docx";
-            document.Save();
-            var synced = new ContentItem { Name = "Plan.docx" };
-            synced.Add(new PSTDocument { StoreItem = document });
-            ContentManager.Instance.Add(synced);
-            new Galsarel.AddIn.AddIn().HookupEventHandlers(false);
-            // As the explorer's folder switch (WPF too) does for the folder it shows.
-            PSTManager.Instance.SetCurrentFolder(folder);
-            Delegate[] receivers = PSTManager.Instance.AlertNotification.GetInvocationList();
-            var alerts = new List<string>();
-            PSTManager.Instance.AlertNotification += (s, e) => alerts.Add(e.Body);
+                document.Move(application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
 
-            document.Move(application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
-
-            Assert.Equal(1, folder.Items.Cast<object>().Count());
-            Assert.Equal(new[] { AppStrings.Format("Error_MovingItemsNotSupported") }, alerts);
-            Assert.Contains(receivers, handler => handler.Target is AddInNotifications && handler.Method.Name == nameof(AddInNotifications.ShowAlertTile_Handler));
+                Assert.Equal(1, folder.Items.Cast<object>().Count());
+                Assert.Equal(new[] { AppStrings.Format("Error_MovingItemsNotSupported") }, alerts);
+                Assert.Contains(receivers, handler => handler.Target is AddInNotifications && handler.Method.Name == nameof(AddInNotifications.ShowAlertTile_Handler));
+            }
         }
 
         [Fact]
