@@ -68,21 +68,34 @@ namespace Notifications.Tests
             pane.Shutdown();
         }
 
+        /// <summary>
+        /// The "preparing" tile of an upload to a location not yet prepared, as UploadManager keeps
+        /// it (ShowFor 0) while the prepare runs and lets it run out (ShowFor 0.5) once the prepare
+        /// has ended: the pane closes it as cancelled, which ShowUnpreparedLocationNotification
+        /// hands its callers as "prepared", and they upload. The user's Cancel closes it as
+        /// answered: "still unprepared", nothing is uploaded.
+        /// </summary>
         [Fact]
-        public void Pane_ClosesTileWhenShowForRunsOut_ZeroKeepsIt()
+        public void PreparingTile_ThePrepareEndClosesItCancelled_TheUsersCancelDoesNot()
         {
             var pane = new TestPane();
-            var kept = new NotificationTileBase { ShowFor = 0 };
-            var timed = new NotificationTileBase { ShowFor = 0.2 };
+            var preparing = (NotificationTileBase)Dialogs.UnpreparedUploadLocationDialog("Docs");
+            var prepared = (NotificationTileBase)Dialogs.UnpreparedUploadLocationDialog("Docs");
             var done = new ManualResetEventSlim();
-            pane.Add(kept);
-            pane.Add(timed);
-            timed.Closed += (s, e) => done.Set();
+            prepared.Closed += (s, e) => done.Set();
+            pane.Add(preparing);
+            pane.Add(prepared);
+            preparing.ShowFor = 0;
+            prepared.ShowFor = 0.5;
 
-            Assert.True(done.Wait(TimeSpan.FromSeconds(5)));
-            Assert.False(timed.IsCancelled);
-            Assert.False(pane.ContainsID(timed.ID));
-            Assert.True(pane.ContainsID(kept.ID));
+            Assert.True(done.Wait(TimeSpan.FromSeconds(10)));
+            Assert.True(prepared.IsCancelled);
+            Assert.False(pane.ContainsID(prepared.ID));
+            Assert.True(pane.ContainsID(preparing.ID));
+
+            preparing.Button1Command.Execute(null);
+            Assert.False(preparing.IsCancelled);
+            Assert.False(pane.ContainsID(preparing.ID));
             pane.Shutdown();
         }
     }

@@ -8,7 +8,8 @@ namespace Galsarel.Notifications
     /// <summary>
     /// The dialog tiles the parts show through NotificationManager.ShowPaneWithTile. Each stays
     /// until a button closes it: the first button confirms, the second (where there is one)
-    /// cancels, so IsCancelled tells the caller what the user chose.
+    /// cancels, so IsCancelled tells the caller what the user chose. A tile whose ShowFor runs
+    /// out closes as cancelled.
     /// </summary>
     public static class Dialogs
     {
@@ -46,14 +47,14 @@ namespace Galsarel.Notifications
         }
 
         /// <summary>
-        /// Shown while a location is made ready for upload; the caller closes it by setting ShowFor
-        /// once the location is ready, and Cancel gives up the upload.
+        /// Shown while a location is made ready for upload. Once the prepare has ended the caller
+        /// sets ShowFor, and the pane closes the tile as cancelled when it runs out: the upload
+        /// goes on. Cancel closes it as answered (not cancelled): the upload is given up.
         /// </summary>
         public static INotificationTile UnpreparedUploadLocationDialog(string locationName)
         {
             var tile = Message(AppStrings.Format("Title_PreparingUploadLocation"), AppStrings.Format("Message_PreparingUploadLocation", locationName));
             tile.Button1Label = Strings.Common_Button_Cancel;
-            tile.Button1Command = new SimpleCommand(arg => tile.Close(true));
             return tile;
         }
 

@@ -130,7 +130,7 @@ namespace Galsarel.Notifications
         }
 
         /// <summary>
-        /// Closes, as confirmed, each tile whose ShowFor seconds have passed.
+        /// Closes, as cancelled (no button chose for it), each tile whose ShowFor seconds have passed.
         /// </summary>
         public void CloseExpiredTiles()
         {
@@ -138,7 +138,7 @@ namespace Galsarel.Notifications
             foreach (var tile in Tiles.ToArray().OfType<NotificationTileBase>())
             {
                 if (tile.ShowFor > 0 && (now - tile.ShownSince).TotalSeconds >= tile.ShowFor)
-                    OnUI(() => tile.Close(false));
+                    OnUI(() => tile.Close(true));
             }
         }
 

@@ -9,7 +9,7 @@ namespace Galsarel.Notifications
 {
     /// <summary>
     /// The model of one tile in a notification pane: what it says, how urgent it is, how long it
-    /// stays, and whether the user cancelled it. A pane removes the tile when it raises Closed.
+    /// stays, and whether it was cancelled. A pane removes the tile when it raises Closed.
     /// </summary>
     public class NotificationTileBase : INotificationTile, INotifyPropertyChanged
     {
@@ -77,7 +77,8 @@ namespace Galsarel.Notifications
         }
 
         /// <summary>
-        /// Closes the tile; cancelled is true when the user turned it down rather than confirmed it.
+        /// Closes the tile; cancelled is true when the user turned it down, or no one answered it
+        /// (its ShowFor ran out, or its window closed), rather than a button closing it as answered.
         /// </summary>
         public void Close(bool cancelled)
         {

@@ -785,9 +785,10 @@ namespace Galsarel.Outlook.Upload
         }
 
         /// <summary>
-        /// Returns true when the user did not cancel the tile. Callers treat true as "go ahead and
-        /// upload" (UploadFolder and ForcePrepareForUpload store the result in a variable named
-        /// unprepared, but they proceed when it is false). Everything runs on the UI dispatcher.
+        /// Returns true when the tile was not cancelled: the user closed it with Cancel, and the
+        /// location counts as still unprepared. The end of the prepare lets the tile's ShowFor run
+        /// out, which closes it as cancelled: false, and the callers go on with the upload where the
+        /// location now takes items. Everything runs on the UI dispatcher.
         /// The callers reset the completion flag before they start the prepare, so an earlier
         /// prepare cannot end this one early and an end reported before the tile shows still counts.
         /// </summary>
