@@ -38,7 +38,8 @@ namespace Galsarel.Hermes
 
         /// <summary>
         /// Starts the engine's preparation of a location for adding items, where the engine asks
-        /// for one. Its end is broadcast as PreparingLocationForUploadCompleted.
+        /// for one. Its end (complete, failed or cancelled) is broadcast as
+        /// PreparingLocationForUploadCompleted.
         /// </summary>
         public void StartPrepareLocationForUpload(IItem item, bool sendIntermediateUpdates)
         {
@@ -59,9 +60,9 @@ namespace Galsarel.Hermes
         }
 
         /// <summary>
-        /// The engine reports a prepare's end as the completion of its sync operation.
+        /// The engine reports a prepare's end as the completion, error or cancel of its sync operation.
         /// </summary>
-        private void SyncObserver_PrepareComplete(object sender, ISyncAccountCompleteNotification e)
+        private void SyncObserver_PrepareComplete(object sender, ISyncAccountNotification e)
         {
             IOperation operation = e.getOperation();
             lock (m_prepareOperationIds)

@@ -85,6 +85,8 @@ namespace Galsarel.Hermes
             ItemsObserver.AddNotification += Content.SyncEngineItem.ItemsAdded;
             ItemsObserver.AddErrorNotification += Content.SyncEngineItem.ItemsNotAdded;
             SyncObserver.SyncAccountCompleteNotification += SyncObserver_PrepareComplete;
+            SyncObserver.SyncAccountErrorNotification += SyncObserver_PrepareComplete;
+            SyncObserver.SyncAccountCancelledNotification += SyncObserver_PrepareComplete;
 
             m_hermes = HermesFactory.instance();
             m_hermes.initialize(AppObserver);

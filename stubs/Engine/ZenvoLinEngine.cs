@@ -1217,18 +1217,22 @@ namespace ZenvoLin
                 var item = (Native)Obj(a[1]);
                 lock (Gate) return ((List<string>)item["behaviors"]).Contains("CanAddItemsTo") || item.ContainsKey("prepare");
             },
-            // The prepare is a sync of the location's account: it starts, the location takes items, it completes.
+            // The prepare is a sync of the location's account: it starts, the location takes items, it completes;
+            // a prepare that fails (PrepareFails) leaves the location as it was and ends in a sync error.
             ["IPrepare_Prepare"] = a =>
             {
-                var item = (Native)((Native)Obj(a[0]))["item"];
+                var prepare = (Native)Obj(a[0]);
+                var item = (Native)prepare["item"];
                 var operation = Operation();
                 Notify("Sync", "handleSyncAccountStartNotification", Note("getAccount", item["getAccount"], "getOperation", operation));
+                bool fails;
                 lock (Gate)
                 {
-                    if (item.Remove("prepare"))
+                    fails = prepare.ContainsKey("fails");
+                    if (!fails && item.Remove("prepare"))
                         ((List<string>)item["behaviors"]).Add("CanAddItemsTo");
                 }
-                Notify("Sync", "handleSyncAccountCompleteNotification", Note("getAccount", item["getAccount"], "getOperation", operation));
+                Notify("Sync", fails ? "handleSyncAccountErrorNotification" : "handleSyncAccountCompleteNotification", Note("getAccount", item["getAccount"], "getOperation", operation));
                 return operation;
             },
         });
@@ -1252,6 +1256,16 @@ namespace ZenvoLin
                 ((List<string>)folder["behaviors"]).Remove("CanAddItemsTo");
                 folder["prepare"] = Note("item", folder);
             }
+        }
+
+        /// <summary>
+        /// The prepare of a folder marked NeedsPrepare fails, as one the server refuses: the folder
+        /// keeps offering it and takes no items.
+        /// </summary>
+        internal static void PrepareFails(int folderId)
+        {
+            lock (Gate)
+                ((Native)Engine.Items[folderId]["prepare"])["fails"] = true;
         }
 
         /// <summary>

@@ -269,19 +269,27 @@ namespace OutlookPart.Tests
             Assert.Equal("Report-2.txt", item.getDisplayName().std_str());
         }
 
-        [Fact]
-        public void ThePrepareOfALocationIsBroadcastWhenItEnds()
+        /// <summary>
+        /// The end of a prepare, whether the engine completes it or it fails, ends the "preparing"
+        /// tile; only a completed one leaves the location taking items.
+        /// </summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ThePrepareOfALocationIsBroadcastWhenItEnds(bool fails)
         {
-            var library = EngineFolders.Add(new OutlookApplication(), "Shared");
+            var library = EngineFolders.Add(new OutlookApplication(), fails ? "Refused" : "Shared");
             IItem folder = ((SyncEngineItem)library[StorageTypes.SyncEngine]).StoreItem.Field;
             ZenvoLinEngine.NeedsPrepare(folder.getId());
+            if (fails)
+                ZenvoLinEngine.PrepareFails(folder.getId());
             var prepared = new TaskCompletionSource<bool>();
             ViewMessenger.Register((s, e) => prepared.TrySetResult(HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(folder).first), null, ViewMessage.PreparingLocationForUploadCompleted);
 
             HermesManager.Instance.StartPrepareLocationForUpload(folder, false);
 
             Assert.True(prepared.Task.Wait(TimeSpan.FromSeconds(10)), "no end of the prepare");
-            Assert.True(prepared.Task.Result);
+            Assert.Equal(!fails, prepared.Task.Result);
         }
 
         private class MenuControl : IRibbonControl
