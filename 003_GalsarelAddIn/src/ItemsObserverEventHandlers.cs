@@ -940,6 +940,20 @@ namespace Galsarel.AddIn
             {
             LoggingManager.Instance.Debug(DebugTags.Internals, "ItemsObserver_AddErrorNotification");
             LoggingManager.Instance.Warn("File Add Error '{0}': {1}", e.getItem().getDisplayName().std_str(), e.getErrorMessage().std_str());
+
+            // Nothing was uploaded (e.g. its metadata edit was cancelled): as on a cancelled naming
+            // conflict, the mail is put back and uncategorized and the pending upload dropped.
+            foreach (PSync.IItem item in e.getFailedItems())
+                {
+                string name = item.getDisplayName().std_str();
+                IUploadItem uploadItem = UploadManager.Instance.PendingUploads.Get(name);
+                if (uploadItem != null)
+                    {
+                    RecoveryManager.Instance.RestoreRecoveredItem(uploadItem.RecoveryId);
+                    RecoveryManager.Instance.UncategorizeCategorizedItem(uploadItem.RecoveryId);
+                    UploadManager.Instance.PendingUploads.Remove(name);
+                    }
+                }
             }
 
 

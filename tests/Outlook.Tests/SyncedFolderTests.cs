@@ -19,6 +19,8 @@ using Galsarel.Hermes.Content;
 using Galsarel.Outlook;
 using Galsarel.Outlook.Content;
 using Galsarel.Outlook.Interfaces;
+using Galsarel.Outlook.Interfaces.Enums;
+using Galsarel.Outlook.Upload;
 using Galsarel.Stubs.OutlookHost;
 using Microsoft.Office.Interop.Outlook;
 using Outlook.StandIn;
@@ -289,6 +291,45 @@ namespace Outlook.Tests
             Until(() => locations.Count > 0);
             Assert.Equal(0, locations.Last());
             Assert.Empty(ContentManager.Instance.PendingRemovedLocations);
+        }
+
+        /// <summary>
+        /// A mail moved to a synced location goes to Recovered Items while it uploads; when the
+        /// metadata editor is cancelled (WPF: its Cancel answers the engine's challenge with false),
+        /// the engine adds nothing, and the mail comes back to its folder, no upload left pending.
+        /// </summary>
+        [Fact]
+        public void AMoveWhoseMetadataEditIsCancelledPutsTheMailBack()
+        {
+            var site = Site("Legal", out IAccount account);
+            ZenvoLinEngine.AddRemoteContentType((int)site[StorageTypes.SyncEngine].StoreItemID, "Email", "Subject");
+            var inbox = (Folder)_outlook.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
+            MailItem mail = inbox.Items.Add();
+            mail.Subject = "Draft contract";
+            mail.Save();
+            bool back = false;
+            inbox.Items.ItemAdd += item => back |= item == mail;
+            var items = HermesManager.Instance.ItemsObserver;
+            var editMetadata = items.ItemMetadataHandler;
+            items.ItemMetadataHandler = challengeItems => false;
+            try
+            {
+                try
+                {
+                    UploadManager.Instance.UploadFiles(new[] { mail }, site, UploadItemType.Email, UploadModeType.Move);
+                }
+                catch (MissingMethodException)
+                {
+                    // The toast shown once the upload is handed over needs Dispatcher.Invoke(Action).
+                }
+
+                Until(() => back && UploadManager.Instance.PendingUploads.Count == 0);
+                Assert.Same(inbox, mail.Parent);
+            }
+            finally
+            {
+                items.ItemMetadataHandler = editMetadata;
+            }
         }
 
         [Fact]
