@@ -82,9 +82,9 @@ namespace Notifications.Tests
             var preparing = (NotificationTileBase)Dialogs.UnpreparedUploadLocationDialog("Docs");
             var prepared = (NotificationTileBase)Dialogs.UnpreparedUploadLocationDialog("Docs");
             var done = new ManualResetEventSlim();
-            prepared.Closed += (s, e) => done.Set();
             pane.Add(preparing);
             pane.Add(prepared);
+            prepared.Closed += (s, e) => done.Set();
             preparing.ShowFor = 0;
             prepared.ShowFor = 0.5;
 
