@@ -62,7 +62,7 @@ namespace Galsarel.Hermes
         /// <summary>
         /// The engine reports a prepare's end as the completion, error or cancel of its sync operation.
         /// </summary>
-        private void SyncObserver_PrepareComplete(object sender, ISyncAccountNotification e)
+        private void SyncObserver_PrepareEnded(object sender, ISyncAccountNotification e)
         {
             IOperation operation = e.getOperation();
             lock (m_prepareOperationIds)

@@ -84,9 +84,9 @@ namespace Galsarel.Hermes
             ItemsObserver.ItemMetadataHandler = Content.SyncEngineItem.EditNewItemsMetadata;
             ItemsObserver.AddNotification += Content.SyncEngineItem.ItemsAdded;
             ItemsObserver.AddErrorNotification += Content.SyncEngineItem.ItemsNotAdded;
-            SyncObserver.SyncAccountCompleteNotification += SyncObserver_PrepareComplete;
-            SyncObserver.SyncAccountErrorNotification += SyncObserver_PrepareComplete;
-            SyncObserver.SyncAccountCancelledNotification += SyncObserver_PrepareComplete;
+            SyncObserver.SyncAccountCompleteNotification += SyncObserver_PrepareEnded;
+            SyncObserver.SyncAccountErrorNotification += SyncObserver_PrepareEnded;
+            SyncObserver.SyncAccountCancelledNotification += SyncObserver_PrepareEnded;
 
             m_hermes = HermesFactory.instance();
             m_hermes.initialize(AppObserver);
