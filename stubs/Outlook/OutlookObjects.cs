@@ -767,7 +767,7 @@ namespace Outlook.StandIn
         public void AddToSelection(object Item)
         {
             _selection.List.Add(Item);
-            SelectionChange?.Invoke();
+            RaiseSelectionChange();
         }
 
         public void ClearSelection()
@@ -775,7 +775,26 @@ namespace Outlook.StandIn
             if (_selection.Count == 0)
                 return;
             _selection.List.Clear();
-            SelectionChange?.Invoke();
+            RaiseSelectionChange();
+        }
+
+        /// <summary>
+        /// Tells each sink of SelectionChange in turn; what a sink throws goes back to Outlook through COM, which
+        /// ignores it: the selection stands and the other sinks are told.
+        /// </summary>
+        void RaiseSelectionChange()
+        {
+            foreach (ExplorerEvents_10_SelectionChangeEventHandler sink in SelectionChange?.GetInvocationList() ?? new Delegate[0])
+            {
+                try
+                {
+                    sink();
+                }
+                catch (System.Exception ex)
+                {
+                    Console.WriteLine("Add-in error in SelectionChange: {0}", ex.Message);
+                }
+            }
         }
 
         /// <summary>The explorer's window, as Outlook's explorer gives it through IOleWindow; made the first time it is asked for.</summary>

@@ -18,6 +18,7 @@ using Galsarel.Stubs.OutlookHost;
 using Microsoft.Office.Interop.Outlook;
 using Outlook.StandIn;
 using OutlookPart.Tests;
+using Tests;
 using Xunit;
 
 namespace AddIn.Tests
@@ -26,7 +27,9 @@ namespace AddIn.Tests
     public class HostTests
     {
         [Fact]
-        public void OutlookStartsTheAddInThroughMyAddInWhichRegistersItsSettingsStartsTheEngineAndKeepsTheLicenceRefused()
+        public void OutlookStartsTheAddInThroughMyAddInWhichRegistersItsSettingsStartsTheEngineAndKeepsTheLicenceRefused() => OwnDomain.Run(StartThroughMyAddIn);
+
+        private static void StartThroughMyAddIn()
         {
             using (new AddInFolder())
             {
@@ -34,60 +37,43 @@ namespace AddIn.Tests
                 HostAddIn.TrackEvents = false;
                 var host = new Host();
                 Dictionary<string, object> results = null;
-                try
-                {
-                    host.Run(() => results = host.CallControl("ButtonOptionsMailTab"));
+                host.Run(() => results = host.CallControl("ButtonOptionsMailTab"));
 
-                    foreach (string ribbonId in Host.RibbonIds)
-                        Assert.Equal("Ribbon_Load", (string)XDocument.Parse(host.CustomUI[ribbonId]).Root.Attribute("onLoad"));
-                    Assert.Contains("*", host.RibbonUI.Invalidated);
-                    Assert.Contains("Str_ButtonOptionsMailTab-ExportSites", (string)results["getContent"]);
-                    Assert.DoesNotContain(host.AddInErrors, error => error.StartsWith("Ribbon_Load") || error.StartsWith("GetOptionsMenuItems"));
+                foreach (string ribbonId in Host.RibbonIds)
+                    Assert.Equal("Ribbon_Load", (string)XDocument.Parse(host.CustomUI[ribbonId]).Root.Attribute("onLoad"));
+                Assert.Contains("*", host.RibbonUI.Invalidated);
+                Assert.Contains("Str_ButtonOptionsMailTab-ExportSites", (string)results["getContent"]);
+                Assert.DoesNotContain(host.AddInErrors, error => error.StartsWith("Ribbon_Load") || error.StartsWith("GetOptionsMenuItems"));
 
-                    // Startup ran: Outlook's application handed on, the engine started, the
-                    // settings registered and saved at Shutdown, among them an empty licence key.
-                    Assert.Same(host.Application, HostAddIn.Application);
-                    Assert.NotNull(AddInServiceFactory.Instance.HermesManager);
-                    LocalSettings.Instance.Clear();
-                    LocalSettings.Instance.LoadSettings();
-                    Assert.Equal("", LocalSettings.Value<string>("LicenseKey", null));
-                    Assert.Equal("Copy", LocalSettings.Value<string>("UploadMode", null));
-                    Assert.False(LicenseKeyManager.Instance.IsCurrentLicenseKeyActivated());
-                }
-                finally
-                {
-                    LocalSettings.Instance.Clear();
-                }
-            }
-        }
-
-        /// <summary>One Outlook session through the host, in a working folder of its own.</summary>
-        private static void Session(Action<Host> session)
-        {
-            using (new AddInFolder())
-            {
+                // Startup ran: Outlook's application handed on, the engine started, the
+                // settings registered and saved at Shutdown, among them an empty licence key.
+                Assert.Same(host.Application, HostAddIn.Application);
+                Assert.NotNull(AddInServiceFactory.Instance.HermesManager);
                 LocalSettings.Instance.Clear();
-                HostAddIn.TrackEvents = false;
-                var host = new Host();
-                try
-                {
-                    host.Run(() => session(host));
-                }
-                finally
-                {
-                    LocalSettings.Instance.Clear();
-                }
+                LocalSettings.Instance.LoadSettings();
+                Assert.Equal("", LocalSettings.Value<string>("LicenseKey", null));
+                Assert.Equal("Copy", LocalSettings.Value<string>("UploadMode", null));
+                Assert.False(LicenseKeyManager.Instance.IsCurrentLicenseKeyActivated());
             }
         }
 
         [Fact]
-        public void TheCopyButtonIsDisabledWithNothingSelected()
+        public void TheCopyButtonIsEnabledForASelectedMailAndDisabledWithNothingSelected() => OwnDomain.Run(CopyButton);
+
+        private static void CopyButton()
         {
-            Dictionary<string, object> results = null;
+            var enabled = new List<bool>();
 
-            Session(host => results = host.CallControl("ButtonCopyFileMailTab"));
+            SignInTests.RunOutlook(host =>
+            {
+                enabled.Add((bool)host.CallControl("ButtonCopyFileMailTab")["getEnabled"]);
+                MailItem mail = host.Application.CreateItem(OlItemType.olMailItem);
+                mail.Save();
+                ((OutlookExplorer)host.Application.ActiveExplorer()).AddToSelection(mail);
+                enabled.Add((bool)host.CallControl("ButtonCopyFileMailTab")["getEnabled"]);
+            });
 
-            Assert.False((bool)results["getEnabled"]);
+            Assert.Equal(new[] { false, true }, enabled);
         }
 
         /// <summary>The receivers of a view message, as the view messenger holds them.</summary>
@@ -99,14 +85,19 @@ namespace AddIn.Tests
         }
 
         [Fact]
-        public void TheAddInTakesItsMessagesOnOutlooksUIThreadWhereTheRibbonIsAskedAgainOnASelectionChangeAndAFolderSwitch()
+        public void TheAddInTakesItsMessagesOnOutlooksUIThreadWhereTheRibbonIsAskedAgainOnASelectionChangeAndAFolderSwitch() => OwnDomain.Run(RibbonAskedAgain);
+
+        private static void RibbonAskedAgain()
         {
             var expected = new[] { "CopyAttachmentsMailTab", "ButtonCopyFileMailTab", "ProductRibbonTab", "ViewInBrowser2", "ChangeView" };
+            var selectionChanged = new ManualResetEventSlim();
             List<string> invalidated = null;
             Dispatcher ui = null, ribbonReceiver = null, syncReceiver = null;
             SynchronizationContext uiContext = null, accountsContext = null;
+            // Hears the explorer's broadcast ahead of the add-in's receivers, whose dispatcher (WPF's) does not run under Mono.
+            ViewMessenger.Register(ViewTarget.None, (s, e) => selectionChanged.Set(), ViewMessage.ItemSelectionChanged);
 
-            Session(host =>
+            SignInTests.RunOutlook(host =>
             {
                 ui = Dispatcher.CurrentDispatcher;
                 uiContext = SynchronizationContext.Current;
@@ -115,9 +106,13 @@ namespace AddIn.Tests
                 var addIn = (Galsarel.AddIn.AddIn)explorerChanged.MessageHandler.Target;
                 ribbonReceiver = explorerChanged.DispatchTo;
                 syncReceiver = Receivers(ViewMessage.HandleSyncStart).Single(r => r.MessageHandler.Target == addIn.m_notification).DispatchTo;
+                MailItem mail = host.Application.CreateItem(OlItemType.olMailItem);
+                mail.Save();
+                ((OutlookExplorer)host.Application.ActiveExplorer()).AddToSelection(mail);
+                selectionChanged.Wait(10000);
                 host.RibbonUI.Invalidated.Clear();
                 // What the explorer's selection change and folder switch send (the switch's handler can't load under Mono:
-                // it holds a WPF window), handed to the receiver as its dispatcher does (WPF's does not run under Mono).
+                // it holds a WPF window), handed to the receiver as its dispatcher does.
                 foreach (var message in new[] { new ViewMessageEventArgs(ViewMessage.ItemSelectionChanged, null),
                     new ViewMessageEventArgs(ViewMessage.FolderSwitchedHandler, null), new ViewMessageEventArgs(ViewMessage.NavigationAction, "ChangeView") })
                     explorerChanged.MessageHandler(explorerChanged, message);
@@ -126,6 +121,7 @@ namespace AddIn.Tests
 
             // The explorer's and the syncs' messages are taken one after another on Outlook's UI thread, where the
             // engine's account observer delivers too.
+            Assert.True(selectionChanged.IsSet, "the explorer's selection change was not broadcast");
             Assert.Same(ui, ribbonReceiver);
             Assert.Same(ui, syncReceiver);
             Assert.Same(uiContext, accountsContext);
@@ -133,11 +129,13 @@ namespace AddIn.Tests
         }
 
         [Fact]
-        public void AMailSentWithSendAndFileIsFiledToTheEngineFromSentItems()
+        public void AMailSentWithSendAndFileIsFiledToTheEngineFromSentItems() => OwnDomain.Run(SendAndFile);
+
+        private static void SendAndFile()
         {
             var filed = new TaskCompletionSource<string>();
 
-            Session(host =>
+            SignInTests.RunOutlook(host =>
             {
                 var contracts = EngineFolders.Add(host.Application, "Contracts");
                 int contractsId = (int)contracts[StorageTypes.SyncEngine].StoreItemID;
@@ -161,22 +159,17 @@ namespace AddIn.Tests
         }
 
         [Fact]
-        public void OutlooksShutdownOfTheAddInStopsTheEngine()
+        public void OutlooksShutdownOfTheAddInStopsTheEngine() => OwnDomain.Run(ShutdownStopsTheEngine);
+
+        private static void ShutdownStopsTheEngine()
         {
             SignInTests.RunOutlook();
             HermesManager session = AddInServiceFactory.Instance.HermesManager;
-            bool sessionHeard = false;
-            session.AppObserver.SettingsNotification += (s, e) => sessionHeard = true;
 
-            // The session's engine let go of its observers and was released: what follows runs on a new one.
-            HermesManager next = HermesManager.Instance;
-            var heard = new TaskCompletionSource<bool>();
-            next.AppObserver.SettingsNotification += (s, e) => heard.TrySetResult(true);
-            next.SetSettings();
-
-            Assert.NotSame(session, next);
-            Assert.True(heard.Task.Wait(10000));
-            Assert.False(sessionHeard);
+            // The one manager stays, shutting down, over its released engine: nothing after starts another.
+            Assert.Same(session, HermesManager.Instance);
+            Assert.True(session.IsShuttingDown);
+            Assert.Throws<InvalidOperationException>(() => session.Hermes.getServiceProviders());
         }
     }
 }

@@ -20,6 +20,8 @@ using Galsarel.Hermes.Content;
 using Galsarel.Outlook;
 using Galsarel.Outlook.Content;
 using Galsarel.Outlook.Interfaces;
+using Galsarel.Outlook.Interfaces.Enums;
+using Galsarel.Outlook.Upload;
 using Galsarel.Stubs.OutlookHost;
 using Microsoft.Office.Interop.Outlook;
 using Outlook.StandIn;
@@ -212,6 +214,24 @@ namespace Outlook.Tests
                 Assert.Equal("menu", XElement.Parse(ribbon.GetAvailableItemViews(control)).Name.LocalName);
         }
 
+        /// <summary>
+        /// A folder's copy with no place in its store yet goes into its parent's folder (a document's is left to the
+        /// add's handler, below).
+        /// </summary>
+        [Fact]
+        public void AFoldersCopyWithoutAPlaceGoesIntoTheFolderOfItsParent()
+        {
+            var site = Site("Records", out IAccount account);
+            var minutes = new ContentItem { Name = "Minutes", ParentID = site.ID };
+            var copy = new PSTFolder { Name = "Minutes" };
+            minutes.Add(copy);
+
+            ContentManager.Instance.Add(minutes);
+
+            Assert.Equal(OutlookFolder(site).EntryID, copy.StoreParentID);
+            Assert.Equal(OutlookFolder(site).EntryID, copy.StoreItem.Parent.EntryID);
+        }
+
         [Fact]
         public void ADocumentIsLeftToTheAddsHandlerToFileWhereItIsViewed()
         {
@@ -351,21 +371,27 @@ namespace Outlook.Tests
             Assert.Equal(reports[StorageTypes.SyncEngine].StoreItemID, (resynced.Task.Result as IItem)?.getId());
         }
 
+        /// <summary>An explorer on the site with a synced document of it selected: the engine's item and the data file's copy.</summary>
+        private OutlookExplorer SelectedDocument(IContentItem site, IAccount account, string name, out int itemId)
+        {
+            itemId = Remote(account, (int)site[StorageTypes.SyncEngine].StoreItemID, name, false);
+            DocumentItem item = OutlookFolder(site).Items.Add("IPM.Document");
+            item.Subject = name;
+            item.Save();
+            var document = new ContentItem { Name = name, ParentID = site.ID };
+            document.Add(new SyncEngineItem { Name = name, StoreItemID = itemId });
+            document.Add(new PSTDocument { StoreItem = item });
+            ContentManager.Instance.Add(document);
+            var explorer = Explorer(site);
+            explorer.AddToSelection(item);
+            return explorer;
+        }
+
         [Fact]
         public void OpenInSharePointOpensTheSelectedDocument()
         {
             var site = Site("Legal", out IAccount account);
-            int contractId = Remote(account, (int)site[StorageTypes.SyncEngine].StoreItemID, "contract.docx", false);
-            Folder folder = OutlookFolder(site);
-            DocumentItem item = folder.Items.Add("IPM.Document");
-            item.Subject = "contract.docx";
-            item.Save();
-            var contract = new ContentItem { Name = "contract.docx", ParentID = site.ID };
-            contract.Add(new SyncEngineItem { Name = "contract.docx", StoreItemID = contractId });
-            contract.Add(new PSTDocument { StoreItem = item });
-            ContentManager.Instance.Add(contract);
-            var explorer = Explorer(site);
-            explorer.AddToSelection(item);
+            var explorer = SelectedDocument(site, account, "contract.docx", out int contractId);
             var ribbon = new Ribbon();
             var opened = new List<int>();
             ribbon.ViewInBrowserOnClick += (s, e) => opened.Add(((IItem)e.SyncEntity).getId());
@@ -375,12 +401,36 @@ namespace Outlook.Tests
             Assert.Equal(new[] { contractId }, opened);
         }
 
+        /// <summary>Send as Attachment: the engine opens the selected document, and a new mail carries its local copy.</summary>
+        [Fact]
+        public void SendAsAttachmentMailsTheLocalCopyOfTheSelectedDocument()
+        {
+            var site = Site("Board", out IAccount account);
+            var explorer = SelectedDocument(site, account, "agenda.docx", out int agendaId);
+            Func<MailItem> mail = () => _outlook.Application.Inspectors.Cast<Inspector>().Select(i => i.CurrentItem).OfType<MailItem>().FirstOrDefault(m => m.Attachments.Count > 0);
+
+            new Ribbon().SendAttachmentByMailClick(new RibbonControl { Id = "ButtonSendAttachmentByMail", Context = explorer });
+
+            Until(() => mail() != null);
+            Attachment attachment = mail().Attachments[1];
+            string saved = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            attachment.SaveAsFile(saved);
+            Assert.Equal(("agenda.docx", 5L), (attachment.FileName, new FileInfo(saved).Length));
+            File.Delete(saved);
+        }
+
         [Fact]
         public void ChangeItemViewOnTheTabFollowsTheExplorersFolder()
         {
             var site = Site("Marketing", out IAccount account);
+            var explorer = Explorer(site);
+            var control = new RibbonControl { Id = "ChangeItemView2", Context = explorer };
+            var ribbon = new Ribbon();
 
-            Assert.True(new Ribbon().GetControlEnabled(new RibbonControl { Id = "ChangeItemView2", Context = Explorer(site) }));
+            Assert.True(ribbon.GetControlEnabled(control));
+            // The data file's system folders never offer it.
+            explorer.CurrentFolder = PSTManager.Instance.AccountsFolder;
+            Assert.False(ribbon.GetControlEnabled(control));
         }
 
         [Fact]
@@ -409,44 +459,85 @@ namespace Outlook.Tests
             Assert.Empty(ContentManager.Instance.PendingRemovedLocations);
         }
 
+        /// <summary>
+        /// A mail moved to a synced location goes to Recovered Items while it uploads; when the
+        /// metadata editor is cancelled (WPF: its Cancel answers the engine's challenge with false),
+        /// the engine adds nothing, and the mail comes back to its folder, no upload left pending.
+        /// </summary>
         [Fact]
-        public void OutlooksOwnCommandsInTheContextMenusAreRuledByTheVisibilityCallbacks()
+        public void AMoveWhoseMetadataEditIsCancelledPutsTheMailBack()
         {
+            var site = Site("Legal", out IAccount account);
+            ZenvoLinEngine.AddRemoteContentType((int)site[StorageTypes.SyncEngine].StoreItemID, "Email", "Subject");
+            var inbox = (Folder)_outlook.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
+            MailItem mail = inbox.Items.Add();
+            mail.Subject = "Draft contract";
+            mail.Save();
+            bool back = false;
+            inbox.Items.ItemAdd += item => back |= item == mail;
+            var items = HermesManager.Instance.ItemsObserver;
+            var editMetadata = items.ItemMetadataHandler;
+            items.ItemMetadataHandler = challengeItems => false;
+            try
+            {
+                bool cancel = false;
+                // What Move to a synced folder does (UploadManager.BeginUploadSequence) before its toast, a WPF window.
+                new UploadHelper().AddUpload(new[] { mail }, null, site, UploadModeType.Move, false, ref cancel);
+
+                Until(() => back && UploadManager.Instance.PendingUploads.Count == 0);
+                Assert.Same(inbox, mail.Parent);
+            }
+            finally
+            {
+                items.ItemMetadataHandler = editMetadata;
+            }
+        }
+
+        /// <summary>
+        /// Each context menu's display hook asks Office again for Outlook's own commands in it, which carry the
+        /// menu's visibility rule: they show outside the data file and hide in its synced folders, where the store
+        /// menu keeps the data file's properties.
+        /// </summary>
+        [Fact]
+        public void OutlooksOwnCommandsInTheContextMenusShowOutsideTheDataFileAndHideInItsSyncedFolders()
+        {
+            var site = Site("Operations", out IAccount account);
             var ribbon = new Ribbon();
             var ui = new RibbonUI();
             ribbon.Ribbon_Load(ui);
             XDocument layout = XDocument.Parse(ribbon.GetCustomUI("Microsoft.Outlook.Explorer"));
-            var explorer = _outlook.Application.Explorers.Add(_outlook.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
+            var inbox = (Folder)_outlook.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
+            Folder synced = OutlookFolder(site);
+            var mails = _outlook.Application.Explorers.Add(inbox);
             foreach (var subject in new[] { "One", "Two" })
             {
                 MailItem mail = _outlook.Application.CreateItem(OlItemType.olMailItem);
                 mail.Subject = subject;
                 mail.Save();
-                explorer.AddToSelection(mail);
-                if (subject == "One")
-                    Assert.NotEmpty(BuiltInControlsRuledAsTheirMenuShows(ribbon, ui, layout, "ContextMenuMailItem"));
+                mails.AddToSelection(mail);
             }
-            Assert.NotEmpty(BuiltInControlsRuledAsTheirMenuShows(ribbon, ui, layout, "ContextMenuMultipleItems"));
-            Assert.Contains("NewFolder", BuiltInControlsRuledAsTheirMenuShows(ribbon, ui, layout, "ContextMenuFolder"));
-            Assert.Contains("DataFileProperties", BuiltInControlsRuledAsTheirMenuShows(ribbon, ui, layout, "ContextMenuStore"));
+            var documents = SelectedDocument(site, account, "memo.docx", out int memoId);
+            documents.AddToSelection(OutlookFolder(site).Items.Add("IPM.Document"));
+            Func<string, string, object, bool> visible = (menu, command, context) => Visible(ribbon, ui, layout, menu, command, context);
+
+            Assert.Equal((true, false), (visible("ContextMenuFolder", "NewFolder", inbox), visible("ContextMenuFolder", "NewFolder", synced)));
+            Assert.Equal((true, false), (visible("ContextMenuStore", "NewFolder", inbox.Store), visible("ContextMenuStore", "NewFolder", synced.Store)));
+            Assert.True(visible("ContextMenuStore", "DataFileProperties", synced.Store));
+            Assert.Equal((true, false), (visible("ContextMenuMultipleItems", "Copy", mails.Selection), visible("ContextMenuMultipleItems", "Copy", documents.Selection)));
         }
 
         /// <summary>
-        /// Shows the menu as Office does (its display hook) and checks that each of Outlook's own
-        /// controls the hook refreshes is listed in the menu with the menu's visibility rule.
+        /// Shows the menu as Office does (its display hook asks again for the command) and calls the visibility
+        /// rule the menu gives the command, with the context Office hands it.
         /// </summary>
-        private static List<string> BuiltInControlsRuledAsTheirMenuShows(Ribbon ribbon, RibbonUI ui, XDocument layout, string menu)
+        private static bool Visible(Ribbon ribbon, RibbonUI ui, XDocument layout, string menu, string command, object context)
         {
             var controls = layout.Descendants().Single(e => (string)e.Attribute("idMso") == menu).Elements().ToList();
-            string hook = (string)controls.First().Attribute("getVisible");
-            string rule = (string)controls.Last().Attribute("getVisible");
             ui.Invalidated.Clear();
-            typeof(Ribbon).GetMethod(hook).Invoke(ribbon, new object[] { new RibbonControl() });
-            var refreshed = ui.Invalidated.Where(id => layout.Descendants().All(c => (string)c.Attribute("id") != id)).ToList();
-            foreach (string id in refreshed)
-                Assert.Equal(rule, (string)controls.Single(c => (string)c.Attribute("idMso") == id).Attribute("getVisible"));
-            Assert.NotNull(typeof(Ribbon).GetMethod(rule));
-            return refreshed;
+            typeof(Ribbon).GetMethod((string)controls.First().Attribute("getVisible")).Invoke(ribbon, new object[] { new RibbonControl { Context = context } });
+            Assert.Contains(command, ui.Invalidated);
+            string rule = (string)controls.Single(c => (string)c.Attribute("idMso") == command).Attribute("getVisible");
+            return (bool)typeof(Ribbon).GetMethod(rule).Invoke(ribbon, new object[] { new RibbonControl { Id = command, Context = context } });
         }
     }
 }
