@@ -28,18 +28,10 @@ namespace Galsarel.Hermes
     /// </summary>
     public partial class HermesManager : INotifyPropertyChanged
     {
-        private static readonly object s_instanceGate = new object();
-        private static HermesManager s_instance;
+        private static readonly Lazy<HermesManager> s_instance = new Lazy<HermesManager>(() => new HermesManager());
 
-        /// <summary>The manager of the running engine: made on first use, and again once Shutdown has released the engine.</summary>
-        public static HermesManager Instance
-        {
-            get
-            {
-                lock (s_instanceGate)
-                    return s_instance ?? (s_instance = new HermesManager());
-            }
-        }
+        /// <summary>The one manager of the process, made on first use: after Shutdown it stays, shutting down, and starts no engine.</summary>
+        public static HermesManager Instance { get { return s_instance.Value; } }
 
         private const string ContentServerProvider = "galsarel content server";
         private const string AdministratorProvider = "sharepointadministrator";
@@ -64,8 +56,11 @@ namespace Galsarel.Hermes
         private string m_currentDiscoveryUrl;
         private int m_lastGroupingFolderId = -1000000;
         private bool m_isCECLoggedIn;
+        private bool m_isStopped;
         private IBehaviorConsultant m_behaviorConsultant;
         private IItemFactory m_itemFactory;
+        private readonly ILogger m_logger;
+        private readonly LoggerCallback m_loggerCallback = new LoggerCallback();
 
         private HermesManager()
         {
@@ -84,7 +79,9 @@ namespace Galsarel.Hermes
             ItemsObserver.ItemMetadataHandler = Content.SyncEngineItem.EditNewItemsMetadata;
             ItemsObserver.AddNotification += Content.SyncEngineItem.ItemsAdded;
             ItemsObserver.AddErrorNotification += Content.SyncEngineItem.ItemsNotAdded;
-            SyncObserver.SyncAccountCompleteNotification += SyncObserver_PrepareComplete;
+            SyncObserver.SyncAccountCompleteNotification += SyncObserver_PrepareEnded;
+            SyncObserver.SyncAccountErrorNotification += SyncObserver_PrepareEnded;
+            SyncObserver.SyncAccountCancelledNotification += SyncObserver_PrepareEnded;
 
             m_hermes = HermesFactory.instance();
             m_hermes.initialize(AppObserver);
@@ -93,6 +90,11 @@ namespace Galsarel.Hermes
             m_hermes.registerItemObserver(ItemsObserver);
             m_hermes.registerSyncObserver(SyncObserver);
             m_hermes.registerHermesConfigObserver(ConfigurationObserver);
+
+            // The engine's log goes to the event log: all of it with Verbose logging, else its errors.
+            m_logger = m_hermes.getLogger();
+            m_logger.registerCallback(m_loggerCallback);
+            SetLogCallbackVerbosity(LocalSettings.Value<bool>("VerboseLogging", false));
         }
 
         #region Engine and observers
@@ -117,19 +119,21 @@ namespace Galsarel.Hermes
 
         public ISyncConflictManager SyncConflictManager { get { return m_hermes.getSyncConflictManager(); } }
 
-        /// <summary>Set while the add-in shuts down: the observers then drop the engine's callbacks.</summary>
+        /// <summary>Set when the add-in shuts down, and left set: the observers then drop the engine's callbacks.</summary>
         public bool IsShuttingDown { get; set; }
 
         /// <summary>
-        /// Stops the engine: it lets go of the observers and its instance is released, so no
-        /// manager is kept over it.
+        /// Stops the engine, once: it lets go of the observers and its instance is released.
+        /// IsShuttingDown stays set, so late work that reaches the manager leaves the engine be.
         /// </summary>
         public void Shutdown()
         {
+            if (m_isStopped)
+                return;
+            m_isStopped = true;
+            IsShuttingDown = true;
             m_hermes.shutdown();
             HermesFactory.release();
-            lock (s_instanceGate)
-                s_instance = null;
         }
 
         /// <summary>Sends the application's user settings to the engine.</summary>
@@ -446,7 +450,9 @@ namespace Galsarel.Hermes
         /// <summary>
         /// Starts the paged get of an item's children in its account's stream: in the current view
         /// when it is the item's (whose session keeps the next page), else by the default query in
-        /// a new session. The operation is on the current get list before its pages are checked.
+        /// a new session, kept under the view its pages and the ribbon look it up by (the view
+        /// chosen for the item or its account, else the one shown). The operation is on the
+        /// current get list before its pages are checked.
         /// </summary>
         public void StartGetChildItemsForParent(IItem item, bool sendIntermediateUpdates)
         {
@@ -456,7 +462,7 @@ namespace Galsarel.Hermes
             var current = CurrentView;
             IView view = current != null && current.Value.Key == item.getId() ? current.Value.Value : null;
             if (view == null)
-                StartNewViewSession(item.getId(), -1);
+                StartNewViewSession(item.getId(), (LoadViewById(GetApplicationDefaultViewIdForItemOrParent(item)) ?? current?.Value)?.getId() ?? -1);
             var stream = item.getAccount().getDefaultItemStream();
             lock (m_gate)
             {

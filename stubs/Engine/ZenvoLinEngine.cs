@@ -59,6 +59,7 @@ namespace ZenvoLin
             public Dictionary<string, List<Director>> Observers = new Dictionary<string, List<Director>>();
             public HashSet<Native> Synced = new HashSet<Native>();
             public Dictionary<string, Dictionary<string, object[]>> Written;
+            public Native Logger = new Native { ["verbosity"] = (int)ILogger.LogVerbosity.VERBOSITY_ERROR, ["callbacks"] = new List<Director>() };
             public int NextId() { return ++LastId; }
         }
 
@@ -99,6 +100,7 @@ namespace ZenvoLin
         /// </summary>
         private static void Notify(string kind, string handler, Native notification)
         {
+            Log(ILogger.LogVerbosity.VERBOSITY_VERBOSE, kind + " observers: " + handler);
             Save();
             List<Director> observers;
             lock (Gate)
@@ -1369,7 +1371,10 @@ namespace ZenvoLin
             else if (Obj(args.FirstOrDefault()) is Native obj && Method.Match(name) is Match g && g.Success && obj.ContainsKey(g.Groups["m"].Value) && args.Length == 1)
                 r = obj[g.Groups["m"].Value];
             else
+            {
+                Log(ILogger.LogVerbosity.VERBOSITY_ERROR, "no entry point " + name);
                 throw new NotImplementedException("ZenvoLin engine entry point " + name);
+            }
 
             if (returnType == typeof(void)) return null;
             if (returnType == typeof(IntPtr)) return Ptr(r);
@@ -1429,18 +1434,22 @@ namespace ZenvoLin
                 var item = (Native)Obj(a[1]);
                 lock (Gate) return ((List<string>)item["behaviors"]).Contains("CanAddItemsTo") || item.ContainsKey("prepare");
             },
-            // The prepare is a sync of the location's account: it starts, the location takes items, it completes.
+            // The prepare is a sync of the location's account: it starts, the location takes items, it completes;
+            // a prepare that fails (PrepareFails) leaves the location as it was and ends in a sync error.
             ["IPrepare_Prepare"] = a =>
             {
-                var item = (Native)((Native)Obj(a[0]))["item"];
+                var prepare = (Native)Obj(a[0]);
+                var item = (Native)prepare["item"];
                 var operation = Operation();
                 Notify("Sync", "handleSyncAccountStartNotification", Note("getAccount", item["getAccount"], "getOperation", operation));
+                bool fails;
                 lock (Gate)
                 {
-                    if (item.Remove("prepare"))
+                    fails = prepare.ContainsKey("fails");
+                    if (!fails && item.Remove("prepare"))
                         ((List<string>)item["behaviors"]).Add("CanAddItemsTo");
                 }
-                Notify("Sync", "handleSyncAccountCompleteNotification", Note("getAccount", item["getAccount"], "getOperation", operation));
+                Notify("Sync", fails ? "handleSyncAccountErrorNotification" : "handleSyncAccountCompleteNotification", Note("getAccount", item["getAccount"], "getOperation", operation));
                 return operation;
             },
         });
@@ -1464,6 +1473,16 @@ namespace ZenvoLin
                 ((List<string>)folder["behaviors"]).Remove("CanAddItemsTo");
                 folder["prepare"] = Note("item", folder);
             }
+        }
+
+        /// <summary>
+        /// The prepare of a folder marked NeedsPrepare fails, as one the server refuses: the folder
+        /// keeps offering it and takes no items.
+        /// </summary>
+        internal static void PrepareFails(int folderId)
+        {
+            lock (Gate)
+                ((Native)Engine.Items[folderId]["prepare"])["fails"] = true;
         }
 
         /// <summary>
@@ -1546,6 +1565,57 @@ namespace ZenvoLin
         {
             Notify("Item", "handleAddErrorNotification", Note("getItem", folder, "getStream", ((Native)folder["getAccount"])["getDefaultItemStream"],
                 "getFailedItems", new List<object> { item }, "getErrorMessage", message));
+        }
+
+        // The engine's logger: the callbacks registered with it get the engine's log, at the verbosity set (errors until then).
+        private static readonly bool LoggerEntriesJoined = Join(new Dictionary<string, Func<object[], object>>
+        {
+            ["IHermes_getLogger"] = a => Engine.Logger,
+            ["ILogger_registerCallback"] = a => { lock (Gate) ((List<Director>)Engine.Logger["callbacks"]).Add((Director)Obj(a[1])); return null; },
+            ["ILogger_setVerbosity"] = a =>
+            {
+                List<Director> callbacks;
+                lock (Gate)
+                {
+                    Engine.Logger["verbosity"] = (int)a[1];
+                    callbacks = ((List<Director>)Engine.Logger["callbacks"]).ToList();
+                }
+                foreach (var callback in callbacks)
+                    Callback(callback, "verbosityChanged", (int)a[1]);
+                return null;
+            },
+        });
+
+        [ThreadStatic] private static bool t_logging;
+
+        /// <summary>
+        /// Logs the engine's work to the logger's callbacks, at once on the working thread, when the
+        /// verbosity set takes messages of this level; what a callback calls meanwhile is not logged.
+        /// </summary>
+        private static void Log(ILogger.LogVerbosity level, string message)
+        {
+            List<Director> callbacks;
+            lock (Gate)
+            {
+                if (t_logging || s_state == null || (int)level > (int)s_state.Logger["verbosity"]) return;
+                callbacks = ((List<Director>)s_state.Logger["callbacks"]).ToList();
+            }
+            t_logging = true;
+            try
+            {
+                foreach (var callback in callbacks)
+                    Callback(callback, "messageLogged", Ptr(Date(DateTime.UtcNow)), (int)level, Ptr(message));
+            }
+            finally
+            {
+                t_logging = false;
+            }
+        }
+
+        /// <summary>Calls a callback's handler at once, on the caller's thread.</summary>
+        private static void Callback(Director callback, string handler, params object[] args)
+        {
+            callback.Delegates.OfType<Delegate>().FirstOrDefault(x => x.Method.Name == "SwigDirectorMethod" + handler)?.DynamicInvoke(args);
         }
     }
 }

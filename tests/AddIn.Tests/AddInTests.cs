@@ -39,25 +39,13 @@ namespace AddIn.Tests
         public void Dispose()
         {
             SQLiteConnection.ClearAllPools();
-            // The add-in's work of the session (the migration its start set off) may still be writing here: try again.
-            for (int attempt = 1; ; attempt++)
-            {
-                try
-                {
-                    Directory.Delete(Folder, true);
-                    return;
-                }
-                catch (IOException) when (attempt < 10)
-                {
-                    Thread.Sleep(200);
-                }
-            }
+            Directory.Delete(Folder, true);
         }
     }
 
     /// <summary>
     /// The add-in's engine jobs on the engine stand-in. The engine keeps its data.db in the document folder the
-    /// add-in's first start in this process gave it; the add-in reads data.db from its working folder, which follows
+    /// manager's first use in this process gave it; the add-in reads data.db from its working folder, which follows
     /// XDG_DATA_HOME: the test works in that folder, with the add-in's settings registered as its start registers
     /// them and the content tree's Accounts folder (-100). Connect joins
     /// the add-in's account, item, stream, sync and configuration handlers; the accounts added meanwhile are removed at

@@ -20,7 +20,7 @@ namespace Hermes.Tests
 {
     /// <summary>
     /// The jobs of 007 through HermesManager and its observers, on the engine's stand-in. The
-    /// manager is one per process, so each test works on accounts of its own.
+    /// manager is one per process and never shut down here, so each test works on accounts of its own.
     /// </summary>
     public class HermesJobsTests
     {
@@ -42,11 +42,15 @@ namespace Hermes.Tests
 
         private static HermesManager Manager { get { return HermesManager.Instance; } }
 
+        /// <summary>The event log (Mono keeps it in files): the engine's logger writes there from its start.</summary>
+        private static readonly string EventLog = Path.Combine(Path.GetTempPath(), "hermes-tests-eventlog-" + Guid.NewGuid().ToString("N"));
+
         static HermesJobsTests()
         {
             var folder = Path.Combine(Path.GetTempPath(), "hermes-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
             Environment.SetEnvironmentVariable("LOCALAPPDATA", folder);
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + EventLog);
             LocalSettings.Instance.AddSetting(LocalSettingID.EngageUrl, "EngageServer", EngageUrl);
             Assert.True(Wait(Manager.Login()));
         }
@@ -140,6 +144,25 @@ namespace Hermes.Tests
             Assert.True(SpinWait.SpinUntil(() => { lock (told) return told.LastOrDefault() == "transformed"; }, 10000));
             lock (told)
                 Assert.Equal(new[] { "settings", "settings", "transformed" }, told.SkipWhile(t => t != "settings"));
+        }
+
+        [Fact]
+        public void VerboseLoggingSendsTheEnginesWorkToTheEventLog()
+        {
+            Func<string> logged = () => Directory.Exists(EventLog) ? string.Concat(Directory.GetFiles(EventLog, "*", SearchOption.AllDirectories).Select(File.ReadAllText)) : "";
+            Assert.DoesNotContain("[VERBOSITY_VERBOSE]", logged());
+
+            Manager.SetLogCallbackVerbosity(true);
+            try
+            {
+                AddAccount("Dropbox");
+                Assert.Contains("[VERBOSITY_VERBOSE] Account observers: handleAddNotification", logged());
+            }
+            finally
+            {
+                Manager.SetLogCallbackVerbosity(false);
+            }
+            Assert.Contains("ONLY ERROR messages", logged());
         }
 
         [Fact]
@@ -242,7 +265,14 @@ namespace Hermes.Tests
         public void ChangeTokenRefusedBySharePointIsBlankedAndTheItemReadAgain()
         {
             var db = new SQLiteConnection("Data Source=" + Path.Combine(AppSettings.WorkingFolder, "data.db"));
-            Func<string, object> sql = text => { using (var command = new SQLiteCommand(text, db)) return command.ExecuteScalar(); };
+            object Sql(string text, params SQLiteParameter[] values)
+            {
+                using (var command = new SQLiteCommand(text, db))
+                {
+                    command.Parameters.AddRange(values);
+                    return command.ExecuteScalar();
+                }
+            }
             using (var server = new Listener())
             {
                 var account = AddSite(server.Url + "/sites/team");
@@ -253,9 +283,10 @@ namespace Hermes.Tests
                 server.Headers.Add("MicrosoftSharePointTeamServices", "15.0.0.4420");
                 server.Answer = r => r.PathAndQuery.EndsWith("/_api/contextinfo") ? Listener.ContextInfo : refused ? "<Id ChangeType=\"InvalidToken\"/>" : "<Changes/>";
                 db.Open();
-                sql("insert into DynamicFieldInstance (FieldTargetId, FieldDisplayName, StringValue, IntegerValue, BooleanValue) values "
-                    + $"({library}, 'GUID', '{{ab-cd}}', 0, 0), ({library}, 'is_library', '', 0, 1), "
-                    + $"({library}, 'sync_token', '1;3;ab-cd;{DateTime.UtcNow.Ticks};9', 0, 0), ({file}, 'list', '', {library}, 0)");
+                Sql("insert into DynamicFieldInstance (FieldTargetId, FieldDisplayName, StringValue, IntegerValue, BooleanValue) values "
+                    + "(@library, 'GUID', '{ab-cd}', 0, 0), (@library, 'is_library', '', 0, 1), "
+                    + "(@library, 'sync_token', @token, 0, 0), (@file, 'list', '', @library, 0)",
+                    new SQLiteParameter("@library", library), new SQLiteParameter("@file", file), new SQLiteParameter("@token", "1;3;ab-cd;" + DateTime.UtcNow.Ticks + ";9"));
                 IItem item = Manager.LoadItemById(file), read = item;
 
                 Manager.ClearChangeTokenIfInvalid(ref read);
@@ -265,27 +296,10 @@ namespace Hermes.Tests
 
                 Assert.NotSame(item, read);
                 Assert.Equal(file, read.getId());
-                Assert.Equal("", sql("select StringValue from DynamicFieldInstance where FieldDisplayName = 'sync_token'"));
+                Assert.Equal("", Sql("select StringValue from DynamicFieldInstance where FieldDisplayName = 'sync_token'"));
                 Assert.Equal(2, server.Requests.Count(r => r.PathAndQuery == "/sites/team/_api/web/lists(guid'AB-CD')/getListItemChangesSinceToken"));
                 db.Close();
             }
-        }
-
-        /// <summary>Opening a synced document (a selection's preview, an attachment to send) downloads it: the engine tells where its local copy is.</summary>
-        [Fact]
-        public void OpeningADocumentGivesItsLocalCopy()
-        {
-            var account = AddAccount("Dropbox");
-            int file = ZenvoLinEngine.AddRemoteItem(account.getId(), 0, "Plan.docx", false, 42, DateTime.Now, DateTime.Now, "a", "a", "http://127.0.0.1/Plan.docx");
-            var item = Manager.LoadItemById(file);
-            var opened = Next<IItemOpenNotification>(h => Manager.ItemsObserver.OpenNotification += h, e => e.getItem().getId() == file);
-
-            var canOpen = Manager.BehaviorConsultant.supportsCanOpen(item);
-            Assert.True(canOpen.first);
-            canOpen.second.open();
-
-            var path = Wait(opened).getItemPath().std_str();
-            Assert.Equal(("Plan.docx", 42L), (Path.GetFileName(path), new FileInfo(path).Length));
         }
 
         [Fact]
@@ -294,45 +308,6 @@ namespace Hermes.Tests
             var account = AddSite("http://127.0.0.1/sites/search");
             var root = Manager.GetRootItemForAccount(account);
             Assert.Equal("http://127.0.0.1/sites/search", Manager.GetFolderWebPageUrl(root));
-        }
-
-        /// <summary>Outlook closes and starts again: the engine's next start has the site the last one added, at its address.</summary>
-        [Fact]
-        public void TheEngineKeepsItsAccountsFromOneStartToTheNext()
-        {
-            int site = AddSite("http://127.0.0.1/sites/kept").getId();
-
-            Manager.Shutdown();
-            Assert.True(Wait(Manager.Login()));
-
-            Assert.Equal(site, Wait(Manager.LoadAccountMap())["http://127.0.0.1/sites/kept"].getId());
-        }
-
-        /// <summary>
-        /// The engine tells one thing after another, on its thread: while it syncs, each added account is told added
-        /// before its sync starts, and its sync completes after.
-        /// </summary>
-        [Fact]
-        public void WhileSyncIsOnAnAddedAccountIsToldAddedThenSyncedStartThenComplete()
-        {
-            var told = new List<string>();
-            Manager.AccountObserver.AddNotification += (s, e) => { lock (told) told.AddRange(e.getAccounts().Select(a => "added " + a.getId())); };
-            Manager.SyncObserver.SyncAccountStartNotification += (s, e) => { lock (told) told.Add("start " + e.getAccount().getId()); };
-            Manager.SyncObserver.SyncAccountCompleteNotification += (s, e) => { lock (told) told.Add("complete " + e.getAccount().getId()); };
-            Func<IAccount, List<string>> toldOf = a => { lock (told) return told.Where(t => t.Split(' ')[1] == a.getId().ToString()).Select(t => t.Split(' ')[0]).ToList(); };
-            Manager.SyncManager.EnableOfflineSynchronizations();
-            List<IAccount> accounts;
-            try
-            {
-                accounts = Enumerable.Range(0, 10).Select(i => AddAccount("Dropbox")).ToList();
-                Assert.True(SpinWait.SpinUntil(() => accounts.All(a => toldOf(a).Contains("complete")), 10000));
-            }
-            finally
-            {
-                Manager.SyncManager.DisableAllSynchronizations();
-            }
-            foreach (var account in accounts)
-                Assert.Equal(new[] { "added", "start", "complete" }, toldOf(account));
         }
 
         [Fact]

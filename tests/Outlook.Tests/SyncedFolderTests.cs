@@ -11,6 +11,7 @@ using Galsarel.General;
 using Galsarel.General.Configuration;
 using Galsarel.General.Content;
 using Galsarel.General.Content.Attributes;
+using Galsarel.General.Messenger;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
 using Galsarel.General.Resources;
@@ -20,6 +21,8 @@ using Galsarel.Hermes.Content;
 using Galsarel.Outlook;
 using Galsarel.Outlook.Content;
 using Galsarel.Outlook.Interfaces;
+using Galsarel.Outlook.Interfaces.Enums;
+using Galsarel.Outlook.Upload;
 using Galsarel.Stubs.OutlookHost;
 using Microsoft.Office.Interop.Outlook;
 using Outlook.StandIn;
@@ -124,6 +127,22 @@ namespace Outlook.Tests
             return explorer;
         }
 
+        /// <summary>Change Item View on the tab: the explorer's folder is shown in the last view its menu lists.</summary>
+        private static void ShowInLastView(Ribbon ribbon, OutlookExplorer explorer)
+        {
+            var views = XElement.Parse(ribbon.GetAvailableItemViews(new RibbonControl { Id = "ChangeItemView2", Context = explorer }));
+            ribbon.OnChangeItemViewClick(new RibbonControl { Id = (string)views.Elements().Last().Attribute("id"), Context = explorer });
+        }
+
+        /// <summary>Get Next on the tab, clicked: whether its menu enabled it.</summary>
+        private static string ClickGetNext(Ribbon ribbon, OutlookExplorer explorer)
+        {
+            var getNext = XElement.Parse(ribbon.GetGetNextMenuItems(new RibbonControl { Id = "ButtonGetNextGalsarelTab", Context = explorer })).Elements()
+                .First(e => ((string)e.Attribute("id")).EndsWith("-GetNextX"));
+            ribbon.GetNextXClick(new RibbonControl { Id = (string)getNext.Attribute("id"), Context = explorer });
+            return (string)getNext.Attribute("enabled");
+        }
+
         // The folder switch itself (ExplorerEventHandlers.Explorer_FolderSwitch) can't load under
         // Mono: its state machine holds the WPF navigator window. Refresh Contents and Change Item
         // View start the same read of the folder's children.
@@ -155,16 +174,12 @@ namespace Outlook.Tests
             Func<bool> scansLanded = () => folder.Folders.Cast<MAPIFolder>().Any(f => f.Name.EndsWith("Scans"));
             var explorer = Explorer(site);
             var ribbon = (Ribbon)new AddInRibbon().Ribbon;
-            var views = XElement.Parse(ribbon.GetAvailableItemViews(new RibbonControl { Id = "ChangeItemView2", Context = explorer }));
 
-            ribbon.OnChangeItemViewClick(new RibbonControl { Id = (string)views.Elements().Last().Attribute("id"), Context = explorer });
+            ShowInLastView(ribbon, explorer);
             Until(() => HermesManager.Instance.CurrentView is KeyValuePair<int, IView> shown && HermesManager.Instance.AreMorePagesAvailableInViewSession(siteId, shown.Value.getId()));
             Assert.False(scansLanded());
-            var getNext = XElement.Parse(ribbon.GetGetNextMenuItems(new RibbonControl { Id = "ButtonGetNextGalsarelTab", Context = explorer })).Elements()
-                .First(e => ((string)e.Attribute("id")).EndsWith("-GetNextX"));
-            ribbon.GetNextXClick(new RibbonControl { Id = (string)getNext.Attribute("id"), Context = explorer });
 
-            Assert.Equal("true", (string)getNext.Attribute("enabled"));
+            Assert.Equal("true", ClickGetNext(ribbon, explorer));
             Until(scansLanded);
         }
 
@@ -198,6 +213,32 @@ namespace Outlook.Tests
         }
 
         [Fact]
+        public void GetNextBringsTheNextPageOfAFolderWithoutViewsOpenedFromItsSitesView()
+        {
+            var site = Site(out IAccount account);
+            int siteId = (int)site[StorageTypes.SyncEngine].StoreItemID;
+            ZenvoLinEngine.AddRemoteView(siteId, "All Documents");
+            int scansId = Remote(account, siteId, "Scans", true);
+            for (int i = 1; i <= 100; i++)
+                Remote(account, scansId, string.Format("scan{0:000}.pdf", i), false);
+            Remote(account, scansId, "Old", true);
+            var ribbon = (Ribbon)new AddInRibbon().Ribbon;
+            ShowInLastView(ribbon, Explorer(site));
+            Until(() => HermesManager.Instance.CurrentView?.Key == siteId && ContentManager.Instance.Contains(scansId));
+            Folder folder = OutlookFolder(ContentManager.Instance[scansId]);
+            Func<bool> oldLanded = () => folder.Folders.Cast<MAPIFolder>().Any(f => f.Name.EndsWith("Old"));
+            var explorer = Explorer(ContentManager.Instance[scansId]);
+
+            // Its first page is read without a view of its own: the session is kept under the view shown.
+            ribbon.RefreshContents(new RibbonControl { Id = "RefreshContents", Context = explorer.CurrentFolder });
+            Until(() => HermesManager.Instance.AreMorePagesAvailableInViewSession(scansId, HermesManager.Instance.CurrentView.Value.Value.getId()));
+            Assert.False(oldLanded());
+
+            Assert.Equal("true", ClickGetNext(ribbon, explorer));
+            Until(oldLanded);
+        }
+
+        [Fact]
         public void ChangeItemViewMenuOfAFolderWithoutViewsOpensEachTime()
         {
             var site = Site(out IAccount account);
@@ -208,25 +249,122 @@ namespace Outlook.Tests
                 Assert.Equal("menu", XElement.Parse(ribbon.GetAvailableItemViews(control)).Name.LocalName);
         }
 
+        /// <summary>
+        /// A folder's copy with no place in its store yet goes into its parent's folder (a document's is left to the
+        /// add's handler, below).
+        /// </summary>
         [Fact]
-        public void DocumentsGoIntoTheFolderOfTheirParent()
+        public void AFoldersCopyWithoutAPlaceGoesIntoTheFolderOfItsParent()
+        {
+            var site = Site(out IAccount account);
+            var minutes = new ContentItem { Name = "Minutes", ParentID = site.ID };
+            var copy = new PSTFolder { Name = "Minutes" };
+            minutes.Add(copy);
+
+            ContentManager.Instance.Add(minutes);
+
+            Assert.Equal(OutlookFolder(site).EntryID, copy.StoreParentID);
+            Assert.Equal(OutlookFolder(site).EntryID, copy.StoreItem.Parent.EntryID);
+        }
+
+        [Fact]
+        public void ADocumentIsLeftToTheAddsHandlerToFileWhereItIsViewed()
         {
             var site = Site(out IAccount account);
             var document = new ContentItem { Name = "minutes.txt", ParentID = site.ID };
             var copy = new PSTDocument { Name = "minutes.txt" };
             document.Add(copy);
 
+            ContentManager.Instance.Add(document);
+
+            // Not filed ahead into its parent's folder: the add's handler (ContentManagerEventHandlers, on WPF's
+            // dispatcher: not on Mono) files it where it is viewed, in the link folder of a stream too.
+            Assert.Null(copy.StoreParentID);
+            Assert.Empty(OutlookFolder(site).Items);
+        }
+
+        [Fact]
+        public void AFolderNamedLikeAPrefixKeepsItsNameInOutlookAndInItsDocumentsPath()
+        {
+            var site = Site(out IAccount account);
+            var notes = SiteFolder(site, account, "Folder Notes");
+
+            Assert.Equal(AppStrings.SelectByWindowsVersion(Strings.Prefix_Folder) + "Folder Notes", OutlookFolder(notes).Name);
+            Assert.Equal("Folder Notes", new PSTDocument { StoreParentID = OutlookFolder(notes).EntryID }.PathList.Last());
+        }
+
+        [Fact]
+        public void AFolderRenamedInTheEngineIsRenamedInOutlookAndSearchedAtItsNewPath()
+        {
+            var site = Site(out IAccount account);
+            var sketches = SiteFolder(site, account, "Sketches");
+
+            // The refresh's rename (ItemsObserverEventHandlers.UpdateItemsInContentManager): a renamed copy takes the item's place.
+            IContentItem renamed = sketches.Copy();
+            renamed.Name = "Drawings";
+            ContentManager.Instance[sketches.ID] = renamed;
+            // What the replace's handler (ContentManagerEventHandlers, on WPF's dispatcher: not on Mono) does for the same item renamed.
+            Assert.Equal(sketches.ID, renamed.ID);
+            var folder = (PSTFolder)renamed[StorageTypes.Outlook];
+            folder.Name = renamed.Name;
+            Assert.True(folder.ReplaceInStore());
+
+            Assert.Equal(AppStrings.SelectByWindowsVersion(Strings.Prefix_Folder) + "Drawings", OutlookFolder(renamed).Name);
+            Assert.Same(renamed, ContentManager.Instance[folder.StoreItemID]);
+            Assert.Equal("Drawings", folder.PathList.Last());
+        }
+
+        [Fact]
+        public void TheEndOfASyncIsToldOnlyForAnAccountInTheContentTree()
+        {
+            Site(out IAccount account);
+            string accountId = account.getId().ToString();
+            ContentManager.Instance.Remove(account.getId());
+            var ends = new List<SyncStatusMessage>();
+            ViewMessenger.Register(ViewTarget.TestClassA, (s, e) => { lock (ends) ends.Add((SyncStatusMessage)e.Data); }, ViewMessage.SyncDone);
+            var completed = new TaskCompletionSource<bool>();
+            HermesManager.Instance.SyncObserver.SyncAccountCompleteNotification += (s, e) => { if (e.getAccount().getId().ToString() == accountId) completed.TrySetResult(true); };
             try
             {
-                ContentManager.Instance.Add(document);
-            }
-            catch (MissingMethodException)
-            {
-                // PSTDocument.AddToStore calls Dispatcher.Invoke(Action), which Mono's WindowsBase
-                // lacks: it can't run here.
-            }
+                HermesManager.Instance.Hermes.getSyncManager().startSync(account);
 
-            Assert.Equal(OutlookFolder(site).EntryID, copy.StoreParentID);
+                // The add-in's handler of the end ran before this test's: what it told reaches the receivers at once.
+                Assert.True(completed.Task.Wait(TimeSpan.FromSeconds(10)));
+                Assert.False(SpinWait.SpinUntil(() => { lock (ends) return ends.Any(m => m.StreamID == accountId); }, 1000));
+            }
+            finally
+            {
+                ViewMessenger.Deregister(ViewTarget.TestClassA);
+            }
+        }
+
+        [Fact]
+        public void OpenInSharePointShowsForTheProductsDocumentsAsItsSettingSays()
+        {
+            var ribbon = new Ribbon();
+            string rule = (string)XDocument.Parse(ribbon.GetCustomUI("Microsoft.Outlook.Explorer")).Descendants()
+                .Single(e => (string)e.Attribute("id") == "ButtonOpenInSharePoint").Attribute("getVisible");
+            Func<Explorer, bool> visible = shown => (bool)typeof(Ribbon).GetMethod(rule).Invoke(ribbon, new object[] { new RibbonControl { Id = "ButtonOpenInSharePoint", Context = shown.Selection } });
+            var inbox = _outlook.Application.Explorers.Add(_outlook.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
+            MailItem mail = _outlook.Application.CreateItem(OlItemType.olMailItem);
+            mail.Save();
+            inbox.AddToSelection(mail);
+            var site = Site(out IAccount account);
+            DocumentItem document = OutlookFolder(site).Items.Add("IPM.Document");
+            document.Save();
+            var explorer = Explorer(site);
+            explorer.AddToSelection(document);
+
+            LocalSettings.Instance.UpdateSetting("EnableOfficeDocEditingInSharePoint", true);
+            try
+            {
+                Assert.False(visible(inbox));
+                Assert.True(visible(explorer));
+            }
+            finally
+            {
+                LocalSettings.Instance.UpdateSetting("EnableOfficeDocEditingInSharePoint", false);
+            }
         }
 
         [Fact]
@@ -268,21 +406,27 @@ namespace Outlook.Tests
             Assert.Equal(reports[StorageTypes.SyncEngine].StoreItemID, (resynced.Task.Result as IItem)?.getId());
         }
 
+        /// <summary>An explorer on the site with a synced document of it selected: the engine's item and the data file's copy.</summary>
+        private OutlookExplorer SelectedDocument(IContentItem site, IAccount account, string name, out int itemId)
+        {
+            itemId = Remote(account, (int)site[StorageTypes.SyncEngine].StoreItemID, name, false);
+            DocumentItem item = OutlookFolder(site).Items.Add("IPM.Document");
+            item.Subject = name;
+            item.Save();
+            var document = new ContentItem { Name = name, ParentID = site.ID };
+            document.Add(new SyncEngineItem { Name = name, StoreItemID = itemId });
+            document.Add(new PSTDocument { StoreItem = item });
+            ContentManager.Instance.Add(document);
+            var explorer = Explorer(site);
+            explorer.AddToSelection(item);
+            return explorer;
+        }
+
         [Fact]
         public void OpenInSharePointOpensTheSelectedDocument()
         {
             var site = Site(out IAccount account);
-            int contractId = Remote(account, (int)site[StorageTypes.SyncEngine].StoreItemID, "contract.docx", false);
-            Folder folder = OutlookFolder(site);
-            DocumentItem item = folder.Items.Add("IPM.Document");
-            item.Subject = "contract.docx";
-            item.Save();
-            var contract = new ContentItem { Name = "contract.docx", ParentID = site.ID };
-            contract.Add(new SyncEngineItem { Name = "contract.docx", StoreItemID = contractId });
-            contract.Add(new PSTDocument { StoreItem = item });
-            ContentManager.Instance.Add(contract);
-            var explorer = Explorer(site);
-            explorer.AddToSelection(item);
+            var explorer = SelectedDocument(site, account, "contract.docx", out int contractId);
             var ribbon = new Ribbon();
             var opened = new List<int>();
             ribbon.ViewInBrowserOnClick += (s, e) => opened.Add(((IItem)e.SyncEntity).getId());
@@ -292,12 +436,36 @@ namespace Outlook.Tests
             Assert.Equal(new[] { contractId }, opened);
         }
 
+        /// <summary>Send as Attachment: the engine opens the selected document, and a new mail carries its local copy.</summary>
+        [Fact]
+        public void SendAsAttachmentMailsTheLocalCopyOfTheSelectedDocument()
+        {
+            var site = Site(out IAccount account);
+            var explorer = SelectedDocument(site, account, "agenda.docx", out int agendaId);
+            Func<MailItem> mail = () => _outlook.Application.Inspectors.Cast<Inspector>().Select(i => i.CurrentItem).OfType<MailItem>().FirstOrDefault(m => m.Attachments.Count > 0);
+
+            new Ribbon().SendAttachmentByMailClick(new RibbonControl { Id = "ButtonSendAttachmentByMail", Context = explorer });
+
+            Until(() => mail() != null);
+            Attachment attachment = mail().Attachments[1];
+            string saved = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            attachment.SaveAsFile(saved);
+            Assert.Equal(("agenda.docx", 5L), (attachment.FileName, new FileInfo(saved).Length));
+            File.Delete(saved);
+        }
+
         [Fact]
         public void ChangeItemViewOnTheTabFollowsTheExplorersFolder()
         {
             var site = Site(out IAccount account);
+            var explorer = Explorer(site);
+            var control = new RibbonControl { Id = "ChangeItemView2", Context = explorer };
+            var ribbon = new Ribbon();
 
-            Assert.True(new Ribbon().GetControlEnabled(new RibbonControl { Id = "ChangeItemView2", Context = Explorer(site) }));
+            Assert.True(ribbon.GetControlEnabled(control));
+            // The data file's system folders never offer it.
+            explorer.CurrentFolder = PSTManager.Instance.AccountsFolder;
+            Assert.False(ribbon.GetControlEnabled(control));
         }
 
         [Fact]
@@ -314,56 +482,99 @@ namespace Outlook.Tests
             stream.getAllLocations();
             Func<IContentItem> link = () => ContentManager.Instance.Items.FirstOrDefault(i => i.IsLink && ((LinkAttribute)i.Attributes[AttributeTypes.Link]).LinkID == specs.ID);
             Until(() => link() != null);
-            var locations = new List<int>();
-            HermesManager.Instance.ItemStreamsObserver.LocationsGetNotification += (s, e) => { if (e.getStream().getId() == stream.getId()) locations.Add(e.getLocations().Count); };
 
             new Ribbon().PinOrUnpinLocationContextClick(new RibbonControl { Id = "PinOrUnpinLocation", Context = OutlookFolder(specs) });
 
             Until(() => link() == null);
+            // The engine tells in order: what it tells of the stream's locations from here comes after the removal.
+            var locations = new List<int>();
+            HermesManager.Instance.ItemStreamsObserver.LocationsGetNotification += (s, e) => { if (e.getStream().getId() == stream.getId()) locations.Add(e.getLocations().Count); };
             stream.getAllLocations();
             Until(() => locations.Count > 0);
             Assert.Equal(0, locations.Last());
             Assert.Empty(ContentManager.Instance.PendingRemovedLocations);
         }
 
+        /// <summary>
+        /// A mail moved to a synced location goes to Recovered Items while it uploads; when the
+        /// metadata editor is cancelled (WPF: its Cancel answers the engine's challenge with false),
+        /// the engine adds nothing, and the mail comes back to its folder, no upload left pending.
+        /// </summary>
         [Fact]
-        public void OutlooksOwnCommandsInTheContextMenusAreRuledByTheVisibilityCallbacks()
+        public void AMoveWhoseMetadataEditIsCancelledPutsTheMailBack()
         {
+            var site = Site(out IAccount account);
+            var library = SiteFolder(site, account, "Legal");
+            ZenvoLinEngine.AddRemoteContentType((int)library[StorageTypes.SyncEngine].StoreItemID, "Email", "Subject");
+            var inbox = (Folder)_outlook.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
+            MailItem mail = inbox.Items.Add();
+            mail.Subject = "Draft contract";
+            mail.Save();
+            bool back = false;
+            inbox.Items.ItemAdd += item => back |= item == mail;
+            var items = HermesManager.Instance.ItemsObserver;
+            var editMetadata = items.ItemMetadataHandler;
+            items.ItemMetadataHandler = challengeItems => false;
+            try
+            {
+                bool cancel = false;
+                // What Move to a synced folder does (UploadManager.BeginUploadSequence) before its toast, a WPF window.
+                new UploadHelper().AddUpload(new[] { mail }, null, library, UploadModeType.Move, false, ref cancel);
+
+                Until(() => back && UploadManager.Instance.PendingUploads.Count == 0);
+                Assert.Same(inbox, mail.Parent);
+            }
+            finally
+            {
+                items.ItemMetadataHandler = editMetadata;
+            }
+        }
+
+        /// <summary>
+        /// Each context menu's display hook asks Office again for Outlook's own commands in it, which carry the
+        /// menu's visibility rule: they show outside the data file and hide in its synced folders, where the store
+        /// menu keeps the data file's properties.
+        /// </summary>
+        [Fact]
+        public void OutlooksOwnCommandsInTheContextMenusShowOutsideTheDataFileAndHideInItsSyncedFolders()
+        {
+            var site = Site(out IAccount account);
             var ribbon = new Ribbon();
             var ui = new RibbonUI();
             ribbon.Ribbon_Load(ui);
             XDocument layout = XDocument.Parse(ribbon.GetCustomUI("Microsoft.Outlook.Explorer"));
-            var explorer = _outlook.Application.Explorers.Add(_outlook.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
+            var inbox = (Folder)_outlook.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
+            Folder synced = OutlookFolder(site);
+            var mails = _outlook.Application.Explorers.Add(inbox);
             foreach (var subject in new[] { "One", "Two" })
             {
                 MailItem mail = _outlook.Application.CreateItem(OlItemType.olMailItem);
                 mail.Subject = subject;
                 mail.Save();
-                explorer.AddToSelection(mail);
-                if (subject == "One")
-                    Assert.NotEmpty(BuiltInControlsRuledAsTheirMenuShows(ribbon, ui, layout, "ContextMenuMailItem"));
+                mails.AddToSelection(mail);
             }
-            Assert.NotEmpty(BuiltInControlsRuledAsTheirMenuShows(ribbon, ui, layout, "ContextMenuMultipleItems"));
-            Assert.Contains("NewFolder", BuiltInControlsRuledAsTheirMenuShows(ribbon, ui, layout, "ContextMenuFolder"));
-            Assert.Contains("DataFileProperties", BuiltInControlsRuledAsTheirMenuShows(ribbon, ui, layout, "ContextMenuStore"));
+            var documents = SelectedDocument(site, account, "memo.docx", out int memoId);
+            documents.AddToSelection(OutlookFolder(site).Items.Add("IPM.Document"));
+            Func<string, string, object, bool> visible = (menu, command, context) => Visible(ribbon, ui, layout, menu, command, context);
+
+            Assert.Equal((true, false), (visible("ContextMenuFolder", "NewFolder", inbox), visible("ContextMenuFolder", "NewFolder", synced)));
+            Assert.Equal((true, false), (visible("ContextMenuStore", "NewFolder", inbox.Store), visible("ContextMenuStore", "NewFolder", synced.Store)));
+            Assert.True(visible("ContextMenuStore", "DataFileProperties", synced.Store));
+            Assert.Equal((true, false), (visible("ContextMenuMultipleItems", "Copy", mails.Selection), visible("ContextMenuMultipleItems", "Copy", documents.Selection)));
         }
 
         /// <summary>
-        /// Shows the menu as Office does (its display hook) and checks that each of Outlook's own
-        /// controls the hook refreshes is listed in the menu with the menu's visibility rule.
+        /// Shows the menu as Office does (its display hook asks again for the command) and calls the visibility
+        /// rule the menu gives the command, with the context Office hands it.
         /// </summary>
-        private static List<string> BuiltInControlsRuledAsTheirMenuShows(Ribbon ribbon, RibbonUI ui, XDocument layout, string menu)
+        private static bool Visible(Ribbon ribbon, RibbonUI ui, XDocument layout, string menu, string command, object context)
         {
             var controls = layout.Descendants().Single(e => (string)e.Attribute("idMso") == menu).Elements().ToList();
-            string hook = (string)controls.First().Attribute("getVisible");
-            string rule = (string)controls.Last().Attribute("getVisible");
             ui.Invalidated.Clear();
-            typeof(Ribbon).GetMethod(hook).Invoke(ribbon, new object[] { new RibbonControl() });
-            var refreshed = ui.Invalidated.Where(id => layout.Descendants().All(c => (string)c.Attribute("id") != id)).ToList();
-            foreach (string id in refreshed)
-                Assert.Equal(rule, (string)controls.Single(c => (string)c.Attribute("idMso") == id).Attribute("getVisible"));
-            Assert.NotNull(typeof(Ribbon).GetMethod(rule));
-            return refreshed;
+            typeof(Ribbon).GetMethod((string)controls.First().Attribute("getVisible")).Invoke(ribbon, new object[] { new RibbonControl { Context = context } });
+            Assert.Contains(command, ui.Invalidated);
+            string rule = (string)controls.Single(c => (string)c.Attribute("idMso") == command).Attribute("getVisible");
+            return (bool)typeof(Ribbon).GetMethod(rule).Invoke(ribbon, new object[] { new RibbonControl { Id = command, Context = context } });
         }
     }
 }

@@ -164,12 +164,15 @@ namespace Galsarel.General.Content
             return StorageItems.FirstOrDefault(s => s.StoreItemID != null && s.StoreItemID.Equals(id));
         }
 
+        /// <summary>
+        /// Lets go of the item's listeners (the content manager's), as it is replaced or removed:
+        /// its stores stay, for the handlers of the replacement or removal.
+        /// </summary>
         public void Reset()
         {
-            foreach (var store in StorageItems)
-            {
-                Remove(store);
-            }
+            StoreAdded = null;
+            StoreRemoved = null;
+            PropertyChanged = null;
         }
 
         /// <summary>
@@ -243,7 +246,9 @@ namespace Galsarel.General.Content
 
         /// <summary>
         /// Each store that is not virtual and holds no store ID yet is written to its store; the
-        /// copy of a visible item that has no place there yet goes into its parent's folder.
+        /// folder of a visible item that has no place there yet goes into its parent's folder. A
+        /// document without a place is left to the add's handler, which files it where it is
+        /// viewed (its folder, or the link folder it is reached through).
         /// </summary>
         public void Sync()
         {
@@ -251,7 +256,7 @@ namespace Galsarel.General.Content
             IStorageItem parentFolder = ID != ParentID && ContentManager.Instance.TryGet(ParentID, ref parent) ? parent[StorageTypes.PSTFolder] : null;
             foreach (var store in StorageItems)
             {
-                if (!store.IsVirtual && store.StoreItemID == null)
+                if (!store.IsVirtual && store.StoreItemID == null && (store.StoreParentID != null || store.IsFolder))
                 {
                     if (store.StoreParentID == null && !IsInvisible && parentFolder?.StoreItemID != null)
                     {
@@ -265,16 +270,27 @@ namespace Galsarel.General.Content
             }
         }
 
+        /// <summary>
+        /// The item to change and put in the original's place (the content manager's indexer): the
+        /// same item, by its ID, with its stores, attributes and properties.
+        /// </summary>
         public IContentItem Copy()
         {
-            var copy = new ContentItem
+            var copy = new ContentItem(ID)
             {
                 Name = Name,
                 ParentID = ParentID,
                 Document = Document,
                 OverridenDocumentName = OverridenDocumentName,
                 RecoveryId = RecoveryId,
+                IsInvisible = IsInvisible,
+                IsTemporaryHidden = IsTemporaryHidden,
+                ChildFolderCountAtLeast = ChildFolderCountAtLeast,
             };
+            foreach (var store in StorageItems)
+            {
+                copy.Add(store);
+            }
             foreach (var attribute in Attributes.Values)
             {
                 copy.Attributes.Add(attribute);
