@@ -769,7 +769,7 @@ namespace Outlook.StandIn
         public void AddToSelection(object Item)
         {
             _selection.List.Add(Item);
-            RaiseSelectionChange();
+            SelectionChange?.Invoke();
         }
 
         public void ClearSelection()
@@ -777,26 +777,7 @@ namespace Outlook.StandIn
             if (_selection.Count == 0)
                 return;
             _selection.List.Clear();
-            RaiseSelectionChange();
-        }
-
-        /// <summary>
-        /// Tells each sink of SelectionChange in turn; what a sink throws goes back to Outlook through COM, which
-        /// ignores it: the selection stands and the other sinks are told.
-        /// </summary>
-        void RaiseSelectionChange()
-        {
-            foreach (ExplorerEvents_10_SelectionChangeEventHandler sink in SelectionChange?.GetInvocationList() ?? new Delegate[0])
-            {
-                try
-                {
-                    sink();
-                }
-                catch (System.Exception ex)
-                {
-                    Console.WriteLine("Add-in error in SelectionChange: {0}", ex.Message);
-                }
-            }
+            SelectionChange?.Invoke();
         }
 
         /// <summary>The explorer's window, as Outlook's explorer gives it through IOleWindow; made the first time it is asked for.</summary>

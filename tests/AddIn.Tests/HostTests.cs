@@ -1,22 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Reflection;
 using System.Windows.Threading;
 using System.Xml.Linq;
 using Galsarel.AddIn;
 using Galsarel.General.Configuration;
 using Galsarel.General.Interfaces.Enums;
-using Galsarel.Hermes;
 using Galsarel.General.Licensing;
 using Galsarel.General.Messenger;
+using Galsarel.Hermes;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Outlook.SendPlusFile;
 using Galsarel.Stubs.OutlookHost;
 using Microsoft.Office.Interop.Outlook;
-using Outlook.StandIn;
 using OutlookPart.Tests;
 using Tests;
 using Xunit;
@@ -57,25 +56,6 @@ namespace AddIn.Tests
             }
         }
 
-        [Fact]
-        public void TheCopyButtonIsEnabledForASelectedMailAndDisabledWithNothingSelected() => OwnDomain.Run(CopyButton);
-
-        private static void CopyButton()
-        {
-            var enabled = new List<bool>();
-
-            SignInTests.RunOutlook(host =>
-            {
-                enabled.Add((bool)host.CallControl("ButtonCopyFileMailTab")["getEnabled"]);
-                MailItem mail = host.Application.CreateItem(OlItemType.olMailItem);
-                mail.Save();
-                ((OutlookExplorer)host.Application.ActiveExplorer()).AddToSelection(mail);
-                enabled.Add((bool)host.CallControl("ButtonCopyFileMailTab")["getEnabled"]);
-            });
-
-            Assert.Equal(new[] { false, true }, enabled);
-        }
-
         /// <summary>The receivers of a view message, as the view messenger holds them.</summary>
         private static List<ViewMessageClient> Receivers(ViewMessage message)
         {
@@ -89,13 +69,10 @@ namespace AddIn.Tests
 
         private static void RibbonAskedAgain()
         {
-            var expected = new[] { "CopyAttachmentsMailTab", "ButtonCopyFileMailTab", "ProductRibbonTab", "ViewInBrowser2", "ChangeView" };
-            var selectionChanged = new ManualResetEventSlim();
-            List<string> invalidated = null;
+            var expected = new[] { new[] { "CopyAttachmentsMailTab", "ButtonCopyFileMailTab" }, new[] { "ProductRibbonTab", "ViewInBrowser2" }, new[] { "ChangeView" } };
+            var invalidated = new List<List<string>>();
             Dispatcher ui = null, ribbonReceiver = null, syncReceiver = null;
             SynchronizationContext uiContext = null, accountsContext = null;
-            // Hears the explorer's broadcast ahead of the add-in's receivers, whose dispatcher (WPF's) does not run under Mono.
-            ViewMessenger.Register(ViewTarget.None, (s, e) => selectionChanged.Set(), ViewMessage.ItemSelectionChanged);
 
             SignInTests.RunOutlook(host =>
             {
@@ -106,26 +83,24 @@ namespace AddIn.Tests
                 var addIn = (Galsarel.AddIn.AddIn)explorerChanged.MessageHandler.Target;
                 ribbonReceiver = explorerChanged.DispatchTo;
                 syncReceiver = Receivers(ViewMessage.HandleSyncStart).Single(r => r.MessageHandler.Target == addIn.m_notification).DispatchTo;
-                MailItem mail = host.Application.CreateItem(OlItemType.olMailItem);
-                mail.Save();
-                ((OutlookExplorer)host.Application.ActiveExplorer()).AddToSelection(mail);
-                selectionChanged.Wait(10000);
-                host.RibbonUI.Invalidated.Clear();
-                // What the explorer's selection change and folder switch send (the switch's handler can't load under Mono:
-                // it holds a WPF window), handed to the receiver as its dispatcher does.
+                // What the explorer's selection change and folder switch send (021 ExplorerEventHandlers), handed to the
+                // receiver as its dispatcher, WPF's, would hand them: it does not run under Mono.
                 foreach (var message in new[] { new ViewMessageEventArgs(ViewMessage.ItemSelectionChanged, null),
                     new ViewMessageEventArgs(ViewMessage.FolderSwitchedHandler, null), new ViewMessageEventArgs(ViewMessage.NavigationAction, "ChangeView") })
+                {
+                    host.RibbonUI.Invalidated.Clear();
                     explorerChanged.MessageHandler(explorerChanged, message);
-                invalidated = host.RibbonUI.Invalidated.ToList();
+                    invalidated.Add(host.RibbonUI.Invalidated.ToList());
+                }
             });
 
             // The explorer's and the syncs' messages are taken one after another on Outlook's UI thread, where the
             // engine's account observer delivers too.
-            Assert.True(selectionChanged.IsSet, "the explorer's selection change was not broadcast");
             Assert.Same(ui, ribbonReceiver);
             Assert.Same(ui, syncReceiver);
             Assert.Same(uiContext, accountsContext);
-            Assert.Subset(new HashSet<string>(invalidated), new HashSet<string>(expected));
+            for (int i = 0; i < expected.Length; i++)
+                Assert.Subset(new HashSet<string>(invalidated[i]), new HashSet<string>(expected[i]));
         }
 
         [Fact]

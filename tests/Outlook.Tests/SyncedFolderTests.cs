@@ -11,15 +11,16 @@ using Galsarel.General;
 using Galsarel.General.Configuration;
 using Galsarel.General.Content;
 using Galsarel.General.Content.Attributes;
-using Galsarel.General.Messenger;
 using Galsarel.General.Interfaces;
 using Galsarel.General.Interfaces.Enums;
+using Galsarel.General.Messenger;
 using Galsarel.General.Resources;
 using Galsarel.General.Utilities;
 using Galsarel.Hermes;
 using Galsarel.Hermes.Content;
 using Galsarel.Outlook;
 using Galsarel.Outlook.Content;
+using Galsarel.Outlook.EventHandlers;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Outlook.Interfaces.Enums;
 using Galsarel.Outlook.Upload;
@@ -365,6 +366,52 @@ namespace Outlook.Tests
             {
                 LocalSettings.Instance.UpdateSetting("EnableOfficeDocEditingInSharePoint", false);
             }
+        }
+
+        /// <summary>An explorer on the Inbox with the add-in's handlers (021 ExplorerEventHandlers, as the add-in's start gives them).</summary>
+        private OutlookExplorer Inbox()
+        {
+            var inbox = _outlook.Application.Explorers.Add(_outlook.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
+            new ExplorerEventHandlers(inbox);
+            return inbox;
+        }
+
+        /// <summary>A saved mail, selected in the explorer.</summary>
+        private void SelectMail(OutlookExplorer explorer)
+        {
+            MailItem mail = _outlook.Application.CreateItem(OlItemType.olMailItem);
+            mail.Save();
+            explorer.AddToSelection(mail);
+        }
+
+        /// <summary>A selection change is broadcast to the add-in, whose ribbon then asks again for its copy buttons.</summary>
+        [Fact]
+        public void ASelectionChangeInAnExplorerIsBroadcast()
+        {
+            var changed = new ManualResetEventSlim();
+            ViewMessenger.Register(ViewTarget.TestClassB, (s, e) => changed.Set(), ViewMessage.ItemSelectionChanged);
+            try
+            {
+                SelectMail(Inbox());
+
+                Assert.True(changed.Wait(TimeSpan.FromSeconds(10)), "the selection change was not broadcast");
+            }
+            finally
+            {
+                ViewMessenger.Deregister(ViewTarget.TestClassB);
+            }
+        }
+
+        [Fact]
+        public void TheCopyButtonIsEnabledForASelectedMailAndDisabledWithNothingSelected()
+        {
+            var inbox = Inbox();
+            var copy = new RibbonControl { Id = "ButtonCopyFileMailTab", Context = inbox };
+            var ribbon = new Ribbon();
+
+            Assert.False(ribbon.GetControlEnabled(copy));
+            SelectMail(inbox);
+            Assert.True(ribbon.GetControlEnabled(copy));
         }
 
         [Fact]
