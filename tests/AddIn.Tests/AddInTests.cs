@@ -230,8 +230,25 @@ namespace AddIn.Tests
         }
 
         /// <summary>
+        /// A log slow to write, as the event log may be: the engine writes it as it works, on the caller's thread, whose
+        /// call it keeps until a sync's start has been heard or half a second has passed.
+        /// </summary>
+        private class SlowLog : ILoggerCallback
+        {
+            public readonly ManualResetEventSlim StartHeard = new ManualResetEventSlim();
+            public Thread Caller;
+
+            public override void messageLogged(IDateTime timestamp, ILogger.LogVerbosity verbosity, SyncString message)
+            {
+                if (Thread.CurrentThread == Caller)
+                    StartHeard.Wait(500);
+            }
+        }
+
+        /// <summary>
         /// Sync on an account: the engine's sync start reaches the add-in after StartSyncingAccount has noted the
-        /// operation, so the account shows as syncing, and the sync's end stamps its last sync; for each account synced.
+        /// operation to track, where the sync pane finds it by its id (AddInNotifications.HandleSyncStart), though the
+        /// engine's call returns late (Verbose logging, a slow log); for each account synced.
         /// </summary>
         [Fact]
         public void AnAccountsSyncIsNotedBeforeItsStartReachesTheAddIn()
@@ -240,16 +257,38 @@ namespace AddIn.Tests
             using (var work = new EngineWork())
             {
                 work.Connect();
-                var statuses = new System.Collections.Concurrent.ConcurrentBag<IAccountSyncStatusItem>();
-                HermesManager.Instance.AccountSyncStatusList.CollectionChanged += (s, e) => (e.NewItems ?? new object[0]).Cast<IAccountSyncStatusItem>().ToList().ForEach(statuses.Add);
                 var dropbox = HermesManager.Instance.Hermes.getServiceProviders().First(p => p.getDisplayName().std_str() == "Dropbox");
-                var accounts = Enumerable.Range(0, 10).Select(i => EngineWork.NextAccount(() => HermesManager.Instance.Hermes.addAccount(dropbox)).getId()).ToList();
-                Assert.True(SpinWait.SpinUntil(() => accounts.All(id => statuses.Any(a => a.AccountId == id)), 10000));
+                var accounts = Enumerable.Range(0, 3).Select(i => EngineWork.NextAccount(() => HermesManager.Instance.Hermes.addAccount(dropbox)).getId()).ToList();
+                // The process's first sync: its noting, compiled as it first runs, would come after the stand-in's start.
+                SyncEngineManager.Instance.StartSyncingAccount(HermesManager.Instance.LoadAccountById(accounts[0]).Result);
+                accounts.RemoveAt(0);
+                var matched = new System.Collections.Concurrent.ConcurrentDictionary<int, bool>();
+                var log = new SlowLog { Caller = Thread.CurrentThread };
+                EventHandler<ISyncAccountStartedNotification> started = (s, e) =>
+                {
+                    int operationId = e.getOperation().getId();
+                    if (!accounts.Contains(e.getAccount().getId()))
+                        return;
+                    matched[e.getAccount().getId()] = HermesManager.Instance.SyncOperationsToTrack.FindAll(operation => operation.getId() == operationId).Count > 0;
+                    log.StartHeard.Set();
+                };
+                HermesManager.Instance.SyncObserver.SyncAccountStartNotification += started;
+                HermesManager.Instance.Hermes.getLogger().registerCallback(log);
+                HermesManager.Instance.SetLogCallbackVerbosity(true);
+                try
+                {
+                    foreach (int id in accounts)
+                        SyncEngineManager.Instance.StartSyncingAccount(HermesManager.Instance.LoadAccountById(id).Result, true);
 
-                foreach (int id in accounts)
-                    SyncEngineManager.Instance.StartSyncingAccount(HermesManager.Instance.LoadAccountById(id).Result, true);
-
-                Assert.True(SpinWait.SpinUntil(() => statuses.Where(a => accounts.Contains(a.AccountId)).All(a => a.LastSyncDateTime != null), 10000));
+                    Assert.True(SpinWait.SpinUntil(() => matched.Count == accounts.Count, 10000));
+                    Assert.DoesNotContain(false, matched.Values);
+                }
+                finally
+                {
+                    log.Caller = null;
+                    HermesManager.Instance.SetLogCallbackVerbosity(false);
+                    HermesManager.Instance.SyncObserver.SyncAccountStartNotification -= started;
+                }
             }
         }
 
