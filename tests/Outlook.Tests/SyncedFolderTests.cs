@@ -202,10 +202,7 @@ namespace Outlook.Tests
             int siteId = (int)site[StorageTypes.SyncEngine].StoreItemID;
             ZenvoLinEngine.AddRemoteView(siteId, "All Documents", "Name", "Modified By");
             int report = Remote(account, siteId, "report.docx", false);
-            var explorer = Explorer(site);
-            var ribbon = (Ribbon)new AddInRibbon().Ribbon;
-            var views = XElement.Parse(ribbon.GetAvailableItemViews(new RibbonControl { Id = "ChangeItemView2", Context = explorer }));
-            ribbon.OnChangeItemViewClick(new RibbonControl { Id = (string)views.Elements().Last().Attribute("id"), Context = explorer });
+            ShowInLastView((Ribbon)new AddInRibbon().Ribbon, Explorer(site));
             Until(() => HermesManager.Instance.CurrentView?.Key == siteId);
 
             var tags = new DocumentTags().Of(HermesManager.Instance.LoadItemById(report), siteId);
@@ -251,36 +248,27 @@ namespace Outlook.Tests
         }
 
         /// <summary>
-        /// A folder's copy with no place in its store yet goes into its parent's folder (a document's is left to the
-        /// add's handler, below).
+        /// A copy with no place in its store yet (ContentItem.Sync): a folder's goes into its parent's folder; a
+        /// document's is left to the add's handler (ContentManagerEventHandlers, on WPF's dispatcher: not on Mono),
+        /// which files it where it is viewed, in the link folder of a stream too.
         /// </summary>
         [Fact]
-        public void AFoldersCopyWithoutAPlaceGoesIntoTheFolderOfItsParent()
+        public void AFoldersCopyWithoutAPlaceGoesIntoItsParentsFolderADocumentsIsLeftToTheAddsHandler()
         {
             var site = Site(out IAccount account);
             var minutes = new ContentItem { Name = "Minutes", ParentID = site.ID };
-            var copy = new PSTFolder { Name = "Minutes" };
-            minutes.Add(copy);
+            var folder = new PSTFolder { Name = "Minutes" };
+            minutes.Add(folder);
+            var notes = new ContentItem { Name = "minutes.txt", ParentID = site.ID };
+            var document = new PSTDocument { Name = "minutes.txt" };
+            notes.Add(document);
 
             ContentManager.Instance.Add(minutes);
+            ContentManager.Instance.Add(notes);
 
-            Assert.Equal(OutlookFolder(site).EntryID, copy.StoreParentID);
-            Assert.Equal(OutlookFolder(site).EntryID, copy.StoreItem.Parent.EntryID);
-        }
-
-        [Fact]
-        public void ADocumentIsLeftToTheAddsHandlerToFileWhereItIsViewed()
-        {
-            var site = Site(out IAccount account);
-            var document = new ContentItem { Name = "minutes.txt", ParentID = site.ID };
-            var copy = new PSTDocument { Name = "minutes.txt" };
-            document.Add(copy);
-
-            ContentManager.Instance.Add(document);
-
-            // Not filed ahead into its parent's folder: the add's handler (ContentManagerEventHandlers, on WPF's
-            // dispatcher: not on Mono) files it where it is viewed, in the link folder of a stream too.
-            Assert.Null(copy.StoreParentID);
+            Assert.Equal(OutlookFolder(site).EntryID, folder.StoreParentID);
+            Assert.Equal(OutlookFolder(site).EntryID, folder.StoreItem.Parent.EntryID);
+            Assert.Null(document.StoreParentID);
             Assert.Empty(OutlookFolder(site).Items);
         }
 
@@ -318,20 +306,21 @@ namespace Outlook.Tests
         [Fact]
         public void TheEndOfASyncIsToldOnlyForAnAccountInTheContentTree()
         {
-            Site(out IAccount account);
-            string accountId = account.getId().ToString();
-            ContentManager.Instance.Remove(account.getId());
-            var ends = new List<SyncStatusMessage>();
-            ViewMessenger.Register(ViewTarget.TestClassA, (s, e) => { lock (ends) ends.Add((SyncStatusMessage)e.Data); }, ViewMessage.SyncDone);
-            var completed = new TaskCompletionSource<bool>();
-            HermesManager.Instance.SyncObserver.SyncAccountCompleteNotification += (s, e) => { if (e.getAccount().getId().ToString() == accountId) completed.TrySetResult(true); };
+            Site(out IAccount removed);
+            Site(out IAccount kept);
+            ContentManager.Instance.Remove(removed.getId());
+            var ends = new List<string>();
+            ViewMessenger.Register(ViewTarget.TestClassA, (s, e) => { lock (ends) ends.Add(((SyncStatusMessage)e.Data).StreamID); }, ViewMessage.SyncDone);
             try
             {
-                HermesManager.Instance.Hermes.getSyncManager().startSync(account);
+                HermesManager.Instance.Hermes.getSyncManager().startSync(removed);
+                HermesManager.Instance.Hermes.getSyncManager().startSync(kept);
 
-                // The add-in's handler of the end ran before this test's: what it told reaches the receivers at once.
-                Assert.True(completed.Task.Wait(TimeSpan.FromSeconds(10)));
-                Assert.False(SpinWait.SpinUntil(() => { lock (ends) return ends.Any(m => m.StreamID == accountId); }, 1000));
+                // The engine tells the two ends in turn; the add-in's handler broadcasts what it tells of each then, which
+                // a receiver without a dispatcher takes on the thread pool (ViewMessenger: Task.Run), in that order.
+                Until(() => { lock (ends) return ends.Contains(kept.getId().ToString()); });
+                lock (ends)
+                    Assert.DoesNotContain(removed.getId().ToString(), ends);
             }
             finally
             {
