@@ -23,6 +23,7 @@ using Galsarel.Outlook.Content;
 using Galsarel.Outlook.EventHandlers;
 using Galsarel.Outlook.Interfaces;
 using Galsarel.Outlook.Interfaces.Enums;
+using Galsarel.Outlook.PST;
 using Galsarel.Outlook.Upload;
 using Galsarel.Stubs.OutlookHost;
 using Microsoft.Office.Interop.Outlook;
@@ -532,33 +533,39 @@ namespace Outlook.Tests
         }
 
         /// <summary>
-        /// A mail moved to a synced location goes to Recovered Items while it uploads; when the
-        /// metadata editor is cancelled (WPF: its Cancel answers the engine's challenge with false),
-        /// the engine adds nothing, and the mail comes back to its folder, no upload left pending.
+        /// A mail moved to a synced location goes to Recovered Items while it uploads, a copied one gets the Uploaded
+        /// category; when the metadata editor is cancelled (WPF: its Cancel answers the engine's challenge with false),
+        /// the engine adds nothing: the moved mail comes back to its folder, the copied one loses its category, and no
+        /// upload is left pending.
         /// </summary>
         [Fact]
-        public void AMoveWhoseMetadataEditIsCancelledPutsTheMailBack()
+        public void AMoveOrCopyWhoseMetadataEditIsCancelledLeavesTheMailAsItWas()
         {
             var site = Site(out IAccount account);
             var library = SiteFolder(site, account, "Legal");
             ZenvoLinEngine.AddRemoteContentType((int)library[StorageTypes.SyncEngine].StoreItemID, "Email", "Subject");
             var inbox = (Folder)_outlook.Application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
-            MailItem mail = inbox.Items.Add();
-            mail.Subject = "Draft contract";
-            mail.Save();
+            MailItem moved = inbox.Items.Add();
+            moved.Subject = "Draft contract";
+            moved.Save();
+            MailItem copied = inbox.Items.Add();
+            copied.Subject = "Draft offer";
+            copied.Save();
             bool back = false;
-            inbox.Items.ItemAdd += item => back |= item == mail;
+            inbox.Items.ItemAdd += item => back |= item == moved;
             var items = HermesManager.Instance.ItemsObserver;
             var editMetadata = items.ItemMetadataHandler;
             items.ItemMetadataHandler = challengeItems => false;
             try
             {
                 bool cancel = false;
-                // What Move to a synced folder does (UploadManager.BeginUploadSequence) before its toast, a WPF window.
-                new UploadHelper().AddUpload(new[] { mail }, null, library, UploadModeType.Move, false, ref cancel);
+                // What Move and Copy to a synced folder do (UploadManager.BeginUploadSequence) before their toast, a WPF window.
+                new UploadHelper().AddUpload(new[] { moved }, null, library, UploadModeType.Move, false, ref cancel);
+                new UploadHelper().AddUpload(new[] { copied }, null, library, UploadModeType.Copy, false, ref cancel);
 
                 Until(() => back && UploadManager.Instance.PendingUploads.Count == 0);
-                Assert.Same(inbox, mail.Parent);
+                Assert.Same(inbox, moved.Parent);
+                Assert.DoesNotContain(OutlookCategories.UploadedCategory, copied.Categories ?? "");
             }
             finally
             {
