@@ -38,8 +38,12 @@ namespace Galsarel.Notifications
 
         /// <summary>
         /// Adds the tile to the pane of that type and shows the pane. A modal pane is shown as a
-        /// dialog, and the call returns when the tile has closed: true when the user confirmed it,
-        /// false when they cancelled it. False too when there is no pane of that type.
+        /// dialog, and the call returns when the tile has closed; another returns at once, the tile
+        /// still open (true). It returns !tile.IsCancelled: true when a button closed the tile as
+        /// answered (OK, a question's confirming button, the preparing tile's Cancel, which gives
+        /// the upload up), false when it closed as cancelled (a question's Cancel, its ShowFor
+        /// running out, as the preparing tile's does once the prepare has ended, or its dialog
+        /// window closing). False too when there is no pane of that type.
         /// </summary>
         public bool ShowPaneWithTile(PaneType type, INotificationTile tile)
         {

@@ -898,31 +898,31 @@ namespace Galsarel.General.Resources
             get { return ResourceManager.GetString("PDF_EmailHeader_To", resourceCulture); }
         }
 
-        /// <summary>Looks up the localized string "Account".</summary>
+        /// <summary>Looks up the localized string U+25C9 and a space, the mark that starts the name of an account's folder.</summary>
         public static string Prefix_Account
         {
             get { return ResourceManager.GetString("Prefix_Account", resourceCulture); }
         }
 
-        /// <summary>Looks up the localized string "Folder".</summary>
+        /// <summary>Looks up the localized string U+2003 (an em space), the blank mark that starts the name of a folder.</summary>
         public static string Prefix_Folder
         {
             get { return ResourceManager.GetString("Prefix_Folder", resourceCulture); }
         }
 
-        /// <summary>Looks up the localized string "Link".</summary>
+        /// <summary>Looks up the localized string U+21AA and a space, the mark that starts the name of a link's folder.</summary>
         public static string Prefix_Link
         {
             get { return ResourceManager.GetString("Prefix_Link", resourceCulture); }
         }
 
-        /// <summary>Looks up the localized string "Site".</summary>
+        /// <summary>Looks up the localized string U+25A3 and a space, the mark that starts the name of a site's folder.</summary>
         public static string Prefix_Site
         {
             get { return ResourceManager.GetString("Prefix_Site", resourceCulture); }
         }
 
-        /// <summary>Looks up the localized string "Subsite".</summary>
+        /// <summary>Looks up the localized string U+25A2 and a space, the mark that starts the name of a subsite's folder.</summary>
         public static string Prefix_Subsite
         {
             get { return ResourceManager.GetString("Prefix_Subsite", resourceCulture); }
