@@ -371,7 +371,7 @@ namespace ZenvoLin
         }
 
         /// <summary>Carries out add operations: makes each object, keeps it and tells the observers.</summary>
-        private static object Add(object[] a, string kind, string listKey, List<Native> into, Func<Native, Native> make, string handler = "handleAddNotification")
+        private static object Add(object[] a, string kind, string listKey, List<Native> into, Func<Native, Native> make)
         {
             var added = new List<object>();
             lock (Gate)
@@ -381,7 +381,7 @@ namespace ZenvoLin
                     into.Add(o);
                     added.Add(o);
                 }
-            Notify(kind, handler, Note(listKey, added));
+            Notify(kind, "handleAddNotification", Note(listKey, added));
             return Operation();
         }
 
