@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using System.Windows.Threading;
 using Galsarel.Outlook;
 using Galsarel.Diagnostics.Client;
 using Galsarel.General.Configuration;
@@ -24,7 +25,7 @@ namespace Galsarel.AddIn
         /// </summary>
         public AddIn()
         {
-            ViewMessenger.Register(ViewTarget.OutlookRibbon, ExplorerChanged, System.Windows.Threading.Dispatcher.CurrentDispatcher, ViewMessage.FolderSwitchedHandler, ViewMessage.ItemSelectionChanged, ViewMessage.NavigationAction);
+            ViewMessenger.Register(ViewTarget.OutlookRibbon, ExplorerChanged, Dispatcher.CurrentDispatcher, ViewMessage.FolderSwitchedHandler, ViewMessage.ItemSelectionChanged, ViewMessage.NavigationAction);
         }
 
         private void ExplorerChanged(object sender, ViewMessageEventArgs e)

@@ -17,6 +17,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Threading;
 using MSG = Galsarel.General.Messenger.ViewMessenger;
 namespace Galsarel.AddIn
 {
@@ -32,7 +33,7 @@ namespace Galsarel.AddIn
         /// </summary>
         public AddInNotifications()
         {
-            MSG.Register(ViewTarget.AddInNotification, MessageReceived, System.Windows.Threading.Dispatcher.CurrentDispatcher, ViewMessage.HandleSyncStart, ViewMessage.HandleSyncEnd, ViewMessage.HandleSyncProgressEnd,
+            MSG.Register(ViewTarget.AddInNotification, MessageReceived, Dispatcher.CurrentDispatcher, ViewMessage.HandleSyncStart, ViewMessage.HandleSyncEnd, ViewMessage.HandleSyncProgressEnd,
                 ViewMessage.BringUpTaskPane, ViewMessage.BringUpTaskPaneShowRecovery, ViewMessage.CloseSyncingTaskPane, ViewMessage.ConflictsChanged);
         }
 
