@@ -52,7 +52,7 @@ namespace ZenvoLin
             public int LastId;
             public bool Syncing;
             public Native Hermes = new Native(), AccountManager = new Native(), StreamManager = new Native(), Consultant = new Native(), SyncManager = new Native(), QueryManager = new Native();
-            public Native AppSettings = new Native { ["getAppUserSettings"] = Note("getName", "Application user settings", "fields", new List<object> { Field("Transform Configuration", "Bool", true) }) };
+            public Native AppSettings = new Native { ["getAppUserSettings"] = Note("getName", "Application user settings", "fields", new List<object>()) };
             public List<object> Providers = new List<object>();
             public List<Native> Accounts = new List<Native>(), Streams = new List<Native>(), Conflicts = new List<Native>();
             public Dictionary<int, Native> Items = new Dictionary<int, Native>();
@@ -979,7 +979,7 @@ namespace ZenvoLin
                 return null;
             },
             // The engine asks the application for its user settings; their resolution is its settings notification, and
-            // the configuration transform when they ask for it.
+            // the configuration transform when an account's settings ask for it.
             ["IHermes_setAppUserSettings"] = a =>
             {
                 var settings = (Native)Engine.AppSettings["getAppUserSettings"];
@@ -988,7 +988,8 @@ namespace ZenvoLin
                     {
                         Notify("App", "handleSettingsNotification", Note());
                         bool transform;
-                        lock (Gate) transform = ((List<object>)settings["fields"]).Cast<Native>().Any(f => (string)f["getDisplayName"] == "Transform Configuration" && (bool)f["getValue"]);
+                        lock (Gate) transform = Engine.Accounts.Any(account => ((List<object>)((Native)account["settings"])["fields"]).Cast<Native>()
+                            .Any(f => (string)f["getDisplayName"] == "Transform Configuration" && (bool)f["getValue"]));
                         if (transform) Transform();
                     }),
                     "cancel", (Action)(() => Notify("App", "handleSettingsErrorNotification", Note())));
