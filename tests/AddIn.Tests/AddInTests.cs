@@ -281,7 +281,9 @@ namespace AddIn.Tests
 
         /// <summary>
         /// At the first start the engine's configuration transform leads the add-in to migrate: with the migration
-        /// behavior "1" the sites of an XML configuration in the import folder are added, with their addresses.
+        /// behavior "1" the sites of an XML configuration in the import folder are added, with their addresses. The
+        /// start adds no account: the content server's is one the engine holds (added here, its settings answered by
+        /// the account observer, which asks for the transform), and the start's user settings bring the transform.
         /// </summary>
         [Fact]
         public void MigrationRunsAtTheFirstStart()
@@ -296,6 +298,8 @@ namespace AddIn.Tests
                 File.WriteAllText(Path.Combine((string)type.GetField("ConfigImportPath").GetValue(xml), "Sites.xml"),
                     "<QuasadexSites><Site><Url>http://127.0.0.1/sites/migrated</Url></Site></QuasadexSites>");
                 work.Connect();
+                var server = HermesManager.Instance.Hermes.getServiceProviders().First(p => p.getDisplayName().std_str() == "Galsarel Content Server");
+                EngineWork.NextAccount(() => HermesManager.Instance.Hermes.addAccount(server));
 
                 var account = EngineWork.NextAccount(() => HermesManager.Instance.SetSettings());
 

@@ -32,14 +32,6 @@ namespace Hermes.Tests
             public override void visitStringField(IStringField field) { Fields.Add(field); }
         }
 
-        /// <summary>Sets the application's user setting that asks for the configuration transform.</summary>
-        private class TransformSwitch : IFieldVisitor
-        {
-            private readonly bool m_on;
-            public TransformSwitch(bool on) { m_on = on; }
-            public override void visitBoolField(IBoolField field) { if (field.getDisplayName().std_str() == "Transform Configuration") field.getRWField().setValue(m_on); }
-        }
-
         private static HermesManager Manager { get { return HermesManager.Instance; } }
 
         /// <summary>The event log (Mono keeps it in files): the engine's logger writes there from its start.</summary>
@@ -121,20 +113,23 @@ namespace Hermes.Tests
             Wait(resolved);
         }
 
-        /// <summary>The engine transforms its configuration when the user settings it is given ask for it, not otherwise.</summary>
+        /// <summary>
+        /// Given the user settings, the engine transforms its configuration when an account's settings ask for it: the
+        /// content server's, whose settings challenge the account observer answers; while no account asks, it does not.
+        /// </summary>
         [Fact]
-        public void TheConfigurationIsTransformedAsTheUserSettingsAsk()
+        public void TheConfigurationIsTransformedWhenTheContentServersSettingsAskForIt()
         {
-            var complete = Next<IAppInitializationCompleteNotification>(h => Manager.AppObserver.InitializationCompleteNotification += h, e => true);
-            Manager.Hermes.initialize(Manager.AppObserver);
-            var userSettings = Wait(complete).getAppSettings().getAppUserSettings();
+            foreach (var account in Wait(Manager.Hermes.getAllAccounts(Manager.AccountObserver)).Where(a => a.getProvider().getDisplayName().std_str() == "Galsarel Content Server"))
+                Manager.Hermes.removeAccount(account.getId());
             var told = new List<string>();
             Manager.AppObserver.SettingsNotification += (s, e) => { lock (told) told.Add("settings"); };
             Manager.ConfigurationObserver.HermesTransformCompleteNotification += (s, e) => { lock (told) told.Add("transformed"); };
 
-            foreach (bool ask in new[] { false, true })
+            foreach (bool server in new[] { false, true })
             {
-                userSettings.visitFields(new TransformSwitch(ask));
+                if (server)
+                    AddAccount("Galsarel Content Server");
                 var answered = Next<IAppSettingsNotification>(h => Manager.AppObserver.SettingsNotification += h, e => true);
                 Manager.SetSettings();
                 Wait(answered);
