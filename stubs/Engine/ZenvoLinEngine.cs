@@ -220,6 +220,21 @@ namespace ZenvoLin
             }
         }
 
+        /// <summary>Renames a remote item as its server does (a document's file name with it); the next read of it gives the new name.</summary>
+        internal static void RenameRemoteItem(int itemId, string name)
+        {
+            lock (Gate)
+            {
+                var item = Engine.Items[itemId];
+                item["getDisplayName"] = name;
+                if (item.ContainsKey("getFileName"))
+                {
+                    item["getFileName"] = name;
+                    item["getFileExtension"] = Path.GetExtension(name);
+                }
+            }
+        }
+
         /// <summary>
         /// The engine has synced a remote item that appeared after its folder was read: tells the item
         /// observers that it was added under its parent, in the account's default stream.
