@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -7,6 +8,7 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using Direct.Tests;
 using Galsarel.AddIn;
+using Galsarel.Direct.Hermes;
 using Galsarel.General;
 using Galsarel.General.Configuration;
 using Galsarel.General.Content;
@@ -299,18 +301,13 @@ namespace Outlook.Tests
             var site = Site(out IAccount account);
             var sketches = SiteFolder(site, account, "Sketches");
 
-            // The refresh's rename (ItemsObserverEventHandlers.UpdateItemsInContentManager): a renamed copy takes the item's place.
-            IContentItem renamed = sketches.Copy();
-            renamed.Name = "Drawings";
-            ContentManager.Instance[sketches.ID] = renamed;
-            // What the replace's handler (ContentManagerEventHandlers, on WPF's dispatcher: not on Mono) does for the same item renamed.
-            Assert.Equal(sketches.ID, renamed.ID);
-            var folder = (PSTFolder)renamed[StorageTypes.Outlook];
-            folder.Name = renamed.Name;
+            // What the replace's handler (ContentManagerEventHandlers, on WPF's dispatcher: not on Mono) does with the
+            // folder that a refresh renamed (RefreshContentsRenamesAPinnedChildFolderRenamedOnItsServer).
+            var folder = (PSTFolder)sketches[StorageTypes.Outlook];
+            folder.Name = "Drawings";
             Assert.True(folder.ReplaceInStore());
 
-            Assert.Equal(AppStrings.SelectByWindowsVersion(Strings.Prefix_Folder) + "Drawings", OutlookFolder(renamed).Name);
-            Assert.Same(renamed, ContentManager.Instance[folder.StoreItemID]);
+            Assert.Equal(AppStrings.SelectByWindowsVersion(Strings.Prefix_Folder) + "Drawings", OutlookFolder(sketches).Name);
             Assert.Equal("Drawings", folder.PathList.Last());
         }
 
@@ -575,6 +572,40 @@ namespace Outlook.Tests
             Assert.Contains(command, ui.Invalidated);
             string rule = (string)controls.Single(c => (string)c.Attribute("idMso") == command).Attribute("getVisible");
             return (bool)typeof(Ribbon).GetMethod(rule).Invoke(ribbon, new object[] { new RibbonControl { Id = command, Context = context } });
+        }
+
+        /// <summary>
+        /// Refresh Contents on a folder whose pinned child folder was renamed on its server: the refresh keeps the child
+        /// (on a stream location's path it is hidden, not removed, and the read of the folder's children leaves it be);
+        /// the engine's update of the folder's children (ItemsObserverEventHandlers.UpdateItemsInContentManager) finds
+        /// its parent unchanged and puts a copy of it, named as the server names it, holding its Outlook folder, in its
+        /// place in the content tree. The replace's handler, which renames the Outlook folder
+        /// (ContentManagerEventHandlers), runs on WPF's dispatcher: not on Mono.
+        /// </summary>
+        [Fact]
+        public void RefreshContentsRenamesAPinnedChildFolderRenamedOnItsServer()
+        {
+            var site = Site(out IAccount account);
+            var projects = SiteFolder(site, account, "Projects");
+            var blueprints = SiteFolder(projects, account, "Blueprints");
+            int id = (int)blueprints[StorageTypes.SyncEngine].StoreItemID;
+            Assert.True(SyncEngineManager.Instance.AddItemToStream(HermesManager.Instance.LoadItemById(id), "Folders").Wait(TimeSpan.FromSeconds(10)));
+            Until(() => HermesDirect.Instance.IsItemInThePathOfAStreamLocation(id));
+            var replaced = new TaskCompletionSource<IContentItem>();
+            ContentManager.Instance.CollectionChanged += (s, e) =>
+            {
+                if (e.Action == NotifyCollectionChangedAction.Replace && e.OldItems[0] == blueprints)
+                    replaced.TrySetResult((IContentItem)e.NewItems[0]);
+            };
+            ZenvoLinEngine.RenameRemoteItem(id, "Elevations");
+
+            ((Ribbon)new AddInRibbon().Ribbon).RefreshContents(new RibbonControl { Id = "RefreshContents", Context = Explorer(projects).CurrentFolder });
+
+            Assert.True(replaced.Task.Wait(TimeSpan.FromSeconds(10)), "no replace");
+            var renamed = replaced.Task.Result;
+            Assert.Same(renamed, ContentManager.Instance[id]);
+            Assert.Equal((blueprints.ID, projects.ID, "Elevations"), (renamed.ID, renamed.ParentID, renamed.Name));
+            Assert.Same(OutlookFolder(blueprints), OutlookFolder(renamed));
         }
     }
 }
