@@ -729,7 +729,7 @@ namespace Galsarel.Outlook.Upload
                 bool unprepared = ShowUnpreparedLocationNotification(destination.Name, syncItem);
                 if (!unprepared)
                 {
-                    return true;
+                    return syncItem.CanUploadTo;
                 }
             }
 
