@@ -298,7 +298,7 @@ namespace Outlook.Tests
             Assert.True(folder.ReplaceInStore());
 
             Assert.Equal(AppStrings.SelectByWindowsVersion(Strings.Prefix_Folder) + "Drawings", OutlookFolder(sketches).Name);
-            Assert.Equal("Drawings", folder.PathList.Last());
+            Assert.Equal(new[] { site.Name, "Drawings" }, folder.PathList);
         }
 
         [Fact]

@@ -211,12 +211,24 @@ namespace Galsarel.Outlook.Content
         }
 
         /// <summary>
-        /// The names of the folders from below the account down to this one, prefixes taken out:
-        /// the path of a document in this folder.
+        /// The names of the folders from the account's (its site's, under Accounts) down to this
+        /// one, prefixes taken out: its parent folder's path, then its own name. A top folder
+        /// (Accounts), under the data file's root (its own parent) or no folder the content tree
+        /// holds, has none.
         /// </summary>
         public override List<string> PathList
         {
-            get { return new PSTDocument { StoreParentID = StoreItemID }.PathList; }
+            get
+            {
+                var parent = ContentManager.Instance.Contains(StoreParentID) ? ContentManager.Instance[StoreParentID]?[StorageTypes.Outlook] as PSTFolder : null;
+                if (parent == null || StoreParentID.Equals(parent.StoreParentID))
+                {
+                    return new List<string>();
+                }
+                List<string> path = parent.PathList;
+                path.Add(string.IsNullOrEmpty(Prefix) ? Name : Name.Replace(Prefix, string.Empty));
+                return path;
+            }
         }
 
         /// <summary>
