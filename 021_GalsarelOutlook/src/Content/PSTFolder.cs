@@ -211,10 +211,10 @@ namespace Galsarel.Outlook.Content
         }
 
         /// <summary>
-        /// The names of the folders from the account's (its site's, under Accounts) down to this
-        /// one, prefixes taken out: its parent folder's path, then its own name. A top folder
-        /// (Accounts), under the data file's root (its own parent) or no folder the content tree
-        /// holds, has none.
+        /// The names of the folders from its account's folder (the site's, under Accounts) down to
+        /// this one, prefixes taken out: its parent folder's path, then its own name. A top folder
+        /// (Accounts), under the data file's root (its own parent) or under no folder the content
+        /// tree holds, has none.
         /// </summary>
         public override List<string> PathList
         {
