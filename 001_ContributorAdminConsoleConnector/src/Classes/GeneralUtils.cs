@@ -263,9 +263,11 @@ namespace ContributorAdminConsoleConnector.Classes
          */
         public static String GetRelativePath(String basePath, String fullPath)
         {
-            // This is a plain prefix test with no check for a separator, so base "C:\a" also
-            // matches "C:\ab\x" and gives "b\x".
-            if (fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
+            // The prefix must end at a separator, so base "C:\a" matches "C:\a\x" but not
+            // "C:\ab\x".
+            if (fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase)
+                && (fullPath.Length == basePath.Length || basePath.Length == 0
+                    || basePath.EndsWith("\\") || fullPath[basePath.Length] == '\\'))
             {
                 String relativePath = fullPath.Substring(basePath.Length);
                 return relativePath.TrimStart('\\');   // relative never starts with backslash
