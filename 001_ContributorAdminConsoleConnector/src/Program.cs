@@ -295,11 +295,16 @@ namespace ContributorAdminConsoleConnector
                     string query;
                     UrlHelper.ExtractUrlComponents(url, out protocol, out server, out port, out siteCollection, out path, out siteName, out query);
 
-                    // When a site name is present, newClientItem stays null and Resolve is called
-                    // with null; any resulting exception gives a null result.
+                    // The client item carries the full URL whether or not a site name is present;
+                    // any resulting exception gives a null result.
                     if (String.IsNullOrEmpty(siteName))
                     {
                         // If they didn't specify, just use the top-level site.
+                        newClientItem = GetNewClientItem(protocol, server, port, siteCollection, path);
+                        newClientItem.Url = url;
+                    }
+                    else
+                    {
                         newClientItem = GetNewClientItem(protocol, server, port, siteCollection, path);
                         newClientItem.Url = url;
                     }
