@@ -142,7 +142,7 @@ namespace ContributorAdminConsoleConnector.Providers.AuthenticationProviders.Sha
 
                 // Any response that arrives without an exception marks the site signed in; the
                 // status code is not checked.
-                var responseClaims = requestClaims.GetResponse() as HttpWebResponse;
+                using (var responseClaims = requestClaims.GetResponse() as HttpWebResponse)
                 if (responseClaims != null)
                 {
                     CookieParser.ParseSetCookieHeader(responseClaims, _site);
