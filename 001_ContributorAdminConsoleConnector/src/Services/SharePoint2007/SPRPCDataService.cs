@@ -632,9 +632,9 @@ namespace ContributorAdminConsoleConnector.Services.SharePoint2007
                     // no error, write the file if one has been specified
                     if (downloadPath != null)
                     {
-                        // OpenOrCreate opens an existing file for writing at its start rather than
-                        // creating a new one.
-                        using (System.IO.FileStream stream = System.IO.File.Open(downloadPath, FileMode.OpenOrCreate, FileAccess.Write))
+                        // Create truncates an existing file, so no bytes of an older, longer file
+                        // remain.
+                        using (System.IO.FileStream stream = System.IO.File.Open(downloadPath, FileMode.Create, FileAccess.Write))
                         {
                             // write it all out
                             byte[] buffer = new byte[4096];
@@ -691,6 +691,7 @@ namespace ContributorAdminConsoleConnector.Services.SharePoint2007
             catch (Exception ex)
             {
                 _logger.Debug(logPrefix + "Exception occured while sending a request. Reason:" + ex);
+                throw;
             }
             finally
             {
@@ -771,7 +772,12 @@ namespace ContributorAdminConsoleConnector.Services.SharePoint2007
                     // is buffered away from the file copy that reads the same stream later.
                     // Multi-byte characters therefore arrive split across several chars until
                     // DoUTF8Decode rejoins them.
-                    next = (char)stream.ReadByte();
+                    int readByte = stream.ReadByte();
+                    if (readByte == -1)
+                    {
+                        break;
+                    }
+                    next = (char)readByte;
                     buf.Append(next);
                 }
                 while (next != '\n');
