@@ -175,6 +175,8 @@ namespace Galsarel.AddIn {
                                     Name = name,
                                     StoreItemID = acctID,
                                     StoreParentID = -100,
+                                    IsAccount = true,
+                                    Account = Guid.Empty,
                                 });
 
                                 // Add a storage item for the PST folder
