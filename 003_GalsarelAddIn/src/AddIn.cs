@@ -426,7 +426,7 @@ namespace Galsarel.AddIn
                     // Update existing local setting.
                     if (LocalSettings.Instance.Exists(p.name))
                     {
-                        // Typed values are parsed with the current culture. A value that does not
+                        // Typed values are parsed with the invariant culture. A value that does not
                         // parse as its declared type throws, and the policies after it are not
                         // applied.
                         if (v.dataType == null)
@@ -438,12 +438,12 @@ namespace Galsarel.AddIn
                             switch (v.dataType.ToLowerInvariant())
                             {
                                 case "datetime":
-                                    DateTime valueDateTime = DateTime.Parse(v.value);
+                                    DateTime valueDateTime = DateTime.Parse(v.value, System.Globalization.CultureInfo.InvariantCulture);
                                     LocalSettings.Instance.UpdateSetting(p.name, valueDateTime, true, false);
                                     break;
 
                                 case "number":
-                                    double valueNumber = double.Parse(v.value);
+                                    double valueNumber = double.Parse(v.value, System.Globalization.CultureInfo.InvariantCulture);
                                     LocalSettings.Instance.UpdateSetting(p.name, valueNumber, true, false);
                                     break;
 
@@ -470,12 +470,12 @@ namespace Galsarel.AddIn
                             switch (v.dataType.ToLowerInvariant())
                             {
                                 case "datetime":
-                                    DateTime valueDateTime = DateTime.Parse(v.value);
+                                    DateTime valueDateTime = DateTime.Parse(v.value, System.Globalization.CultureInfo.InvariantCulture);
                                     LocalSettings.Instance.AddSetting(p.name, "CEC", valueDateTime, p.displayName, false);
                                     break;
 
                                 case "number":
-                                    double valueNumber = double.Parse(v.value);
+                                    double valueNumber = double.Parse(v.value, System.Globalization.CultureInfo.InvariantCulture);
                                     LocalSettings.Instance.AddSetting(p.name, "CEC", valueNumber, p.displayName, false);
                                     break;
 
