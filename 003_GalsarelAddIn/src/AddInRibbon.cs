@@ -288,6 +288,8 @@ namespace Galsarel.AddIn
             // Opens the site search dialog scoped to the item's root site, with the item's folder
             // preselected when it has a web URL.
             var item = HermesManager.Instance.LoadItemById(itemId);
+            if (item == null)
+                return;
             // When Searching for Locations, undefer login for that account if it's currently deferred, because the user has intent to go to Enterprise Search
             HermesManager.Instance.UndeferLogin(item.getAccount());
             var accountField = ((ContentManager.Instance[item.getAccount().getId()][StorageTypes.ItemStore]) as Galsarel.Hermes.Interfaces.ISyncEngineItem).StoreItem.Field;
