@@ -137,12 +137,12 @@ namespace Galsarel.AddIn
                         {
                             LinkAttribute linkattr = item.Attributes[AttributeTypes.Link] as LinkAttribute;
                             IContentItem linkitem = item;
-                            // A missing link target stops the whole batch, not just this item:
-                            // later items in the same change are never added.
+                            // A missing link target skips only this item; later items in the same
+                            // change are still added.
                             if (!ContentManager.Instance.Contains(linkattr.LinkID))
                             {
                                 LoggingManager.Instance.Warn("CMEH/API-fld: Could not find link ID={0} Name='{1}'", linkattr.LinkID, item.Name);
-                                return;
+                                continue;
                             }
                             // From here item is the link target, while linkitem still holds the
                             // link entry; the store folder added comes from linkitem but is
@@ -313,9 +313,9 @@ namespace Galsarel.AddIn
                             // the item is treated as a rename only.
                             if (ciNew.ID == ciOld.ID && ciNew.Name != ciOld.Name)
                             {
-                                // Unlike the other handlers this uses the current thread's
-                                // dispatcher, so it runs on whatever thread raised the event.
-                                System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(new System.Action(() =>
+                                // Like the other handlers this uses the application dispatcher,
+                                // so it runs on the UI thread.
+                                System.Windows.Application.Current.Dispatcher.Invoke(new System.Action(() =>
                                 {
                                     try
                                     {
@@ -345,7 +345,7 @@ namespace Galsarel.AddIn
                                     }
 
                                 }
-                                System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(new System.Action(() =>
+                                System.Windows.Application.Current.Dispatcher.Invoke(new System.Action(() =>
                                 {
                                     try
                                     {
