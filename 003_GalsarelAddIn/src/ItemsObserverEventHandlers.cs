@@ -2097,7 +2097,7 @@ namespace Galsarel.AddIn
                                     // A folder is hidden only during stream location traversal (no
                                     // stream), under a non-upload parent, when it lies on the path
                                     // to a stream location.
-                                    bool IsHiddenFolder = isStreamLocationTraversalMode && !isStreamLocationCandidate && HermesDirect.Instance.IsItemInThePathOfAStreamLocation(childId);
+                                    bool IsHiddenFolder = isStreamLocationTraversalMode && isStreamLocationCandidate && HermesDirect.Instance.IsItemInThePathOfAStreamLocation(childId);
 
                                     contentItem.Add(new Galsarel.Outlook.Content.PSTFolder
                                         {
