@@ -608,6 +608,8 @@ namespace Galsarel.AddIn
 				foreach (IContentItem item in ContentManager.Instance.Items.FindAll(x => x.IsRoot))
 				{
 					var siem = item[StorageTypes.SyncEngineEverywhere] as ISyncEngineItem;
+					if (siem == null)
+						continue;
 					var i = (TItem)siem.StoreItem;
 					if( i != null)
 					{
