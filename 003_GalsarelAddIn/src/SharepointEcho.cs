@@ -69,6 +69,10 @@ public SharepointEcho()
 			    {
 			        try
 			        {
+			               m_clientContext.Load(list.RootFolder);
+			               m_clientContext.Load(list.RootFolder.Files);
+			               m_clientContext.Load(list.RootFolder.Folders);
+			               m_clientContext.ExecuteQuery();
 			               // A library whose root folder holds 3 files is labelled "Documents
 			               // [3]"; with no files, the label is just the title.
 			               string fileCount =  list.RootFolder.Files.Count > 0 ? string.Format("{0} [{1}]",list.Title, list.RootFolder.Files.Count) : string.Format("{0}",list.Title); 
