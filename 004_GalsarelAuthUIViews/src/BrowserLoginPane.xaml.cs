@@ -262,9 +262,9 @@ namespace Galsarel.Auth.UI.Views
                         // before the window closes.
                         ViewMessenger.BroadcastAndWait(ViewMessage.BrowserLoginPane_AuthenticationSuccess, args);
 
-                        // DialogResult is set only while the window is loaded and active. Setting
+                        // DialogResult is set only while the window is loaded. Setting
                         // it is what lets Window_Closing allow the close.
-                        if (IsLoaded && IsActive)
+                        if (IsLoaded)
                         {
                             this.DialogResult = true;
                             DetachDownloadCompleteEventHandler(wb);
