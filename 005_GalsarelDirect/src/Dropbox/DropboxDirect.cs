@@ -175,16 +175,14 @@ namespace Galsarel.Direct.Dropbox
             {
                 relativePath = "/" + relativePath;
             }
-            // Neither query nor path is JSON-escaped, so a quote in the user's query breaks the
-            // request body.
-            var requestBody = @"{""path"":""" + relativePath + @""", ""query"": """ + query + @""", ""mode"": ""filename_and_content""}";
+            // Query and path are JSON-escaped before being placed in the request body.
+            var requestBody = @"{""path"":" + Newtonsoft.Json.JsonConvert.ToString(relativePath) + @", ""query"": " + Newtonsoft.Json.JsonConvert.ToString(query) + @", ""mode"": ""filename_and_content""}";
 
-            ASCIIEncoding encoding = new ASCIIEncoding();
+            UTF8Encoding encoding = new UTF8Encoding();
             byte[] postData = encoding.GetBytes(requestBody);
 
             searchRequest.ContentType = "application/json";
             searchRequest.ContentLength = postData.Length;
-            searchRequest.GetRequestStream().Write(postData, 0, postData.Length);
 
             var proxy = WebRequest.DefaultWebProxy;
             if (proxy.IsBypassed(new Uri(searchUrl)) == false)
@@ -192,6 +190,8 @@ namespace Galsarel.Direct.Dropbox
                 searchRequest.Proxy = proxy;
                 searchRequest.Proxy.Credentials = CredentialCache.DefaultNetworkCredentials;
             }
+
+            searchRequest.GetRequestStream().Write(postData, 0, postData.Length);
 
 
             int totalResultCount = 0;
