@@ -14,7 +14,7 @@ namespace Galsarel.General.UI.Classes
 			{
 				string extension = string.Empty;
 
-				if (Filename.LastIndexOf('.') > 1)
+				if (Filename != null && Filename.LastIndexOf('.') > 1)
 				{
 					// The extension keeps its dot and is lowercased to match the GetIconKey cases.
 					extension = Filename.Substring(Filename.LastIndexOf('.')).ToLowerInvariant();
