@@ -149,9 +149,8 @@ namespace Galsarel.General.UI.Configuration.TypeVM
             string raw = row.Value;
             if (raw != null)
             {
-                // Split() with no arguments breaks on white space, so a stored "600" yields one
-                // node with Value "600".
-                string[] vals = raw.Split();
+                // Split on "; " so a stored "600" yields one node with Value "600".
+                string[] vals = raw.Split(new string[] { "; " }, StringSplitOptions.None);
 
                 foreach (string choice in vals)
                 {
