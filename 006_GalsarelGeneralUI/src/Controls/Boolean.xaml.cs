@@ -1,6 +1,7 @@
 #region Using
 
 using System;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -10,7 +11,7 @@ using System.Windows.Input;
 
 namespace Galsarel.General.UI.Controls
 {
-public partial class Boolean : UserControl
+public partial class Boolean : UserControl, INotifyPropertyChanged
 {
     #region Public Fields
 
@@ -48,6 +49,8 @@ public partial class Boolean : UserControl
                 Text = "Off";
             }
             m_value = value;
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SwitchCol)));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Text)));
         }
     }
 
@@ -59,6 +62,7 @@ public partial class Boolean : UserControl
     private event EventHandler<bool> StateChanged;
     private event EventHandler Checked;
     private event EventHandler Unchecked;
+    public event PropertyChangedEventHandler PropertyChanged;
 
     #endregion Events
 
