@@ -62,8 +62,8 @@ namespace Galsarel.General.UI.Controls
                     new PropertyChangedCallback(OnShowLogo)));
 
         /// <summary>
-        /// This defaults to true, while the view model field starts false. They match only after
-        /// the first change goes through OnInNormalState.
+        /// This defaults to true, and the view model field starts true as well. Later changes go
+        /// through OnInNormalState.
         /// </summary>
         public static readonly DependencyProperty InNormalStateProperty =
             DependencyProperty.Register("InNormalState",
@@ -363,7 +363,7 @@ namespace Galsarel.General.UI.Controls
                         parent.WindowStyle = WindowStyle.SingleBorderWindow;
 
                         UIElement ele = (parentElement as Border).Child;
-
+                        (parentElement as Border).Child = null;
                         parent.Content = ele;
                     }
                 }
@@ -373,13 +373,13 @@ namespace Galsarel.General.UI.Controls
         #region Controls.
 
         /// <summary>
-        /// This handler is wired on the whole UserControl, so pressing a mouse button anywhere on
-        /// the placard starts a drag. Window.DragMove works only while the left mouse button is
-        /// held down.
+        /// This handler is wired on the whole UserControl, so pressing the left mouse button
+        /// anywhere on the placard starts a drag. Window.DragMove works only while the left mouse
+        /// button is held down.
         /// </summary>
         private void Title_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            if (this.AllowDrag)
+            if (this.AllowDrag && e.ChangedButton == MouseButton.Left)
             {
                 // The sender here is the placard itself, so this finds the same window as
                 // GetWindow(this).
@@ -602,7 +602,7 @@ namespace Galsarel.General.UI.Controls
 
         private bool m_ShowLogo = true;
 
-        private bool m_InNormalState;
+        private bool m_InNormalState = true;
 
         private bool m_AllowDrag = true;
 
