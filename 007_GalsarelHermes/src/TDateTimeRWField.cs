@@ -43,13 +43,17 @@ namespace Galsarel.Hermes
         {
             if (Field != null)
             {
-                // dt is a field, not a local. If Value is null or holds no date, whatever an
-                // earlier Commit stored is sent again, or null if there was none.
+                // dt is a field, not a local. If Value holds no date, null is sent. If Value is null,
+                // whatever an earlier Commit stored is sent again, or null if there was none.
                 if (Value != null)
                 {
                     if (Value.Value.HasValue)
                     {
                         dt = (TDateTime)HermesManager.Instance.ToUTC(Value.ToDateTime());
+                    }
+                    else
+                    {
+                        dt = null;
                     }
                 }
                 ((IDateTimeRWField)Field).setValue(dt);
