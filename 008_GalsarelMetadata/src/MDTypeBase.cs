@@ -388,9 +388,9 @@ namespace Galsarel.Metadata
         /// <returns>True if they hold the same value, false if not.</returns>
         public virtual bool IsEqual(IMetadataType obj)
         {
-            // Reference comparison on object: boxed values match only when they are the same
-            // instance. A null obj throws.
-            return Value == obj.Value;
+            // Value comparison on object: boxed values match when they hold equal values.
+            // A null obj throws.
+            return object.Equals(Value, obj.Value);
         }
 
         /// <summary>
