@@ -808,6 +808,8 @@ namespace Galsarel.Metadata
             string commonType = "";
             foreach (IMetadataEditorContentVM item in lst)
             {
+                if (item.CurrentType == null)
+                    return false;
                 if (commonType == "")
                 {
                     commonType = item.CurrentType.Name;
@@ -818,7 +820,7 @@ namespace Galsarel.Metadata
                         return false;
                 }
             }
-            if (includeMultiEdit == true && commonType != m_multiEditContentVM.CurrentType.Name)
+            if (includeMultiEdit == true && (m_multiEditContentVM.CurrentType == null || commonType != m_multiEditContentVM.CurrentType.Name))
             {
                 return false;
             }
@@ -920,7 +922,8 @@ namespace Galsarel.Metadata
         /// </summary>
         private void itemVM_ApplyContentTypeToAll(object sender, EventArgs e)
         {
-            if (this.m_lastSelection.Count > 1 && m_multiEditContentVM.CurrentType != null)
+            if (this.m_lastSelection.Count > 1 && m_multiEditContentVM.CurrentType != null
+                && this.m_lastSelection.All(i => i.ContentTypes.ContainsKey(m_multiEditContentVM.CurrentType.Name)))
             {
                 foreach (IMetadataEditorContentVM itemVM in this.m_lastSelection)
                 {
