@@ -70,6 +70,7 @@ namespace Galsarel.Metadata.TypeVM
 
         public void Dispose()
         {
+            GC.SuppressFinalize(this);
             // Handlers come off before the lists are cleared, so clearing neither edits the index
             // nor raises IsChanged.
             m_Choices.CollectionChanged -= m_Choices_CollectionChanged;
@@ -222,7 +223,10 @@ namespace Galsarel.Metadata.TypeVM
                 if (m_isSavedSelectionValid && m_savedSelection != null)
                 {
                     // if a saved selection triggered the m_ValueSet to be assigned then we have the end of our round-trip scenario
-                    this.Selection = m_savedSelection;
+                    Application.Current.Dispatcher.Invoke(new System.Action(() =>
+                    {
+                        this.Selection = m_savedSelection;
+                    }));
                     m_isSavedSelectionValid = false;
                     m_savedSelection = null;
                 }
@@ -238,7 +242,10 @@ namespace Galsarel.Metadata.TypeVM
                             tags.Add(new ChoiceTagNode(node), true);
                         }
                     }
-                    this.Selection = tags;
+                    Application.Current.Dispatcher.Invoke(new System.Action(() =>
+                    {
+                        this.Selection = tags;
+                    }));
                 }
                 IsDownloadingInfo = false;
                 OnPropertyChanged("ValueSet");
