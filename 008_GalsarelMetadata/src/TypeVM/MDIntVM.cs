@@ -46,6 +46,8 @@ namespace Galsarel.Metadata.TypeVM
             int val = 0;
             // Only a string value is parsed. A null value when the field is not required leaves
             // val at 0, and 0 is then checked against the range.
+            if ((Value is string) && string.IsNullOrWhiteSpace(Value as string))
+                return;
             if ((Value is string) && (false == Int32.TryParse(Value as string, out val)))
             {
                 IsInvalid = true;
@@ -121,7 +123,8 @@ namespace Galsarel.Metadata.TypeVM
             if (data is TIntField)
             {
                 TIntField intField = data as TIntField;
-                intField.Parse(Value);
+                // A blank entry is no number, so the field keeps its value, as for null.
+                intField.Parse((Value is string) && string.IsNullOrWhiteSpace(Value as string) ? null : Value);
             }
         }
         #endregion
