@@ -163,8 +163,9 @@ namespace Engage.ViewModels
         /// </summary>
         private void LoadProperties()
         {
-            // The link is disposed after its URL is read. With no icon, IconUri keeps its previous
-            // value, which also holds when SetItem reloads.
+            // The link is disposed after its URL is read. With no icon, IconUri is null, which also
+            // holds when SetItem reloads.
+            IconUri = null;
             using (var imlink = m_item.getIcon())
             {
                 if (imlink != null)
