@@ -549,7 +549,7 @@ namespace Galsarel.Outlook.UI.Upload
             {               
                 // Only the first discovery search result is used as the target, whatever else the
                 // search returned.
-                DiscoverySearchResult syncItem = locationPicker.m_vm.DiscoverySearchResults.First();
+                DiscoverySearchResult syncItem = locationPicker.m_vm.DiscoverySearchResults.FirstOrDefault();
                 if (syncItem != null)
                 {
                     int accountId = syncItem.AccountId;
@@ -580,6 +580,10 @@ namespace Galsarel.Outlook.UI.Upload
                             for (int i = 0; i < 100; i++)
                             {
                                 await Task.Delay(TimeSpan.FromMilliseconds(400));
+                                if (PresentationSource.FromVisual(this) == null)
+                                {
+                                    break;
+                                }
 
                                 IItem resolvedItem = null;
                                 // Contains is checked first so the indexer below is only used for
