@@ -398,13 +398,15 @@ namespace Galsarel.General.Controls
 
             if ((Keyboard.Modifiers & ModifierKeys.Shift) != 0)
             {
-                int start = cursor,
-                    end = m_cursor;
+                int wrapped = ((cursor % m_DisplayList.Count) + m_DisplayList.Count) % m_DisplayList.Count;
+                int previous = Math.Min(m_cursor, m_DisplayList.Count - 1);
+                int start = wrapped,
+                    end = previous;
 
-                if (m_cursor < cursor)
+                if (previous < wrapped)
                 {
-                    start = m_cursor;
-                    end = cursor;
+                    start = previous;
+                    end = wrapped;
                 }
 
                 for (int index = start; index <= end; index++)
@@ -450,7 +452,7 @@ namespace Galsarel.General.Controls
             else
             {
                 if (m_DisplayList.Count > 0)
-                    m_DisplayList.RemoveAt(0);
+                    DeleteTag(m_DisplayList[0]);
             }
         }
 
@@ -463,7 +465,7 @@ namespace Galsarel.General.Controls
             else
             {
                 if (m_DisplayList.Count > 0)
-                    m_DisplayList.RemoveAt(m_DisplayList.Count - 1);
+                    DeleteTag(m_DisplayList[m_DisplayList.Count - 1]);
             }
         }
 
