@@ -125,7 +125,7 @@ namespace Galsarel.General.Controls
                 {
                     if (m_Tree.Contains(node.ID))
                     {
-                        node.IsTreeSelected = true;
+                        m_Tree[node.ID].IsTreeSelected = true;
                     }
                 }
             }
@@ -620,6 +620,11 @@ namespace Galsarel.General.Controls
                 this.m_Stops.Add(item);
 
                 this.AddStopLayer(item.Children);
+            }
+
+            if (m_cursor >= m_Stops.Count)
+            {
+                m_cursor = Math.Max(0, m_Stops.Count - 1);
             }
         }
 
