@@ -65,6 +65,7 @@ namespace Galsarel.General.Controls
         }
         public void RemoveAllChildren()
         {
+            Children.Clear();
             VisibleChildren.Clear();
             OnPropertyChanged("Children");
         }
