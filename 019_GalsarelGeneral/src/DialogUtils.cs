@@ -20,10 +20,12 @@ namespace Galsarel.General
         {
             var cts = new CancellationTokenSource();
             
-            // Cancelling the token makes Task.Delay finish as cancelled, but ContinueWith still
-            // runs; the close only depends on the window still being loaded.
+            // Cancelling the token makes Task.Delay finish as cancelled, and ContinueWith still
+            // runs; a cancelled delay leaves the window open, otherwise it closes if still loaded.
             Task.Delay((int)timeout.TotalMilliseconds, cts.Token).ContinueWith(_ =>
             {
+                if (_.IsCanceled)
+                    return;
                 // The continuation runs on a pool thread, so the window is only touched through
                 // its dispatcher.
                 window.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
