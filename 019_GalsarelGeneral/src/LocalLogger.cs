@@ -26,6 +26,11 @@ namespace Galsarel.General
         private const long LoggingWithLevelFlag = 0x2000000000000000L;
         private const long LoggingWithTagsFlag = 0x1000000000000000L;
 
+        private readonly object m_writeLock = new object();
+
+        [ThreadStatic]
+        private static bool t_inFirstChance;
+
         private LocalLogger()
         {
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
@@ -137,6 +142,7 @@ namespace Galsarel.General
                 {
                     if (LogStream.BaseStream != null)
                     {
+                        lock (m_writeLock)
                         try
                         {
                             LogStream.WriteLine(level.ToString() + ": " + strMsg);
@@ -226,7 +232,19 @@ namespace Galsarel.General
         /// </summary>
         private void CurrentDomain_FirstChanceException(object sender, FirstChanceExceptionEventArgs e)
         {
-            Instance.Warn(e.Exception, "First chance exception caught. ");
+            if (t_inFirstChance)
+            {
+                return;
+            }
+            t_inFirstChance = true;
+            try
+            {
+                Instance.Warn(e.Exception, "First chance exception caught. ");
+            }
+            finally
+            {
+                t_inFirstChance = false;
+            }
         }
         private void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
