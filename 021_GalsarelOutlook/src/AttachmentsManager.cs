@@ -135,9 +135,25 @@ namespace Galsarel.Outlook
 			var attachmentPaths = new List<String>();
 
 			EventHandler<IItemOpenNotification> ItemsObserver_OpenNotification = null;
-			// The task completes only once the number of existing paths equals the selection
-			// count. If a file is missing or an item is skipped, it never completes, and the error
-			// handler stays subscribed after success.
+			int handledCount = 0;
+			Action itemHandled = () =>
+			{
+				lock (attachmentPaths)
+				{
+					handledCount++;
+					// The "-=" here needs the variable declared first with null, so the
+					// delegate can be referred to.
+					if (handledCount == selection.Count)
+					{
+						HermesManager.Instance.IsSendingAttachments = false;
+						HermesManager.Instance.ItemsObserver.OpenNotification -= ItemsObserver_OpenNotification;
+						pathsTask.TrySetResult(attachmentPaths);
+					}
+				}
+			};
+			// The task completes once every item in the selection has been handled, whether its
+			// file exists or not, or it was skipped. The error handler stays subscribed after
+			// success.
 			ItemsObserver_OpenNotification = delegate (object sender, IItemOpenNotification e)
 			{
 				try
@@ -149,14 +165,7 @@ namespace Galsarel.Outlook
 						attachmentPaths.Add(path);
 					}
 
-					// The "-=" inside the handler needs the variable declared first with null, so
-					// the delegate can refer to itself.
-					if (attachmentPaths.Count == selection.Count)
-					{
-						HermesManager.Instance.IsSendingAttachments = false;
-						HermesManager.Instance.ItemsObserver.OpenNotification -= ItemsObserver_OpenNotification;
-						pathsTask.TrySetResult(attachmentPaths);
-					}
+					itemHandled();
 				}
 				catch (Exception ex)
 				{
@@ -192,6 +201,7 @@ namespace Galsarel.Outlook
 				// events, not from this loop.
 				foreach (var messageItem in selection)
 				{
+					bool opened = false;
 					if (messageItem != null)
 					{
 						string entryId = String.Empty;
@@ -210,8 +220,8 @@ namespace Galsarel.Outlook
 							//Open our copy, not the one on SharePoint.
 							ISyncEngineItem storageItem = contentItem[StorageTypes.Local] as ISyncEngineItem;
 							TItem storeItem = (TItem)storageItem.StoreItem;
-							// The null check comes after the lock, and lock throws on null, so the
-							// check cannot skip a null item.
+							// A null item is skipped before the lock, since lock throws on null.
+							if (storeItem != null)
 							lock (storeItem)
 							{
 								if (storeItem != null && storeItem.Field != null)
@@ -220,6 +230,7 @@ namespace Galsarel.Outlook
 									if (supportsCanOpen.first && supportsCanOpen.second != null)
 									{
 										supportsCanOpen.second.open();
+										opened = true;
 									}
 								}
 							}
@@ -229,14 +240,21 @@ namespace Galsarel.Outlook
 
 						}
 					}
+
+					// Items that were not opened send no notification, so they are counted here.
+					if (!opened)
+					{
+						itemHandled();
+					}
 				}
 			}
 			catch (Exception ex)
 			{
 				LoggingManager.Instance.Error(String.Format("GetAttachmentsPaths threw an exception: {0}.", ex.Message));
+				pathsTask.TrySetException(ex);
 			}
 
-			// Results come only from the notification handlers above, and this may never return.
+			// Results are set by the notification handlers above, by the loop, or by a failure in the loop.
 			return await pathsTask.Task;
 		}
 
@@ -498,9 +516,10 @@ namespace Galsarel.Outlook
 					}
 					else
 					{
-						// With no open inspector, files go onto a new mail item that is not
+						// With no open inspector, files go onto a new mail item that is
 						// displayed here. If the open item is not a MailItem, nothing is attached.
 						mailItem = HostAddIn.Application.CreateItem(OlItemType.olMailItem);
+						mailItem.Display();
 					}
 
 					if (mailItem != null)

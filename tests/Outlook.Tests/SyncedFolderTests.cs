@@ -476,6 +476,8 @@ namespace Outlook.Tests
         {
             var site = Site(out IAccount account);
             var explorer = SelectedDocument(site, account, "agenda.docx", out int agendaId);
+            // A selected document the content tree doesn't hold is skipped, and the mail still goes out.
+            explorer.AddToSelection(OutlookFolder(site).Items.Add("IPM.Document"));
             Func<MailItem> mail = () => _outlook.Application.Inspectors.Cast<Inspector>().Select(i => i.CurrentItem).OfType<MailItem>().FirstOrDefault(m => m.Attachments.Count > 0);
 
             new Ribbon().SendAttachmentByMailClick(new RibbonControl { Id = "ButtonSendAttachmentByMail", Context = explorer });
