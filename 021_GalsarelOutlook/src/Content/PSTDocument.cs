@@ -572,10 +572,10 @@ namespace Galsarel.Outlook.Content
                         }
                         catch (COMException ex)
                         {
-                            // HRESULT 0x80004005 is read as the file being too large. The too-big
-                            // notice is attached and that HRESULT is returned as the status. Other
-                            // COM errors leave E_FAIL.
-                            if (ex.ErrorCode == unchecked((int)0x80004005)) // File too big for ExchangeServer to accept
+                            // HRESULT 0x80004005 is read as the file being too large. For a file
+                            // that is not itself a notice, the too-big notice is attached and that
+                            // HRESULT is returned as the status. Other COM errors leave E_FAIL.
+                            if (!htmlAttachment && ex.ErrorCode == unchecked((int)0x80004005)) // File too big for ExchangeServer to accept
                             {
                                 AttachFileTooBigMessage(filename);
                                 result = unchecked((Galsarel.Outlook.Interfaces.Status)0x80004005);
@@ -599,7 +599,7 @@ namespace Galsarel.Outlook.Content
 
                 // A missing file also reaches this point with E_FAIL, so the not-available notice
                 // is attached for it.
-                if(result == Outlook.Interfaces.Status.E_FAIL)
+                if(result == Outlook.Interfaces.Status.E_FAIL && !htmlAttachment)
                 {
                     AttachFileNotAvailableMessage(filename);
                 }
@@ -744,12 +744,17 @@ namespace Galsarel.Outlook.Content
         }
 
         /// <summary>
-        /// Runs once per Load. It unsubscribes first, so a later open of another item does not
-        /// reach this document.
+        /// Runs once per Load. Opens of other items are ignored, and it unsubscribes once its own
+        /// item opens, so a later open of another item does not reach this document.
         /// </summary>
         void ItemsObserver_OpenNotification(object sender, IItemOpenNotification e)
         {
 #pragma warning disable 612
+            var openedId = e.getItem().getId();
+            if (!ContentManager.Instance.Contains(openedId) || ContentManager.Instance[openedId] != ContentManager.Instance[StoreItemID])
+            {
+                return;
+            }
             HermesManager.Instance.ItemsObserver.OpenNotification -= ItemsObserver_OpenNotification;
             // Clearing m_cancelDownload under the loading lock makes a CancelLoad that arrives
             // afterwards a no-op instead of cancelling a finished open.
@@ -1041,6 +1046,7 @@ namespace Galsarel.Outlook.Content
                     WasLoadingSuccessful = false;
                     m_cancelDownload.cancel();
                     m_cancelDownload = null;
+                    HermesManager.Instance.ItemsObserver.OpenNotification -= ItemsObserver_OpenNotification;
                 }
             }
         }
@@ -1104,6 +1110,13 @@ namespace Galsarel.Outlook.Content
                                                 ItemLoadFailed(this, ex);
                                             }
                                             Client.LoggingManager.Instance.Error(ex, "Access violation accessing {0}.", Name);                                              
+                                        }
+                                        finally
+                                        {
+                                            if (!result)
+                                            {
+                                                HermesManager.Instance.ItemsObserver.OpenNotification -= ItemsObserver_OpenNotification;
+                                            }
                                         }
                                     }
                                     else
