@@ -39,7 +39,7 @@ namespace Engage.Windows
             }
 
             // Freezing makes the image read-only, so it can be shared across threads and bindings.
-            if (result != null)
+            if (result != null && result.CanFreeze)
                 result.Freeze();
 
             return result;
