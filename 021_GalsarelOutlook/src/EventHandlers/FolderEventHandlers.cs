@@ -30,7 +30,6 @@ namespace Galsarel.Outlook.EventHandlers
     {
         #region Fields
 
-        private static bool m_isDragDropOccurring = false;
         private static SemaphoreSlim m_processingLock = new SemaphoreSlim(1, 1);
         /// <summary>
         /// Recreated for every item added to a content-item folder, so a burst of adds keeps
@@ -145,7 +144,10 @@ namespace Galsarel.Outlook.EventHandlers
                 {
                     // Stopping the old timer before starting a new one restarts the 50 ms delay,
                     // so every item from one drop goes out in a single upload.
-                    this.m_uploadItems.Add(Item);
+                    lock (this.m_uploadItems)
+                    {
+                        this.m_uploadItems.Add(Item);
+                    }
                     if (this.m_uploader != null)
                     {
                         this.StopUploader();
@@ -208,15 +210,19 @@ namespace Galsarel.Outlook.EventHandlers
             IContentItem ci = ContentManager.Instance[m_folder.EntryID];
             //Not wonderful but wait if drag and drop features have entered the picture.
             //We will want to suppress a temporary upload, and then resume as desired.
-            if (!m_isDragDropOccurring)
-            {
-                // Waiting here makes a timer callback block while Release holds the lock; the flag
-                // lets a second callback skip the wait once the first has set it.
-                m_processingLock.Wait();
-            }
-            m_isDragDropOccurring = true;
+            // Taking and releasing the lock waits for a Release in progress; it is not held
+            // across the upload, whose dialogs need the UI thread that Release may block.
+            m_processingLock.Wait();
             m_processingLock.Release();
-            m_isDragDropOccurring = false;
+
+            // Each timer takes the items queued so far, so an item added during the upload
+            // stays queued for the next timer.
+            List<object> items;
+            lock (m_uploadItems)
+            {
+                items = m_uploadItems.ToList();
+                m_uploadItems.Clear();
+            }
 
             string uploadMode = string.Empty;
             try
@@ -224,10 +230,10 @@ namespace Galsarel.Outlook.EventHandlers
                 // Runs with the upload mode switched, and the finally block switches it back even
                 // if the upload throws.
                 SetTempUploadMode(ref uploadMode);
-                UploadManager.Instance.UploadSelector(m_uploadItems, ci, true);
+                UploadManager.Instance.UploadSelector(items, ci, true);
 
                 //Delete the item and replace it with the one that we uploaded/collaborated.
-                m_uploadItems.ForEach(e =>
+                items.ForEach(e =>
                 {
                     string entryId = string.Empty;
                     // Each uploaded local copy is saved and then deleted so only the library
@@ -254,10 +260,10 @@ namespace Galsarel.Outlook.EventHandlers
             }
             finally
             {
-                // Clearing before the mode is restored means a new add during restore starts from
-                // an empty list.
-                m_uploadItems.Clear();
-                StopUploader();
+                // Only the timer that fired is closed, not one started by a later add.
+                var timer = (System.Timers.Timer)source;
+                timer.Elapsed -= this.OnUploaderTimeElapsed;
+                timer.Close();
                 SetTempUploadMode(ref uploadMode);
             }
         }
