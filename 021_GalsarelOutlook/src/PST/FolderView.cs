@@ -18,7 +18,7 @@ namespace Galsarel.Outlook.PST
         /// Builds or refreshes the per-folder table view named ViewName and applies it. Never
         /// throws: on any failure it falls back to the first view in the folder's collection, and
         /// returns null only when the folder has no views at all. When props is null the definition
-        /// stays null, and the XML assignment then runs with no definition.
+        /// stays null, and the view keeps its current layout.
         /// </summary>
         public static Outlook.View SetupBasicView(Outlook.MAPIFolder folder, List<ViewProperty> props = null, List<ViewPropertySort> sorts = null, List<ViewPropertyGroupBy> groupBys = null)
         {
@@ -98,10 +98,13 @@ namespace Galsarel.Outlook.PST
                     LoggingManager.Instance.Info("Found Outlook view, \"{0}\" in the existing list of views. We will simply reset its schema.", ViewName);
                 }
 
-                // The schema is written on every call, so an existing view is fully replaced by
+                // The schema is written whenever a definition was built, so an existing view is fully replaced by
                 // the current property, sort and group lists. Save must come before Apply so the
                 // applied layout is the stored one.
-                view.XML = viewDefinition;
+                if (viewDefinition != null)
+                {
+                    view.XML = viewDefinition;
+                }
                 view.Save();
                 view.Apply();
             }
