@@ -94,7 +94,7 @@ namespace Galsarel.Outlook
                     Microsoft.Office.Interop.Outlook.Store store = rootStores[i];
 
                     LoggingManager.Instance.Info("Checking store '{0}'", store.DisplayName);
-                    if (store.FilePath != null && store.FilePath == pstPath)
+                    if (store.FilePath != null && string.Equals(store.FilePath, pstPath, StringComparison.OrdinalIgnoreCase))
                     {
                         // store is the one with a matching filepath
                         return store;
@@ -169,7 +169,7 @@ namespace Galsarel.Outlook
                 {
                     m_session.AddStore(PSTFile);
                     // AddStore returns nothing, so the new store is found again by matching its
-                    // file path exactly, including case.
+                    // file path, ignoring case.
                     m_store = FindStoreForPath(m_session.Stores, PSTFile);
 
                     if (m_store == null)
@@ -1150,6 +1150,7 @@ namespace Galsarel.Outlook
                             else
                             {
                                 LoggingManager.Instance.Warn("BeforeItemMove_Handler - attempting to delete {0} items - none or original not in batch - selection error.", m_deleteBatch.Count);
+                                m_deleteBatch.Clear();
                             }
                         }
 
