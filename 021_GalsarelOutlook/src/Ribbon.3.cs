@@ -26,8 +26,9 @@ namespace Galsarel.Outlook
         public bool IsRibbonItemVisible(IRibbonControl control)
         {
             var ret = true; // default case
-            MAPIFolder currentFolder = HostAddIn.ActiveExplorer.CurrentFolder;
-            var isGalsarelPSTinOutlook = PSTManager.Instance.IsInGalsarelPst(currentFolder as Folder);         
+            var activeExplorer = HostAddIn.ActiveExplorer;
+            MAPIFolder currentFolder = activeExplorer != null ? activeExplorer.CurrentFolder : null;
+            var isGalsarelPSTinOutlook = currentFolder != null && PSTManager.Instance.IsInGalsarelPst(currentFolder as Folder);         
 
             //Get Selection and count values.
             int count = 0;
