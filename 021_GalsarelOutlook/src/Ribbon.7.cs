@@ -154,13 +154,13 @@ namespace Galsarel.Outlook
                                 {
                                     if (pairCanTakeOffline.second.isOffline())
                                     {
-                                        // Returning here skips the Release call below, so the
-                                        // mailbox storage is released only on the paths that fall
-                                        // through.
+                                        // The mailbox storage is released before returning here.
+                                        contentItem[Galsarel.General.Interfaces.Enums.StorageTypes.MailBox].Release(false);
                                         return true;
                                     }
                                     else
                                     {
+                                        contentItem[Galsarel.General.Interfaces.Enums.StorageTypes.MailBox].Release(false);
                                         return false;
                                     }
                                 }
