@@ -584,11 +584,13 @@ namespace Galsarel.Outlook
             if (!_isGetAvailableItemViewsInProgress)  //This protection is to handle the case when the context menu is opened twice in a row. Apparently Outlook cached the first XML result
                                                       //and showed it in the second opening of the menu which was missing anything. 
             {
-                // The flag is set before any work and cleared only after the result is computed. A
-                // second request that arrives while the first is still running gets an empty
-                // string. If an exception escapes before the flag is cleared, it stays true and
-                // every later call returns an empty string.
+                // The flag is set before any work and cleared once the result is computed or the
+                // lookup fails. A second request that arrives while the first is still running
+                // gets an empty string. An escaping exception also clears the flag, so later
+                // calls are not blocked.
                 _isGetAvailableItemViewsInProgress = true;
+                try
+                {
                 // The context is tried first because it names the folder that was right-clicked.
                 // The active explorer's current folder is only the fallback.
                 Microsoft.Office.Interop.Outlook.Folder folder = control.Context as Microsoft.Office.Interop.Outlook.Folder;
@@ -606,8 +608,12 @@ namespace Galsarel.Outlook
                 string result = Task.WhenAny(GetChangeItemViewMenuItems(folder, control.Id, "OnChangeItemViewClick"),
                                             Task.Delay(TimeSpan.FromSeconds(8)).ContinueWith(t => string.Empty)).Unwrap().Result;
 
-                _isGetAvailableItemViewsInProgress = false;
-                return result;
+                    return result;
+                }
+                finally
+                {
+                    _isGetAvailableItemViewsInProgress = false;
+                }
             }
 
             // Returned when a previous request is still in progress. The result is an empty
