@@ -271,9 +271,9 @@ namespace Galsarel.Outlook.Upload
             {
                 return false;
             }
-            // This returns true even when the .msg held none of the three item types, leaving
+            // This returns false when the .msg held none of the three item types, leaving
             // outlookItem null for the caller.
-            return true;
+            return outlookItem != null;
         }
 
         private bool FindParentForAttachmentItem(out object outlookItem, Microsoft.Office.Interop.Outlook.Attachment attachment, List<object> parentItems)
