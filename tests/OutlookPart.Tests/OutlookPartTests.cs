@@ -213,11 +213,14 @@ namespace OutlookPart.Tests
         {
             var application = new OutlookApplication();
             var library = EngineFolders.Add(application, "Library");
-            ZenvoLinEngine.AddRemoteContentType((int)library[StorageTypes.SyncEngine].StoreItemID, "Email", "From", "Subject");
+            ZenvoLinEngine.AddRemoteContentType((int)library[StorageTypes.SyncEngine].StoreItemID, "Email", "From", "From-Address", "Subject");
             MailItem mail = ((Folder)application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox)).Items.Add();
             mail.Subject = "Quarterly report";
             mail.Sender = new OutlookRecipient("Ann", "ann@example.com");
             ((OutlookMailItem)mail).SenderName = "Ann";
+            // The sender's SMTP address comes first; the receiver's, read after it, is not the sender's.
+            mail.PropertyAccessor.SetProperty("http://schemas.microsoft.com/mapi/proptag/0x5D01001F", "ann@example.com");
+            mail.PropertyAccessor.SetProperty("http://schemas.microsoft.com/mapi/proptag/0x5D09001F", "me@example.com");
             // The document UploadHelper makes for the mail, with the mail's metadata defaults.
             var document = new ContentItem { Name = "Quarterly report.msg" };
             var mailDocument = new PSTDocument { Name = document.Name };
@@ -239,6 +242,7 @@ namespace OutlookPart.Tests
             Assert.True(metadata.Task.Wait(TimeSpan.FromSeconds(10)));
             var fields = metadata.Task.Result.Fields.ToDictionary(f => f.Key, f => ((TStringField)f.Value).Value);
             Assert.Equal("Ann", fields["From"]);
+            Assert.Equal("ann@example.com", fields["From-Address"]);
             Assert.Equal("Quarterly report", fields["Subject"]);
         }
 

@@ -102,12 +102,11 @@ namespace Galsarel.Outlook.Utilities
             IEnumerable props = GetProperties(mi.PropertyAccessor, urls);
             foreach (var prop in props)
             {
-                // There is no break, so the last non-empty value wins. Example: with both the
-                // sender and the sent-representing address set, the sent-representing address is
-                // returned, unless the last URL also has a value.
+                // The first non-empty value wins, following the order of the URLs.
                 if (prop is string && !string.IsNullOrEmpty(prop as string))
                 {
                     emailAddress = prop as string;
+                    break;
                 }
             }
 
@@ -134,14 +133,14 @@ namespace Galsarel.Outlook.Utilities
                 
             };
 
-            // Same rule as for mail items: the last non-empty value wins, so the reminder sender
-            // address takes precedence whenever it is set.
+            // Same rule as for mail items: the first non-empty value wins.
             IEnumerable props = GetProperties(mi.PropertyAccessor, urls);
             foreach (var prop in props)
             {
                 if (prop is string && !string.IsNullOrEmpty(prop as string))
                 {
                     emailAddress = prop as string;
+                    break;
                 }
             }
 
@@ -474,11 +473,11 @@ namespace Galsarel.Outlook.Utilities
         /// <returns></returns>
         private static IEnumerable GetProperties(Outlook.PropertyAccessor propertyAccessor, string[] propertyTags)
         {
-            // Returns null both when there is no accessor and when the read fails. The failure is
+            // Returns an empty result both when there is no accessor and when the read fails. The failure is
             // only logged at debug level.
             if (propertyAccessor == null)
-                return null;
-            IEnumerable props = null;
+                return new object[0];
+            IEnumerable props = new object[0];
 
             try
             {
