@@ -496,6 +496,7 @@ namespace Galsarel.Outlook.Utilities
                     senderName = HostAddIn.GetMapiSession().CurrentUser.Name.Trim();
                 }
 
+                RemoveInvalidFileNameChars(ref senderName);
                 rst = MakeNewFormattedFileBody(senderName, sentOn, name, conversation);
                 #endregion
             }
