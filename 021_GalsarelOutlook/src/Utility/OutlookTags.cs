@@ -114,7 +114,7 @@ namespace Galsarel.Outlook.Utility
         /// <returns></returns>
         public object GetTags(params ulong[] tags)
         {
-            return m_propAcc.GetProperties(tags);
+            return m_propAcc.GetProperties(System.Array.ConvertAll(tags, t => MAPIPropertyTags.PropertyTag(t)));
         }
 
         /// <summary>
