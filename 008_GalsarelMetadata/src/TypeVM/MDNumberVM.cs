@@ -145,7 +145,8 @@ namespace Galsarel.Metadata.TypeVM
             if (data is TNumberField)
             {
                 TNumberField numField = data as TNumberField;
-                numField.Parse(Value);
+                // A blank entry is no number and is saved as NaN, as for null.
+                numField.Parse((Value is string) && string.IsNullOrWhiteSpace(Value as string) ? null : Value);
             }
         }
         #endregion
