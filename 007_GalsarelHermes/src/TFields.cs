@@ -219,7 +219,7 @@ namespace Galsarel.Hermes
     {
         public static implicit operator TStringFieldConstraints(IStringFieldConstraints v)
         {
-            return new TStringFieldConstraints() { Field = v, IsRequired = v.isRequired() };
+            return v == null ? null : new TStringFieldConstraints() { Field = v, IsRequired = v.isRequired() };
         }
 
         public IStringFieldConstraints Field { get; set; }
@@ -233,7 +233,7 @@ namespace Galsarel.Hermes
     {
         public static implicit operator TNumberFieldConstraints(INumberFieldConstraints v)
         {
-            return new TNumberFieldConstraints() { Field = v, IsRequired = v.isRequired() };
+            return v == null ? null : new TNumberFieldConstraints() { Field = v, IsRequired = v.isRequired() };
         }
 
         public INumberFieldConstraints Field { get; set; }
@@ -248,7 +248,7 @@ namespace Galsarel.Hermes
     {
         public static implicit operator TIntFieldConstraints(IIntFieldConstraints v)
         {
-            return new TIntFieldConstraints() { Field = v, IsRequired = v.isRequired(), MaxValue = v.getMaxValue(), MinValue = v.getMinValue(), Increment = v.getIncrement() };
+            return v == null ? null : new TIntFieldConstraints() { Field = v, IsRequired = v.isRequired(), MaxValue = v.getMaxValue(), MinValue = v.getMinValue(), Increment = v.getIncrement() };
         }
 
         public IIntFieldConstraints Field { get; set; }
@@ -262,7 +262,7 @@ namespace Galsarel.Hermes
     {
         public static implicit operator TBoolFieldConstraints(IBoolFieldConstraints v)
         {
-            return new TBoolFieldConstraints() { Field = v, IsRequired = v.isRequired() };
+            return v == null ? null : new TBoolFieldConstraints() { Field = v, IsRequired = v.isRequired() };
         }
 
         public IBoolFieldConstraints Field { get; set; }
@@ -273,7 +273,7 @@ namespace Galsarel.Hermes
     {
         public static implicit operator TDateTimeFieldConstraints(IDateTimeFieldConstraints v)
         {
-            return new TDateTimeFieldConstraints()
+            return v == null ? null : new TDateTimeFieldConstraints()
             {
                 Field = v,
                 IsRequired = v.isRequired(),

@@ -9,7 +9,7 @@ namespace Galsarel.Hermes {
         public static implicit operator TMetaLinkFieldConstraints(IMetaLinkFieldConstraints v) {
             // Copies the required flag once at conversion, so IsRequired does not follow later
             // changes on the wrapped constraints.
-            return new TMetaLinkFieldConstraints() { Field = v, IsRequired = v.isRequired() };
+            return v == null ? null : new TMetaLinkFieldConstraints() { Field = v, IsRequired = v.isRequired() };
         }
         public static explicit operator IMetaLinkFieldConstraints(TMetaLinkFieldConstraints v) {
             // Hands back the wrapped constraints object itself, not a copy.
