@@ -1008,9 +1008,9 @@ namespace Galsarel.Outlook
             {
                 return false;
             }
-            // A prefix test on FullFolderPath, so the folder itself counts as part of its own
-            // hierarchy. A sibling whose name starts with the same text also matches.
-            return folder.FullFolderPath.StartsWith(potentialParent.FullFolderPath);
+            // A prefix test on FullFolderPath that ends at a separator, so the folder itself counts
+            // as part of its own hierarchy, and a sibling whose name starts with the same text does not.
+            return folder.FullFolderPath == potentialParent.FullFolderPath || folder.FullFolderPath.StartsWith(potentialParent.FullFolderPath + "\\");
         }
 
         private bool IsInGalsarelPST(object item)
