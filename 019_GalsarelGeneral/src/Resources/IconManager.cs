@@ -34,7 +34,8 @@ namespace Galsarel.General.Resources
             image.UriSource = new Uri(uri);
             image.CacheOption = BitmapCacheOption.OnLoad;
             image.EndInit();
-            image.Freeze();
+            if (image.CanFreeze)
+                image.Freeze();
 
             lock (m_icons)
             {
