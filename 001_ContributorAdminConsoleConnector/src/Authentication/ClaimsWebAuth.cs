@@ -593,9 +593,8 @@ namespace ContributorAdminConsoleConnector.Authentication
 
             try
             {
-                WebResponse response = request.GetResponse();
-
-                ExtraHeadersFromResponse(response, out loginUrl, out navigationEndUrl);
+                using (WebResponse response = request.GetResponse())
+                    ExtraHeadersFromResponse(response, out loginUrl, out navigationEndUrl);
             }
             catch (WebException we)
             {
