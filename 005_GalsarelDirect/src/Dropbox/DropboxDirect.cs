@@ -79,26 +79,24 @@ namespace Galsarel.Direct.Dropbox
                 request.Headers.Add(access.Key, access.Value);
             }
 
-            // The path is inserted without JSON escaping, so a quote or backslash in it yields a
-            // malformed body.
-            var requestBody = @"{""path"":""" + relativePath + @"""}";
+            // The path is JSON-escaped before being placed in the request body.
+            var requestBody = @"{""path"":" + Newtonsoft.Json.JsonConvert.ToString(relativePath) + @"}";
 
-            // ASCII encoding turns every non-ASCII character into '?', so paths with such
-            // characters will not match.
-            ASCIIEncoding encoding = new ASCIIEncoding();
+            UTF8Encoding encoding = new UTF8Encoding();
             byte[] postData = encoding.GetBytes(requestBody);
 
             request.ContentType = "application/json";
             request.ContentLength = postData.Length;
-            request.GetRequestStream().Write(postData, 0, postData.Length);
 
-            // The proxy is set after the request stream has been written.
+            // The proxy is set before the request stream is written.
             var proxy = WebRequest.DefaultWebProxy;
             if (proxy.IsBypassed(new Uri(getUrl)) == false)
             {
                 request.Proxy = proxy;
                 request.Proxy.Credentials = CredentialCache.DefaultNetworkCredentials;
             }
+
+            request.GetRequestStream().Write(postData, 0, postData.Length);
 
             try
             {
