@@ -1,5 +1,5 @@
 // Stand-in for the native Hermes sync engine behind ZenvoLinPINVOKE (the SWIG bridge in
-// 012_ZenvoLin/src/Generated/ZenvoLinPINVOKE.g.cs calls ZenvoLinEngine.Call for every entry point).
+// ZenvoLin/src/Generated/ZenvoLinPINVOKE.g.cs calls ZenvoLinEngine.Call for every entry point).
 // The real engine is a native program that syncs accounts with content servers; it can't be had here.
 // This stand-in keeps its state in memory (app settings, providers, accounts with their remote items,
 // item streams) and answers the entry points that the client jobs reach from that state. What it
