@@ -41,7 +41,7 @@ namespace Engage.ViewModels
         public string Url { get; set; }
         public string AccountName { get; set; }
         public string LoginAccountName { get; set; }
-        public string TheResetUrl { get; set; }
+        public string ResetUrl { get; set; }
         public bool LoginDeferred { get; private set; }
 
         public int ResponseStatusCode { get; set; }

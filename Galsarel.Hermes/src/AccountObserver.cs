@@ -460,7 +460,7 @@ namespace Galsarel.Hermes
         private static dynamic _activeAuthWindow = null;
         private const string ADMIN_ACCOUNT_NAME = "Engage Server";
 
-        private static IAuthContentType AuthenticationChallengeHandler(IEnumerable<IAuthContentType> authContentTypes, string s, IMetaLink arg3)
+        private static IAuthContentType AuthenticationChallengeHandler(IEnumerable<IAuthContentType> authContentTypes, string accountName, IMetaLink providerIcon)
         {
             lock (m_authLock)
             {
@@ -472,7 +472,7 @@ namespace Galsarel.Hermes
                     // SharePoint and other end user credentials to build settings
                     var webAuthContentType = GetWebAuthContentType(authContentTypes);
                     
-                    bool isCEC = s == ADMIN_ACCOUNT_NAME;
+                    bool isCEC = accountName == ADMIN_ACCOUNT_NAME;
                     bool ignoreSilentLogin = !isCEC && HermesManager.Instance.AlwaysAuthenticateWithLoginDialog;
 
                     if (!ignoreSilentLogin && webAuthSettingsContentType != null)
@@ -510,19 +510,19 @@ namespace Galsarel.Hermes
                         var cookieDictionary = new Dictionary<string, string>() { };
                         var hints = GetAuthSuccessHints(webAuthContentType);
                         var loginAcctName = isCEC
-                                                ? string.Format("{0} - {1}", AppStrings.Format("Title_AuthenticationBrowser"), Regex.Replace(s, ADMIN_ACCOUNT_NAME, "Galsarel Server", RegexOptions.IgnoreCase))
-                                                : string.Format("{0} - {1}", AppStrings.Format("Title_AuthenticationBrowser"), s);
+                                                ? string.Format("{0} - {1}", AppStrings.Format("Title_AuthenticationBrowser"), Regex.Replace(accountName, ADMIN_ACCOUNT_NAME, "Galsarel Server", RegexOptions.IgnoreCase))
+                                                : string.Format("{0} - {1}", AppStrings.Format("Title_AuthenticationBrowser"), accountName);
 
                         var vm = new DeferrableNavigationViewModel
                         {
                             Url = url,
-                            AccountName = s,
+                            AccountName = accountName,
                             LoginAccountName = loginAcctName,
-                            TheResetUrl = resetUrl
+                            ResetUrl = resetUrl
                         };
                         using (vm)
                         {
-                            if (!HermesManager.Instance.DeferredAuthTypes.Contains(s))
+                            if (!HermesManager.Instance.DeferredAccountNames.Contains(accountName))
                             {
                                 if (SilentlyAttemptAuth(vm, resetUrl, cookieDictionary, hints) ||
                                     BrowserNavigateToAuthSuccess(vm, resetUrl, cookieDictionary, hints))
@@ -556,7 +556,7 @@ namespace Galsarel.Hermes
                         var vm = new DeferrableAuthenticationViewModel(
                             new AuthContentTypeListViewModel(authContentTypes),
                             _currentUrlBeingAuthenticated, 
-                            arg3);
+                            providerIcon);
                         foreach (var ct  in vm.SelectableContentTypes.ListViewModels.ToList())
                         {
                             if (ct.DisplayName.ToLowerInvariant() == "web authentication settings" 
@@ -568,7 +568,7 @@ namespace Galsarel.Hermes
                         vm.SelectableContentTypes.SelectedViewModelIndex = 0;
 
 
-                        if (!HermesManager.Instance.DeferredAuthTypes.Contains(s))
+                        if (!HermesManager.Instance.DeferredAccountNames.Contains(accountName))
                         {
                             // Gets set to the information typed in the PromptAcceptedForCredentials by reference;
                             if (PromptAcceptedForCredentials(vm, _currentUrlBeingAuthenticated))
@@ -578,7 +578,7 @@ namespace Galsarel.Hermes
                                 // Write them out to the LocalSettings
                                 SaveCredentialInformation(_currentUrlBeingAuthenticated,
                                                           contentTypeToAuthenticateAgainst);
-                                _lastAccountChallenge = s;
+                                _lastAccountChallenge = accountName;
                             }
                             else
                             {
@@ -590,7 +590,7 @@ namespace Galsarel.Hermes
                 }));
                 if (contentTypeToAuthenticateAgainst == null)
                 {
-                    HermesManager.Instance.DeferLogin(s);
+                    HermesManager.Instance.DeferLogin(accountName);
                 }
                 return contentTypeToAuthenticateAgainst;
             }
@@ -718,7 +718,7 @@ namespace Galsarel.Hermes
             Dictionary<string, string> cookieDictionary, List<AuthHint> hints)
         {
            
-            bool deferClicked = false;
+            bool accepted = false;
             var webView = new BrowserLoginPane(cookieUrl, cookieDictionary, vm.AccountName == ADMIN_ACCOUNT_NAME, hints)
                               {
                                   DataContext = vm
@@ -732,7 +732,7 @@ namespace Galsarel.Hermes
             
             if (result != null && (bool)result)
             {
-                deferClicked = true;
+                accepted = true;
             }
 
             if (vm.AccountName == ADMIN_ACCOUNT_NAME)
@@ -740,7 +740,7 @@ namespace Galsarel.Hermes
                 HermesManager.Instance.IsCECLoggedIn = !vm.LoginDeferred;
             }
 
-            return deferClicked;
+            return accepted;
 
         }
         // Return true if authenticated silently
@@ -786,10 +786,10 @@ namespace Galsarel.Hermes
             return cookieData.ToString();
         }
 
-        private static bool PromptAcceptedForCredentials(DeferrableAuthenticationViewModel vm, string s)
+        private static bool PromptAcceptedForCredentials(DeferrableAuthenticationViewModel vm, string accountUrl)
         {
-            bool deferClicked = false;
-            var loginPane = new LoginPane(_lastAccountChallenge == s)
+            bool accepted = false;
+            var loginPane = new LoginPane(_lastAccountChallenge == accountUrl)
                                 {
                                     DataContext = vm
                                 };
@@ -802,10 +802,10 @@ namespace Galsarel.Hermes
             
             if (result != null && (bool)result)
             {
-                deferClicked = true;
+                accepted = true;
             }
 
-            return deferClicked;
+            return accepted;
         }
 
         static void vm_DeferClicked(object sender, string accountName)

@@ -181,7 +181,7 @@ namespace Galsarel.Hermes
         public IntPtr ParentWindowHandle { get; set; }
 
         /// <summary>Names of the accounts whose sign-in the user put off.</summary>
-        public List<string> DeferredAuthTypes { get; } = new List<string>();
+        public List<string> DeferredAccountNames { get; } = new List<string>();
 
         public void MarkInitializationComplete()
         {
@@ -209,15 +209,15 @@ namespace Galsarel.Hermes
         public void DeferLogin(string accountName)
         {
             lock (m_gate)
-                if (!DeferredAuthTypes.Contains(accountName))
-                    DeferredAuthTypes.Add(accountName);
+                if (!DeferredAccountNames.Contains(accountName))
+                    DeferredAccountNames.Add(accountName);
         }
 
         public void UndeferLogin(IAccount account)
         {
             if (account != null)
                 lock (m_gate)
-                    DeferredAuthTypes.Remove(account.getDisplayName().std_str());
+                    DeferredAccountNames.Remove(account.getDisplayName().std_str());
         }
 
         public void UndeferLogin(IItem item)
@@ -229,13 +229,13 @@ namespace Galsarel.Hermes
         public void UndeferLogin(Galsarel.General.Interfaces.IContentItem root)
         {
             lock (m_gate)
-                DeferredAuthTypes.Remove(root.Name);
+                DeferredAccountNames.Remove(root.Name);
         }
 
         public void UndeferLogins()
         {
             lock (m_gate)
-                DeferredAuthTypes.Clear();
+                DeferredAccountNames.Clear();
         }
 
         /// <summary>Asks the engine for the web identity (cookies) of the content server's accounts.</summary>

@@ -42,15 +42,15 @@ namespace Galsarel.Hermes
             String messageString = message.std_str();
             // Enum.GetName returns null for a value with no named member, and String.Format then
             // leaves the level label empty.
-            String gestureString = Enum.GetName(typeof(ILogger.LogVerbosity), verbosity);
+            String verbosityName = Enum.GetName(typeof(ILogger.LogVerbosity), verbosity);
             DateTime timestampDate = timestamp.ToDateTime();
             // For example, an error message "Disk full" becomes "[<local date and
             // time>][VERBOSITY_ERROR] Disk full".
-            String entireMessage = String.Format(@"[{0}][{1}] {2}", timestampDate, gestureString, messageString);
+            String entireMessage = String.Format(@"[{0}][{1}] {2}", timestampDate, verbosityName, messageString);
 
             // Each engine level maps to an event log entry type first, and that type then picks
             // the provider method, so a new level needs a case in both switches.
-            EventLogEntryType eventLogVerbosity = SetLoggingVerbosity(verbosity);
+            EventLogEntryType eventLogVerbosity = ToEventLogEntryType(verbosity);
             WriteMessageWithVerbosity(entireMessage, eventLogVerbosity);
         }
 
@@ -78,7 +78,7 @@ namespace Galsarel.Hermes
             }
         }
 
-        private static EventLogEntryType SetLoggingVerbosity(ILogger.LogVerbosity verbosity)
+        private static EventLogEntryType ToEventLogEntryType(ILogger.LogVerbosity verbosity)
         {
             EventLogEntryType eventLogVerbosity;
 

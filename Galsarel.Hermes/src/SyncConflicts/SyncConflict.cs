@@ -842,7 +842,7 @@ namespace Galsarel.Hermes.SyncConflicts
 
                     if (chfl != null)
                     {
-                        LclFileSize = ChunkSize(chfl.getFileSize());
+                        LclFileSize = FormatFileSize(chfl.getFileSize());
                     }
                 }
 
@@ -898,7 +898,7 @@ namespace Galsarel.Hermes.SyncConflicts
 
                     if (chfl != null)
                     {
-                        RmtFileSize = ChunkSize(chfl.getFileSize());
+                        RmtFileSize = FormatFileSize(chfl.getFileSize());
                     }
                 }
 
@@ -938,7 +938,7 @@ namespace Galsarel.Hermes.SyncConflicts
         /// Scales by 1024 with integer division, so results are truncated: 1536 gives "1 KB" and
         /// 5000000 gives "4 MB". Negative sizes show the not-available text.
         /// </summary>
-        private string ChunkSize(long size)
+        private string FormatFileSize(long size)
         {
             if (size < 0)
                 return Galsarel.General.Resources.Strings.Conflict_SizeNotAvailable;
