@@ -715,8 +715,8 @@ namespace Galsarel.Hermes
         public async Task<List<ItemView>> GetViewsForItem(IItem item, int defaultViewId)
         {
             var views = await item.GetViews(BehaviorConsultant, ItemsObserver).ConfigureAwait(false) ?? Tuple.Create((IView)null, Enumerable.Empty<IView>());
-            var defaultId = defaultViewId > -1 ? defaultViewId : views.Item1 == null ? -1 : ((IPersistent)views.Item1).getId();
-            var list = views.Item2.Select(v => new ItemView(v, ((IPersistent)v).getId() == defaultId)).ToList();
+            var defaultId = defaultViewId > -1 ? defaultViewId : views.Item1 == null ? -1 : views.Item1.getId();
+            var list = views.Item2.Select(v => new ItemView(v, v.getId() == defaultId)).ToList();
             lock (m_gate)
                 foreach (var view in list)
                     m_views[view.Id] = view.View;
@@ -732,7 +732,7 @@ namespace Galsarel.Hermes
             if (sort != null)
                 foreach (var entry in sort.getOrderedSortEntries())
                     sorts.Add(new ViewPropertySort(entry.property.getDisplayName().std_str(), null));
-            groupBys = HermesDirect.Instance.GetPropertiesForViewGroupBy(((IPersistent)view).getId())
+            groupBys = HermesDirect.Instance.GetPropertiesForViewGroupBy(view.getId())
                 .Select(name => new ViewPropertyGroupBy(name, false, true)).ToList();
         }
 

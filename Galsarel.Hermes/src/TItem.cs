@@ -101,7 +101,7 @@ namespace Galsarel.Hermes
         public virtual int getId()
         {
             if (Field != null)
-                return (int)Field.getId();
+                return Field.getId();
             return m_Id;
         }
 

@@ -95,7 +95,7 @@ namespace Galsarel.Hermes.ConcreteFieldVisitors
                 catch (Exception) { }
             }
             // Added even when the display value is empty, unlike int and number fields.
-            _tags.Add(new Tag() { Name = field.getDisplayName().std_str().Replace(" ", ""), Data = (object)strValue });
+            _tags.Add(new Tag() { Name = field.getDisplayName().std_str().Replace(" ", ""), Data = strValue });
         }
 
         public override void visitIntField(IIntField field)
@@ -104,7 +104,7 @@ namespace Galsarel.Hermes.ConcreteFieldVisitors
             // the raw value, not the display text.
             if (!String.IsNullOrEmpty(field.getDisplayValue().std_str()))
             {
-                _tags.Add(new Tag() { Name = field.getDisplayName().std_str().Replace(" ", ""), Data = (object)field.getValue() });
+                _tags.Add(new Tag() { Name = field.getDisplayName().std_str().Replace(" ", ""), Data = field.getValue() });
             }
         }
 
@@ -117,7 +117,7 @@ namespace Galsarel.Hermes.ConcreteFieldVisitors
         {
             if (!String.IsNullOrEmpty(field.getDisplayValue().std_str()))
             {
-                _tags.Add(new Tag() { Name = field.getDisplayName().std_str().Replace(" ", ""), Data = (object)field.getValue() });
+                _tags.Add(new Tag() { Name = field.getDisplayName().std_str().Replace(" ", ""), Data = field.getValue() });
             }
         }
 

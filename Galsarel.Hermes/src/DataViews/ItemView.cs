@@ -42,15 +42,15 @@ namespace Galsarel.Hermes.DataViews
         }
         
         /// <summary>
-        /// Name and Id are read once here, so later changes to the view are not reflected. The view
-        /// must implement IPersistent or the cast throws, and a null view throws on getName.
+        /// Name and Id are read once here, so later changes to the view are not reflected. A null view
+        /// throws on getName.
         /// </summary>
         public ItemView(IView view, bool isDefault)
         {
             _hermesView = view;
             _isDefault = isDefault;
             _name = view.getName().std_str();
-            _id = ((IPersistent)view).getId();
+            _id = view.getId();
         }
     }
 
