@@ -192,7 +192,7 @@ namespace Galsarel.AddIn {
                                 ContentManager.Instance.Add(newItem);
 
                                 // Load last synched value from the local settings
-                                DateTime? by = null;
+                                DateTime? lastSyncTime = null;
                                 // The last-synced time is stored per account under
                                 // "AccountLastSynched_" plus the ID, so account 42 reads
                                 // "AccountLastSynched_42". A missing or unparsable value leaves
@@ -201,10 +201,10 @@ namespace Galsarel.AddIn {
                                 if (lastSync != null) {
 
                                     try {
-                                        by = DateTime.Parse(lastSync);
+                                        lastSyncTime = DateTime.Parse(lastSync);
                                     }
                                     catch (Exception) {
-                                        by = null;
+                                        lastSyncTime = null;
                                     }
                                 }
                                 
@@ -214,14 +214,14 @@ namespace Galsarel.AddIn {
                                 // items.
                                 if (act.getProvider().getDisplayName().std_str().ToLowerInvariant() == "galsarel content server" || act.getProvider().getDisplayName().std_str().ToLowerInvariant() == "sharepointadministrator") {
                                     HermesManager.Instance.RefreshCcsAuthenticationTokens();
-                                    HermesManager.Instance.AddAccountToSyncStatusList(acctID, "Galsarel Server", by);
+                                    HermesManager.Instance.AddAccountToSyncStatusList(acctID, "Galsarel Server", lastSyncTime);
                                 }
                                 else 
                                 {
                                     // add authentication token to static class for partner API use
                                     HermesManager.Instance.RefreshAccountAuthenticationTokens(act);
 
-                                    HermesManager.Instance.AddAccountToSyncStatusList(acctID, name, by);
+                                    HermesManager.Instance.AddAccountToSyncStatusList(acctID, name, lastSyncTime);
 
                                     LoggingManager.Instance.Debug(DebugTags.Hermes, ">>>AO_Get Account {0:0000}:{1}", acctID, name);
                                     // Requesting the top-level items starts loading the account's

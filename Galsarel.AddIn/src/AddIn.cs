@@ -292,17 +292,17 @@ namespace Galsarel.AddIn
                     // The registry path uses the Outlook major version plus ".0". For example,
                     // version 16 gives SOFTWARE\Microsoft\Office\16.0\Outlook\Security.
                     string keyLocation = "SOFTWARE\\Microsoft\\Office\\" + outlookMajorVersion.ToString() + ".0" + "\\Outlook\\Security";
-                    using (Microsoft.Win32.RegistryKey recentIdentityKey = outlookRegHive.CreateSubKey(keyLocation))
+                    using (Microsoft.Win32.RegistryKey securityKey = outlookRegHive.CreateSubKey(keyLocation))
                     {
-                        object result = recentIdentityKey.GetValue("EnableRoamingFolderHomepages");
+                        object result = securityKey.GetValue("EnableRoamingFolderHomepages");
                         // The value is written only when it is missing or not 1, which avoids a
                         // registry write and a log entry on every start.
                         if (result == null || Convert.ToInt32(result) != 1)
                         {
-                            recentIdentityKey.SetValue("EnableRoamingFolderHomepages", 1, Microsoft.Win32.RegistryValueKind.DWord);
+                            securityKey.SetValue("EnableRoamingFolderHomepages", 1, Microsoft.Win32.RegistryValueKind.DWord);
                             LoggingManager.Instance.Info("EnableRoamingFolderHomepages set in registry.");
                         }
-                        recentIdentityKey.Close();
+                        securityKey.Close();
                     }
                 }
                 catch (Exception ex)

@@ -130,12 +130,12 @@ namespace Galsarel.AddIn
         public void SetupHtmlPageLocalSettings()
         {
             string rootPath = HtmlPageManager.Instance.GetHtmlPath("Root");
-            string siteView = HtmlPageManager.Instance.GetHtmlPath("Site");
+            string sitePath = HtmlPageManager.Instance.GetHtmlPath("Site");
             // Each page path is passed both as the value and as the default, so these settings
             // always start from the page manager's current paths.
             LocalSettings.Instance.AddOrUpdate("RootHomePage", "Outlook", true, rootPath, rootPath, "The URL/Path to an HTML file to use as a home page for the root folder.", false);
             LocalSettings.Instance.AddOrUpdate("SpecialFolderHomePage", "Outlook", true, rootPath, rootPath, "The URL/Path to an HTML file to use as a home page for special folders.", false);
-            LocalSettings.Instance.AddOrUpdate("SiteHomePage", "Outlook", true, siteView, siteView, "The URL/Path to an HTML file to use as a home page for site folders.", false);
+            LocalSettings.Instance.AddOrUpdate("SiteHomePage", "Outlook", true, sitePath, sitePath, "The URL/Path to an HTML file to use as a home page for site folders.", false);
             LocalSettings.Instance.AddOrUpdate("FavoritesHomePage", "Outlook", true, rootPath, rootPath, "The URL/Path to an HTML file to use as a home page for favorites folders.", false);
         }
 

@@ -84,7 +84,7 @@ namespace Galsarel.AddIn
         }
         public void SetupAlertDialog()
         {
-            var buffer = new NotificationWindowPane(new NotificationPaneUI())
+            var alertDialogPane = new NotificationWindowPane(new NotificationPaneUI())
             {
                 Name = "Dialog",
                 Type = PaneType.AlertDialog,
@@ -95,7 +95,7 @@ namespace Galsarel.AddIn
                 Width = 500,
                 Modal = true
             };
-            NotificationManager.Instance.AddPane(buffer);
+            NotificationManager.Instance.AddPane(alertDialogPane);
         }
         //SyncPane
         public void SetupSyncPanel()
@@ -115,11 +115,11 @@ namespace Galsarel.AddIn
             NotificationManager.Instance.Notifications.Add(taskPane);
             taskPane.Closed += SyncPane_Closed;
             // Reading as bool with a default of false treats a missing setting as not yet run.
-            var value = LocalSettings.Value<bool>("HasDoneFirstTimeRun", false);//note: value here using 'dynamic' can crash app if it's not bool cast
+            var hasDoneFirstTimeRun = LocalSettings.Value<bool>("HasDoneFirstTimeRun", false);//note: hasDoneFirstTimeRun here using 'dynamic' can crash app if it's not bool cast
 
             // On a first run, or in either show mode, the pane is shown at startup; otherwise the
             // delayed close check runs.
-            if (!value || IsCurrentSyncPaneMode(SyncPaneModeType.ShowSyncPane) || IsCurrentSyncPaneMode(SyncPaneModeType.ShowOnFolderSelect))
+            if (!hasDoneFirstTimeRun || IsCurrentSyncPaneMode(SyncPaneModeType.ShowSyncPane) || IsCurrentSyncPaneMode(SyncPaneModeType.ShowOnFolderSelect))
                 NotificationManager.Instance.ShowPane(PaneType.Syncing);
             else
                 TryAndCloseSyncPane();

@@ -83,8 +83,8 @@ namespace Galsarel.AddIn
                 case ViewMessage.SelectedUploadModeChanged:
                     if (e.Data is string)
                     {
-                        var umt = e.Data as string;
-                        switch (umt)
+                        var uploadMode = e.Data as string;
+                        switch (uploadMode)
                         {
                             // Each mode case returns early when the mode is already active, so the
                             // ribbon is invalidated only on a real change. Strings other than
@@ -394,15 +394,15 @@ namespace Galsarel.AddIn
             // ignores the others.
             if (e.SyncEntity != null && e.SyncEntity is IAccount)
             {
-                var business = e.SyncEntity as IAccount;
+                var account = e.SyncEntity as IAccount;
 
                 // When you hit sync account from EF then change the defer setting to undeferLogin.
-                HermesManager.Instance.UndeferLogin(business);
+                HermesManager.Instance.UndeferLogin(account);
 
                 //Gesture:  Sync Folder
                 LoggingManager.Instance.Gesture(new Gesture(Gesture.EngageGesture.SyncFolder));
 
-                SyncEngineManager.Instance.StartSyncingAccount(business, true);
+                SyncEngineManager.Instance.StartSyncingAccount(account, true);
             }
         }
         //---------------------------------------------------------------------------
@@ -410,14 +410,14 @@ namespace Galsarel.AddIn
         {
             if (e.SyncEntity != null && e.SyncEntity is IItem)
             {
-                var business = e.SyncEntity as IItem;
+                var item = e.SyncEntity as IItem;
 
                 //Gesture:  Sync Folder
                 LoggingManager.Instance.Gesture(new Gesture(Gesture.EngageGesture.SyncFolder));
 
                 // Passed by ref because the call may replace the item before the sync starts.
-                HermesManager.Instance.ClearChangeTokenIfInvalid(ref business);
-                SyncEngineManager.Instance.StartSyncingItem(business, true);
+                HermesManager.Instance.ClearChangeTokenIfInvalid(ref item);
+                SyncEngineManager.Instance.StartSyncingItem(item, true);
             }
 
 
@@ -596,9 +596,9 @@ namespace Galsarel.AddIn
         /// Sets the mode directly. Unlike the view message path, this does not invalidate the
         /// ribbon.
         /// </summary>
-        public void SetUploadMode(UploadModeType umt)
+        public void SetUploadMode(UploadModeType uploadMode)
         {
-            UploadManager.Instance.UploadMode = umt;
+            UploadManager.Instance.UploadMode = uploadMode;
         }
         #endregion
 

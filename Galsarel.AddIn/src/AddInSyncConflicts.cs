@@ -69,10 +69,10 @@ namespace Galsarel.AddIn
             if (HermesManager.Instance.Conflicts.Count == 0)
             {
                 INotificationPane sps = NotificationManager.Instance.Notifications[PaneType.Sync];
-                string soureId = "syncConflict";
-                if (sps.ContainsSourceID(soureId))
+                string sourceId = "syncConflict";
+                if (sps.ContainsSourceID(sourceId))
                 {
-                    INotificationTile tile = sps[soureId];
+                    INotificationTile tile = sps[sourceId];
                     if (tile != null)
                     {
                         sps.Remove(tile);

@@ -304,14 +304,14 @@ namespace Galsarel.AddIn
 
                     foreach (ILocation loc in locList)
                     {
-                        var backupSupport = HermesManager.Instance.BehaviorConsultant.supportsCanTakeMetadataOffline(loc);
+                        var takeMetadataOfflineSupport = HermesManager.Instance.BehaviorConsultant.supportsCanTakeMetadataOffline(loc);
 
                         // The setting is only changed when the location supports it and returns a
                         // settings object.
-                        if (backupSupport.first && backupSupport.second != null)
+                        if (takeMetadataOfflineSupport.first && takeMetadataOfflineSupport.second != null)
                         {
                             // NOTE: SyncEngine default values for this setting are wrong, so force the value to false
-                            backupSupport.second.setTakeMetadataOffline(false);
+                            takeMetadataOfflineSupport.second.setTakeMetadataOffline(false);
                         }
 
                         AddLink(stream, loc);
@@ -337,12 +337,12 @@ namespace Galsarel.AddIn
             {
                 if (ContentManager.Instance.Contains(objId))
                 {
-                    IContentItem clc = ContentManager.Instance[objId];
-                    if (clc != null)
+                    IContentItem targetItem = ContentManager.Instance[objId];
+                    if (targetItem != null)
                     {
                         // The target item already exists, so the link folder is created right away
                         // under the stream's folder.
-                        CreateItemStreamLocationLink(stream.getId() + _streamIdRegionOffset, loc.getId(), clc);
+                        CreateItemStreamLocationLink(stream.getId() + _streamIdRegionOffset, loc.getId(), targetItem);
                     }
                 }
                 else
@@ -391,14 +391,14 @@ namespace Galsarel.AddIn
             });
             if (streamBase != null)
             {
-                var str = streamBase[StorageTypes.PST];
-                var location = HermesManager.Instance.BehaviorConsultant.supportsCanHaveChildren(item.StoreItem.Field);
+                var streamFolder = streamBase[StorageTypes.PST];
+                var canHaveChildren = HermesManager.Instance.BehaviorConsultant.supportsCanHaveChildren(item.StoreItem.Field);
                 // The StoreItem reference has already been passed to the consultant before it is
                 // released. Nothing below reads item again.
                 item.Release();
                 // A link folder is only created for targets whose location reports it can have
                 // children.
-                if (location.first && location.second != null)
+                if (canHaveChildren.first && canHaveChildren.second != null)
                 {
                     ContentItem itemLinkContent = new ContentItem() { Name = link.Name, ParentID = streamBase.ID };
                     ContentItem pstLink = itemLinkContent;
@@ -408,7 +408,7 @@ namespace Galsarel.AddIn
                     linkFolder.HomePage = pstItem.HomePage;
                     linkFolder.ShowHomePage = pstItem.ShowHomePage;
                     linkFolder.ParentID = streamBase.ID;
-                    linkFolder.StoreParentID = str.StoreItemID;
+                    linkFolder.StoreParentID = streamFolder.StoreItemID;
                     pstLink.Add(linkFolder);
 
                     // The LinkAttribute holds the location id. LocationsRemovedNotification uses
@@ -505,16 +505,16 @@ namespace Galsarel.AddIn
 
             // When a display-name prompt is cancelled, the stream is removed, but only if the
             // manager supports removal and canRemove returns an operation for this stream.
-            var cjSupport = HermesManager.Instance.Hermes.getStreamManager().supportsCanRemoveItemStreams();
+            var removeStreamsSupport = HermesManager.Instance.Hermes.getStreamManager().supportsCanRemoveItemStreams();
 
-            if (cjSupport != null && cjSupport.first && cjSupport.second != null)
+            if (removeStreamsSupport != null && removeStreamsSupport.first && removeStreamsSupport.second != null)
             {
-                IntHandleRemovalOperation op = cjSupport.second.canRemove(streamId);
+                IntHandleRemovalOperation op = removeStreamsSupport.second.canRemove(streamId);
                 if (op != null)
                 {
                     IntHandleRemovalOperation_List streamsToRemove = new IntHandleRemovalOperation_List();
                     streamsToRemove.Add(op);
-                    cjSupport.second.remove(streamsToRemove);
+                    removeStreamsSupport.second.remove(streamsToRemove);
                 }
             }
         }

@@ -823,8 +823,8 @@ namespace Galsarel.AddIn
                     {
                     try
                         {
-                        PSync.IItem items_client = HermesManager.Instance.Hermes.getItemFactory().LoadItemById(oneItemId);
-                        SyncEngineManager.Instance.StartSyncingAccount(items_client.getAccount());
+                        PSync.IItem conflictItem = HermesManager.Instance.Hermes.getItemFactory().LoadItemById(oneItemId);
+                        SyncEngineManager.Instance.StartSyncingAccount(conflictItem.getAccount());
                         break; // we only need to sync one because a sync on an item syncs the whole account
                         }
                     catch (Exception)
@@ -892,7 +892,7 @@ namespace Galsarel.AddIn
 
             Task.Run(() =>
                 {
-                string averageErrors = "Metadata retrieval errors: ";
+                string errorSummary = "Metadata retrieval errors: ";
                 try
                     {
                     if (errors != null)
@@ -909,30 +909,30 @@ namespace Galsarel.AddIn
                                     if (cItem != null)
                                         {
                                         string desc = error.getErrorMessage().std_str();
-                                        averageErrors += String.Format("{0} - {1};", cItem.Name, desc);
+                                        errorSummary += String.Format("{0} - {1};", cItem.Name, desc);
                                         }
                                     }
                                 else
                                     {
-                                    averageErrors += String.Format("{0}  Item with Id = {1} could not be found in Content Manager;", error.getErrorMessage().std_str(), itemId);
+                                    errorSummary += String.Format("{0}  Item with Id = {1} could not be found in Content Manager;", error.getErrorMessage().std_str(), itemId);
                                     }
                                 }
                             else
                                 {
-                                averageErrors += "Unable to retrieve item;";
+                                errorSummary += "Unable to retrieve item;";
                                 }
                             }
                         }
                     else
                         {
-                        averageErrors += "ItemsObserver_MetaDataErrorNotification called without actual errors;";
+                        errorSummary += "ItemsObserver_MetaDataErrorNotification called without actual errors;";
                         }
                     }
                 catch (Exception ex)
                     {
-                    averageErrors += string.Format("Unhandled error in client handle ({0});", ex.ToString());
+                    errorSummary += string.Format("Unhandled error in client handle ({0});", ex.ToString());
                     }
-                LoggingManager.Instance.Warn(averageErrors);
+                LoggingManager.Instance.Warn(errorSummary);
                 });
             }
 
@@ -1211,8 +1211,8 @@ namespace Galsarel.AddIn
                 {
                 try
                     {
-                    string url2 = url.ToLowerInvariant().Replace(acctUrl.ToLowerInvariant(), "").Replace("%20", " ");
-                    if (url2.Equals(HermesManager.Instance.GetCurrentDiscoveryUrl(), StringComparison.CurrentCultureIgnoreCase))
+                    string relativeUrl = url.ToLowerInvariant().Replace(acctUrl.ToLowerInvariant(), "").Replace("%20", " ");
+                    if (relativeUrl.Equals(HermesManager.Instance.GetCurrentDiscoveryUrl(), StringComparison.CurrentCultureIgnoreCase))
                         {
                         Guid parentID = Guid.Empty;
                         int parentItemId = -1;
@@ -1223,7 +1223,7 @@ namespace Galsarel.AddIn
                         // Outlook folder, with the empty Guid parent and store parent -1.
                         if (!ContentManager.Instance.Contains(itemId))
                             {
-                            ContentItem aut = new ContentItem
+                            ContentItem discoveredItem = new ContentItem
                                 {
                                 Name = name,
                                 ParentID = parentID,
@@ -1237,12 +1237,12 @@ namespace Galsarel.AddIn
                                 StoreParentID = parentItemId
                                 };
                             var baseImageID = oneSyncStorageItem.BaseImageID;
-                            aut.Add(oneSyncStorageItem);
+                            discoveredItem.Add(oneSyncStorageItem);
 
                             Microsoft.Office.Interop.Outlook.Folder oneTimeDiscoveryFolder = PSTManager.Instance.OneTimeDiscoveryFolder;
 
                             // Add a separate page for this site.
-                            aut.Add(new Galsarel.Outlook.Content.PSTFolder
+                            discoveredItem.Add(new Galsarel.Outlook.Content.PSTFolder
                                 {
                                 StoreParentID = oneTimeDiscoveryFolder.EntryID,
                                 Name = name,
@@ -1253,10 +1253,10 @@ namespace Galsarel.AddIn
                                 IsOneTimeDiscoveryNode = true
                                 });
 
-                            ContentManager.Instance.Add(aut);
+                            ContentManager.Instance.Add(discoveredItem);
                             }
                         // Save the relationships
-                        HermesManager.Instance.SetDiscoveredLocation(url2, itemId);
+                        HermesManager.Instance.SetDiscoveredLocation(relativeUrl, itemId);
                         }
                     else
                         {
@@ -1428,8 +1428,7 @@ namespace Galsarel.AddIn
                                     {
                                     if (iStorItem is PSTFolder)
                                         {
-                                        var jankyValue = (icParent[StorageTypes.Pst] as PSTFolder).StoreParentID;
-                                        iStorItem.SetParent(jankyValue);
+                                        iStorItem.SetParent((icParent[StorageTypes.Pst] as PSTFolder).StoreParentID);
                                         }
                                     else
                                         iStorItem.SetParent(candidateParentId);
@@ -1551,13 +1550,13 @@ namespace Galsarel.AddIn
                     // this means we were in a race with the UI and that the UI has moved on to something else. We can ignore this event because
                     // this blob of data isn't what the user was last looking at.
 
-                    IContentItem cieffected = null;
+                    IContentItem affectedItem = null;
                     if (ContentManager.Instance.Contains(parentID))
-                        cieffected = ContentManager.Instance[parentID];
+                        affectedItem = ContentManager.Instance[parentID];
 
-                    if (cieffected != null)
+                    if (affectedItem != null)
                         {
-                        ViewMessenger.Broadcast(ViewMessage.PreNodeChanges, new SyncStatusMessage { Stream = cieffected, StreamName = stream.getDisplayName().std_str(), StreamID = parentID.ToString(), ItemsSync = 0, ItemsTotal = 0, OperationID = opId, Text = "" });
+                        ViewMessenger.Broadcast(ViewMessage.PreNodeChanges, new SyncStatusMessage { Stream = affectedItem, StreamName = stream.getDisplayName().std_str(), StreamID = parentID.ToString(), ItemsSync = 0, ItemsTotal = 0, OperationID = opId, Text = "" });
                         }
 
                     LoggingManager.Instance.Info("Ignoring {0} new items returned to us from the sync engine for folder with itemId={1} as the user has switched away and doesn't care anymore.", children.Count, parentID);
@@ -1903,18 +1902,18 @@ namespace Galsarel.AddIn
                 return addedItems;
                 }
 
-            int CategoryFolderCount = GetChildFolderCount(itemList);
-            LoggingManager.Instance.Info("Processing new items arriving into the system. ParentFolder = \"{0}\". {1} folders out of {2} total items.", cparent.Name, CategoryFolderCount, itemList.Count);
+            int childFolderCount = GetChildFolderCount(itemList);
+            LoggingManager.Instance.Info("Processing new items arriving into the system. ParentFolder = \"{0}\". {1} folders out of {2} total items.", cparent.Name, childFolderCount, itemList.Count);
 
             try
                 {
                 // The stored parent can differ from the instance passed in. Both are raised so
                 // either one reports the higher lower bound. A missing parent is ignored.
                 IContentItem storedParent = ContentManager.Instance[cparent.ID];
-                if (CategoryFolderCount > storedParent.ChildFolderCountAtLeast)
+                if (childFolderCount > storedParent.ChildFolderCountAtLeast)
                     {
-                    storedParent.ChildFolderCountAtLeast = CategoryFolderCount;
-                    cparent.ChildFolderCountAtLeast = CategoryFolderCount;
+                    storedParent.ChildFolderCountAtLeast = childFolderCount;
+                    cparent.ChildFolderCountAtLeast = childFolderCount;
                     }
                 }
             catch (Exception)
@@ -1986,7 +1985,7 @@ namespace Galsarel.AddIn
                 try
                     {
                     int childId = childItem.getId();
-                    bool isNewTitle = folderGroupings.ContainsKey(childId);
+                    bool isFolder = folderGroupings.ContainsKey(childId);
                     if (pstFolder != null)
                         {
                         listening = pstFolder.IsListeningForChildDocuments;
@@ -2030,7 +2029,7 @@ namespace Galsarel.AddIn
                             // Folders get a content item only when they were collected into
                             // folderGroupings above, that is, when they can currently have
                             // children. Other container types are skipped here.
-                            if (isNewTitle)
+                            if (isFolder)
                                 {
                                 LoggingManager.Instance.Debug(DebugTags.Internals, ">>>IO_GetChild Folder ({0:00000}:{1:00000}) {2} : {3}", parentItemId, childId, cparent.Name, itemDisplayName);
 
@@ -2130,21 +2129,21 @@ namespace Galsarel.AddIn
                                 addedItems.Add(childId);
 
                                 // There are children registered in the content manager for this item that we cannot display if they were discovered first.
-                                // This hash is populated when a stream location is being added and is indexed by item location id
+                                // This hash is populated when a stream location is being added and is indexed by item id
                                 lock (ContentManager.Instance.UnlinkedStreamItems)
                                     {
                                     if (ContentManager.Instance.UnlinkedStreamItems.ContainsKey(childId))
                                         {
                                         foreach (KeyValuePair<int, int> IDPair in ContentManager.Instance.UnlinkedStreamItems[childId])
                                             {
-                                            int itemLocationId = IDPair.Key;
-                                            int streamLocationId = IDPair.Value;
+                                            int streamId = IDPair.Key;
+                                            int locationId = IDPair.Value;
                                             // The entry is removed inside its own enumeration.
                                             // Iteration is over the inner collection for childId,
                                             // not the dictionary being changed, so only that inner
                                             // list must stay unchanged during the loop.
                                             ContentManager.Instance.UnlinkedStreamItems.Remove(childId);
-                                            Galsarel.AddIn.ItemStreamsObserverEventHandlers.CreateItemStreamLocationLink(itemLocationId, streamLocationId, contentItem);
+                                            Galsarel.AddIn.ItemStreamsObserverEventHandlers.CreateItemStreamLocationLink(streamId, locationId, contentItem);
                                             }
                                         }
                                     }
@@ -2264,7 +2263,7 @@ namespace Galsarel.AddIn
                 {
                 // "SyncMaybeDone" reports the folder count as both the synced and total count, for
                 // example 3 of 3, so listeners can treat this batch as complete.
-                var msg = new SyncStatusMessage { Stream = cparent, StreamName = cparent.Name, StreamID = parentItemId.ToString(), ItemsSync = CategoryFolderCount, ItemsTotal = CategoryFolderCount, OperationID = opId, Text = "SyncMaybeDone" };
+                var msg = new SyncStatusMessage { Stream = cparent, StreamName = cparent.Name, StreamID = parentItemId.ToString(), ItemsSync = childFolderCount, ItemsTotal = childFolderCount, OperationID = opId, Text = "SyncMaybeDone" };
                 ViewMessenger.Broadcast(ViewMessage.Informational_SyncProgress, msg);
                 }
 

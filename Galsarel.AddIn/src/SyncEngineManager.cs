@@ -628,10 +628,10 @@ namespace Galsarel.AddIn
                     var siStore = cf[StorageTypes.Hermes] as ISyncEngineItem;
                     if (siStore != null)
                     {
-                        var item2 = siStore.StoreItem as TItem;
-                        if (item2 != null && item2.Field != null)
+                        var storeItem = siStore.StoreItem as TItem;
+                        if (storeItem != null && storeItem.Field != null)
                         {
-                            field = item2.Field;
+                            field = storeItem.Field;
                         }
                     }
                 }
@@ -954,31 +954,31 @@ namespace Galsarel.AddIn
 
                 if (supportsCanRemove != null && supportsCanRemove.first && supportsCanRemove.second != null)
                 {
-                    var siaas = ((citem[StorageTypes.Hermes] as ISyncEngineItem).Attributes as TItemAttributes).ToAssoVec();
+                    var itemProperties = ((citem[StorageTypes.Hermes] as ISyncEngineItem).Attributes as TItemAttributes).ToAssoVec();
 
                     var locations = s.getLocations();
                     foreach (ILocation loc in locations)
                     {
                         IItem locationItem = loc.getItem();
 
-                        var shc = HermesManager.Instance.BehaviorConsultant.supportsCanHaveChildren(locationItem);
+                        var canHaveChildren = HermesManager.Instance.BehaviorConsultant.supportsCanHaveChildren(locationItem);
                         // The children of each stream location are scanned for one whose "pidl"
                         // attribute equals the item's "durableidstr" property. Only that match
                         // triggers removal.
-                        if (it != null && shc.first && shc.second != null)
+                        if (it != null && canHaveChildren.first && canHaveChildren.second != null)
                         {
-                            var cl = shc.second;
-                            var ch = cl.getChildren();
+                            var locationFolder = canHaveChildren.second;
+                            var children = locationFolder.getChildren();
 
                             SupportsCanItemRefreshSync rs = HermesManager.Instance.BehaviorConsultant.supportsCanItemRefreshSync(it);
 
-                            foreach (var item in ch)
+                            foreach (var item in children)
                             {
-                                SupportsHasVitalStats svs = HermesManager.Instance.BehaviorConsultant.supportsHasVitalStats(item);
-                                if (svs != null && svs.first && svs.second != null)
+                                SupportsHasVitalStats vitalStatsSupport = HermesManager.Instance.BehaviorConsultant.supportsHasVitalStats(item);
+                                if (vitalStatsSupport != null && vitalStatsSupport.first && vitalStatsSupport.second != null)
                                 {
-                                    IHasVitalStats herald = svs.second as IHasVitalStats;
-                                    var hvsa = herald.getAttributes();
+                                    IHasVitalStats vitalStats = vitalStatsSupport.second as IHasVitalStats;
+                                    var hvsa = vitalStats.getAttributes();
                                     var hvsaItem = hvsa.toAssoVec();
 
                                     if (hvsaItem.containsKey("pidl"))

@@ -20,7 +20,7 @@ namespace Galsarel.AddIn
     public class SystemDiagnostics
     {
         private static SystemDiagnostics m_instance;
-        private Timer m_memoryBug;
+        private Timer m_diagnosticsTimer;
         private readonly double m_intervalInMs = 60000d;
         private readonly string m_diagnosticsXmlFolderPath = Path.Combine(AppSettings.WorkingFolder, "Diagnostics");
         private readonly string m_diagnosticsXmlFileFormat = "Diagnostics-{0}.xml";
@@ -40,7 +40,7 @@ namespace Galsarel.AddIn
             {
                 m_instance = new SystemDiagnostics();
 
-                m_instance.m_memoryBug = new Timer
+                m_instance.m_diagnosticsTimer = new Timer
                 {
                     Interval = m_instance.m_intervalInMs,
                     AutoReset = true,
@@ -49,8 +49,8 @@ namespace Galsarel.AddIn
 
                 // The handler is attached before Start so the first sample, one interval later, is
                 // not missed.
-                m_instance.m_memoryBug.Elapsed += m_instance.LogSystemDiagnostics;
-                m_instance.m_memoryBug.Start();
+                m_instance.m_diagnosticsTimer.Elapsed += m_instance.LogSystemDiagnostics;
+                m_instance.m_diagnosticsTimer.Start();
 
                 // Registers with the dispatcher of the calling thread, so this method is expected
                 // to run on the UI thread; on ApplicationExited the monitor releases itself.
@@ -101,9 +101,9 @@ namespace Galsarel.AddIn
 
                 // The timer is stopped and unsubscribed before both references are cleared, so a
                 // later StartSystemDiagnostics builds a new timer and a new file.
-                m_instance.m_memoryBug.Stop();
-                m_instance.m_memoryBug.Elapsed -= m_instance.LogSystemDiagnostics;
-                m_instance.m_memoryBug = null;
+                m_instance.m_diagnosticsTimer.Stop();
+                m_instance.m_diagnosticsTimer.Elapsed -= m_instance.LogSystemDiagnostics;
+                m_instance.m_diagnosticsTimer = null;
                 m_instance = null;
             }
         }
@@ -255,23 +255,23 @@ namespace Galsarel.AddIn
             // ordered.
             root.Add(new XAttribute("Timestamp", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.ffff")));
 
-            foreach (KeyValuePair<string, Dictionary<string, object>> sample2 in sample)
+            foreach (KeyValuePair<string, Dictionary<string, object>> section in sample)
             {
                 // Section keys contain only letters and spaces, so replacing spaces is enough to
                 // make them valid element names, for example "SYSTEM STATUS" becomes
                 // "SYSTEM_STATUS".
-                XElement item = new XElement(sample2.Key.Replace(' ', '_'));
+                XElement sectionElement = new XElement(section.Key.Replace(' ', '_'));
 
-                foreach (KeyValuePair<string, object> sample3 in sample2.Value)
+                foreach (KeyValuePair<string, object> entry in section.Value)
                 {
                     // Each key is prefixed with "_" because element names cannot start with a
                     // character such as '.', so ".Net Total Memory" becomes "_.Net_Total_Memory";
                     // spaces are replaced because they are not allowed in XML names.
-                    string element = "_" + sample3.Key.Replace(' ', '_');
-                    item.Add(new XElement(element, sample3.Value));
+                    string element = "_" + entry.Key.Replace(' ', '_');
+                    sectionElement.Add(new XElement(element, entry.Value));
                 }
 
-                root.Add(item);
+                root.Add(sectionElement);
             }
 
             // Write XML diagnostics to file.

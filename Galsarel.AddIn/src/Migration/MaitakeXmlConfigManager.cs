@@ -68,12 +68,12 @@ namespace Galsarel.AddIn.Migration
                 var files = Directory.GetFiles(configPath, "*.xml");
                 foreach (string file in files)
                 {
-                    var vaultConfig = XmlSiteConfig.Read(file);
-                    if (vaultConfig.Sites != null)
+                    var siteConfig = XmlSiteConfig.Read(file);
+                    if (siteConfig.Sites != null)
                     {
-                        foreach (var vault in vaultConfig.Sites)
+                        foreach (var site in siteConfig.Sites)
                         {
-                            string url = vault.Url;
+                            string url = site.Url;
                             if (!urlList.Contains(url))
                             {
                                 urlList.Add(url);
