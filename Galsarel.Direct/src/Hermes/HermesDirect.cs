@@ -1556,7 +1556,7 @@ namespace Galsarel.Direct.Hermes
         /// <param name="cookies">Cookies</param>
         private bool UpdateAccountcookies(string ID, string cookies, string dbPathOverride = null)
         {
-            bool pushDetails = false;
+            bool isUpdated = false;
             string dbPath = Galsarel.General.AppSettings.WorkingFolder;
             if (!string.IsNullOrEmpty(dbPathOverride))
             {
@@ -1574,14 +1574,14 @@ namespace Galsarel.Direct.Hermes
                     {
                         SQLiteParameter[] parameters = { new SQLiteParameter("Cookies", cookies ?? string.Empty), new SQLiteParameter("Id", ID ?? string.Empty) };
                         command.Parameters.AddRange(parameters);
-                        pushDetails = command.ExecuteNonQuery() > 0;
+                        isUpdated = command.ExecuteNonQuery() > 0;
                     }
 
                     conn.Close();
                 }
             }
 
-            return pushDetails;
+            return isUpdated;
         }
 
 		/// <summary>
@@ -1631,10 +1631,10 @@ namespace Galsarel.Direct.Hermes
 		/// <summary>
 		/// Update Remote Url for given pk means instead of delete and add, just update remote url
 		/// </summary>
-		/// <param name="itemId">Hermes item id</param>
+		/// <param name="remoteUrlFieldPk">Key (pk) of the item's remote_url row</param>
 		/// <param name="remoteURL">Remote Url of item</param>
 		/// <returns>bool</returns>
-		public bool UpdateRemoteUrlForItem(int itemId, string remoteURL, string dbPathOverride = null)
+		public bool UpdateRemoteUrlForItem(int remoteUrlFieldPk, string remoteURL, string dbPathOverride = null)
 		{
 			bool returnValue = false;
 			string dbPath = Galsarel.General.AppSettings.WorkingFolder;
@@ -1648,12 +1648,12 @@ namespace Galsarel.Direct.Hermes
 				using (var conn = new SQLiteConnection($"Data Source=" + Path.Combine(dbPath, "data.db;Version=3;PRAGMA auto_vacuum = FULL; PRAGMA locking_mode = NORMAL; PRAGMA journal_mode = WAL;")))
 				{
 					conn.Open();
-					// Despite the parameter name, itemId is matched against the
+					// remoteUrlFieldPk is matched against the
 					// DynamicFieldInstance row key (pk), as returned by GetRemoteUrlForItem(int,
 					// out int, string). The FieldDisplayName test limits the update to remote_url
 					// rows, so a key belonging to any other field changes nothing and the method
 					// returns false.
-					using (var command = new SQLiteCommand(string.Format("UPDATE DynamicFieldInstance SET StringValue = @RemoteUrl where pk={0} and FieldDisplayName='remote_url'", itemId), conn))
+					using (var command = new SQLiteCommand(string.Format("UPDATE DynamicFieldInstance SET StringValue = @RemoteUrl where pk={0} and FieldDisplayName='remote_url'", remoteUrlFieldPk), conn))
 					{
 						SQLiteParameter[] parameters = { new SQLiteParameter("RemoteUrl", remoteURL ?? string.Empty) };
 						command.Parameters.AddRange(parameters);

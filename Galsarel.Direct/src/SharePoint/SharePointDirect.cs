@@ -1080,11 +1080,11 @@ namespace Galsarel.Direct.SharePoint
                     }
                     return;
                 }
-                Object objECISharePoint = Activator.CreateInstance(oType);
+                Object openDocuments = Activator.CreateInstance(oType);
                 object[] args = { liveUrl, String.Empty };
                 // EditDocument is called late-bound with the URL and an empty program id, so no
                 // interop assembly is needed.
-                oType.InvokeMember("EditDocument", BindingFlags.Public | BindingFlags.Instance | BindingFlags.InvokeMethod, null, objECISharePoint, args);
+                oType.InvokeMember("EditDocument", BindingFlags.Public | BindingFlags.Instance | BindingFlags.InvokeMethod, null, openDocuments, args);
             }
         }
     }
