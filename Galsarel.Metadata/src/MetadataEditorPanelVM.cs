@@ -310,12 +310,11 @@ namespace Galsarel.Metadata
             {
                 try
                 {
-                    bool wasRequired = value;
                     foreach (IMetadataEditorContentVM itemVM in this.Items)
                     {
-                        (itemVM as Galsarel.Metadata.ContentVM.MetadataEditorContentVM).ShowRequiredOnly = wasRequired;
+                        (itemVM as Galsarel.Metadata.ContentVM.MetadataEditorContentVM).ShowRequiredOnly = value;
                     }
-                    this.m_ShowRequiredOnly = wasRequired;
+                    this.m_ShowRequiredOnly = value;
                 }
                 catch (Exception ex)
                 {
@@ -438,14 +437,14 @@ namespace Galsarel.Metadata
                     IMetadataType challengeValue = cv.FindField(HermesManager.Instance.CurrentMetadataChallengeFieldNameForFilename);
                     if (challengeValue != null)
                     {
-                        string it = challengeValue.Value.ToString().Trim();
-                        if (challengeValues.ContainsKey(it))
+                        string fileName = challengeValue.Value.ToString().Trim();
+                        if (challengeValues.ContainsKey(fileName))
                         {
-                            challengeValues[it] = "M";
+                            challengeValues[fileName] = "M";
                         }
                         else
                         {
-                            challengeValues.Add(it, "S");
+                            challengeValues.Add(fileName, "S");
                         }
 
                     }
@@ -833,20 +832,20 @@ namespace Galsarel.Metadata
         /// </summary>
         private bool CheckAllSameValue(List<IMetadataEditorContentVM> lst, string fieldName)
         {
-            IMetadataType commonType = null;
+            IMetadataType firstField = null;
             IMetadataType field = null;
             foreach (IMetadataEditorContentVM item in lst)
             {
                 field = item.FindField(fieldName);
                 if (field != null)
                 {
-                    if (commonType == null)
+                    if (firstField == null)
                     {
-                        commonType = field;
+                        firstField = field;
                     }
                     else
                     {
-                        if (commonType.IsEqual(field) == false)
+                        if (firstField.IsEqual(field) == false)
                             return false;
                     }
                 }

@@ -33,7 +33,7 @@ namespace Galsarel.Metadata
         /// </summary>
         public static bool? EditName(string existingFileName, out EditAction nameAction, out bool saveAction, ref string newFileName)
         {
-            bool? resultNonGeneric = null;
+            bool? dialogResult = null;
             var localNameAction = EditAction.Cancel;
             var localNewFileName = newFileName;
             bool localSaveAction = false;
@@ -42,14 +42,14 @@ namespace Galsarel.Metadata
                 var vm = new NameConflictPanelVM(existingFileName, localNewFileName);
                 vm.Host.WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
-                resultNonGeneric = vm.Host.ShowDialog();
+                dialogResult = vm.Host.ShowDialog();
 
                 // Read whichever button closed the dialog, so it can be true even after Cancel.
                 localSaveAction = vm.IsActionSaved;
                 localNewFileName = vm.NewFileName;
 
                 // Only OK yields the chosen option; Cancel or closing the window yields Cancel.
-                if (resultNonGeneric.HasValue && resultNonGeneric.Value)
+                if (dialogResult.HasValue && dialogResult.Value)
                 {
                     localNameAction = vm.CurrentOption;
                 }
@@ -65,7 +65,7 @@ namespace Galsarel.Metadata
             newFileName = localNewFileName;
             saveAction = localSaveAction; 
 
-            return resultNonGeneric;
+            return dialogResult;
         }
 
         /// <summary>
