@@ -56,11 +56,11 @@ namespace Galsarel.General.UI.Classes
 			if ((fileSlash > 0) && ((Path.Length > fileSlash + 1)))
 			{
 				Filename = Path.Substring(fileSlash + 1);
-				string traitedDisplayPath = Path.Substring(0, fileSlash);
+				string folderPath = Path.Substring(0, fileSlash);
 				// DisplayPath is set only when the folder starts with SiteUrl, ignoring case.
-				if (traitedDisplayPath.StartsWith(this.SiteUrl, StringComparison.InvariantCultureIgnoreCase))
+				if (folderPath.StartsWith(this.SiteUrl, StringComparison.InvariantCultureIgnoreCase))
 				{
-					DisplayPath = traitedDisplayPath.Substring(this.SiteUrl.Length).TrimStart('/');
+					DisplayPath = folderPath.Substring(this.SiteUrl.Length).TrimStart('/');
 				}
 			}
 		}

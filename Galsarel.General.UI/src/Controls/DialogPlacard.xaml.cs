@@ -85,7 +85,7 @@ namespace Galsarel.General.UI.Controls
             DependencyProperty.Register("AdjustParent",
                 typeof(bool),
                 typeof(DialogPlacard), new PropertyMetadata(false,
-                    new PropertyChangedCallback(OnAdjustProperty)));
+                    new PropertyChangedCallback(OnAdjustParent)));
 
         public static readonly DependencyProperty NormalActiveProperty =
             DependencyProperty.Register("NormalActive",
@@ -304,7 +304,7 @@ namespace Galsarel.General.UI.Controls
         /// This only acts if a Window already hosts the control at the moment the value changes.
         /// Nothing in this class retries later.
         /// </summary>
-        private static void OnAdjustProperty(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnAdjustParent(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             CheckAdjust(d as DialogPlacard);
         }

@@ -450,24 +450,24 @@ namespace Galsarel.General.UI.Controls
                     ContextMenu cm = new ContextMenu();
 
                     //Refresh
-                    MenuItem mi0 = new MenuItem();
-                    mi0.Header = Strings.Button_SyncAccount;
-                    mi0.Icon = new System.Windows.Controls.Image() { Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Galsarel.General;component/Graphics/png/sync-16.png")) };
+                    MenuItem syncMenuItem = new MenuItem();
+                    syncMenuItem.Header = Strings.Button_SyncAccount;
+                    syncMenuItem.Icon = new System.Windows.Controls.Image() { Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Galsarel.General;component/Graphics/png/sync-16.png")) };
                     // The store item id travels as a string in Tag. Refresh forwards it unchanged,
                     // and Search parses it back to an int.
-                    mi0.Tag = storeItemId.ToString();
-                    mi0.Click += new RoutedEventHandler(MnuItemRefresh_Click);
-                    cm.Items.Add(mi0);
+                    syncMenuItem.Tag = storeItemId.ToString();
+                    syncMenuItem.Click += new RoutedEventHandler(MnuItemRefresh_Click);
+                    cm.Items.Add(syncMenuItem);
 
                     if (data.IsSearchEnabled)
                     {
                         // Search
-                        MenuItem mi00 = new MenuItem();
-                        mi00.Header = Strings.Button_Search;
-                        mi00.Icon = new System.Windows.Controls.Image() { Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Galsarel.General;component/Graphics/png/search-16.png")) };
-                        mi00.Tag = storeItemId.ToString();
-                        mi00.Click += new RoutedEventHandler(MnuItemSearch_Click);
-                        cm.Items.Add(mi00);
+                        MenuItem searchMenuItem = new MenuItem();
+                        searchMenuItem.Header = Strings.Button_Search;
+                        searchMenuItem.Icon = new System.Windows.Controls.Image() { Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Galsarel.General;component/Graphics/png/search-16.png")) };
+                        searchMenuItem.Tag = storeItemId.ToString();
+                        searchMenuItem.Click += new RoutedEventHandler(MnuItemSearch_Click);
+                        cm.Items.Add(searchMenuItem);
                     }
 
                     //Views
@@ -490,46 +490,46 @@ namespace Galsarel.General.UI.Controls
 
                         int viewListCount = 0;
                         // Sub menu item  Shared with Sync 
-                        MenuItem mi1 = new MenuItem();
-                        mi1.Header = Strings.Button_ChangeView;
-                        mi1.Icon = new System.Windows.Controls.Image() { Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Galsarel.General;component/Graphics/png/change-sp-view-16.png")) };
-                        mi1.Tag = storeItemId.ToString();
-                        mi1.Click += new RoutedEventHandler(Mi_Click);
+                        MenuItem changeViewMenuItem = new MenuItem();
+                        changeViewMenuItem.Header = Strings.Button_ChangeView;
+                        changeViewMenuItem.Icon = new System.Windows.Controls.Image() { Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Galsarel.General;component/Graphics/png/change-sp-view-16.png")) };
+                        changeViewMenuItem.Tag = storeItemId.ToString();
+                        changeViewMenuItem.Click += new RoutedEventHandler(Mi_Click);
 
 
                         foreach (string s in splits)
                         {
                             ++viewListCount;
-                            string[] s1 = s.Split('\t');
-                            int viewId = Convert.ToInt32(s1[0]);
-                            bool isDefaultView = s1[1] == "Default";
+                            string[] viewFields = s.Split('\t');
+                            int viewId = Convert.ToInt32(viewFields[0]);
+                            bool isDefaultView = viewFields[1] == "Default";
 
-                            string viewName = s1[2];
+                            string viewName = viewFields[2];
 
                             // Sub sub menu item
-                            MenuItem mi2 = new MenuItem();
-                            mi2.Header = viewName;
+                            MenuItem viewMenuItem = new MenuItem();
+                            viewMenuItem.Header = viewName;
                             // A view item's Tag is "storeItemId\tviewId", for example "42\t7",
-                            // while mi1's Tag is just "42". Mi_Click forwards whichever Tag it
+                            // while changeViewMenuItem's Tag is just "42". Mi_Click forwards whichever Tag it
                             // gets without parsing it.
-                            mi2.Tag = storeItemId.ToString() + '\t' + viewId.ToString();
+                            viewMenuItem.Tag = storeItemId.ToString() + '\t' + viewId.ToString();
                             //If the folder is no longer sync-ed to mobile, while this context menu is opened
                             //then this handler will notice the folder is no longer available in the collection.
                             //This can happen if they Unsync a folder from the Mobile tab while this context menu
                             //is opened.
-                            mi2.Click += new RoutedEventHandler(Mi_Click);
-                            mi1.Items.Add(mi2);
+                            viewMenuItem.Click += new RoutedEventHandler(Mi_Click);
+                            changeViewMenuItem.Items.Add(viewMenuItem);
                         }
                         //If we have not found any view items
                         if (viewListCount == 0)
                         {
-                            MenuItem mi2 = new MenuItem();
-                            mi2.Header = Strings.Message_RetrievingViews;
-                            mi2.IsEnabled = false;
-                            mi1.Items.Add(mi2);
+                            MenuItem viewMenuItem = new MenuItem();
+                            viewMenuItem.Header = Strings.Message_RetrievingViews;
+                            viewMenuItem.IsEnabled = false;
+                            changeViewMenuItem.Items.Add(viewMenuItem);
                         }
 
-                        cm.Items.Add(mi1);
+                        cm.Items.Add(changeViewMenuItem);
                     }
 
                     //Only show the context menu if we're not on the black list item,
@@ -562,14 +562,14 @@ namespace Galsarel.General.UI.Controls
 
         private void AddFolderChildrenToList(List<Guid> idList, IContentItem ci)
         {
-            foreach (IContentItem oft in ci.ChildFolders)
+            foreach (IContentItem childFolder in ci.ChildFolders)
             {
-                if (oft.ChildFolders.Count > 0)
+                if (childFolder.ChildFolders.Count > 0)
                 {
-                    AddFolderChildrenToList(idList, oft);
+                    AddFolderChildrenToList(idList, childFolder);
                 }
 
-                idList.Add(oft.ID);
+                idList.Add(childFolder.ID);
             }
         }
 

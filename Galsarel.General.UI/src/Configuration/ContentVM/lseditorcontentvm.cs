@@ -38,15 +38,15 @@ namespace Galsarel.General.UI.Configuration.ContentVM
             foreach (KeyValuePair<string, EditableLocalSettings.LocalSetting> pair in EditableLocalSettings.settings)
             {
                 DSLocalSettings.LocalSettingRow row = LocalSettings.Instance[pair.Key];
-                LSTypeBaseVM type = null;
+                LSTypeBaseVM fieldVM = null;
                 // The type listed in EditableLocalSettings is constructed with the row as its only
                 // argument.
-                type = (LSTypeBaseVM)Activator.CreateInstance(pair.Value.Type, row);
-                if (type != null)
+                fieldVM = (LSTypeBaseVM)Activator.CreateInstance(pair.Value.Type, row);
+                if (fieldVM != null)
                 {
                     // Keyed by row name; SaveValues writes each entry back under this key.
-                    m_fieldDict.Add(row.Name, type);
-                    AddMDToField(type);
+                    m_fieldDict.Add(row.Name, fieldVM);
+                    AddMDToField(fieldVM);
                 }
             }
         }
