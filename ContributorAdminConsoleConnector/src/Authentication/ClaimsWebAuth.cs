@@ -16,7 +16,7 @@ namespace ContributorAdminConsoleConnector.Authentication
         #region Private Properties
 
         private WebBrowser _webBrowser;
-        private Cookie _fldCookie = null;
+        private Cookie _fedAuthCookie = null;
         private Cookie _rtfaCookie = null;
         private Form _loginDlgOnline = null;
         private IWin32Window _topLevelWindow = null;
@@ -83,7 +83,7 @@ namespace ContributorAdminConsoleConnector.Authentication
         /// </summary>
         public Cookie FedAuthCookie
         {
-            get { return _fldCookie; }
+            get { return _fedAuthCookie; }
         }
 
         /// <summary>
@@ -238,7 +238,7 @@ namespace ContributorAdminConsoleConnector.Authentication
         /// Dialog can be closed
         /// </summary>
         /// <param name="success">if set to <c>true</c> [success].</param>
-        private void OnActionCompete(bool success)
+        private void OnActionComplete(bool success)
         {
             // dont wait for user closing the dialog
             if (_operationComplete != null)
@@ -269,7 +269,7 @@ namespace ContributorAdminConsoleConnector.Authentication
         private bool GetLoginControls(WebBrowser browser)
         {
             // Nothing is inspected until DocumentCompleted has fired for the current page.
-            // OnActionCompete clears the flag again.
+            // OnActionComplete clears the flag again.
             if (_documentLoaded == false || browser == null || browser.IsDisposed)
             {
                 return false;
@@ -294,7 +294,7 @@ namespace ContributorAdminConsoleConnector.Authentication
             {
                 if (_signInClicked)
                 {
-                    OnActionCompete(false);
+                    OnActionComplete(false);
                     return false;
                 }
             }
@@ -594,14 +594,14 @@ namespace ContributorAdminConsoleConnector.Authentication
             try
             {
                 using (WebResponse response = request.GetResponse())
-                    ExtraHeadersFromResponse(response, out loginUrl, out navigationEndUrl);
+                    ExtractHeadersFromResponse(response, out loginUrl, out navigationEndUrl);
             }
             catch (WebException we)
             {
                 // A non-success status still carries the claims headers, so they are read from the
                 // error response. When there is no response at all, we.Response is null and both
                 // outputs end up null.
-                ExtraHeadersFromResponse(we.Response, out loginUrl, out navigationEndUrl);
+                ExtractHeadersFromResponse(we.Response, out loginUrl, out navigationEndUrl);
             }
         }
         /// <summary>
@@ -610,7 +610,7 @@ namespace ContributorAdminConsoleConnector.Authentication
         /// <param name="response">The response.</param>
         /// <param name="loginUrl">The login URL.</param>
         /// <param name="navigationEndUrl">The navigation end URL.</param>
-        private static bool ExtraHeadersFromResponse
+        private static bool ExtractHeadersFromResponse
             (WebResponse response, out string loginUrl, out Uri navigationEndUrl)
         {
             loginUrl = null;
@@ -693,7 +693,7 @@ namespace ContributorAdminConsoleConnector.Authentication
                 // Both cookies are read from the local store rather than from the response. They
                 // are written by this handler, possibly on the dialog's thread, and are read back
                 // after the dialog returns.
-                _fldCookie = ExtractFedAuthCookieFromUrl(LoginPageUrl);
+                _fedAuthCookie = ExtractFedAuthCookieFromUrl(LoginPageUrl);
                 _rtfaCookie = ExtractRTFACookieFromUrl(LoginPageUrl);
 
                 //
@@ -703,7 +703,7 @@ namespace ContributorAdminConsoleConnector.Authentication
                 // If we have an association to the login dialog, then let's close it
                 // by invoking the Close() method on the thread creating + owning the Form.
                 //
-                OnActionCompete(true);
+                OnActionComplete(true);
             }
         }
         #endregion

@@ -224,16 +224,16 @@ namespace ContributorAdminConsoleConnector.Managers
 
 		public void AddCredentials(Uri uri, ICredentials credentials)
 		{
-			string domainController = uri.Host;
+			string host = uri.Host;
 			// Lookup is keyed by host, port and the Negotiate scheme, so a second call for the
 			// same host and port keeps the first credential.
-			NetworkCredential cachedCredential = _credentialCache.GetCredential(domainController, uri.Port, "Negotiate");
+			NetworkCredential cachedCredential = _credentialCache.GetCredential(host, uri.Port, "Negotiate");
 
 			if( cachedCredential == null )
 			{
 				ICredentials iCredentials = credentials;
 				cachedCredential = iCredentials.GetCredential(uri, "Negotiate");
-				_credentialCache.Add(domainController, uri.Port, "Negotiate", cachedCredential);
+				_credentialCache.Add(host, uri.Port, "Negotiate", cachedCredential);
 			}
 		}
 
