@@ -1437,7 +1437,7 @@ namespace Galsarel.AddIn
                             }
 
                         // Set the provider name just in case we have not received this provider data in our discovery phase
-                        var childName = ((PSync.IItem)childItem).getDisplayName().std_str();
+                        var childName = childItem.getDisplayName().std_str();
 
                         childCItem.Name = childName;
 

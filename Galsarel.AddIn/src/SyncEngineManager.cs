@@ -618,7 +618,7 @@ namespace Galsarel.AddIn
         /// </summary>
         public async void RefreshFolderContents(int itemId)
         {
-            var cf = ContentManager.Instance[(object)itemId];
+            var cf = ContentManager.Instance[itemId];
             if (cf != null)
             {
                 IItem field = null;
@@ -698,7 +698,7 @@ namespace Galsarel.AddIn
                                 // child item fetch below still runs.
                                 try
                                 {
-                                    var ov = FolderView.SetupBasicView((Microsoft.Office.Interop.Outlook.MAPIFolder)pstFolder2.StoreItem, l, s, g);
+                                    var ov = FolderView.SetupBasicView(pstFolder2.StoreItem, l, s, g);
                                     // Explicit refresh of folder.
                                     if (ov != null)
                                     {
@@ -977,7 +977,7 @@ namespace Galsarel.AddIn
                                 SupportsHasVitalStats vitalStatsSupport = HermesManager.Instance.BehaviorConsultant.supportsHasVitalStats(item);
                                 if (vitalStatsSupport != null && vitalStatsSupport.first && vitalStatsSupport.second != null)
                                 {
-                                    IHasVitalStats vitalStats = vitalStatsSupport.second as IHasVitalStats;
+                                    IHasVitalStats vitalStats = vitalStatsSupport.second;
                                     var hvsa = vitalStats.getAttributes();
                                     var hvsaItem = hvsa.toAssoVec();
 
