@@ -570,7 +570,7 @@ namespace Galsarel.Metadata
         private Galsarel.Metadata.ContentVM.MetadataEditorContentVM CreatePanel(IContentItem item)
         {
             //Using the extra parameter iscalled for creating group edit panels
-            Galsarel.Metadata.ContentVM.MetadataEditorContentVM itemVM = new Galsarel.Metadata.ContentVM.MetadataEditorContentVM(item, (MetadataSet)null);
+            Galsarel.Metadata.ContentVM.MetadataEditorContentVM itemVM = new Galsarel.Metadata.ContentVM.MetadataEditorContentVM(item, null);
             MetadataEditorContent mec = new MetadataEditorContent();
 
             mec.DataContext = itemVM;

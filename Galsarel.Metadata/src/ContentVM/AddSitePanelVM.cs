@@ -336,7 +336,7 @@ namespace Galsarel.Metadata.ContentVM
             bool returnVal = true;
             //The task executed fetch the response URI from the server. The reason for doing this is that site entries can point to various SharePoint artifacts. If they do, we expect some form and return us a trimmed
             //required URI (to the site). This is not required for other sync'able types.
-            string taskCompleteUrl = completeURL.ToString();
+            string taskCompleteUrl = completeURL;
             // Lambdas cannot capture ref or out parameters, so the request works on these locals,
             // and they are copied back after Wait.
             HttpStatusCode taskStatusCode = statusCode;
@@ -532,7 +532,7 @@ namespace Galsarel.Metadata.ContentVM
                     if (site.Contains(StorageTypes.Store))
                     {
                         ISyncEngineItem syncEngineItem = site[StorageTypes.Store] as ISyncEngineItem;
-                        TItem storeItem = (TItem)syncEngineItem.StoreItem;
+                        TItem storeItem = syncEngineItem.StoreItem;
                         
                         if (storeItem != null)
                         {
@@ -561,7 +561,7 @@ namespace Galsarel.Metadata.ContentVM
                                     LoggingManager.Instance.Error("Failed to find url for site " + site.Name);
                                 }
                             }
-                            ((IStorageItem)syncEngineItem).Release(false);
+                            syncEngineItem.Release(false);
                         }
                         else
                         {

@@ -63,7 +63,7 @@ namespace Galsarel.Metadata.TypeVM
         {
             get
             {
-                return System.DateTime.Now as object;
+                return System.DateTime.Now;
             }
         }
 

@@ -83,7 +83,7 @@ namespace Galsarel.Metadata.TypeVM
                             int maxLen = (int)MaxLength;
                             if (MaxLength >= c_ellipses.Length)
                                 maxLen -= c_ellipses.Length;
-                            str = str.Substring(0, (int)maxLen);
+                            str = str.Substring(0, maxLen);
                             m_Value = (MaxLength >= c_ellipses.Length) ? str + c_ellipses : str;
                         }
                     }
