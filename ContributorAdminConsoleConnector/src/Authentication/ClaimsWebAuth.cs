@@ -449,8 +449,8 @@ namespace ContributorAdminConsoleConnector.Authentication
                     // dialog is 925 by 525.
                     if (this.PopUpHeight != 0 && this.PopUpWidth != 0)
                     {
-                        width = Convert.ToInt32(this.PopUpWidth);
-                        height = Convert.ToInt32(this.PopUpHeight);
+                        width = this.PopUpWidth;
+                        height = this.PopUpHeight;
                     }
                     _loginDlgOnline.Width = width;
                     _loginDlgOnline.Height = height;

@@ -28,9 +28,7 @@ namespace ContributorAdminConsoleConnector.Managers
         {
             get
             {
-                // The cast does nothing at run time: the field's type already implements
-                // IConfigurationProvider.
-                return (IConfigurationProvider)_configurationProvider;
+                return _configurationProvider;
             }
         }
         #endregion
