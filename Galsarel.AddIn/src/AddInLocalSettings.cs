@@ -54,8 +54,7 @@ namespace Galsarel.AddIn
                 {
                     case "UploadMode":
                         //Get the current value and send a message.
-                        string v = LocalSettings.Value("UploadMode", "Copy");
-                        ViewMessenger.Broadcast(ViewMessage.UploadSettingsChanged, v);
+                        ViewMessenger.Broadcast(ViewMessage.UploadSettingsChanged, LocalSettings.Value("UploadMode", "Copy"));
                         break;
                     case "UseWebView":
                         // Applies the new value to every eligible folder before any view is

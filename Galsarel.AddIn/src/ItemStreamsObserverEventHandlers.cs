@@ -166,7 +166,6 @@ namespace Galsarel.AddIn
                             contentItem.Add(store);
                         }
 
-                        ContentItem pstItem = contentItem;
                         PSTFolder pstFolder = new PSTFolder();
                         pstFolder.Name = displayName;
                         // The stream's PST folder is placed under the collaboration list's PST
@@ -177,9 +176,9 @@ namespace Galsarel.AddIn
                         pstFolder.AlwaysShowHomePage = true;
 
                         // add them to the store
-                        lock (pstItem.Storages)
+                        lock (contentItem.Storages)
                         {
-                            pstItem.Add(pstFolder);
+                            contentItem.Add(pstFolder);
                         }
 
                         ContentManager.Instance.Add(contentItem);
@@ -401,7 +400,6 @@ namespace Galsarel.AddIn
                 if (canHaveChildren.first && canHaveChildren.second != null)
                 {
                     ContentItem itemLinkContent = new ContentItem() { Name = link.Name, ParentID = streamBase.ID };
-                    ContentItem pstLink = itemLinkContent;
                     PSTFolder linkFolder = new PSTFolder();
                     linkFolder.Name = link.Name;
                     linkFolder.Prefix = AppStrings.SelectByWindowsVersion(Strings.Prefix_Link);
@@ -409,7 +407,7 @@ namespace Galsarel.AddIn
                     linkFolder.ShowHomePage = pstItem.ShowHomePage;
                     linkFolder.ParentID = streamBase.ID;
                     linkFolder.StoreParentID = streamFolder.StoreItemID;
-                    pstLink.Add(linkFolder);
+                    itemLinkContent.Add(linkFolder);
 
                     // The LinkAttribute holds the location id. LocationsRemovedNotification uses
                     // it to find this folder again.
