@@ -595,15 +595,14 @@ namespace Galsarel.Metadata.TypeVM
             if (list != null)
             {
                 ChoiceNodeList origin = m_Selection;
-                ChoiceNodeList compared = list;
 
-                if(origin.Count != compared.Count)
+                if(origin.Count != list.Count)
                     return false;
 
                 for (int i = 0; i < origin.Count; i++)
                 {
                     TSetValue originCNode = origin.Values[i].Content as TSetValue;
-                    TSetValue comparedCNode = compared.Values[i].Content as TSetValue;
+                    TSetValue comparedCNode = list.Values[i].Content as TSetValue;
 
                     if (originCNode.Id != comparedCNode.Id)
                         return false;

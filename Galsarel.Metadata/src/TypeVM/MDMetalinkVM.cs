@@ -140,8 +140,7 @@ namespace Galsarel.Metadata.TypeVM
             if ((obj.Value is string) && (obj is MDMetalinkVM))
             {
                 // The description won't have been set yet, since we use url to store metalink info.
-                bool urlEqual = string.Equals(this.Value as string, obj.Value as string);
-                return urlEqual;
+                return string.Equals(this.Value as string, obj.Value as string);
             }
             return false;
         }
