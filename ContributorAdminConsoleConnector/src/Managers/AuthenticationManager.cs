@@ -231,8 +231,7 @@ namespace ContributorAdminConsoleConnector.Managers
 
 			if( cachedCredential == null )
 			{
-				ICredentials iCredentials = credentials;
-				cachedCredential = iCredentials.GetCredential(uri, "Negotiate");
+				cachedCredential = credentials.GetCredential(uri, "Negotiate");
 				_credentialCache.Add(host, uri.Port, "Negotiate", cachedCredential);
 			}
 		}
