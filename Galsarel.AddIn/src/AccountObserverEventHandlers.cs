@@ -143,10 +143,10 @@ namespace Galsarel.AddIn {
                             res.second.setSyncInterval();
                         }
 
-                        // -100 is the ID of the parent folder that holds all account nodes. New
+                        // AccountsFolder is the ID of the parent folder that holds all account nodes. New
                         // account items are parented to it and their sync engine store parent is
                         // set to it. If it does not exist, no account is added.
-                        IContentItem folder = ContentManager.Instance[-100];
+                        IContentItem folder = ContentManager.Instance[(int)SpecialItemId.AccountsFolder];
                         if (folder != null) {
                             int acctID = act.getId();
                             // A get notification can report accounts that are already known. The
@@ -174,7 +174,7 @@ namespace Galsarel.AddIn {
                                 newItem.Add(new SyncEngineItem {
                                     Name = name,
                                     StoreItemID = acctID,
-                                    StoreParentID = -100,
+                                    StoreParentID = (int)SpecialItemId.AccountsFolder,
                                     IsAccount = true,
                                     Account = Guid.Empty,
                                 });
@@ -425,7 +425,7 @@ namespace Galsarel.AddIn {
                 {
                     // Unlike the get handler, this does not check whether the account ID already
                     // exists. An account reported as added twice would get two content items.
-                    IContentItem folder = ContentManager.Instance[-100];
+                    IContentItem folder = ContentManager.Instance[(int)SpecialItemId.AccountsFolder];
                     if (folder != null) {
                         foreach (IAccount act in accts) {
                             SupportsCanSetSyncInterval res = act.supportsCanSetSyncInterval();
@@ -455,7 +455,7 @@ namespace Galsarel.AddIn {
                             newItem.Add(new SyncEngineItem {
                                 Name = name,
                                 StoreItemID = acctID,
-                                StoreParentID = -100,
+                                StoreParentID = (int)SpecialItemId.AccountsFolder,
                                 IsAccount = true,
                                 Account = Guid.Empty,
                             });

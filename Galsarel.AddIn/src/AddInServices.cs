@@ -39,7 +39,7 @@ namespace Galsarel.AddIn
     public static class FixedContentIDs
     {
         /// <summary>The Streams system folder.</summary>
-        public const int CollaborationList = -200;
+        public const int CollaborationList = (int)Galsarel.General.Interfaces.SpecialItemId.StreamsFolder;
     }
 
     /// <summary>Names of local settings read by more than one part of the add-in.</summary>

@@ -245,9 +245,9 @@ namespace Galsarel.AddIn
             LoggingManager.Instance.Debug(DebugTags.Internals, "ItemsObserver_GetItemsNotification");
 
             PSync.IItemStream stream = e.getStream();
-            // -100 is a fixed key used as the parent of top-level items. The queued task does
+            // AccountsFolder is a fixed key used as the parent of top-level items. The queued task does
             // nothing unless a content item exists under it.
-            var parentID = -100;
+            var parentID = (int)SpecialItemId.AccountsFolder;
             var items = e.getItems();
             SyncEngineManager.Instance.QueueTaskForSequentialProcessing(() => {
                 if (HermesManager.Instance.IsShuttingDown)
