@@ -376,9 +376,9 @@ namespace Galsarel.Metadata.ContentVM
                     // With no HTTP response (timeout, DNS failure, refused connection) the status
                     // is set to 400. Validate treats BadRequest like NotFound, so an unreachable
                     // host is rejected as an invalid address.
-                    taskStatusCode = (HttpStatusCode) ((wex.Response != null)
-                        ? (int) ((HttpWebResponse) wex.Response).StatusCode
-                        : 400);
+                    taskStatusCode = (wex.Response != null)
+                        ? ((HttpWebResponse) wex.Response).StatusCode
+                        : HttpStatusCode.BadRequest;
 
                     LoggingManager.Instance.Debug("Unable to establish a connection to \"{0}\" - {1}.",
                         taskCompleteUrl, wex.Status);
