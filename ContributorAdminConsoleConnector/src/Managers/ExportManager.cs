@@ -242,7 +242,7 @@ namespace ContributorAdminConsoleConnector.Managers
             directionNode.InnerText = list.SyncDirection == SyncDirection.TwoWay ? SiteConfigTags.TWO_WAY : SiteConfigTags.UPLOAD_ONLY;
 
             //If not sync all, but there are no child folders of the list, then we should sync ALL folders and ignore the 'root' folder
-            //Defect 781 - when you have a synced list with unsynced subfolders in the list, it pushes down the unsynced subfolders and
+            //When you have a synced list with unsynced subfolders in the list, it pushes down the unsynced subfolders and
             //the connector syncs down their contents. This is because we do not have live data, and upgrade old connectors so they
             //don't crash we are adding this change, which is also okay as you can set individual folders to unsync'ed for new connectors
             bool syncAll = list.SyncAllFolders && list.SyncViews.Count == 0;
@@ -288,7 +288,7 @@ namespace ContributorAdminConsoleConnector.Managers
             XmlNode idNode = doc.CreateElement(SiteConfigTags.FOLDER_ID);
             folderNode.AppendChild(idNode);
 
-            //Defect 756 - ensure folder id gets exported
+            //Ensure folder id gets exported
             idNode.InnerText = folder.ServerID;
         }
 
@@ -356,7 +356,7 @@ namespace ContributorAdminConsoleConnector.Managers
 
             _logger.Debug("Appending Metadata element for '" + folder.Name + "' folder");
 
-            //Defect 743 - only export metadata if not root as we do not support it.
+            //Only export metadata if not root as we do not support it.
             // Note: Desktop always has FolderID of 0 This is the folderSyncState which contains the metadata (//affects2007)
             string metadataXml = folder.DefaultPropertyXMLSettings;
             // A FolderID of 0 or less is treated as the root, so root folders never get a metadata
