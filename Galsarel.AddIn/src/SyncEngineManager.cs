@@ -350,7 +350,7 @@ namespace Galsarel.AddIn
                     // The item is exempted from refresh for adds, and the operation is registered
                     // as an active manual sync. Both happen before the operation is added to the
                     // current get list.
-                    HermesManager.Instance.AddToRefreshExemptionListForAdds(item.getId());    // ITR 8808
+                    HermesManager.Instance.AddToRefreshExemptionListForAdds(item.getId());
                     HermesManager.Instance.AddToActiveSyncOperations(operation.getId(), SyncType.Manual);
 
                     HermesManager.Instance.MarkNodeNavigated(item.getId());

@@ -108,7 +108,6 @@ namespace Galsarel.AddIn
 				// The policy refresh runs on a worker task so the notification thread is not held
 				// up by the server call.
 				accountName = "Galsarel Server";
-                //CC-10497
                 Task.Run(()=>AddIn.UpdateCECPolicySettings(HermesManager.Instance.CcsAuthenticationTokens));
 			}
             LoggingManager.Instance.Debug(DebugTags.DEBUG_DETAILED, "SyncObserver_SyncAccountStartNotification {0} - OperationID {1}", accountName, operationId);
