@@ -76,7 +76,7 @@ namespace Galsarel.Metadata.TypeVM
             if (MaxValue != null)
                 isTooBig = val > MaxValue;
 
-            // CR1182 Handle case where both Min and Max are equal to zero.
+            // Handle case where both Min and Max are equal to zero.
             if ((MinValue != null) && (MaxValue != null) && (MinValue == MaxValue) && (MinValue == 0))
             {
                 isTooSmall = false;
