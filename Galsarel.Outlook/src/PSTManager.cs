@@ -1132,9 +1132,9 @@ namespace Galsarel.Outlook
                                     // fire right after this handler returns.
                                     lock (_userPendingDeleteIDsList)
                                     {
-                                        foreach (var deleteBatch in m_deleteBatch)
+                                        foreach (var entryId in m_deleteBatch)
                                         {
-                                            _userPendingDeleteIDsList.Add(deleteBatch);
+                                            _userPendingDeleteIDsList.Add(entryId);
                                         }
                                     }
                                 }

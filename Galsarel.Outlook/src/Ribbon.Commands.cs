@@ -375,11 +375,11 @@ namespace Galsarel.Outlook
             }
 
             //The id is in the format of AddAccountButton.Id + '-' + SharePoint/Dropbox
-            int length = control.Id.IndexOf("-");
+            int dashIndex = control.Id.IndexOf("-");
 
             // Requires text on both sides of the first '-'. For example,
             // "AddAccountButton-Dropbox" gives "Dropbox", while "X-" or "-X" does nothing.
-            if (length > 0 && length < control.Id.Length - 1)
+            if (dashIndex > 0 && dashIndex < control.Id.Length - 1)
             {
                 string account = control.Id.Substring(control.Id.IndexOf("-") + 1);
                 // Names other than SharePoint and Dropbox log no gesture but are still passed to

@@ -85,15 +85,15 @@ namespace Galsarel.Outlook
                                     {
                                         if (o is DocumentItem)
                                         {
-                                            DocumentItem attach = o as DocumentItem;
+                                            DocumentItem document = o as DocumentItem;
                                             // Outlook collections are 1-based, so Attachments[1]
                                             // is the only attachment when Count is 1; zero or
                                             // several attachments hide Quick Print.
-                                            if (attach.Attachments.Count == 1)
+                                            if (document.Attachments.Count == 1)
                                             {
                                                 // The match is case-sensitive, so an attachment
                                                 // ending in ".HTML" still shows Quick Print.
-                                                enabled = !attach.Attachments[1].FileName.EndsWith(".html");
+                                                enabled = !document.Attachments[1].FileName.EndsWith(".html");
                                             }
                                             else
                                             {

@@ -99,16 +99,16 @@ namespace Galsarel.Outlook {
 		/// <param name="actionTarget"></param>
 		/// <returns></returns>
 		private string GetAddSiteAddProviderMenuItems(string controlId, string actionTarget) {
-			StringWriter sw = new StringWriter();
-			XmlTextWriter xt = new XmlTextWriter(sw);
+			StringWriter buffer = new StringWriter();
+			XmlTextWriter writer = new XmlTextWriter(buffer);
 
 			// xmlns="http://schemas.microsoft.com/office/2006/01/customui"
-			xt.WriteStartElement("menu", "http://schemas.microsoft.com/office/2006/01/customui");
+			writer.WriteStartElement("menu", "http://schemas.microsoft.com/office/2006/01/customui");
 
-			AddMenuSeparator(xt, "addsitesep1");
-			AddMenuItem(xt, controlId + "-SharePoint", Galsarel.General.Resources.Strings.Label_ProviderFriendlyNameSharePoint, Galsarel.General.Resources.Strings.Label_ProviderFriendlyNameSharePoint, controlId, actionTarget);
+			AddMenuSeparator(writer, "addsitesep1");
+			AddMenuItem(writer, controlId + "-SharePoint", Galsarel.General.Resources.Strings.Label_ProviderFriendlyNameSharePoint, Galsarel.General.Resources.Strings.Label_ProviderFriendlyNameSharePoint, controlId, actionTarget);
 
-			bool isHermesPre14Allowed = Galsarel.General.Configuration.LocalSettings.Value<bool>("DropboxAllowed", false);
+			bool isDropboxAllowed = Galsarel.General.Configuration.LocalSettings.Value<bool>("DropboxAllowed", false);
 			bool hasDropboxProvider = General.ContentManager.Instance.DoesExistAccountWithProviderName("Dropbox");
 
 			string providerFriendlyName = Galsarel.General.Resources.Strings.Label_ProviderFriendlyNameDropbox;
@@ -116,22 +116,22 @@ namespace Galsarel.Outlook {
 			// so the user sees why the entry is disabled.
 			if (hasDropboxProvider) {
 				 providerFriendlyName = General.Resources.Strings.Label_HermesProviderCanOnlyBeUsedOnce;
-			} else if (isHermesPre14Allowed == false) {
+			} else if (isDropboxAllowed == false) {
 				providerFriendlyName = Galsarel.General.Resources.Strings.Label_HermesProviderNotImplemented;
 			}
 
 			// The provider entry is emitted only when the setting is on. It is enabled only while
 			// no Dropbox account exists, so the online storage provider can be added just once.
-			if (isHermesPre14Allowed) {
-				this.AddMenuItem(xt, controlId + "-Dropbox", Galsarel.General.Resources.Strings.Label_ProviderFriendlyNameDropbox, providerFriendlyName, controlId, actionTarget, "", isHermesPre14Allowed && !hasDropboxProvider);
+			if (isDropboxAllowed) {
+				this.AddMenuItem(writer, controlId + "-Dropbox", Galsarel.General.Resources.Strings.Label_ProviderFriendlyNameDropbox, providerFriendlyName, controlId, actionTarget, "", isDropboxAllowed && !hasDropboxProvider);
 			}
 
 			// Close the menu element and flush before reading the buffer, or the returned XML may
 			// be incomplete.
-			xt.WriteEndElement();
-			xt.Flush();
+			writer.WriteEndElement();
+			writer.Flush();
 
-			return sw.ToString();
+			return buffer.ToString();
 		}
 
 	}

@@ -138,31 +138,31 @@ namespace Galsarel.Outlook
         /// <remarks>Implemented In PSTFolder.xml ribbon</remarks>
         public void GoToLocationClick(IRibbonControl control)
         {
-            Folder EmlViewrFolder = control.Context as Folder;
-            IContentItem pstContent = ContentManager.Instance[EmlViewrFolder.EntryID];
-            PSTFolder p = pstContent[StorageTypes.Outlook] as PSTFolder;
-            IContentItem r = ContentManager.Instance.FindRoot(pstContent);
+            Folder folder = control.Context as Folder;
+            IContentItem pstContent = ContentManager.Instance[folder.EntryID];
+            PSTFolder pstFolder = pstContent[StorageTypes.Outlook] as PSTFolder;
+            IContentItem root = ContentManager.Instance.FindRoot(pstContent);
             // A virtual folder has no store folder to switch to, so a navigator dialog opens at
             // the root of its tree and remembers this folder as the previous one.
-            if (p.IsVirtual)
+            if (pstFolder.IsVirtual)
             {
                 OutlookNavigator navigator = new OutlookNavigator();
                 OutlookNavigatorVM navigatorVM = new OutlookNavigatorVM();
                 navigatorVM.View = navigator;
-                navigatorVM.Root = r;
-                navigatorVM.Previous = EmlViewrFolder.EntryID;
+                navigatorVM.Root = root;
+                navigatorVM.Previous = folder.EntryID;
                 navigator.DataContext = navigatorVM;
                 navigator.WindowStartupLocation = WindowStartupLocation.CenterScreen;
                 // ShowDialog blocks the host's UI thread until the navigator closes.
                 navigator.ShowDialog();
             }
-            else if (p.StoreItem != null)
+            else if (pstFolder.StoreItem != null)
             {
-                HostAddIn.ActiveExplorer.CurrentFolder = p.StoreItem;
+                HostAddIn.ActiveExplorer.CurrentFolder = pstFolder.StoreItem;
             }
-            else if (p.StoreItem == null)
+            else if (pstFolder.StoreItem == null)
             {
-                string errorString = string.Format(Galsarel.General.Resources.Strings.Message_CouldNotLocate, EmlViewrFolder.Name);
+                string errorString = string.Format(Galsarel.General.Resources.Strings.Message_CouldNotLocate, folder.Name);
                 INotificationTile errorTile = Notifications.Dialogs.ErrorMessageDialogWithoutTryAgainLater(Galsarel.General.Resources.Strings.Title_GenericError, errorString);
                 NotificationManager.Instance.ShowPaneWithTile(PaneType.RightToolWindow, errorTile);
             }
@@ -184,16 +184,16 @@ namespace Galsarel.Outlook
                 if (citem != null)
                 {
                     var item = citem[StorageTypes.Hermes];
-                    var hItem = item as ISyncEngineItem;
-                    var tItem = (TItem)hItem.StoreItem;
+                    var engineItem = item as ISyncEngineItem;
+                    var tItem = (TItem)engineItem.StoreItem;
                     if (tItem != null)
                     {
                         var entity = tItem.Field;
-                        value = ContentManager.Instance.Items.FindAll(folder => folder.Attributes.ContainsType(AttributeTypes.Link)).Any((LocationFolder) => ((LocationFolder.Attributes[AttributeTypes.Link] as LinkAttribute).LinkID == citem.ID));
+                        value = ContentManager.Instance.Items.FindAll(folder => folder.Attributes.ContainsType(AttributeTypes.Link)).Any((link) => ((link.Attributes[AttributeTypes.Link] as LinkAttribute).LinkID == citem.ID));
                     }
                     // The sync item is released whether or not it held a store item, but only when
                     // no exception was thrown before this point.
-                    hItem.Release(false);
+                    engineItem.Release(false);
                 }
             }
             catch (System.Exception)

@@ -14,7 +14,6 @@ using Galsarel.Diagnostics.Client;
 using Galsarel.General;
 using Galsarel.Notifications;
 using Office = Microsoft.Office.Core;
-using OutLook = Microsoft.Office.Interop.Outlook;
 using System.IO.Compression;
 
 namespace Galsarel.Outlook
@@ -39,21 +38,21 @@ namespace Galsarel.Outlook
                 var item = ContentManager.Instance[id];
                 if (item != null)
                 {
-                    var entryID = item[StorageTypes.SyncEngine] as ISyncEngineItem;
-                    var syncItem = entryID.StoreItem as TItem;
+                    var engineItem = item[StorageTypes.SyncEngine] as ISyncEngineItem;
+                    var syncItem = engineItem.StoreItem as TItem;
                     if (syncItem != null)
                     {
-                        var kb = syncItem.Field;
+                        var field = syncItem.Field;
                         var args = new SyncEventArgs
                         {
-                            SyncEntity = kb
+                            SyncEntity = field
                         };
                         if (RefreshContentsOnClick != null)
                             RefreshContentsOnClick(this, args);
                     }
                     // Release runs whether or not the store item was a TItem, but an exception
                     // before it skips the release.
-                    entryID.Release();
+                    engineItem.Release();
                 }
             }
             catch (Exception exception)
@@ -76,21 +75,21 @@ namespace Galsarel.Outlook
                 var item = ContentManager.Instance[id];
                 if (item != null && item.Contains(StorageTypes.Hermes))
                 {
-                    var pstItem = item[StorageTypes.Hermes] as ISyncEngineItem;
+                    var engineItem = item[StorageTypes.Hermes] as ISyncEngineItem;
                     // A hard cast here, unlike the "as" casts in the other handlers, so a store
                     // item of another type throws and is logged instead of being skipped.
-                    var syncItem = (TItem)pstItem.StoreItem;
+                    var syncItem = (TItem)engineItem.StoreItem;
                     if (syncItem != null)
                     {
-                        var kb = syncItem.Field.getAccount();
+                        var account = syncItem.Field.getAccount();
                         var args = new SyncEventArgs
                         {
-                            SyncEntity = kb
+                            SyncEntity = account
                         };
                         if (SyncAccountOnClick != null)
                             SyncAccountOnClick(this, args);
                     }
-                    pstItem.Release();
+                    engineItem.Release();
                 }
             }
             catch (Exception exception)
@@ -113,11 +112,11 @@ namespace Galsarel.Outlook
                 var item = ContentManager.Instance[id];
                 if (item != null && item.Contains(StorageTypes.Hermes))
                 {
-                    var s = item[StorageTypes.Hermes] as ISyncEngineItem;
-                    var syncItem = s.StoreItem as TItem;
+                    var engineItem = item[StorageTypes.Hermes] as ISyncEngineItem;
+                    var syncItem = engineItem.StoreItem as TItem;
                     if (syncItem != null)
                     {
-                        var kb = syncItem.Field;
+                        var field = syncItem.Field;
 
                         // Root items have their deferred login lifted before the sync event is
                         // raised, so the sync can reach the account.
@@ -128,7 +127,7 @@ namespace Galsarel.Outlook
 
                         var args = new SyncEventArgs
                         {
-                            SyncEntity = kb
+                            SyncEntity = field
                         };
                         if (SyncItemOnClick != null)
                             SyncItemOnClick(this, args);
@@ -136,7 +135,7 @@ namespace Galsarel.Outlook
                     else if (SyncAllOnClick != null)
                         SyncAllOnClick(this, new EventArgs());
 
-                    s.Release();
+                    engineItem.Release();
                 }
             }
             catch (Exception exception)

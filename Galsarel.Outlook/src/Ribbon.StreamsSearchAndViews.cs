@@ -39,10 +39,10 @@ namespace Galsarel.Outlook
         {
             try
             {
-                dynamic item = ((dynamic)control.Context).EntryID;
-                if (ContentManager.Instance.Contains(item))
+                dynamic entryId = ((dynamic)control.Context).EntryID;
+                if (ContentManager.Instance.Contains(entryId))
                 {
-                    IContentItem citem = ContentManager.Instance[item];
+                    IContentItem citem = ContentManager.Instance[entryId];
                     if (citem.Attributes.ContainsType(AttributeTypes.Stream))
                     {
                         StreamAttribute streamAttrib = (StreamAttribute)citem.Attributes[AttributeTypes.Stream];
@@ -69,10 +69,10 @@ namespace Galsarel.Outlook
         {
             try
             {
-                dynamic item = ((dynamic)control.Context).EntryID;
-                if (ContentManager.Instance.Contains(item))
+                dynamic entryId = ((dynamic)control.Context).EntryID;
+                if (ContentManager.Instance.Contains(entryId))
                 {
-                    IContentItem citem = ContentManager.Instance[item] as IContentItem;
+                    IContentItem citem = ContentManager.Instance[entryId] as IContentItem;
                     if (citem != null && citem.Contains(StorageTypes.Sync))
                     {
                         string webUrl = "";

@@ -312,69 +312,69 @@ namespace Galsarel.Outlook
         /// </summary>
         public string GetControlSuperTip(IRibbonControl control)
         {
-            string screenTip = string.Empty;
+            string superTip = string.Empty;
             switch (control.Id)
             {
                 case "ChangeView":
-                    screenTip = Resources.Strings.Ribbon_ScreenTipDetail_ChangeView;
+                    superTip = Resources.Strings.Ribbon_ScreenTipDetail_ChangeView;
                     break;
                 case "ButtonSendPlusFile":
-                    screenTip = Resources.Strings.Ribbon_ScreenTipDetail_SendPlusFile;
+                    superTip = Resources.Strings.Ribbon_ScreenTipDetail_SendPlusFile;
                     break;
                 case "ButtonAttachFromSearch":
-                    screenTip = Resources.Strings.Ribbon_ScreenTipDetail_Attach;
+                    superTip = Resources.Strings.Ribbon_ScreenTipDetail_Attach;
                     break;
                 case "ButtonOptionsMailTab":
                 case "ButtonOptionsGalsarelTab":
-                    screenTip = Resources.Strings.Ribbon_ScreenTipDetail_Options;
+                    superTip = Resources.Strings.Ribbon_ScreenTipDetail_Options;
                     break;
                 case "ButtonSyncMailTab":
                 case "ButtonSyncGalsarelTab":
-                    screenTip = Resources.Strings.Ribbon_ScreenTipDetail_Sync;
+                    superTip = Resources.Strings.Ribbon_ScreenTipDetail_Sync;
                     break;
                 case "ButtonFeedbackMailTab":
                 case "ButtonFeedbackGalsarelTab":
-                    screenTip = Resources.Strings.Ribbon_ScreenTipDetail_Feedback;
+                    superTip = Resources.Strings.Ribbon_ScreenTipDetail_Feedback;
                     break;
                 case "ProductRibbonGroupMailTab":
                 case "ProductRibbonGroupGalsarelTab":
-                    screenTip = Resources.AppStrings.Format("Generic_Product_Name");
+                    superTip = Resources.AppStrings.Format("Generic_Product_Name");
                     break;
                 case "ButtonCopyFileMailTab_Btn":
                 case "ButtonCopyFileGalsarelTab_Btn":
                     if (UploadManager.Instance.UploadMode == UploadModeType.MoveToGalsarel)
                     {
-                        screenTip = Resources.Strings.Ribbon_ScreenTipDetail_Move;
+                        superTip = Resources.Strings.Ribbon_ScreenTipDetail_Move;
                     }
                     else if (UploadManager.Instance.UploadMode == UploadModeType.AttachLink)
                     {
-                        screenTip = Resources.Strings.Ribbon_ScreenTipDetail_Copy_RemoveAttachments;
+                        superTip = Resources.Strings.Ribbon_ScreenTipDetail_Copy_RemoveAttachments;
                     }
                     else
                     {
-                        screenTip = Resources.Strings.Ribbon_ScreenTipDetail_Copy;
+                        superTip = Resources.Strings.Ribbon_ScreenTipDetail_Copy;
                     }
                     break;
                 case "ButtonMoveFile":
                 case "ButtonMoveFile2":
-                    screenTip = Resources.Strings.Ribbon_ScreenTipDetail_Move;
+                    superTip = Resources.Strings.Ribbon_ScreenTipDetail_Move;
                     break;
                 case "CopyAttachmentsMailTab":
                 case "CopyAttachmentsGalsarelTab":
-                    screenTip = Resources.Strings.Ribbon_ScreenTipDetail_CopyAttachments;
+                    superTip = Resources.Strings.Ribbon_ScreenTipDetail_CopyAttachments;
                     break;
                 case "ButtonGetNextGalsarelTab":
-                    screenTip = Resources.Strings.Ribbon_Supertip_GetNext;
+                    superTip = Resources.Strings.Ribbon_Supertip_GetNext;
                     break;
                 default:
                     // check if it is a dynamically generated menu
                     switch (control.Tag)
                     {
                         case "CopyToSharePointDynamicMenu":
-                            screenTip = Resources.Strings.Ribbon_ScreenTipDetail_Copy;
+                            superTip = Resources.Strings.Ribbon_ScreenTipDetail_Copy;
                             break;
                         case "MoveToSharePointDynamicMenu":
-                            screenTip = Resources.Strings.Ribbon_ScreenTipDetail_Move;
+                            superTip = Resources.Strings.Ribbon_ScreenTipDetail_Move;
                             break;
                     }
                     break;
@@ -383,9 +383,9 @@ namespace Galsarel.Outlook
             // it wins.
             if (control.Id == "Str_ButtonOptionsMailTab-AddSite" || control.Id == "Str_ButtonOptionsGalsarelTab-AddSite")
             {
-                screenTip = Resources.Strings.Label_AddSiteTooltip;
+                superTip = Resources.Strings.Label_AddSiteTooltip;
             }
-            return screenTip;
+            return superTip;
         }
 
         #endregion
@@ -439,13 +439,13 @@ namespace Galsarel.Outlook
 
                     if (filesToAttach.Count > 0)
                     {
-                        foreach (var stream in filesToAttach)
+                        foreach (var path in filesToAttach)
                         {
-                            FileInfo f = new FileInfo(stream);
+                            FileInfo f = new FileInfo(path);
                             if (f.Exists)
                             {
                                 dataFileName = f.Name;
-                                mailItem.Attachments.Add(stream, OlAttachmentType.olByValue, 1, f.Name);
+                                mailItem.Attachments.Add(path, OlAttachmentType.olByValue, 1, f.Name);
                             }
                             // Each copy is deleted right after it is attached. Adding by value has
                             // already put the content into the mail, and the finally block removes

@@ -536,7 +536,7 @@ namespace Galsarel.Outlook.Content
                                             // indexes of the attachments still waiting to be
                                             // removed valid.
                                             attachments.Reverse();
-                                            attachments.ForEach(atta => StoreItem.Attachments.Remove(atta.Index));
+                                            attachments.ForEach(attachment => StoreItem.Attachments.Remove(attachment.Index));
                                             StoreItem.Save();
                                         }
                                     }
@@ -637,21 +637,21 @@ namespace Galsarel.Outlook.Content
                                                                 // "Alpha,Beta".
                                                                 if(value is string && value.ToString().Contains(";#"))
                                                                 {
-                                                                    string[] v = new string[] { ";#" };
+                                                                    string[] separators = new string[] { ";#" };
                                                                     List<string> cleanedList = new List<string>();
-                                                                    string[] s = value.ToString().Split(v, StringSplitOptions.RemoveEmptyEntries);
+                                                                    string[] parts = value.ToString().Split(separators, StringSplitOptions.RemoveEmptyEntries);
                                                                     bool next = false;
-                                                                    foreach (string a in s)
+                                                                    foreach (string part in parts)
                                                                     {
                                                                         if (next)
                                                                         {
-                                                                            string n = a;
-                                                                            if (a.Contains(","))
+                                                                            string label = part;
+                                                                            if (part.Contains(","))
                                                                             {
-                                                                                n = a.Substring(0, a.IndexOf(","));
+                                                                                label = part.Substring(0, part.IndexOf(","));
                                                                             }
 
-                                                                            cleanedList.Add(n);
+                                                                            cleanedList.Add(label);
                                                                         }
                                                                         next = !next;
                                                                     }

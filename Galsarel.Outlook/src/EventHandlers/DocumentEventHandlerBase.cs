@@ -1,7 +1,7 @@
 using Galsarel.Diagnostics.Client;
 using Galsarel.General;
 using Galsarel.General.Interfaces;
-using Office = Microsoft.Office.Interop.Outlook;
+using OutlookInterop = Microsoft.Office.Interop.Outlook;
 
 namespace Galsarel.Outlook.EventHandlers
 {
@@ -10,13 +10,13 @@ namespace Galsarel.Outlook.EventHandlers
     /// </summary>
     public class DocumentEventHandlerBase : OutlookEventHandlersBase
     {
-        protected Office.DocumentItem m_document;
+        protected OutlookInterop.DocumentItem m_document;
 
         /// <summary>
         /// Constructor
         /// </summary>
         /// <param name="document"></param>
-        public DocumentEventHandlerBase(Office.DocumentItem document)
+        public DocumentEventHandlerBase(OutlookInterop.DocumentItem document)
         {
             m_document = document;
             if (string.IsNullOrEmpty(this.Name))
@@ -34,7 +34,7 @@ namespace Galsarel.Outlook.EventHandlers
 
         protected override void Attach()
         {
-            Office.ItemEvents_10_Event events = m_document;
+            OutlookInterop.ItemEvents_10_Event events = m_document;
             events.Write += Document_Write;
             events.PropertyChange += Document_PropertyChange;
             events.BeforeDelete += Document_BeforeDelete;
@@ -43,7 +43,7 @@ namespace Galsarel.Outlook.EventHandlers
 
         protected override void Detach()
         {
-            Office.ItemEvents_10_Event events = m_document;
+            OutlookInterop.ItemEvents_10_Event events = m_document;
             events.Write -= Document_Write;
             events.PropertyChange -= Document_PropertyChange;
             events.BeforeDelete -= Document_BeforeDelete;

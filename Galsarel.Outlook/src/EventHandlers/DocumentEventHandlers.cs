@@ -1,4 +1,4 @@
-using Office = Microsoft.Office.Interop.Outlook;
+using OutlookInterop = Microsoft.Office.Interop.Outlook;
 
 namespace Galsarel.Outlook.EventHandlers
 {
@@ -10,7 +10,7 @@ namespace Galsarel.Outlook.EventHandlers
         /// <summary>
         /// Adds no behaviour; all tracking comes from DocumentEventHandlerBase.
         /// </summary>
-        public DocumentEventHandlers(Office.DocumentItem document)
+        public DocumentEventHandlers(OutlookInterop.DocumentItem document)
             : base(document)
         {
         }

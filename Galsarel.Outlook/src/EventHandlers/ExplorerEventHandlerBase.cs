@@ -1,7 +1,7 @@
 using Galsarel.Diagnostics.Client;
 using Galsarel.General;
 using Galsarel.General.Interfaces;
-using Office = Microsoft.Office.Interop.Outlook;
+using OutlookInterop = Microsoft.Office.Interop.Outlook;
 
 namespace Galsarel.Outlook.EventHandlers
 {
@@ -10,13 +10,13 @@ namespace Galsarel.Outlook.EventHandlers
     /// </summary>
     public class ExplorerEventHandlerBase : OutlookEventHandlersBase
     {
-        protected Office.Explorer m_explorer;
+        protected OutlookInterop.Explorer m_explorer;
 
         /// <summary>
         /// Constructor
         /// </summary>
         /// <param name="explorer"></param>
-        public ExplorerEventHandlerBase(Office.Explorer explorer)
+        public ExplorerEventHandlerBase(OutlookInterop.Explorer explorer)
         {
             m_explorer = explorer;
             if (string.IsNullOrEmpty(this.Name))
@@ -34,7 +34,7 @@ namespace Galsarel.Outlook.EventHandlers
 
         protected override void Attach()
         {
-            Office.ExplorerEvents_10_Event events = m_explorer;
+            OutlookInterop.ExplorerEvents_10_Event events = m_explorer;
             events.BeforeFolderSwitch += Explorer_BeforeFolderSwitch;
             events.FolderSwitch += Explorer_FolderSwitch;
             events.SelectionChange += Explorer_SelectionChange;
@@ -45,7 +45,7 @@ namespace Galsarel.Outlook.EventHandlers
 
         protected override void Detach()
         {
-            Office.ExplorerEvents_10_Event events = m_explorer;
+            OutlookInterop.ExplorerEvents_10_Event events = m_explorer;
             events.BeforeFolderSwitch -= Explorer_BeforeFolderSwitch;
             events.FolderSwitch -= Explorer_FolderSwitch;
             events.SelectionChange -= Explorer_SelectionChange;
@@ -70,7 +70,7 @@ namespace Galsarel.Outlook.EventHandlers
             LoggingManager.Instance.Debug(DebugTags.OUTLOOK_EVENTHANDLERS, "Explorer '{0}' SelectionChange", Name);
         }
 
-        protected virtual void Explorer_BeforeItemPaste(ref object ClipboardContent, Office.MAPIFolder Target, ref bool Cancel)
+        protected virtual void Explorer_BeforeItemPaste(ref object ClipboardContent, OutlookInterop.MAPIFolder Target, ref bool Cancel)
         {
             LoggingManager.Instance.Debug(DebugTags.OUTLOOK_EVENTHANDLERS, "Explorer '{0}' BeforeItemPaste", Name);
         }

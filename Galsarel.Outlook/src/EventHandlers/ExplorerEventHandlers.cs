@@ -211,7 +211,7 @@ namespace Galsarel.Outlook.EventHandlers
             //Is this a Galsarel PST or non Galsarel PST location?
             if (PSTManager.Instance.IsInGalsarelPst((Folder)folder) && ContentManager.Instance.Contains(EntryID))
             {
-                IContentItem resolvedContentItem = ContentManager.Instance.GetUnresolved(EntryID);
+                IContentItem unresolvedContentItem = ContentManager.Instance.GetUnresolved(EntryID);
                 
                 //Galsarel location - is it already loaded or not?
                 IContentItem outlookDocContentItem = ContentManager.Instance[EntryID];
@@ -248,10 +248,10 @@ namespace Galsarel.Outlook.EventHandlers
                                 ISyncEngineItem item = outlookDocContentItem[StorageTypes.SyncEngine] as ISyncEngineItem;
                                 if (item != null)
                                 {
-                                    int testItID = (int)item.StoreItemID;
+                                    int engineItemId = (int)item.StoreItemID;
                                     // A StoreItemID of zero or less skips the loading indicator,
                                     // and the same check skips the child fetch below.
-                                    if (testItID > 0)
+                                    if (engineItemId > 0)
                                     {
                                         if (outlookDocContentItem.Contains(StorageTypes.Outlook)
                                             && !LocalSettings.Value<bool>("UseWebView", false))
@@ -271,7 +271,7 @@ namespace Galsarel.Outlook.EventHandlers
                                                         () =>
                                                         {
                                                             //If the LI is not already up then show it
-                                                            PSTManager.Instance.loadingWindowVM = new Galsarel.Outlook.LoadingIndicator.LoadingWindowVM(testItID);
+                                                            PSTManager.Instance.loadingWindowVM = new Galsarel.Outlook.LoadingIndicator.LoadingWindowVM(engineItemId);
                                                             PSTManager.Instance.loadingWindowVM.ShowWindow();
                                                         }
                                                     )
@@ -409,7 +409,7 @@ namespace Galsarel.Outlook.EventHandlers
                         ResetOtherFoldersToNoLongerListen((fldr.StoreItemID as String));
                         // ByLink holds the EntryID only when the unresolved item is a link, and is
                         // cleared to null otherwise.
-                        fldr.ByLink = ContentManager.Instance.IsLink(resolvedContentItem) ? EntryID : null;
+                        fldr.ByLink = ContentManager.Instance.IsLink(unresolvedContentItem) ? EntryID : null;
                     }
                     else
                     {
@@ -418,13 +418,13 @@ namespace Galsarel.Outlook.EventHandlers
 
                     if (outlookDocContentItem.Contains(StorageTypes.SyncEngine))
                     {
-                        ISyncEngineItem outlookFolder = outlookDocContentItem[Galsarel.General.Interfaces.Enums.StorageTypes.SyncEngine] as ISyncEngineItem;
-                        if (outlookFolder != null)
+                        ISyncEngineItem engineItem = outlookDocContentItem[Galsarel.General.Interfaces.Enums.StorageTypes.SyncEngine] as ISyncEngineItem;
+                        if (engineItem != null)
                         {
-                            int itemId = (int)outlookFolder.StoreItemID;
+                            int itemId = (int)engineItem.StoreItemID;
                             // The sync-engine item is released before the task and again inside
                             // it, after the child fetch is started; both calls pass false.
-                            outlookFolder.Release(false);
+                            engineItem.Release(false);
                             if( itemId > 0)
                             {
                                 if (outlookDocContentItem.IsRoot)
@@ -434,7 +434,7 @@ namespace Galsarel.Outlook.EventHandlers
 
                                 // The child-item fetch runs on a pool thread; only the integer
                                 // itemId is captured, and the item is reloaded by id inside the
-                                // task instead of using the Outlook folder object.
+                                // task instead of using the engine item object.
                                 await Task.Run(() =>
                                     {
 
@@ -444,7 +444,7 @@ namespace Galsarel.Outlook.EventHandlers
                                             if (item != null)
                                                 HermesManager.Instance.StartGetChildItemsForParent(item, true);
 
-                                            outlookFolder.Release(false);
+                                            engineItem.Release(false);
                                         }
                                         catch (System.Exception ex)
                                         {

@@ -1,7 +1,7 @@
 using Galsarel.Diagnostics.Client;
 using Galsarel.General;
 using Galsarel.General.Interfaces;
-using Office = Microsoft.Office.Interop.Outlook;
+using OutlookInterop = Microsoft.Office.Interop.Outlook;
 
 namespace Galsarel.Outlook.EventHandlers
 {
@@ -10,16 +10,16 @@ namespace Galsarel.Outlook.EventHandlers
     /// </summary>
     public class FolderEventHandlerBase : OutlookEventHandlersBase
     {
-        protected Office.Folder m_folder;
+        protected OutlookInterop.Folder m_folder;
         // The collections are held so their events stay wired while the folder is tracked.
-        protected Office.Items m_items;
-        protected Office.Folders m_folders;
+        protected OutlookInterop.Items m_items;
+        protected OutlookInterop.Folders m_folders;
 
         /// <summary>
         /// Constructor
         /// </summary>
         /// <param name="folder"></param>
-        public FolderEventHandlerBase(Office.Folder folder)
+        public FolderEventHandlerBase(OutlookInterop.Folder folder)
         {
             m_folder = folder;
             m_items = folder.Items;
@@ -55,18 +55,18 @@ namespace Galsarel.Outlook.EventHandlers
             base.Detach();
         }
 
-        private void Folders_FolderAdded(Office.MAPIFolder Folder)
+        private void Folders_FolderAdded(OutlookInterop.MAPIFolder Folder)
         {
             Folders_FolderAdd(Folder);
         }
 
         #region Event Handlers
-        protected virtual void Folder_BeforeFolderMove(Office.MAPIFolder MoveTo, ref bool Cancel)
+        protected virtual void Folder_BeforeFolderMove(OutlookInterop.MAPIFolder MoveTo, ref bool Cancel)
         {
             LoggingManager.Instance.Debug(DebugTags.OUTLOOK_EVENTHANDLERS, "Folder '{0}' BeforeFolderMove", Name);
         }
 
-        protected virtual void Folder_BeforeItemMove(object Item, Office.MAPIFolder MoveTo, ref bool Cancel)
+        protected virtual void Folder_BeforeItemMove(object Item, OutlookInterop.MAPIFolder MoveTo, ref bool Cancel)
         {
             LoggingManager.Instance.Debug(DebugTags.OUTLOOK_EVENTHANDLERS, "Folder '{0}' BeforeItemMove '{1}'", Name, GetItemName(Item));
         }

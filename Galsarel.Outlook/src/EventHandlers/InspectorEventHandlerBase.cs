@@ -1,7 +1,7 @@
 using Galsarel.Diagnostics.Client;
 using Galsarel.General;
 using Galsarel.General.Interfaces;
-using Office = Microsoft.Office.Interop.Outlook;
+using OutlookInterop = Microsoft.Office.Interop.Outlook;
 
 namespace Galsarel.Outlook.EventHandlers
 {
@@ -10,13 +10,13 @@ namespace Galsarel.Outlook.EventHandlers
     /// </summary>
     public class InspectorEventHandlerBase : OutlookEventHandlersBase
     {
-        protected Office.Inspector m_inspector;
+        protected OutlookInterop.Inspector m_inspector;
 
         /// <summary>
         /// Constructor
         /// </summary>
         /// <param name="inspector"></param>
-        public InspectorEventHandlerBase(Office.Inspector inspector)
+        public InspectorEventHandlerBase(OutlookInterop.Inspector inspector)
         {
             m_inspector = inspector;
             if (string.IsNullOrEmpty(this.Name))
@@ -34,13 +34,13 @@ namespace Galsarel.Outlook.EventHandlers
 
         protected override void Attach()
         {
-            ((Office.InspectorEvents_10_Event)m_inspector).Close += Inspector_Close;
+            ((OutlookInterop.InspectorEvents_10_Event)m_inspector).Close += Inspector_Close;
             base.Attach();
         }
 
         protected override void Detach()
         {
-            ((Office.InspectorEvents_10_Event)m_inspector).Close -= Inspector_Close;
+            ((OutlookInterop.InspectorEvents_10_Event)m_inspector).Close -= Inspector_Close;
             base.Detach();
         }
 

@@ -1,7 +1,7 @@
 using Galsarel.Diagnostics.Client;
 using Galsarel.General;
 using Galsarel.General.Interfaces;
-using Office = Microsoft.Office.Interop.Outlook;
+using OutlookInterop = Microsoft.Office.Interop.Outlook;
 
 
 namespace Galsarel.Outlook.EventHandlers
@@ -11,13 +11,13 @@ namespace Galsarel.Outlook.EventHandlers
     /// </summary>
     public class MailItemEventHandlerBase : OutlookEventHandlersBase
     {
-        protected Office.MailItem m_mailItem;
+        protected OutlookInterop.MailItem m_mailItem;
 
         /// <summary>
         /// Constructor
         /// </summary>
         /// <param name="mailItem"></param>
-        public MailItemEventHandlerBase(Office.MailItem mailItem)
+        public MailItemEventHandlerBase(OutlookInterop.MailItem mailItem)
         {
             // The subject is read before any null check, so a null mailItem throws here, before
             // anything is registered or attached.
@@ -45,7 +45,7 @@ namespace Galsarel.Outlook.EventHandlers
         /// <summary>
         /// Mail Item
         /// </summary>
-        public Office.MailItem MailItem
+        public OutlookInterop.MailItem MailItem
         {
             get
             {
@@ -55,7 +55,7 @@ namespace Galsarel.Outlook.EventHandlers
 
         protected override void Attach()
         {
-            Office.ItemEvents_10_Event events = m_mailItem;
+            OutlookInterop.ItemEvents_10_Event events = m_mailItem;
             events.Write += MailItem_Write;
             events.PropertyChange += MailItem_PropertyChange;
             events.AttachmentAdd += MailItem_AttachmentAdd;
@@ -65,7 +65,7 @@ namespace Galsarel.Outlook.EventHandlers
 
         protected override void Detach()
         {
-            Office.ItemEvents_10_Event events = m_mailItem;
+            OutlookInterop.ItemEvents_10_Event events = m_mailItem;
             events.Write -= MailItem_Write;
             events.PropertyChange -= MailItem_PropertyChange;
             events.AttachmentAdd -= MailItem_AttachmentAdd;
@@ -191,7 +191,7 @@ namespace Galsarel.Outlook.EventHandlers
         /// </summary>
         /// <param name="Attachment"></param>
         /// <param name="Cancel"></param>
-        protected virtual void MailItem_BeforeAttachmentWriteToTempFile(Office.Attachment Attachment, ref bool Cancel)
+        protected virtual void MailItem_BeforeAttachmentWriteToTempFile(OutlookInterop.Attachment Attachment, ref bool Cancel)
         {
             // Attachment.DisplayName is read directly, so a null attachment or a failing property
             // read throws out of the handler, unlike the item name.
@@ -203,7 +203,7 @@ namespace Galsarel.Outlook.EventHandlers
         /// </summary>
         /// <param name="Attachment"></param>
         /// <param name="Cancel"></param>
-        protected virtual void MailItem_BeforeAttachmentSave(Office.Attachment Attachment, ref bool Cancel)
+        protected virtual void MailItem_BeforeAttachmentSave(OutlookInterop.Attachment Attachment, ref bool Cancel)
         {
             LoggingManager.Instance.Debug(DebugTags.OUTLOOK_EVENTHANDLERS, "MailItem '{0}' BeforeAttachmentSave '{1}'", GetItemName(m_mailItem), Attachment.DisplayName);
         }
@@ -213,7 +213,7 @@ namespace Galsarel.Outlook.EventHandlers
         /// </summary>
         /// <param name="Attachment"></param>
         /// <param name="Cancel"></param>
-        protected virtual void MailItem_BeforeAttachmentRead(Office.Attachment Attachment, ref bool Cancel)
+        protected virtual void MailItem_BeforeAttachmentRead(OutlookInterop.Attachment Attachment, ref bool Cancel)
         {
             LoggingManager.Instance.Debug(DebugTags.OUTLOOK_EVENTHANDLERS, "MailItem '{0}' BeforeAttachmentRead '{1}'", GetItemName(m_mailItem), Attachment.DisplayName);
         }
@@ -223,7 +223,7 @@ namespace Galsarel.Outlook.EventHandlers
         /// </summary>
         /// <param name="Attachment"></param>
         /// <param name="Cancel"></param>
-        protected virtual void MailItem_BeforeAttachmentPreview(Office.Attachment Attachment, ref bool Cancel)
+        protected virtual void MailItem_BeforeAttachmentPreview(OutlookInterop.Attachment Attachment, ref bool Cancel)
         {
             LoggingManager.Instance.Debug(DebugTags.OUTLOOK_EVENTHANDLERS, "MailItem '{0}' BeforeAttachmentPreview '{1}'", GetItemName(m_mailItem), Attachment.DisplayName);
         }
@@ -233,7 +233,7 @@ namespace Galsarel.Outlook.EventHandlers
         /// </summary>
         /// <param name="Attachment"></param>
         /// <param name="Cancel"></param>
-        protected virtual void MailItem_BeforeAttachmentAdd(Office.Attachment Attachment, ref bool Cancel)
+        protected virtual void MailItem_BeforeAttachmentAdd(OutlookInterop.Attachment Attachment, ref bool Cancel)
         {
             LoggingManager.Instance.Debug(DebugTags.OUTLOOK_EVENTHANDLERS, "MailItem '{0}' BeforeAttachmentAdd '{1}'", GetItemName(m_mailItem), Attachment.DisplayName);
         }
@@ -242,7 +242,7 @@ namespace Galsarel.Outlook.EventHandlers
         /// MailItem.AttachmentRemove event handler
         /// </summary>
         /// <param name="Attachment"></param>
-        protected virtual void MailItem_AttachmentRemove(Office.Attachment Attachment)
+        protected virtual void MailItem_AttachmentRemove(OutlookInterop.Attachment Attachment)
         {
             LoggingManager.Instance.Debug(DebugTags.OUTLOOK_EVENTHANDLERS, "MailItem '{0}' AttachmentRemove '{1}'", GetItemName(m_mailItem), Attachment.DisplayName);
         }
@@ -251,7 +251,7 @@ namespace Galsarel.Outlook.EventHandlers
         /// MailItem.AttachmentAdd event handler
         /// </summary>
         /// <param name="Attachment"></param>
-        protected virtual void MailItem_AttachmentAdd(Office.Attachment Attachment)
+        protected virtual void MailItem_AttachmentAdd(OutlookInterop.Attachment Attachment)
         {
             LoggingManager.Instance.Debug(DebugTags.OUTLOOK_EVENTHANDLERS, "MailItem '{0}' AttachmentAdd '{1}'", GetItemName(m_mailItem), Attachment.DisplayName);
         }

@@ -4,7 +4,7 @@ using Galsarel.Diagnostics.Client;
 using Galsarel.General;
 using Galsarel.Notifications.Interface;
 using Galsarel.Outlook.Utilities;
-using Office = Microsoft.Office.Interop.Outlook;
+using OutlookInterop = Microsoft.Office.Interop.Outlook;
 
 namespace Galsarel.Outlook.EventHandlers
 {
@@ -260,15 +260,15 @@ namespace Galsarel.Outlook.EventHandlers
             bool result = false;
             foreach (object item in selection)
             {
-                if (item is Office.MailItem)
+                if (item is OutlookInterop.MailItem)
                 {
-                    Office.MailItem mail = item as Office.MailItem;
+                    OutlookInterop.MailItem mail = item as OutlookInterop.MailItem;
                     // |= keeps looping after a match, so every item's EntryID is still read.
                     result |= ContentManager.Instance.Contains(mail.EntryID);
                 }
-                else if (item is Office.DocumentItem)
+                else if (item is OutlookInterop.DocumentItem)
                 {
-                    Office.DocumentItem document = item as Office.DocumentItem;
+                    OutlookInterop.DocumentItem document = item as OutlookInterop.DocumentItem;
                     result |= ContentManager.Instance.Contains(document.EntryID);
                 }
             }

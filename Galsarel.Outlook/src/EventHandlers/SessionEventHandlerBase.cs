@@ -1,7 +1,7 @@
 using Galsarel.Diagnostics.Client;
 using Galsarel.General;
 using Galsarel.General.Interfaces;
-using Office = Microsoft.Office.Interop.Outlook;
+using OutlookInterop = Microsoft.Office.Interop.Outlook;
 
 namespace Galsarel.Outlook.EventHandlers
 {
@@ -10,25 +10,25 @@ namespace Galsarel.Outlook.EventHandlers
     /// </summary>
     public class SessionEventHandlerBase : OutlookEventHandlersBase
     {
-        protected Office.NameSpace m_session;
+        protected OutlookInterop.NameSpace m_session;
         /// <summary>
         /// The folders are static, so every session handler shares them and the latest
         /// constructor's session wins.
         /// </summary>
-        protected static Office.Folder m_inbox;
-        protected static Office.Folder m_sentItems;
+        protected static OutlookInterop.Folder m_inbox;
+        protected static OutlookInterop.Folder m_sentItems;
 
         /// <summary>
         /// Constructor
         /// </summary>
         /// <param name="session"></param>
-        public SessionEventHandlerBase(Office.NameSpace session)
+        public SessionEventHandlerBase(OutlookInterop.NameSpace session)
         {
             m_session = session;
             // Each default folder is cast to Folder, so a lookup that does not give a Folder
             // throws before Init runs.
-            m_inbox = (Office.Folder)m_session.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
-            m_sentItems = (Office.Folder)m_session.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderSentMail);
+            m_inbox = (OutlookInterop.Folder)m_session.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
+            m_sentItems = (OutlookInterop.Folder)m_session.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderSentMail);
             if (string.IsNullOrEmpty(this.Name))
             {
                 // Fixed name and key, so every session handler registers under the same key
@@ -48,7 +48,7 @@ namespace Galsarel.Outlook.EventHandlers
         /// <summary>
         /// Session
         /// </summary>
-        public Office.NameSpace Session
+        public OutlookInterop.NameSpace Session
         {
             get
             {
@@ -59,7 +59,7 @@ namespace Galsarel.Outlook.EventHandlers
         /// <summary>
         /// Inbox
         /// </summary>
-        public Office.Folder Inbox
+        public OutlookInterop.Folder Inbox
         {
             get
             {
@@ -91,7 +91,7 @@ namespace Galsarel.Outlook.EventHandlers
         /// </summary>
         /// <param name="Pages"></param>
         /// <param name="Folder"></param>
-        protected virtual void Session_OptionsPagesAdd(Office.PropertyPages Pages, Office.MAPIFolder Folder)
+        protected virtual void Session_OptionsPagesAdd(OutlookInterop.PropertyPages Pages, OutlookInterop.MAPIFolder Folder)
         {
             // Reads CurrentUser.Name and Folder.Name without checks, so a null folder argument
             // throws.
@@ -114,7 +114,7 @@ namespace Galsarel.Outlook.EventHandlers
         /// Empty by default; Cancel is left unchanged, so the move goes ahead unless an override
         /// cancels it.
         /// </summary>
-        protected virtual void Folder_BeforeItemMove(object Item, Office.MAPIFolder MoveTo, ref bool Cancel)
+        protected virtual void Folder_BeforeItemMove(object Item, OutlookInterop.MAPIFolder MoveTo, ref bool Cancel)
         {
         }
         #endregion

@@ -247,14 +247,14 @@ namespace Galsarel.Outlook.PST
                 // AddOutlookFieldForLocation adds the same prefix itself. Both therefore end up
                 // with the same field name.
                 string propId = CreatePropertyId("GalsarelField" + vp.PropertyName, vp.PropertyTypeName);
-                var aType = Outlook.OlUserPropertyType.olText;
+                var propertyType = Outlook.OlUserPropertyType.olText;
                 if (vp.PropertyTypeName == "integer")
                 {
-                    aType = Outlook.OlUserPropertyType.olInteger;
+                    propertyType = Outlook.OlUserPropertyType.olInteger;
                 }
                 else if (vp.PropertyTypeName == "number")
                 {
-                    aType = Outlook.OlUserPropertyType.olNumber;
+                    propertyType = Outlook.OlUserPropertyType.olNumber;
                 }
 
                 try
@@ -263,7 +263,7 @@ namespace Galsarel.Outlook.PST
                     // created for them.
                     if (vp.PropertyTypeName != "metalink")
                     {
-                        AddOutlookFieldForLocation(folder, vp.PropertyName, aType);
+                        AddOutlookFieldForLocation(folder, vp.PropertyName, propertyType);
                     }
                 }
                 catch (Exception ex)
@@ -271,7 +271,7 @@ namespace Galsarel.Outlook.PST
                     //Sometimes second time we will get duplicate exception.
                 }
 
-                AddColumn(viewRoot, vp.PropertyName, aType, propId, GetOutlookPropertyTypeName(vp.PropertyTypeName), "100");
+                AddColumn(viewRoot, vp.PropertyName, propertyType, propId, GetOutlookPropertyTypeName(vp.PropertyTypeName), "100");
             }
 
             // A groupbydefault value of 2 is used when there is no grouping. When several groups
@@ -344,29 +344,29 @@ namespace Galsarel.Outlook.PST
             return viewDoc.ToString();
         }
 
-        private static void AddColumn(XElement xparent, string displayName, Outlook.OlUserPropertyType propertyType, string propertyName, string type, string columnWidth)
+        private static void AddColumn(XElement parent, string displayName, Outlook.OlUserPropertyType propertyType, string propertyName, string type, string columnWidth)
         {
             const string StylePadding = "padding-left:3px;;text-align:left";
             const string editableString = "0";
 
-            XElement value = new XElement("column");
+            XElement column = new XElement("column");
 
-            value.SetElementValue("prop",  propertyName);
-            value.SetElementValue("heading", displayName);
-            value.SetElementValue("userheading", displayName);
-            value.SetElementValue("type", type);
-            value.SetElementValue("width", columnWidth);
-            value.SetElementValue("style", StylePadding);
-            value.SetElementValue("editable", editableString);
+            column.SetElementValue("prop",  propertyName);
+            column.SetElementValue("heading", displayName);
+            column.SetElementValue("userheading", displayName);
+            column.SetElementValue("type", type);
+            column.SetElementValue("width", columnWidth);
+            column.SetElementValue("style", StylePadding);
+            column.SetElementValue("editable", editableString);
 
             if (type == "float")
             {
                 // Only "number" properties get this format. It shows a thousands separator and up
                 // to eight decimals, so 1234.5 renders as "1,234.5".
-                value.SetElementValue("format", "#,0.########");
+                column.SetElementValue("format", "#,0.########");
             }
 
-            xparent.Add(value);
+            parent.Add(column);
         }
 
     }

@@ -61,8 +61,8 @@ namespace Galsarel.Outlook.Upload
             var sync = target[StorageTypes.SyncEngine] as SyncEngineItem;
             var sourceFolder = target[StorageTypes.PST] as IPSTFolder;
             var items = new UploadItems();
-            Guid entityID = Guid.NewGuid();
-            LoggingManager.Instance.Debug("Creating new batch ID for upload: {0}", entityID.ToString());
+            Guid batchId = Guid.NewGuid();
+            LoggingManager.Instance.Debug("Creating new batch ID for upload: {0}", batchId.ToString());
             if (UploadManager.Instance.PendingUploads.Count > 0)
             {
                 LoggingManager.Instance.Debug("Adding new uploads, current pending upload count is {0}", UploadManager.Instance.PendingUploads.Count);
@@ -77,22 +77,22 @@ namespace Galsarel.Outlook.Upload
                 // item is skipped, the method returns before the batch is queued.
                 if (itemId != "" && filename != "" && sourceID != "")
                 {
-                    var uploadItem = new Hermes.Implementation.UploadItem { BatchID = entityID, Destination = target.Name };
-                    uploadItem.BatchID = entityID;
+                    var uploadItem = new Hermes.Implementation.UploadItem { BatchID = batchId, Destination = target.Name };
+                    uploadItem.BatchID = batchId;
                     bool wasSavedAsPdf = false;
                     // Only SendAndFile uploads of mail, meeting or report items are converted to
                     // PDF. Every other case saves the native item.
                     if ((mode == UploadModeType.SendAndFile) && CanSaveAsPdf(item))
                     {
-                        uploadItem.FilePath = SaveToTempLocationAsPdf(item, entityID.ToString(), ref filename);
+                        uploadItem.FilePath = SaveToTempLocationAsPdf(item, batchId.ToString(), ref filename);
                         wasSavedAsPdf = true;
                     }
                     else
                     {
-                        uploadItem.FilePath = SaveToTempLocation(item, entityID.ToString(), ref filename);
+                        uploadItem.FilePath = SaveToTempLocation(item, batchId.ToString(), ref filename);
                     }
-                    PSTDocument pd = new PSTDocument { StoreItemID = itemId, StoreParentID = sourceFolder.StoreItemID, Name = filename };
-                    ContentItem cc = new ContentItem
+                    PSTDocument document = new PSTDocument { StoreItemID = itemId, StoreParentID = sourceFolder.StoreItemID, Name = filename };
+                    ContentItem contentItem = new ContentItem
                     {
                         Name = filename,
                         ParentID = target.ID,
@@ -105,29 +105,29 @@ namespace Galsarel.Outlook.Upload
                         (IsMailItemOrMeetingItemOrReportItem(out parentItem, item as Microsoft.Office.Interop.Outlook.Attachment) == true ||
                          FindParentForAttachmentItem(out parentItem, item as Microsoft.Office.Interop.Outlook.Attachment, parentItems) == true))
                     {
-                        pd.GetMetadataDefaults(parentItem);
+                        document.GetMetadataDefaults(parentItem);
                     }
                     else
                     {
-                        pd.GetMetadataDefaults(item);
+                        document.GetMetadataDefaults(item);
                     }
                     // A mail item with no sender has its From and Sent tags dropped here, before
                     // the PDF header is built. Such a header then starts at the "To" line.
                     if (item is Microsoft.Office.Interop.Outlook.MailItem && (item as Microsoft.Office.Interop.Outlook.MailItem).Sender == null)
                     {
-                        pd.MetadataDefaults.Remove(new Galsarel.General.Utilities.Tag { Name = "From" });
-                        pd.MetadataDefaults.Remove(new Galsarel.General.Utilities.Tag { Name = "From-Type" });
-                        pd.MetadataDefaults.Remove(new Galsarel.General.Utilities.Tag { Name = "Sent" });
-                        pd.MetadataDefaults.Remove(new Galsarel.General.Utilities.Tag { Name = "Sent-UTC" });
-                        pd.MetadataDefaults.Remove(new Galsarel.General.Utilities.Tag { Name = "From" });
-                        pd.MetadataDefaults.Remove(new Galsarel.General.Utilities.Tag { Name = "From-Type" });
+                        document.MetadataDefaults.Remove(new Galsarel.General.Utilities.Tag { Name = "From" });
+                        document.MetadataDefaults.Remove(new Galsarel.General.Utilities.Tag { Name = "From-Type" });
+                        document.MetadataDefaults.Remove(new Galsarel.General.Utilities.Tag { Name = "Sent" });
+                        document.MetadataDefaults.Remove(new Galsarel.General.Utilities.Tag { Name = "Sent-UTC" });
+                        document.MetadataDefaults.Remove(new Galsarel.General.Utilities.Tag { Name = "From" });
+                        document.MetadataDefaults.Remove(new Galsarel.General.Utilities.Tag { Name = "From-Type" });
                     }
                     if (wasSavedAsPdf)
                     {
-                        UpdatePdfFromMetadata(uploadItem.FilePath, pd.MetadataDefaults);
+                        UpdatePdfFromMetadata(uploadItem.FilePath, document.MetadataDefaults);
                     }
-                    cc.Add(pd);
-                    uploadItem.Document = cc;
+                    contentItem.Add(document);
+                    uploadItem.Document = contentItem;
                     items.Add(uploadItem);
                     LoggingManager.Instance.Info("File '{0}' added for upload!", uploadItem.FilePath);
 
@@ -220,7 +220,7 @@ namespace Galsarel.Outlook.Upload
             }
             else
             {
-                LoggingManager.Instance.Info("Failed to Upload Files. Batch ID: {0}", entityID);
+                LoggingManager.Instance.Info("Failed to Upload Files. Batch ID: {0}", batchId);
                 cancel = true;
             }
         }
@@ -332,9 +332,9 @@ namespace Galsarel.Outlook.Upload
             return found;
         }
 
-        internal static string GetValidFileName(string fileName, int fileNameLength)
+        internal static string GetValidFileName(string fileName, int maxFileNameLength)
         {
-            int maxFilenameLength = fileNameLength;
+            int maxFilenameLength = maxFileNameLength;
 
             //Remove any ([\]{}~#&%*<>:\"/?*) characters from the file name 
             fileName = Regex.Replace(fileName, @"[[\]{}~#&%*<>:\""/|?*]*", "");
@@ -504,11 +504,11 @@ namespace Galsarel.Outlook.Upload
                 PdfPage page = document.InsertPage(0);
                 page.Width = width;
                 // The header page starts at 140 pt, which holds up to five lines
-                // (headerTopMargin). Each extra line adds 10 pt (headerMargin, also used as the
+                // (baseHeaderLines). Each extra line adds 10 pt (lineHeight, also used as the
                 // font size). Example: 7 lines give 140 + 2 × 10 = 160 pt.
                 page.Height = XUnit.FromPoint(140);
-                int headerTopMargin = 5;
-                int headerMargin = 10;
+                int baseHeaderLines = 5;
+                int lineHeight = 10;
                 XGraphics gfx = XGraphics.FromPdfPage(page);
                 gfx.MUH = PdfFontEncoding.Unicode;
                 MigraDocCore.DocumentObjectModel.Document docMigra = new MigraDocCore.DocumentObjectModel.Document();
@@ -516,16 +516,16 @@ namespace Galsarel.Outlook.Upload
                 MigraDocCore.DocumentObjectModel.Paragraph paragraph = docMigra.AddSection().AddParagraph();
                 paragraph.Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left;
                 paragraph.Format.Font.Name = "Arial";
-                paragraph.Format.Font.Size = headerMargin;
+                paragraph.Format.Font.Size = lineHeight;
                 paragraph.Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Black;
                 int lines = AddLabelledMigraTextFromMetadata(paragraph, metadataDefaults, "From", Galsarel.General.Resources.Strings.PDF_EmailHeader_From);
                 lines += AddLabelledMigraTextFromMetadata(paragraph, metadataDefaults, "Sent", Galsarel.General.Resources.Strings.PDF_EmailHeader_Sent);
                 lines += AddLabelledMigraTextFromMetadata(paragraph, metadataDefaults, "To", Galsarel.General.Resources.Strings.PDF_EmailHeader_To);
                 lines += AddLabelledMigraTextFromMetadata(paragraph, metadataDefaults, "Cc", Galsarel.General.Resources.Strings.PDF_EmailHeader_Cc);
                 lines += AddLabelledMigraTextFromMetadata(paragraph, metadataDefaults, "Subject", Galsarel.General.Resources.Strings.PDF_EmailHeader_Subject);
-                if (lines > headerTopMargin)
+                if (lines > baseHeaderLines)
                 {
-                    page.Height += (lines - headerTopMargin) * headerMargin;
+                    page.Height += (lines - baseHeaderLines) * lineHeight;
                 }
 
                 MigraDocCore.Rendering.DocumentRenderer renderer = new MigraDocCore.Rendering.DocumentRenderer(docMigra);

@@ -105,19 +105,19 @@ namespace Galsarel.Outlook.Upload
                     if (PSTManager.Instance.IsInSpecialFolderHierarchy(destinationOutlookFolder)
                         || (PSTManager.Instance.IsSpecialFolder(destinationOutlookFolder) && !PSTManager.Instance.IsSpecificStreamFolder(destinationOutlookFolder)))
                     {
-                        IContentItem vFolder = null;
+                        IContentItem streamsRootFolder = null;
                         foreach (IContentItem item in ContentManager.Instance.Items.Where(it => it.IsSpecialFolder && it.Contains(StorageTypes.SyncEngine)))
                         {
                             // The root virtual folder is identified by its StoreItemID matching
                             // the StreamsRootVirtualFolder enum value, not by name.
                             if ((int)item[StorageTypes.SyncEngine].StoreItemID == (int)VirtualFolderType.StreamsRootVirtualFolder)
                             {
-                                vFolder = item;
+                                streamsRootFolder = item;
                                 break;
                             }
                         }
 
-                        if (vFolder != null)
+                        if (streamsRootFolder != null)
                         {
                             LogDragAndDropGesture(true, uploadMode, selectedCount, isExternalSource);
 
@@ -130,7 +130,7 @@ namespace Galsarel.Outlook.Upload
                                 showStreams = true;
                             }
 
-                            UploadManager.Instance.UploadFiles(uploadItems, vFolder, UploadItemType.Email, uploadMode, true, showStreams);
+                            UploadManager.Instance.UploadFiles(uploadItems, streamsRootFolder, UploadItemType.Email, uploadMode, true, showStreams);
                         }
                         else
                         {
@@ -337,7 +337,7 @@ namespace Galsarel.Outlook.Upload
         /// items sent. The ref flag lets UploadHelper.AddUpload report a cancellation back to the
         /// caller.
         /// </summary>
-        private void BeginUploadSequence(IEnumerable items, List<object> parentItems, IContentItem destination, UploadModeType mode, ref bool cancellationToken)
+        private void BeginUploadSequence(IEnumerable items, List<object> parentItems, IContentItem destination, UploadModeType mode, ref bool cancel)
         {
             int itemCount = 0;
             foreach (var checkedItems in items)
@@ -351,7 +351,7 @@ namespace Galsarel.Outlook.Upload
             // at a time.
             lock (m_UploadLock)
             {
-                uploadHelper.AddUpload(items, parentItems, destination, mode, false, ref cancellationToken);
+                uploadHelper.AddUpload(items, parentItems, destination, mode, false, ref cancel);
             }
 
             if (mode == UploadModeType.Copy || mode == UploadModeType.CopyPersonal)

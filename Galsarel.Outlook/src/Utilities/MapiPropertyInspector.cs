@@ -297,7 +297,7 @@ namespace Galsarel.Outlook.Utilities
         /// <returns>Address type.</returns>
         public static string GetAddressTypeForSender(Outlook.ReportItem item)
         {
-            string emailaddress = string.Empty;
+            string addressType = string.Empty;
 
             string[] urls = new string[] 
             {
@@ -309,11 +309,11 @@ namespace Galsarel.Outlook.Utilities
             {
                 if (prop is string)
                 {
-                    emailaddress = prop as string;
+                    addressType = prop as string;
                     break;
                 }
             }
-            return emailaddress;
+            return addressType;
         }
 
 

@@ -145,7 +145,7 @@ namespace Galsarel.Outlook.Utilities
         /// </summary>
         public static bool GetFileName(object outlookItem, out string fileName)
         {
-            bool isGettedFileName = false;
+            bool found = false;
             fileName = string.Empty;
             if (outlookItem is Microsoft.Office.Interop.Outlook.MailItem
                 || outlookItem is Microsoft.Office.Interop.Outlook.MeetingItem
@@ -153,48 +153,48 @@ namespace Galsarel.Outlook.Utilities
             {
                 fileName = GetNewFormattedFileName(outlookItem);
 
-                isGettedFileName = true;
+                found = true;
             }
             else if (outlookItem is Microsoft.Office.Interop.Outlook.DocumentItem)
             {
                 fileName = (outlookItem as Microsoft.Office.Interop.Outlook.DocumentItem).Subject;
-                isGettedFileName = true;
+                found = true;
             }
             else if (outlookItem is Microsoft.Office.Interop.Outlook.Attachment)
             {
                 fileName = (outlookItem as Microsoft.Office.Interop.Outlook.Attachment).FileName;
-                isGettedFileName = true;
+                found = true;
             }
             
-            return isGettedFileName;                        
+            return found;                        
         }        
         public static bool GetAttachments(object outlookItem, out Microsoft.Office.Interop.Outlook.Attachments attachments)
         {
-            bool isGettedAttachments = false;
+            bool found = false;
             attachments = null;
 
             if (outlookItem is Microsoft.Office.Interop.Outlook.MailItem)
             {
                 attachments = (outlookItem as Microsoft.Office.Interop.Outlook.MailItem).Attachments;
-                isGettedAttachments = true;
+                found = true;
             }
             else if (outlookItem is Microsoft.Office.Interop.Outlook.DocumentItem)
             {
                 attachments = (outlookItem as Microsoft.Office.Interop.Outlook.DocumentItem).Attachments;
-                isGettedAttachments = true;
+                found = true;
             }
             else if (outlookItem is Microsoft.Office.Interop.Outlook.MeetingItem)
             {
                 attachments = (outlookItem as Microsoft.Office.Interop.Outlook.MeetingItem).Attachments;
-                isGettedAttachments = true;
+                found = true;
             }
             else if (outlookItem is Microsoft.Office.Interop.Outlook.ReportItem)
             {
                 attachments = (outlookItem as Microsoft.Office.Interop.Outlook.ReportItem).Attachments;
-                isGettedAttachments = true;
+                found = true;
             }
 
-            return isGettedAttachments;
+            return found;
         }
         /// <summary>
         /// Outlook collections are 1-based, so the loop runs from 1 to Count inclusive. Returns
@@ -202,15 +202,15 @@ namespace Galsarel.Outlook.Utilities
         /// </summary>
         public static bool GetAttachments(object outlookItem, out IEnumerable<Microsoft.Office.Interop.Outlook.Attachment> attachments)
         {
-            List<Microsoft.Office.Interop.Outlook.Attachment> rst = new List<Microsoft.Office.Interop.Outlook.Attachment>();
+            List<Microsoft.Office.Interop.Outlook.Attachment> result = new List<Microsoft.Office.Interop.Outlook.Attachment>();
             Microsoft.Office.Interop.Outlook.Attachments attachmentsOutput = null;
             if (GetAttachments(outlookItem, out attachmentsOutput))
             {
                 for (int i = 1; i <= attachmentsOutput.Count; i++)
                 {
-                    rst.Add(attachmentsOutput[i]);
+                    result.Add(attachmentsOutput[i]);
                 }
-                attachments = rst;
+                attachments = result;
                 return true;
             }
             attachments = null;
@@ -338,9 +338,9 @@ namespace Galsarel.Outlook.Utilities
                     MappingConfig.AddProperty(props, "To-Type", itemParticipants.GetAddressTypes(receiverName));
                 }
 
-                var hasPapaerClipAttachments = AttachmentHelper.HasPaperClipAttachments(reportItem, reportItem.Attachments, null);
+                var hasPaperClipAttachments = AttachmentHelper.HasPaperClipAttachments(reportItem, reportItem.Attachments, null);
 
-                MappingConfig.AddProperty(props, "Attachment", hasPapaerClipAttachments.ToString());
+                MappingConfig.AddProperty(props, "Attachment", hasPaperClipAttachments.ToString());
                 MappingConfig.AddProperty(props, "Conversation", reportItem.ConversationTopic);
                 MappingConfig.AddProperty(props, "Importance", (int)reportItem.Importance);
                 MappingConfig.AddProperty(props, "Sensitivity", (int)reportItem.Sensitivity);
@@ -450,7 +450,7 @@ namespace Galsarel.Outlook.Utilities
         #region Helper functions
         private static string GetNewFormattedFileName(object outlookItem)
         {
-            var rst = string.Empty;
+            var result = string.Empty;
 
             // The final name is capped at 125 characters including the extension, so the body is
             // cut to 121 before ".msg" is appended. Example: a 200-character body keeps its first
@@ -497,22 +497,22 @@ namespace Galsarel.Outlook.Utilities
                 }
 
                 RemoveInvalidFileNameChars(ref senderName);
-                rst = MakeNewFormattedFileBody(senderName, sentOn, name, conversation);
+                result = MakeNewFormattedFileBody(senderName, sentOn, name, conversation);
                 #endregion
             }
             catch (Exception)
             {
-                rst = Galsarel.General.Resources.Strings.Default_Filename;
+                result = Galsarel.General.Resources.Strings.Default_Filename;
             }
 
             // Truncation runs after formatting and after the fallback, so it also applies to the
             // default name and to any configured pattern. Cutting can split a word or leave a
             // trailing space before ".msg".
-            if (rst.Length > maxLengthFileName)
+            if (result.Length > maxLengthFileName)
             {
-                rst = rst.Substring(0, maxLengthFileName);
+                result = result.Substring(0, maxLengthFileName);
             }
-            return (rst + extension);
+            return (result + extension);
         }
         /// <summary>
         /// Replaces each character that is invalid in file names with a space, then collapses runs
@@ -654,7 +654,7 @@ namespace Galsarel.Outlook.Utilities
         {
             public string GetAddresses(string names)
             {
-                var rst = string.Empty;
+                var result = string.Empty;
                 if (names != null)
                 {
                     var splitNames = names.Split(';');
@@ -666,19 +666,19 @@ namespace Galsarel.Outlook.Utilities
                         {
                             // The separator goes only between found entries, so skipped names
                             // leave no empty slots. A null input gives an empty string.
-                            if (rst != string.Empty)
+                            if (result != string.Empty)
                             {
-                                rst += "; ";
+                                result += "; ";
                             }
-                            rst += this[name].Address;
+                            result += this[name].Address;
                         }
                     }
                 }
-                return rst.Trim();
+                return result.Trim();
             }
             public string GetAddressTypes(string names)
             {
-                var rst = string.Empty;
+                var result = string.Empty;
                 if (names != null)
                 {
                     var splitNames = names.Split(';');
@@ -688,15 +688,15 @@ namespace Galsarel.Outlook.Utilities
                         var name = split.ToLowerInvariant().Trim();
                         if (ContainsKey(name))
                         {
-                            if (rst != string.Empty)
+                            if (result != string.Empty)
                             {
-                                rst += "; ";
+                                result += "; ";
                             }
-                            rst += this[name].AddressType;
+                            result += this[name].AddressType;
                         }
                     }
                 }
-                return rst.Trim();
+                return result.Trim();
             }
             /// <summary>
             /// Returns the original-case names of recipients that are in the lookup, in recipient
@@ -704,7 +704,7 @@ namespace Galsarel.Outlook.Utilities
             /// </summary>
             public string GetNames(Microsoft.Office.Interop.Outlook.Recipients recipients)
             {
-                var rst = string.Empty;
+                var result = string.Empty;
                 if (recipients != null)
                 {
                     foreach (Microsoft.Office.Interop.Outlook.Recipient recipient in recipients)
@@ -713,20 +713,20 @@ namespace Galsarel.Outlook.Utilities
 
                         if (ContainsKey(name))
                         {
-                            if (rst != string.Empty)
+                            if (result != string.Empty)
                             {
-                                rst += "; ";
+                                result += "; ";
                             }
-                            rst += recipient.Name;
+                            result += recipient.Name;
                         }
                     }
                 }
 
-                return rst.Trim();
+                return result.Trim();
             }
             public string GetAddresses(Microsoft.Office.Interop.Outlook.Recipients recipients)
             {
-                var rst = string.Empty;
+                var result = string.Empty;
                 if (recipients != null)
                 {
                     foreach (Microsoft.Office.Interop.Outlook.Recipient recipient in recipients)
@@ -735,20 +735,20 @@ namespace Galsarel.Outlook.Utilities
 
                         if (ContainsKey(name))
                         {
-                            if (rst != string.Empty)
+                            if (result != string.Empty)
                             {
-                                rst += "; ";
+                                result += "; ";
                             }
-                            rst += this[name].Address;
+                            result += this[name].Address;
                         }
                     }
                 }
 
-                return rst.Trim();
+                return result.Trim();
             }
             public string GetAddressTypes(Microsoft.Office.Interop.Outlook.Recipients recipients)
             {
-                var rst = string.Empty;
+                var result = string.Empty;
                 if (recipients != null)
                 {
                     foreach (Microsoft.Office.Interop.Outlook.Recipient recipient in recipients)
@@ -757,16 +757,16 @@ namespace Galsarel.Outlook.Utilities
 
                         if (ContainsKey(name))
                         {
-                            if (rst != string.Empty)
+                            if (result != string.Empty)
                             {
-                                rst += "; ";
+                                result += "; ";
                             }
-                            rst += this[name].AddressType;
+                            result += this[name].AddressType;
                         }
                     }
                 }
 
-                return rst.Trim();
+                return result.Trim();
             }
 
         }
@@ -844,24 +844,24 @@ namespace Galsarel.Outlook.Utilities
         }
         private static bool GetSentOn(object outlookItem, out DateTime? sentOn)
         {
-            var rst = false;
+            var result = false;
             sentOn = null;
             if (outlookItem is Microsoft.Office.Interop.Outlook.MailItem)
             {
                 sentOn = (outlookItem as Microsoft.Office.Interop.Outlook.MailItem).SentOn;
-                rst = true;
+                result = true;
             }
             else if (outlookItem is Microsoft.Office.Interop.Outlook.MeetingItem)
             {
                 sentOn = (outlookItem as Microsoft.Office.Interop.Outlook.MeetingItem).SentOn;
-                rst = true;
+                result = true;
             }
             else if (outlookItem is Microsoft.Office.Interop.Outlook.ReportItem)
             {
                 sentOn = MapiPropertyInspector.GetSentTime(outlookItem as Microsoft.Office.Interop.Outlook.ReportItem);
-                rst = true;
+                result = true;
             }
-            return rst;
+            return result;
         }
         #endregion
     }
