@@ -219,7 +219,7 @@ namespace Galsarel.Outlook
 						{
 							//Open our copy, not the one on SharePoint.
 							ISyncEngineItem storageItem = contentItem[StorageTypes.Local] as ISyncEngineItem;
-							TItem storeItem = (TItem)storageItem.StoreItem;
+							TItem storeItem = storageItem.StoreItem;
 							// A null item is skipped before the lock, since lock throws on null.
 							if (storeItem != null)
 							lock (storeItem)

@@ -862,7 +862,7 @@ namespace Galsarel.Outlook
             {
                 return false;
             }
-            Galsarel.General.Interfaces.IContentItem item = ContentManager.Instance[folder.Parent.EntryID] as Galsarel.General.Interfaces.IContentItem;
+            Galsarel.General.Interfaces.IContentItem item = ContentManager.Instance[folder.Parent.EntryID];
 
             if (item != null && item.IsStream) 
             {
@@ -1175,10 +1175,9 @@ namespace Galsarel.Outlook
                         if (iContentItem != null)
                         {
                             var localSyncEngineItem = iContentItem[StorageTypes.HermesSyncEngineItem] as Hermes.Interfaces.ISyncEngineItem;
-                            // The cast assumes the sync-engine part of every tracked document
-                            // wraps a Hermes.TItem. Any other type throws InvalidCastException out
-                            // of the event handler.
-                            var localItem = (Hermes.TItem)localSyncEngineItem.StoreItem;
+                            // This assumes every tracked document has a sync-engine part with a
+                            // store item. Otherwise it throws out of the event handler.
+                            var localItem = localSyncEngineItem.StoreItem;
                             if (Hermes.HermesManager.Instance.BehaviorConsultant.everSupportsCanBeRemoved(localItem.Field))
                             {
                                 SupportsCanBeRemoved supportsCanBeRemoved = Hermes.HermesManager.Instance.BehaviorConsultant.supportsCanBeRemoved(localItem.Field);
@@ -1302,7 +1301,7 @@ namespace Galsarel.Outlook
                     if (iContentItem != null)
                     {
                         Hermes.Interfaces.ISyncEngineItem localSyncEngineItem = iContentItem[StorageTypes.HermesSyncEngineItem] as Hermes.Interfaces.ISyncEngineItem;
-                        var localItem = (Hermes.TItem)localSyncEngineItem.StoreItem;
+                        var localItem = localSyncEngineItem.StoreItem;
                         if (Hermes.HermesManager.Instance.BehaviorConsultant.everSupportsCanBeRemoved(localItem.Field))
                         {
                             SupportsCanBeRemoved supportsCanBeRemoved = Hermes.HermesManager.Instance.BehaviorConsultant.supportsCanBeRemoved(localItem.Field);

@@ -71,7 +71,7 @@ namespace Galsarel.Outlook
 
                     if (mailbox != null)
                     {
-                        TItem mailboxHermesItem = (TItem)mailbox.StoreItem;
+                        TItem mailboxHermesItem = mailbox.StoreItem;
                         if (mailboxHermesItem != null)
                         {
                             IItem mailboxItem = mailboxHermesItem.Field;
@@ -142,7 +142,7 @@ namespace Galsarel.Outlook
                         ISyncEngineItem mailbox = contentItem[Galsarel.General.Interfaces.Enums.StorageTypes.MailBox] as ISyncEngineItem;
                         if (mailbox != null)
                         {
-                            TItem mailboxHermesItem = (TItem)mailbox.StoreItem;
+                            TItem mailboxHermesItem = mailbox.StoreItem;
                             if (mailboxHermesItem != null)
                             {
                                 IItem mailboxItem = mailboxHermesItem.Field;

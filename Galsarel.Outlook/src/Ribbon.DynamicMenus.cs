@@ -197,8 +197,8 @@ namespace Galsarel.Outlook
                 if (item != null && item.Contains(Galsarel.General.Interfaces.Enums.StorageTypes.HermesSync))
                 {
                     SyncEngineItem syncItem = item[Galsarel.General.Interfaces.Enums.StorageTypes.HermesSync] as SyncEngineItem;
-                    TItem engItem = syncItem.StoreItem as TItem;
-                    // The stored item is only used when it is a TItem. Otherwise the method
+                    TItem engItem = syncItem.StoreItem;
+                    // The stored item is only used when it is set. Otherwise the method
                     // returns null and the click handlers do nothing.
                     if (engItem != null)
                     {

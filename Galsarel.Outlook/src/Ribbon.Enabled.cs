@@ -116,7 +116,7 @@ namespace Galsarel.Outlook
 						{
 							if (ContentManager.Instance.Contains(accountEntryID))
 							{
-								IContentItem item = ContentManager.Instance[accountEntryID] as IContentItem;
+								IContentItem item = ContentManager.Instance[accountEntryID];
 								if (item != null && item.Contains(StorageTypes.SyncEngine))
 								{
 									// Enabled only when the sync engine item id is above
@@ -139,7 +139,7 @@ namespace Galsarel.Outlook
 					{
 						if (ContentManager.Instance.Contains(folderEntryID))
 						{
-							IContentItem item = ContentManager.Instance[folderEntryID] as IContentItem;
+							IContentItem item = ContentManager.Instance[folderEntryID];
 							// Special folders never get the item view button.
 							if (item.IsSpecialFolder)
 							{
@@ -148,18 +148,18 @@ namespace Galsarel.Outlook
 							else if (item.Contains(StorageTypes.SyncEngine))
 							{
 								ISyncEngineItem syncItem = item[StorageTypes.SyncEngine] as ISyncEngineItem;
-								if (syncItem.StoreItem != null && (syncItem.StoreItem as TItem).Field != null)
+								if (syncItem.StoreItem != null && syncItem.StoreItem.Field != null)
 								{
 									// Preparing views is a side effect of the ribbon asking for
 									// enablement. The IsPreparingViews check and marking the node
 									// before Prepare keep repeated ribbon refreshes from starting
 									// a second preparation for the same node.
-									var p = HermesManager.Instance.BehaviorConsultant.supportsHavePredefinedViews((syncItem.StoreItem as TItem).Field);
+									var p = HermesManager.Instance.BehaviorConsultant.supportsHavePredefinedViews(syncItem.StoreItem.Field);
 									// Views are prepared only when the behaviour consultant
 									// reports support and supplies both other values.
 									if (p.first && p.second != null && p.third != null)
 									{
-										int nodeId = ((ZenvoLin.IPersistent)(syncItem.StoreItem as TItem).Field).getId();
+										int nodeId = syncItem.StoreItem.Field.getId();
 
 										if (!HermesManager.Instance.IsPreparingViews(nodeId))
 										{

@@ -113,7 +113,7 @@ namespace Galsarel.Outlook
                                             // caught below and hides the item.
                                             if (syncEngine != null & syncEngine.StoreItem != null && syncEngine.StoreItem is TItem)
                                             {
-                                                Sync.IItem hermesItem = (syncEngine.StoreItem as TItem).Field;
+                                                Sync.IItem hermesItem = syncEngine.StoreItem.Field;
                                                 Sync.SupportsCanRemoveAccountsFrom supportsCanRemoveAccounts = HermesManager.Instance.Hermes.getAccountManager().supportsCanRemoveAccounts();
                                                 // Removal is shown only when the account manager
                                                 // reports support, supplies a checker, and the
@@ -175,9 +175,8 @@ namespace Galsarel.Outlook
                         }
                         break;
                     case "GoToLocation":
-                        // The cast requires IsUnderStreamsFolder to return a bool-compatible
-                        // value; Context must have EntryID even when not a Folder.
-                        result = (bool)IsUnderStreamsFolder(control.Context.EntryID);
+                        // Context must have EntryID even when not a Folder.
+                        result = IsUnderStreamsFolder(control.Context.EntryID);
                         break;
                     case "SwitchOfflineProperty":
                         // The offline command is offered only when the user setting allows it; it

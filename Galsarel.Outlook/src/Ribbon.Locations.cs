@@ -110,11 +110,10 @@ namespace Galsarel.Outlook
                 IContentItem citem = null;
                 //Get the Folder Path
                 Folder folder = (Folder)HostAddIn.GetMapiSession().GetFolderFromID(entryID);
-                // Nothing happens when the parent folder is not tracked. A tracked parent that is
-                // not an IContentItem throws and is logged below.
+                // Nothing happens when the parent folder is not tracked.
                 if (folder != null && ContentManager.Instance.Contains(folder.Parent.EntryID))
                 {
-                    citem = ContentManager.Instance[folder.Parent.EntryID] as IContentItem;
+                    citem = ContentManager.Instance[folder.Parent.EntryID];
                     if (citem != null)
                     {
                         // The parent's path is passed because the links to a stream item are
@@ -185,7 +184,7 @@ namespace Galsarel.Outlook
                 {
                     var item = citem[StorageTypes.Hermes];
                     var engineItem = item as ISyncEngineItem;
-                    var tItem = (TItem)engineItem.StoreItem;
+                    var tItem = engineItem.StoreItem;
                     if (tItem != null)
                     {
                         var entity = tItem.Field;
@@ -220,7 +219,7 @@ namespace Galsarel.Outlook
                     var item = citem[StorageTypes.Hermes];
                     var hItem = item as ISyncEngineItem;
 
-                    var tItem = (TItem)hItem.StoreItem;
+                    var tItem = hItem.StoreItem;
                     if (tItem != null)
                     {
                         IItem entity = tItem.Field;

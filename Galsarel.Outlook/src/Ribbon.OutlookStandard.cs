@@ -39,7 +39,7 @@ namespace Galsarel.Outlook
                 if (item != null)
                 {
                     var engineItem = item[StorageTypes.SyncEngine] as ISyncEngineItem;
-                    var syncItem = engineItem.StoreItem as TItem;
+                    var syncItem = engineItem.StoreItem;
                     if (syncItem != null)
                     {
                         var field = syncItem.Field;
@@ -50,7 +50,7 @@ namespace Galsarel.Outlook
                         if (RefreshContentsOnClick != null)
                             RefreshContentsOnClick(this, args);
                     }
-                    // Release runs whether or not the store item was a TItem, but an exception
+                    // Release runs whether or not there was a store item, but an exception
                     // before it skips the release.
                     engineItem.Release();
                 }
@@ -76,9 +76,7 @@ namespace Galsarel.Outlook
                 if (item != null && item.Contains(StorageTypes.Hermes))
                 {
                     var engineItem = item[StorageTypes.Hermes] as ISyncEngineItem;
-                    // A hard cast here, unlike the "as" casts in the other handlers, so a store
-                    // item of another type throws and is logged instead of being skipped.
-                    var syncItem = (TItem)engineItem.StoreItem;
+                    var syncItem = engineItem.StoreItem;
                     if (syncItem != null)
                     {
                         var account = syncItem.Field.getAccount();
@@ -113,7 +111,7 @@ namespace Galsarel.Outlook
                 if (item != null && item.Contains(StorageTypes.Hermes))
                 {
                     var engineItem = item[StorageTypes.Hermes] as ISyncEngineItem;
-                    var syncItem = engineItem.StoreItem as TItem;
+                    var syncItem = engineItem.StoreItem;
                     if (syncItem != null)
                     {
                         var field = syncItem.Field;

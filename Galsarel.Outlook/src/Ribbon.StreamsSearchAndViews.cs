@@ -84,7 +84,7 @@ namespace Galsarel.Outlook
                         // The next line would then throw, and the outer catch logs it as an error.
                         var origItem = citem[StorageTypes.Sync] as ISyncEngineItem;
 
-                        TItem fieldItem = (TItem)origItem.StoreItem;
+                        TItem fieldItem = origItem.StoreItem;
                         IItem field = fieldItem.Field;
 
                         HermesManager.Instance.RefreshAccountAuthenticationTokens(field.getAccount());
@@ -127,7 +127,7 @@ namespace Galsarel.Outlook
                         // This covers a non-Dropbox account whose root item is null.
                         if (!String.IsNullOrEmpty(webUrl))
                         {
-                            TItem engineItem = (TItem)origItem.StoreItem;
+                            TItem engineItem = origItem.StoreItem;
                             // When the store item is gone, this runs a sync of everything, but
                             // only if SyncAllOnClick has a handler. Otherwise no sync starts, yet
                             // the search dialog still opens.

@@ -111,7 +111,7 @@ namespace Galsarel.Outlook
         /// </returns>
         public bool IsTabVisible(Microsoft.Office.Core.IRibbonControl control)
         {
-            var folder = Galsarel.Outlook.Interfaces.HostAddIn.ActiveExplorer?.CurrentFolder as MAPIFolder;
+            var folder = Galsarel.Outlook.Interfaces.HostAddIn.ActiveExplorer?.CurrentFolder;
             var galsarelPST = PSTManager.Instance.IsInGalsarelPst(folder as Microsoft.Office.Interop.Outlook.Folder);
             var retVal = true;
 

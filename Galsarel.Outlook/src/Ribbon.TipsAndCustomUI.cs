@@ -93,12 +93,12 @@ namespace Galsarel.Outlook
                     {
                         if (syncEngineItem.StoreItem != null)
                         {
-                            if ((syncEngineItem.StoreItem as TItem).Field != null)
+                            if (syncEngineItem.StoreItem.Field != null)
                             {
                                 // Only an exact, case-sensitive match on the provider's display
                                 // name counts. Any other provider, or a store item without a
                                 // Field, leaves the result false.
-                                if ((syncEngineItem.StoreItem as TItem).Field.getAccount().getProvider().getDisplayName().std_str() == "Dropbox")
+                                if (syncEngineItem.StoreItem.Field.getAccount().getProvider().getDisplayName().std_str() == "Dropbox")
                                 {
                                     isDropboxProvider = true;
                                 }
@@ -126,7 +126,7 @@ namespace Galsarel.Outlook
                 Folder currentfolder = HostAddIn.ActiveExplorer.CurrentFolder as Folder;
                 if (folder != null)
                 {
-                    currentfolder = folder as Folder;
+                    currentfolder = folder;
                 }
 
                 // If no folder can be resolved, the exception lands in the catch and the search
@@ -174,7 +174,7 @@ namespace Galsarel.Outlook
             bool returnValue = false;
             // Removal needs a non-null folder that is tracked by the content manager and
             // recognised as a stream folder. Failing any of these disables the button.
-            if (folder == null || !ContentManager.Instance.Contains(folder.EntryID) || !PSTManager.Instance.IsSpecificStreamFolder(folder as Folder))
+            if (folder == null || !ContentManager.Instance.Contains(folder.EntryID) || !PSTManager.Instance.IsSpecificStreamFolder(folder))
             {
                 return false;
             }

@@ -646,7 +646,7 @@ namespace Galsarel.Outlook
                 contentItem[StorageTypes.Engine] is SyncEngineItem &&
                 ((SyncEngineItem)contentItem[StorageTypes.Engine]).StoreItem != null)
             {
-                var item = ((TItem)((SyncEngineItem)contentItem[StorageTypes.Engine]).StoreItem).Field; //This can't fail due to caller previous check of IStoreItem/ISourceItem
+                var item = ((SyncEngineItem)contentItem[StorageTypes.Engine]).StoreItem.Field; //This can't fail due to the checks above
                 // While the views for this item are still being prepared, a single disabled
                 // placeholder entry is shown in place of a list that would be incomplete.
                 if (HermesManager.Instance.IsPreparingViews(item.getId()))

@@ -681,7 +681,7 @@ namespace Galsarel.Outlook.Content
                 if (item != null && item.GeneralProperties.Tags.Contains(propertyTag))
                 {
                    
-                    var value = ((Tag)item.GeneralProperties.Tags[propertyTag]).Data;
+                    var value = item.GeneralProperties.Tags[propertyTag].Data;
                     if(value is DateTime)
                     {
                         value = StoreItem.PropertyAccessor.LocalTimeToUTC((DateTime)value);
@@ -783,7 +783,7 @@ namespace Galsarel.Outlook.Content
                         return;
                     }
 
-                    var contentItem = (IContentItem)ContentManager.Instance[id];
+                    var contentItem = ContentManager.Instance[id];
                     if (contentItem != null)
                     {
                         if (!ContentManager.Instance.Contains(contentItem.ParentID))
@@ -881,7 +881,7 @@ namespace Galsarel.Outlook.Content
             var item = ContentManager.Instance[ID];
             if (item != null && Galsarel.General.Previewers.PreviewersManager.Instance.PreviewersLoaded && item.GeneralProperties.Tags.Contains(GeneralProperties.TagFileName))
             {
-                var fi = new FileInfo(((Tag)item.GeneralProperties.Tags[GeneralProperties.TagFileName]).Data.ToString());
+                var fi = new FileInfo(item.GeneralProperties.Tags[GeneralProperties.TagFileName].Data.ToString());
                 if (Galsarel.General.Previewers.PreviewersManager.Instance.Extensions.ContainsKey(fi.Extension.ToLower()))
                 {
                     if (Galsarel.General.Previewers.PreviewersManager.Instance[fi.Extension.ToLower()].Handler == null)
@@ -1075,7 +1075,7 @@ namespace Galsarel.Outlook.Content
                                 // Assume use of document source syncitem structure
 
                                 var contentItemWithHosting = contentItem[StorageTypes.Hosting] as Galsarel.Hermes.Content.SyncEngineItem;
-                                var item = ((TItem)contentItemWithHosting.StoreItem).Field;
+                                var item = contentItemWithHosting.StoreItem.Field;
                                 if (item != null)
                                 {
                                     var canOpen = HermesManager.Instance.BehaviorConsultant.supportsCanOpen(item);

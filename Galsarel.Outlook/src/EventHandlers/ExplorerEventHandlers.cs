@@ -96,7 +96,7 @@ namespace Galsarel.Outlook.EventHandlers
                 {
                     IContentItem contentItem = ContentManager.Instance[Target.EntryID];
                     SyncEngineItem syncEngineItem = (contentItem != null && contentItem.StorageItems.Exists(x => x is SyncEngineItem)) ? contentItem[StorageTypes.SyncEngine] as SyncEngineItem : null;
-                    TItem item = syncEngineItem != null ? (TItem)syncEngineItem.StoreItem : null;
+                    TItem item = syncEngineItem != null ? syncEngineItem.StoreItem : null;
                     SupportsCanAddItemsTo supportsCanAddItemsTo = item != null && item.Field != null ? HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(item.Field) : null;
                     // When the behaviour consultant reports first set and no second value, the
                     // paste is cancelled and reported to the tile as handled, without uploading.
@@ -280,7 +280,7 @@ namespace Galsarel.Outlook.EventHandlers
                                         }
                                     }
 
-                                    TItem tItem = (TItem)item.StoreItem;
+                                    TItem tItem = item.StoreItem;
 
                                     if (tItem != null)
                                     {

@@ -188,7 +188,7 @@ namespace Galsarel.Outlook.EventHandlers
             // leaves the check null, and the drop is then allowed.
             SyncEngineItem engineItem = (ci != null && ci.StorageItems.Exists(x => x is SyncEngineItem))
                                             ? ci[StorageTypes.File] as SyncEngineItem : null;
-            TItem storeItem = (engineItem != null) ? (TItem)engineItem.StoreItem : null;
+            TItem storeItem = (engineItem != null) ? engineItem.StoreItem : null;
             var addItemsCheck = (storeItem != null)
                                     ? HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(storeItem.Field) : null;
 

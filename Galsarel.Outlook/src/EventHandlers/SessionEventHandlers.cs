@@ -63,7 +63,7 @@ namespace Galsarel.Outlook.EventHandlers
                 // Each null-conditional step stops at the first missing link, so addItemsCheck is
                 // null and the move goes to upload.
                 var engineItem = ci?[StorageTypes.File] as SyncEngineItem;
-                var storeItem = engineItem != null ? (TItem)engineItem.StoreItem : null;
+                var storeItem = engineItem != null ? engineItem.StoreItem : null;
                 SupportsCanAddItemsTo addItemsCheck = storeItem?.Field != null
                                                             ? HermesManager.Instance.BehaviorConsultant.supportsCanAddItemsTo(storeItem.Field)
                                                             : null;

@@ -188,11 +188,11 @@ namespace Galsarel.Outlook.Upload
                     {
                         itemCount++;
                     }
-                    object bUseSharePointMetadataEditor = Galsarel.General.Configuration.LocalSettings.Value<bool>("UseSharePointMetadataEditor", false);
+                    bool useSharePointMetadataEditor = Galsarel.General.Configuration.LocalSettings.Value<bool>("UseSharePointMetadataEditor", false);
                     // With the metadata editor enabled only one item is allowed per upload;
                     // otherwise the limit is MaxUploadCount. For example, 3 selected items against
                     // a limit of 1 show the error and cancel.
-                    int totalUploadItemsAllowed = (bool)bUseSharePointMetadataEditor ? 1 : MaxUploadCount; //If the metadata editor is enabled we can only upload one file at a time.
+                    int totalUploadItemsAllowed = useSharePointMetadataEditor ? 1 : MaxUploadCount; //If the metadata editor is enabled we can only upload one file at a time.
 
                     if (itemCount > totalUploadItemsAllowed)
                     {
@@ -382,8 +382,8 @@ namespace Galsarel.Outlook.Upload
             {
                 itemCount++;
             }
-            object bUseSharePointMetadataEditor = Galsarel.General.Configuration.LocalSettings.Value<bool>("UseSharePointMetadataEditor", false);
-            int totalUploadItemsAllowed = (bool)bUseSharePointMetadataEditor ? 1 : MaxUploadCount; //If the metadata editor is enabled we can only upload one file at a time.
+            bool useSharePointMetadataEditor = Galsarel.General.Configuration.LocalSettings.Value<bool>("UseSharePointMetadataEditor", false);
+            int totalUploadItemsAllowed = useSharePointMetadataEditor ? 1 : MaxUploadCount; //If the metadata editor is enabled we can only upload one file at a time.
 
             if (itemCount > totalUploadItemsAllowed)
             {
@@ -425,7 +425,7 @@ namespace Galsarel.Outlook.Upload
                     // Preparation starts before the tile is shown, so the tile only waits for it
                     // to finish. The false argument is passed through to HermesManager as it is.
                     _isCurrentPrepareComplete = false;
-                    HermesManager.Instance.StartPrepareLocationForUpload((syncItem.StoreItem as TItem).Field, false);
+                    HermesManager.Instance.StartPrepareLocationForUpload(syncItem.StoreItem.Field, false);
 
                     bool upload = !ShowUnpreparedLocationNotification(destination.Name, syncItem);
                     if (upload)
@@ -680,7 +680,7 @@ namespace Galsarel.Outlook.Upload
                 LoggingManager.Instance.Gesture(new Gesture(Gesture.EngageGesture.AskToPreapreUploadLocation, -1));
                 var seItem = destination[StorageTypes.SyncEngine] as ISyncEngineItem;
                 _isCurrentPrepareComplete = false;
-                HermesManager.Instance.StartPrepareLocationForUpload((seItem.StoreItem as TItem).Field, false);
+                HermesManager.Instance.StartPrepareLocationForUpload(seItem.StoreItem.Field, false);
                 syncItem.Release(); //Release SyncEngineItem
 
                 bool unprepared = ShowUnpreparedLocationNotification(destination.Name, syncItem);
@@ -723,7 +723,7 @@ namespace Galsarel.Outlook.Upload
                 LoggingManager.Instance.Gesture(new Gesture(Gesture.EngageGesture.AskToPreapreUploadLocation, -1));
                 var seItem = destination[StorageTypes.SyncEngine] as ISyncEngineItem;
                 _isCurrentPrepareComplete = false;
-                HermesManager.Instance.StartPrepareLocationForUpload((seItem.StoreItem as TItem).Field, false);
+                HermesManager.Instance.StartPrepareLocationForUpload(seItem.StoreItem.Field, false);
                 syncItem.Release(); //Release SyncEngineItem
 
                 bool unprepared = ShowUnpreparedLocationNotification(destination.Name, syncItem);
