@@ -278,7 +278,6 @@ namespace Galsarel.Outlook
 				var uri = new Uri(url);
 				if (!string.IsNullOrEmpty(filename))
 				{
-					string savedFileName = filename;
 					string tempFolderPath = Path.Combine(System.IO.Path.GetTempPath(), "TempGalsarelOpenFromSearch");
 					if (!Directory.Exists(tempFolderPath)) Directory.CreateDirectory(tempFolderPath);
 					// Each download gets its own GUID-named subfolder, so files with the same name
@@ -336,7 +335,7 @@ namespace Galsarel.Outlook
 						// Any exception here, such as a bad name or a failed download, is
 						// unhandled inside Task.Run. The subfolder is kept so the opened file is
 						// still there while it is in use.
-						var savedFilePath = GetPathInFolder(tempFolderPath, savedFileName);
+						var savedFilePath = GetPathInFolder(tempFolderPath, filename);
 						myWebClient.DownloadFile(uri, savedFilePath);
 						// The test is case-sensitive: ".MSG" goes to Process.Start instead.
 						if (savedFilePath.EndsWith(".msg"))
@@ -429,7 +428,6 @@ namespace Galsarel.Outlook
 				var uri = new Uri(url);
 				if (!string.IsNullOrEmpty(filename))
 				{
-					string savedFileName = filename;
 					string tempFolderPath = Path.Combine(System.IO.Path.GetTempPath(), "TempGalsarelAttachments");
 					if (!Directory.Exists(tempFolderPath)) Directory.CreateDirectory(tempFolderPath);
 
@@ -479,7 +477,7 @@ namespace Galsarel.Outlook
 						try
 						{
 							// A failure is logged only, and the subfolder is still removed below.
-							var savedFilePath = GetPathInFolder(tempFolderPath, savedFileName);
+							var savedFilePath = GetPathInFolder(tempFolderPath, filename);
 							myWebClient.DownloadFile(uri, savedFilePath);
 							AttachFiles(new List<string>() { savedFilePath });
 						}

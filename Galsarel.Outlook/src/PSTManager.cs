@@ -556,7 +556,6 @@ namespace Galsarel.Outlook
         public Microsoft.Office.Interop.Outlook.Folder CreateFolder(Microsoft.Office.Interop.Outlook.Folder parentFolder, string name, string homePage = null, string description = null)
         {
             IsCreateFolderCalled = true;
-            string parentFolderName = parentFolder.Name;
             if (string.IsNullOrEmpty(name))
                 name = "Untitled";
 

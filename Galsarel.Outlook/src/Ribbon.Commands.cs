@@ -413,10 +413,9 @@ namespace Galsarel.Outlook
             {
                 lastViewIdentifier = LocalSettings.Instance["DefaultSearchLocationForAttach"].Value;
             }
-            LiteSite siteIn = null;
 
             // Initialize the viewmodel.
-            SearchViewModel vm = new SearchViewModel(actionContext, lastViewIdentifier, GetListOfSearchLocationOptions(), siteIn);
+            SearchViewModel vm = new SearchViewModel(actionContext, lastViewIdentifier, GetListOfSearchLocationOptions(), currentLocation: null);
 
             // The view.
             SearchPane win = new SearchPane(actionContext);
@@ -559,8 +558,7 @@ namespace Galsarel.Outlook
         {
             // The second argument names the callback the generated menu items invoke:
             // CopyButtonClick here and UploadCurrentFolderItem for folder uploads.
-            string element = GetUploadFileMenuItems(control.Id, "CopyButtonClick");
-            return element;
+            return GetUploadFileMenuItems(control.Id, "CopyButtonClick");
         }
 
         /// <summary>
@@ -570,8 +568,7 @@ namespace Galsarel.Outlook
         /// <returns></returns>
         public string GetUploadFolderMenuItems(IRibbonControl control)
         {
-            string element = GetUploadFileMenuItems(control.Id, "UploadCurrentFolderItem");
-            return element;
+            return GetUploadFileMenuItems(control.Id, "UploadCurrentFolderItem");
         }
     }
 }

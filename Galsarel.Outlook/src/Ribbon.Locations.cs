@@ -187,7 +187,6 @@ namespace Galsarel.Outlook
                     var tItem = engineItem.StoreItem;
                     if (tItem != null)
                     {
-                        var entity = tItem.Field;
                         value = ContentManager.Instance.Items.FindAll(folder => folder.Attributes.ContainsType(AttributeTypes.Link)).Any((link) => ((link.Attributes[AttributeTypes.Link] as LinkAttribute).LinkID == citem.ID));
                     }
                     // The sync item is released whether or not it held a store item, but only when

@@ -431,7 +431,6 @@ namespace Galsarel.Outlook
 
             if (downloadedFilesNames != null && downloadedFilesNames.Count > 0)
             {
-                string dataFileName = string.Empty;
                 try
                 {
                     //Save those files to the local folder and then attach from there.
@@ -444,7 +443,6 @@ namespace Galsarel.Outlook
                             FileInfo f = new FileInfo(path);
                             if (f.Exists)
                             {
-                                dataFileName = f.Name;
                                 mailItem.Attachments.Add(path, OlAttachmentType.olByValue, 1, f.Name);
                             }
                             // Each copy is deleted right after it is attached. Adding by value has

@@ -605,10 +605,8 @@ namespace Galsarel.Outlook
                 // the menu gets the empty string while the lookup keeps running in the background.
                 // The menu getter is called synchronously, so it has to return a string here
                 // instead of awaiting.
-                string result = Task.WhenAny(GetChangeItemViewMenuItems(folder, control.Id, "OnChangeItemViewClick"),
-                                            Task.Delay(TimeSpan.FromSeconds(8)).ContinueWith(t => string.Empty)).Unwrap().Result;
-
-                    return result;
+                return Task.WhenAny(GetChangeItemViewMenuItems(folder, control.Id, "OnChangeItemViewClick"),
+                                   Task.Delay(TimeSpan.FromSeconds(8)).ContinueWith(t => string.Empty)).Unwrap().Result;
                 }
                 finally
                 {

@@ -343,13 +343,11 @@ namespace Galsarel.Outlook.EventHandlers
                                                     lock (m_lockDocLoad)
                                                     {
                                                         //Setup a new view session
-                                                        ZenvoLin.IView itemView = defaultView;
-
-                                                        HermesManager.Instance.GetViewProperties(itemView, out viewFields, out sortFields, out groupByFields);
+                                                        HermesManager.Instance.GetViewProperties(defaultView, out viewFields, out sortFields, out groupByFields);
                                                         HermesManager.Instance.TopInterestedFolder = nId;
 
-                                                        HermesManager.Instance.StartNewViewSession(nId, itemView.getId());
-                                                        HermesManager.Instance.CurrentView = new KeyValuePair<int, IView>(nId, itemView);
+                                                        HermesManager.Instance.StartNewViewSession(nId, defaultView.getId());
+                                                        HermesManager.Instance.CurrentView = new KeyValuePair<int, IView>(nId, defaultView);
 
                                                         //Update the outlook view
                                                         var outlookView = PST.FolderView.SetupBasicView(folder, viewFields, sortFields, groupByFields);
@@ -488,12 +486,9 @@ namespace Galsarel.Outlook.EventHandlers
                                                                          && ((IPSTFolder)x[StorageTypes.Outlook]).IsListeningForChildDocuments
                                                                          && ((IPSTFolder)x[StorageTypes.Outlook]).StoreItemID as string != currentFolderId);
             
-            List<Guid> ids = new List<Guid>();
-
             foreach (IContentItem otherFolderCs in resetNotListeningFolders)
             {
                 ((IPSTFolder)otherFolderCs[Galsarel.General.Interfaces.Enums.StorageTypes.Outlook]).IsListeningForChildDocuments = false;
-                ids.Add(otherFolderCs.ID);
             }
         }
 

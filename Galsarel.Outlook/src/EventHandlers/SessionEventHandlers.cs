@@ -77,9 +77,7 @@ namespace Galsarel.Outlook.EventHandlers
                     return;
                 }
 
-                var upData = new object[] { Item };
-                var ii = ContentManager.Instance[MoveTo.EntryID];
-                UploadManager.Instance.UploadSelector(upData, ii, false);
+                UploadManager.Instance.UploadSelector(new object[] { Item }, ci, false);
                 // The native move is always cancelled after the upload is handed off, because the
                 // upload puts the item into the library folder itself.
                 Cancel = true;

@@ -113,7 +113,6 @@ namespace Galsarel.Outlook.PST
                     break;
 
                 case ViewMessage.CATEGORY_ITEM_COMPLETE:
-                    string sessionId =  e.Data as String;
                     break;
 
                 case ViewMessage.SET_PARENT_ID:
@@ -123,20 +122,12 @@ namespace Galsarel.Outlook.PST
                         int divider = data.IndexOf("|");
                         if (divider > 0 && data.Length > divider + 1)
                         {
-                            int oldId = 0;
-                            int newId = 0;
                             int oldPstId = 0;
                             int newPstId = 0;
                             // A part that fails to parse leaves its id at 0, and the check below
                             // then skips the table update entirely.
-                            if (int.TryParse(data.Substring(0, divider), out oldId))
-                            {
-                                oldPstId = oldId;
-                            }
-                            if (int.TryParse(data.Substring(divider + 1), out newId))
-                            {
-                                newPstId = newId;
-                            }
+                            int.TryParse(data.Substring(0, divider), out oldPstId);
+                            int.TryParse(data.Substring(divider + 1), out newPstId);
                             if (oldPstId > 0 && newPstId > 0)
                             {
                                 //upodate tables.
@@ -393,10 +384,9 @@ namespace Galsarel.Outlook.PST
                             }
                         }
 #pragma warning disable 618
-                        catch (System.Runtime.InteropServices.COMException comEx)
+                        catch (System.Runtime.InteropServices.COMException)
 #pragma warning restore 618
                         {
-                            string message = comEx.ToString();
                         }
                     }
 				}
@@ -625,10 +615,9 @@ namespace Galsarel.Outlook.PST
                             }
 						}
                         #pragma warning disable 618
-                        catch (System.Runtime.InteropServices.COMException comEx)
+                        catch (System.Runtime.InteropServices.COMException)
                         #pragma warning restore 618
                         {
-							string message = comEx.ToString();
                         }
 					}
 				}

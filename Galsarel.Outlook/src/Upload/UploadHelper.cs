@@ -213,8 +213,7 @@ namespace Galsarel.Outlook.Upload
                     // upload batch has completed.
                     if (target.Contains(StorageTypes.PST) && (target[StorageTypes.PST] as PSTFolder).IsOneTimeDiscoveryNode == true)
                     {
-                        Guid local = target.ID;
-                        ContentManager.Instance.Remove(local);
+                        ContentManager.Instance.Remove(target.ID);
                     }
                 });
             }
@@ -334,8 +333,6 @@ namespace Galsarel.Outlook.Upload
 
         internal static string GetValidFileName(string fileName, int maxFileNameLength)
         {
-            int maxFilenameLength = maxFileNameLength;
-
             //Remove any ([\]{}~#&%*<>:\"/?*) characters from the file name 
             fileName = Regex.Replace(fileName, @"[[\]{}~#&%*<>:\""/|?*]*", "");
 
@@ -348,9 +345,9 @@ namespace Galsarel.Outlook.Upload
 
             // The limit counts the extension. Only the base name is shortened, so the extension
             // always survives the cut.
-            if (fileName.Length > maxFilenameLength)
+            if (fileName.Length > maxFileNameLength)
             {
-                int charDeletionCount = fileName.Length - maxFilenameLength;
+                int charDeletionCount = fileName.Length - maxFileNameLength;
                 // If there is no trailing "." plus word characters, m.Length is 0 and the cut
                 // falls on the whole name. Example: a 130-char "report….docx" with a limit of 120
                 // loses 10 chars from its 125-char base and keeps ".docx", giving 120.

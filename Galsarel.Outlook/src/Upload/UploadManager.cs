@@ -640,14 +640,12 @@ namespace Galsarel.Outlook.Upload
                 // remove temp files
                 Directory.Delete(basePath, true);
 
-                IContentItem destinationInteral = destination;
                 ViewMessenger.BroadcastAndWait(ViewMessage.UploadedFolder, destination, ViewTarget.SharePointActivitiesView, ViewTarget.GridView);
                 // One-time discovery nodes are removed from the content manager after the upload,
                 // so they are not kept as ordinary locations.
-                if (destinationInteral.Contains(StorageTypes.Outlook) && (destinationInteral[StorageTypes.Outlook] as PSTFolder).IsOneTimeDiscoveryNode)
+                if (destination.Contains(StorageTypes.Outlook) && (destination[StorageTypes.Outlook] as PSTFolder).IsOneTimeDiscoveryNode)
                 {
-                    var uploadKey = destinationInteral.ID;
-                    ContentManager.Instance.Remove(uploadKey);
+                    ContentManager.Instance.Remove(destination.ID);
                 }
             });
 
