@@ -383,7 +383,7 @@ namespace Galsarel.Outlook
                 item.Name = Strings.Folder_RecoveredItems;
 
                 SystemFolderAttribute systemFolderAttribute = new SystemFolderAttribute();
-                systemFolderAttribute.SyncEngineID = -300;
+                systemFolderAttribute.SyncEngineID = (int)SpecialItemId.RecoveredItemsFolder;
                 item.Attributes.Add(systemFolderAttribute);
                 item.SetParent(_rootFolder.EntryID);
 
@@ -394,7 +394,7 @@ namespace Galsarel.Outlook
 
                 SyncEngineItem syncEngineItem = new SyncEngineItem();
                 syncEngineItem.StoreParentID = 0;
-                syncEngineItem.StoreItemID = -300;
+                syncEngineItem.StoreItemID = (int)SpecialItemId.RecoveredItemsFolder;
                 syncEngineItem.Name = item.Name;
                 syncEngineItem.IsAccount = false;
                 syncEngineItem.Account = Guid.Empty;
@@ -416,7 +416,7 @@ namespace Galsarel.Outlook
                 item.Name = Strings.Folder_OneTimeDiscovery;
 
                 SystemFolderAttribute systemFolderAttribute = new SystemFolderAttribute();
-                systemFolderAttribute.SyncEngineID = -400;
+                systemFolderAttribute.SyncEngineID = (int)SpecialItemId.OneTimeDiscoveryFolder;
                 item.Attributes.Add(systemFolderAttribute);
                 item.SetParent(_rootFolder.EntryID);
 
@@ -427,7 +427,7 @@ namespace Galsarel.Outlook
 
                 SyncEngineItem syncEngineItem = new SyncEngineItem();
                 syncEngineItem.StoreParentID = 0;
-                syncEngineItem.StoreItemID = -400;
+                syncEngineItem.StoreItemID = (int)SpecialItemId.OneTimeDiscoveryFolder;
                 syncEngineItem.Name = item.Name;
                 syncEngineItem.IsAccount = false;
                 syncEngineItem.Account = Guid.Empty;
@@ -447,7 +447,7 @@ namespace Galsarel.Outlook
                 item.Name = Strings.Folder_Accounts;
 
                 SystemFolderAttribute systemFolderAttribute = new SystemFolderAttribute();
-                systemFolderAttribute.SyncEngineID = -100;
+                systemFolderAttribute.SyncEngineID = (int)SpecialItemId.AccountsFolder;
                 item.Attributes.Add(systemFolderAttribute);
                 item.SetParent(_rootFolder.EntryID);
 
@@ -459,7 +459,7 @@ namespace Galsarel.Outlook
 
                 SyncEngineItem syncEngineItem = new SyncEngineItem();
                 syncEngineItem.StoreParentID = 0;
-                syncEngineItem.StoreItemID = -100;
+                syncEngineItem.StoreItemID = (int)SpecialItemId.AccountsFolder;
                 syncEngineItem.Name = item.Name;
                 syncEngineItem.IsAccount = false;
                 syncEngineItem.Account = Guid.Empty;
@@ -480,7 +480,7 @@ namespace Galsarel.Outlook
                 item.Name = Strings.Folder_Streams;
 
                 SystemFolderAttribute systemFolderAttribute = new SystemFolderAttribute();
-                systemFolderAttribute.SyncEngineID = -200;
+                systemFolderAttribute.SyncEngineID = (int)SpecialItemId.StreamsFolder;
                 item.Attributes.Add(systemFolderAttribute);
                 item.SetParent(_rootFolder.EntryID);
 
@@ -491,7 +491,7 @@ namespace Galsarel.Outlook
                 item.Add(folder);
 
                 SyncEngineItem syncEngineItem = new SyncEngineItem();
-                syncEngineItem.StoreItemID = -200;
+                syncEngineItem.StoreItemID = (int)SpecialItemId.StreamsFolder;
                 syncEngineItem.StoreParentID = 0;
                 syncEngineItem.Name = item.Name;
                 syncEngineItem.IsAccount = false;

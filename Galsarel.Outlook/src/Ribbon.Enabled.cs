@@ -120,8 +120,8 @@ namespace Galsarel.Outlook
 								if (item != null && item.Contains(StorageTypes.SyncEngine))
 								{
 									// Enabled only when the sync engine item id is above
-									// -500000.
-									bIsValid = (int)item[StorageTypes.SyncEngine].StoreItemID > -500000;
+									// GroupingFolder (-500000), so not for grouping folders.
+									bIsValid = (int)item[StorageTypes.SyncEngine].StoreItemID > (int)SpecialItemId.GroupingFolder;
 								}
 							}
 						}

@@ -464,7 +464,7 @@ namespace Galsarel.Outlook
 
                     // The attachment-size message is shown only for this one COM error code. Other
                     // COM errors are logged and the user is not told.
-                    if (exception.ErrorCode == -2147467259)
+                    if (exception.ErrorCode == unchecked((int)Galsarel.Outlook.Interfaces.Status.ERROR_ATTACHMENT_TOO_LARGE))
                     {
                         AttachmentsManager.Instance.ShowAddAttachmentsError(Resources.Strings.Title_CouldNotAttachFile, Resources.Strings.Label_AttachmentTooLargeError);
                     }

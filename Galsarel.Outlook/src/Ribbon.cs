@@ -540,14 +540,14 @@ namespace Galsarel.Outlook
                     IContentItem item = ContentManager.Instance[currentFolder.EntryID];
                     if (item != null)
                     {
-                        // True for a root item, or when the entry at index 0 is a subsite engine
+                        // True for a root item, or when the SyncEngine entry is a subsite engine
                         // item.
                         result = result || item.IsRoot;
 
-                        if (item.Contains(0))
+                        if (item.Contains(StorageTypes.SyncEngine))
                         {
-                            ISyncEngineItem engineItem = item[0] as ISyncEngineItem;
-                            // If index 0 is not an ISyncEngineItem, engineItem is null. The
+                            ISyncEngineItem engineItem = item[StorageTypes.SyncEngine] as ISyncEngineItem;
+                            // If that entry is not an ISyncEngineItem, engineItem is null. The
                             // resulting exception is caught and reported as false.
                             result = result || engineItem.IsSubSite;
                         }

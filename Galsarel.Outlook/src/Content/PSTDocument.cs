@@ -575,10 +575,10 @@ namespace Galsarel.Outlook.Content
                             // HRESULT 0x80004005 is read as the file being too large. For a file
                             // that is not itself a notice, the too-big notice is attached and that
                             // HRESULT is returned as the status. Other COM errors leave E_FAIL.
-                            if (!htmlAttachment && ex.ErrorCode == unchecked((int)0x80004005)) // File too big for ExchangeServer to accept
+                            if (!htmlAttachment && ex.ErrorCode == unchecked((int)Galsarel.Outlook.Interfaces.Status.ERROR_ATTACHMENT_TOO_LARGE)) // File too big for ExchangeServer to accept
                             {
                                 AttachFileTooBigMessage(filename);
-                                result = unchecked((Galsarel.Outlook.Interfaces.Status)0x80004005);
+                                result = Galsarel.Outlook.Interfaces.Status.ERROR_ATTACHMENT_TOO_LARGE;
                             }
                         }
                         catch (Exception ex)
