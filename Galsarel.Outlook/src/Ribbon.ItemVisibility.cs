@@ -167,7 +167,7 @@ namespace Galsarel.Outlook
 			}
 			else if (control.Id.StartsWith("Str_ButtonAttachFromSearch"))
             {
-                ret = true; // fix for bug 6693
+                ret = true;
             }
 
             return ret;

@@ -727,7 +727,7 @@ namespace Galsarel.Outlook.Content
                         {
                             // Failed to get the filename from contentitem, should be minimum common property for both
                             // SP and F9 items.
-                            // Known Issue (#9319)- For F9 items, there are two more additional common properties file-name and description 
+                            // Known Issue - For F9 items, there are two more additional common properties file-name and description 
                             // that can not be loded while saving a metadata.. So,the filename might not show up for F9 items..
                             filename = Strings.Default_Filename;
                         }

@@ -175,7 +175,7 @@ namespace Galsarel.Outlook.EventHandlers
                 m_currentFolder = EntryID;
             }
             //if we are going to a new folder, close the LI if it is up.
-            //Fixes Bug:31244 where the destination folder was recorded incorrectly when left click moving
+            //Otherwise the destination folder is recorded incorrectly when left click moving
             if (PSTManager.Instance.loadingWindowVM != null)
             {
                 // Invoke is synchronous, so the earlier loading indicator is closed before any

@@ -605,7 +605,7 @@ namespace Galsarel.Outlook.PST
 							object entity = HostAddIn.GetMapiSession().GetItemFromID(entryID, Type.Missing);
 							if (entity is Outlook.MailItem)
 							{
-                                #region Marketed Un-Categorize
+                                #region Un-categorize
                                 // The entry is untracked only when the item resolves as mail. A
                                 // failed lookup or a non-mail item leaves it in the table.
                                 OutlookCategories.RemoveCategory(entity as Outlook.MailItem, OutlookCategories.UploadedCategory);

@@ -337,7 +337,7 @@ namespace Galsarel.Outlook.SendPlusFile
                 // chosen, and an inspector is still active.
                 if (destination != null && result.HasValue && result.Value && itemsForFiling != null && HostAddIn.Application.ActiveInspector() != null)
                 {
-                    // #0003418: SendPlusFile fails the second time
+                    // Without this, SendPlusFile fails the second time
                     if (mailItem != null)
                     {
                         // Recipients are checked again here because this path can also be reached
@@ -559,7 +559,7 @@ namespace Galsarel.Outlook.SendPlusFile
                     Marshal.ReleaseComObject(obj);
                 }
 
-                // #0002377:File sharing indicates error when sharing email from email client
+                // File sharing indicates error when sharing email from email client
                 //NOTE: don't believe in GC -> GC might not release object until end of session
                 if (DoGCCollectNow)
                 {
