@@ -18,10 +18,10 @@ namespace ZenvoLin.Client
         /// <param name="provider">The IProvider to be authenticated within hermes and added as a target account</param>
         public static void addAccount(this IHermes hermes, IProvider provider)
         {
-            IAccountManager canAddAccount = hermes.getAccountManager();
-            if (canAddAccount != null)
+            IAccountManager accountManager = hermes.getAccountManager();
+            if (accountManager != null)
             {
-                var canAdd = canAddAccount.supportsCanAddAccounts();
+                var canAdd = accountManager.supportsCanAddAccounts();
                 if (canAdd.first && canAdd.second != null)
                 {
                     var operationAddAccountWithProvider = canAdd.second.canAdd(provider);
@@ -52,10 +52,10 @@ namespace ZenvoLin.Client
         /// <param name="accountId"></param>
         public static void removeAccount(this IHermes hermes, int accountId)
         {
-            IAccountManager canRemoveAccount = hermes.getAccountManager();
-            if (canRemoveAccount != null)
+            IAccountManager accountManager = hermes.getAccountManager();
+            if (accountManager != null)
             {
-                var canRemove = canRemoveAccount.supportsCanRemoveAccounts();
+                var canRemove = accountManager.supportsCanRemoveAccounts();
                 if (canRemove.first && canRemove.second != null)
                 {
                     var operationRemoveAccountWithAccount = canRemove.second.canRemove(accountId);
@@ -86,16 +86,16 @@ namespace ZenvoLin.Client
         /// <param name="streamId"></param>
         public static void removeItemStream(this IHermes hermes, int streamId)
         {
-            IStreamManager canRemoveItemStream = hermes.getStreamManager();
-            if (canRemoveItemStream != null)
+            IStreamManager streamManager = hermes.getStreamManager();
+            if (streamManager != null)
             {
-                var canRemove = canRemoveItemStream.supportsCanRemoveItemStreams();
+                var canRemove = streamManager.supportsCanRemoveItemStreams();
                 if (canRemove.first && canRemove.second != null)
                 {
-                    var operationRemoveAccountWithStream = canRemove.second.canRemove(streamId);
-                    if (operationRemoveAccountWithStream != null)
+                    var operationRemoveItemStream = canRemove.second.canRemove(streamId);
+                    if (operationRemoveItemStream != null)
                     {
-                        canRemove.second.remove(new IntHandleRemovalOperation_List(new IntHandleRemovalOperation[] { operationRemoveAccountWithStream }));
+                        canRemove.second.remove(new IntHandleRemovalOperation_List(new IntHandleRemovalOperation[] { operationRemoveItemStream }));
                     }
                     else 
                     { 

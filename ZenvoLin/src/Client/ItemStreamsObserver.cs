@@ -186,11 +186,11 @@ namespace ZenvoLin.Client
         {
             // Each removed id is sent as a separate StreamRemoved message, in the order the engine
             // lists them.
-            foreach (var stream in streamsRemovedNotification.getStreamIds())
+            foreach (var streamId in streamsRemovedNotification.getStreamIds())
             {
                 m_streamRemoved.OnNext(new StreamRemoved
                 {
-                    StreamId = stream
+                    StreamId = streamId
                 });
             }
         }
