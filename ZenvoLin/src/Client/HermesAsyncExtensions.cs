@@ -161,8 +161,7 @@ namespace ZenvoLin.Client
                         // source completes it. An add error makes the await throw.
                         var task = streamObservable.Take<IItemStreamAdded>(1).ToTask();
                         supportsCanAdd.second.add(new AddOperation_List(new AddOperation[] { addOp }));
-                        IItemStreamAdded addNothingToo = await task;
-                        return addNothingToo.ItemStream;
+                        return (await task).ItemStream;
                     }
                 }
             }
@@ -296,8 +295,7 @@ namespace ZenvoLin.Client
                 // comes on this same thread, it never returns.
                 task.Wait();
                 // Get tasks will need to have a subscription to handle testing the child to see if it belongs to this parent
-                var results = (await task).Items;
-                return results;
+                return (await task).Items;
             }
 
             // Items that cannot have children give an empty list rather than null, so the
