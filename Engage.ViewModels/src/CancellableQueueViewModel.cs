@@ -93,11 +93,11 @@ namespace Engage.ViewModels
             // empty check runs only when a handler was registered.
             if (m_completionHandlers.ContainsKey(itemId))
             {
-                Action onCompelte = m_completionHandlers[itemId];
+                Action onComplete = m_completionHandlers[itemId];
 
-                if (onCompelte != null)
+                if (onComplete != null)
                 {
-                    onCompelte();
+                    onComplete();
                 }
 
                 CheckAllComplete();

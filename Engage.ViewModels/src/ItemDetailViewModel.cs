@@ -49,13 +49,13 @@ namespace Engage.ViewModels
             // the no-metadata text.
             Loading = true;
 
-            SupportsHaveMetaData iRetVal = m_handler.GetContext().BehaviorConsultant.supportsHaveMetaData(m_item);
+            SupportsHaveMetaData metadataSupport = m_handler.GetContext().BehaviorConsultant.supportsHaveMetaData(m_item);
                         
-            if (iRetVal.first && iRetVal.second != null)
+            if (metadataSupport.first && metadataSupport.second != null)
             {
                 // The refresh waits for AttachObservers.
                 m_needsRefresh = true;
-                RefreshCommand = new ActionCommand(() => iRetVal.second.getMetaData());
+                RefreshCommand = new ActionCommand(() => metadataSupport.second.getMetaData());
             }
             else {
                 Loading = false;

@@ -63,7 +63,7 @@ namespace Engage.ViewModels
                 var behaviorConsultant = context.BehaviorConsultant;
 
                 var fileStats = behaviorConsultant.supportsCanHaveFileStats(m_item);
-                var rvsStats = behaviorConsultant.supportsCanHaveModificationStats(m_item);
+                var modificationStats = behaviorConsultant.supportsCanHaveModificationStats(m_item);
                 var usersStats = behaviorConsultant.supportsCanHaveUserModificationStats(m_item);
 
                 MetaDataStatus = "Supported";
@@ -96,10 +96,10 @@ namespace Engage.ViewModels
                     }
                 }
 
-                if (rvsStats.first)
+                if (modificationStats.first)
                 {
                     HasModificationStats = true;
-                    var item = rvsStats.second;
+                    var item = modificationStats.second;
                     if (item != null)
                     {
                         DateCreated = Utils.FormatDate(item.getCreationDate());
@@ -154,21 +154,21 @@ namespace Engage.ViewModels
                 }
 
                 // True when the item is marked offline but not counted online.
-                var notOffline = (isOffline && !isOnline);
+                var offlineButNotOnline = (isOffline && !isOnline);
 
-                var hasPendingOrTakenOffline = false;
+                var hasPendingChange = false;
                 var hasTakenOffline = false;
 
                 var status = behaviorConsultant.supportsHaveSyncStatus(m_item);
                 if (status.first && status.second != null)
                 {
-                    hasPendingOrTakenOffline = (status.second.hasPendingChange() == IHaveSyncStatus.BoolPlus.True);
+                    hasPendingChange = (status.second.hasPendingChange() == IHaveSyncStatus.BoolPlus.True);
                     hasTakenOffline = (status.second.hasTakenOffline() == IHaveSyncStatus.BoolPlus.True);
                 }
 
                 // Precedence is HasUpdates, then Offline, then Online. When none match, SyncStatus
                 // stays null.
-                if (canOpen.first && (hasPendingOrTakenOffline || notOffline))
+                if (canOpen.first && (hasPendingChange || offlineButNotOnline))
                 {
                     SyncStatus = "HasUpdates";
                 }

@@ -1072,17 +1072,17 @@ namespace Engage.ViewModels
             m_items = StreamFilteredItems(items);
             bool updateView = true;
 
-            int istreamItemCount = m_items.Count;
+            int streamItemCount = m_items.Count;
 
-            if (istreamItemCount > 0 && istreamItemCount == Items.Count)
+            if (streamItemCount > 0 && streamItemCount == Items.Count)
             {
                 updateView = false;
-                for (int i = 0; i < istreamItemCount; i++)
+                for (int i = 0; i < streamItemCount; i++)
                 {
-                    int istreamId = m_items[i].getId();
+                    int itemId = m_items[i].getId();
                     ItemViewModel itemVm = Items[i];
 
-                    if (itemVm == null || itemVm.GetItem().getId() != istreamId)
+                    if (itemVm == null || itemVm.GetItem().getId() != itemId)
                     {
                         updateView = true;
                         break;

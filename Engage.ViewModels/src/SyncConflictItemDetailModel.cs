@@ -143,13 +143,13 @@ namespace Engage.ViewModels
 
        private int GetItemFileSize(ZenvoLin.IItem item)
        {
-           var modificationStats = m_behaviorConsultant.supportsCanHaveFileStats(item);
+           var fileStats = m_behaviorConsultant.supportsCanHaveFileStats(item);
            // Unlike the other helpers, the size falls back to -1 rather than zero, so a missing
            // size can be told apart from an empty file.
-           if (!modificationStats.first || modificationStats.second == null)
+           if (!fileStats.first || fileStats.second == null)
                return -1;
 
-           return modificationStats.second.getFileSize();
+           return fileStats.second.getFileSize();
        }
     }
 }

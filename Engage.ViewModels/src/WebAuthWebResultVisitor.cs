@@ -129,13 +129,13 @@ namespace Engage.ViewModels
 
           if (!string.IsNullOrEmpty(s))
           {
-              string[] split = s.Split(";".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
-             foreach (var lines in split)
+              string[] entries = s.Split(";".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
+             foreach (var entry in entries)
              {
                 // The limit of 2 keeps any further '=' inside the value. For example, "a=1; b =
                 // x=y ;c" gives a→1 and b→x=y, while "c" is dropped. "k=" and "=v" split into one
                 // part and are dropped too. Keys or values that trim to empty are skipped.
-                string[] mapKeyValue = lines.Split("=".ToCharArray(), 2, System.StringSplitOptions.RemoveEmptyEntries);
+                string[] mapKeyValue = entry.Split("=".ToCharArray(), 2, System.StringSplitOptions.RemoveEmptyEntries);
                 if (mapKeyValue.Length == 2)
                 {
                     string key = mapKeyValue[0].Trim();

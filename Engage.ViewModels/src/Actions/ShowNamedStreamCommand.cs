@@ -18,13 +18,13 @@ namespace Engage.ViewModels.Actions
 
         private const string FavoritesStreamName = "Favorites";
         private const string OfflineStreamName = "Offline";
-        private readonly NamedStream m_streamName;
+        private readonly NamedStream m_namedStream;
         private readonly IDictionary<NamedStream, string> m_streamNameMap;
 
-        public ShowNamedStreamCommand(IAppContext context, NamedStream streamNamed)
+        public ShowNamedStreamCommand(IAppContext context, NamedStream namedStream)
             : base(context, null, null)
         {
-            m_streamName = streamNamed;
+            m_namedStream = namedStream;
             m_streamNameMap = new Dictionary<NamedStream, string>();
 
             // Every NamedStream value needs an entry here, or the lookup in Execute throws
@@ -35,7 +35,7 @@ namespace Engage.ViewModels.Actions
 
         public async void Execute(object parameter)
         {
-            var dataStream = await GetNamedStream(m_streamNameMap[m_streamName], true);
+            var dataStream = await GetNamedStream(m_streamNameMap[m_namedStream], true);
 
             dataStream.getAllLocations();
         }

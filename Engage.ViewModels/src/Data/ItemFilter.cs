@@ -107,7 +107,7 @@ namespace Engage.ViewModels.Data
 
             var itemsSortedThenByValues =
                 items
-                    .OrderBy(checkFolder => m_displayFoldersFirst(checkFolder.GetItem()))
+                    .OrderBy(itemVm => m_displayFoldersFirst(itemVm.GetItem()))
                     .ThenBy(itemVm => m_sortByActionMap[sortBy](itemVm.GetItem()))
                     .ToList();
 
@@ -121,7 +121,7 @@ namespace Engage.ViewModels.Data
 
             var itemsSortedThenByValues =
                 items
-                    .OrderBy(checkFolder => m_displayFoldersFirst(checkFolder.GetItem()))
+                    .OrderBy(itemVm => m_displayFoldersFirst(itemVm.GetItem()))
                     .ThenByDescending(itemVm => m_sortByActionMap[sortBy](itemVm.GetItem()))
                     .ToList();
 

@@ -25,9 +25,9 @@ namespace System.Reactive.Linq
             return Synchronization.ObserveOn(source, m_uiContext);
         }
 
-        public static void SetUIContext(SynchronizationContext cxt)
+        public static void SetUIContext(SynchronizationContext context)
         {
-            m_uiContext = cxt;
+            m_uiContext = context;
         }
 
         public static SynchronizationContext GetUIContext()
