@@ -180,9 +180,8 @@ namespace Engage.ViewModels
             // Fetch item display name from id
             foreach (var item in m_completionListeners.Values)
             {
-                // Matches on the item's own id rather than the dictionary key. Every observed item
-                // must implement IPersistent or this cast throws.
-                if (((IPersistent)item).getId() == itemId)
+                // Matches on the item's own id rather than the dictionary key.
+                if (item.getId() == itemId)
                 {
                     itemDisplayName = item.getDisplayName().std_str();
                     break;
