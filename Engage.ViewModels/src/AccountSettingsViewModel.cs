@@ -51,8 +51,7 @@ namespace Engage.ViewModels
                 StringFieldViewModel stringFieldViewModel = fieldViewModel as StringFieldViewModel;
                 if (stringFieldViewModel != null)
                 {
-                    string address = stringFieldViewModel.Value;
-                    return address;
+                    return stringFieldViewModel.Value;
                 }
             }
 

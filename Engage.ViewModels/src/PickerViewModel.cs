@@ -57,13 +57,11 @@ namespace Engage.ViewModels
 					StringBuilder caption = new StringBuilder();
 					foreach (PickerItemViewModel item in Selection)
 					{
-						var newItem = item.Caption;
-
 						if (caption.Length > 0)
 						{
 							caption.Append(";   ");
 						}
-						caption.Append(newItem);
+						caption.Append(item.Caption);
 					}
 					m_caption = caption.ToString();
 				}

@@ -376,17 +376,13 @@ namespace Engage.ViewModels
 				{
 					case "Favorites" :
                         // Stream does not support add/remove capabilities.
-					    CommandViewModel command1 = new CommandViewModel(new RemoveFavoriteCommand(context, parentItem, GetSelectedItems) { OnComplete = Deselect }, "Favorite", false);
-					    CommandViewModel command2 = new CommandViewModel(new SetOfflineCommand(context, parentItem, GetSelectedItems, networkStatus) { OnComplete = Deselect }, "Unknown");
-						m_commands.Add( "Favorite", command1);
-						m_commands.Add( "Offline", command2);
+						m_commands.Add( "Favorite", new CommandViewModel(new RemoveFavoriteCommand(context, parentItem, GetSelectedItems) { OnComplete = Deselect }, "Favorite", false));
+						m_commands.Add( "Offline", new CommandViewModel(new SetOfflineCommand(context, parentItem, GetSelectedItems, networkStatus) { OnComplete = Deselect }, "Unknown"));
 						break;
 						
 					case "Offline" :
-						CommandViewModel command3 = new CommandViewModel(new RemoveOfflineCommand(context, parentItem, GetSelectedItems) { OnComplete = Deselect }, "Offline", false);
-						CommandViewModel command4 = new CommandViewModel(new SetFavoriteCommand(context, parentItem, GetSelectedItems) { OnComplete = Deselect }, "Unknown");
-						m_commands.Add( "Offline", command3);
-						m_commands.Add( "Favorite", command4);
+						m_commands.Add( "Offline", new CommandViewModel(new RemoveOfflineCommand(context, parentItem, GetSelectedItems) { OnComplete = Deselect }, "Offline", false));
+						m_commands.Add( "Favorite", new CommandViewModel(new SetFavoriteCommand(context, parentItem, GetSelectedItems) { OnComplete = Deselect }, "Unknown"));
                         break;
 
                     default: break;
@@ -425,8 +421,7 @@ namespace Engage.ViewModels
 				        return null;
 				    }
 
-				    IOperation opn = m_stream.getChildItemsByPageContinue(m_nextPageCursor);
-				    m_cancellable = opn.getCancellable();
+				    m_cancellable = m_stream.getChildItemsByPageContinue(m_nextPageCursor).getCancellable();
 				    return m_cancellable;
 				};
 
@@ -439,11 +434,8 @@ namespace Engage.ViewModels
 
                 if (m_stream.isDefaultStream())
                 {
-                    CommandViewModel command1 = new CommandViewModel(new SetOfflineCommand(context, parentItem, GetSelectedItems, networkStatus) { OnComplete = Deselect }, "Unknown");
-                    CommandViewModel command2 = new CommandViewModel(new SetFavoriteCommand(context, parentItem, GetSelectedItems) { OnComplete = Deselect }, "Unknown");
-
-                    m_commands.Add("Offline", command1);
-                    m_commands.Add("Favorite", command2);
+                    m_commands.Add("Offline", new CommandViewModel(new SetOfflineCommand(context, parentItem, GetSelectedItems, networkStatus) { OnComplete = Deselect }, "Unknown"));
+                    m_commands.Add("Favorite", new CommandViewModel(new SetFavoriteCommand(context, parentItem, GetSelectedItems) { OnComplete = Deselect }, "Unknown"));
 
                 }
 			}

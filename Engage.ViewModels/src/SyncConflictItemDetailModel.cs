@@ -127,8 +127,7 @@ namespace Engage.ViewModels
            if (!modificationStats.first || modificationStats.second == null)
                return new DateTime();
 
-           ZenvoLin.IDateTime sysDateTime = modificationStats.second.getCreationDate();
-           return Utils.MarshalDateTime(sysDateTime);
+           return Utils.MarshalDateTime(modificationStats.second.getCreationDate());
        }
 
        private DateTime GetItemModifiedDate(ZenvoLin.IItem item)
@@ -137,8 +136,7 @@ namespace Engage.ViewModels
            if (!modificationStats.first || modificationStats.second == null)
                return new DateTime();
 
-           ZenvoLin.IDateTime sysDateTime = modificationStats.second.getLastModificationDate();
-           return Utils.MarshalDateTime(sysDateTime);
+           return Utils.MarshalDateTime(modificationStats.second.getLastModificationDate());
        }
 
        private int GetItemFileSize(ZenvoLin.IItem item)

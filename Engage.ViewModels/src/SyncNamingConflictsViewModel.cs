@@ -80,10 +80,7 @@ namespace Engage.ViewModels
       else
         currentIndex = 0;
 
-      var next = Items[currentIndex];
-      var nextConflictDetails = GetItemDetails(next);
-
-      return nextConflictDetails;
+      return GetItemDetails(Items[currentIndex]);
     }
 
     public void ResolveOverwriteItem(SyncConflictItemDetailModel detailItem)

@@ -72,13 +72,11 @@ namespace Engage.ViewModels.Data
                 return new List<IItem>(items);
 
             // OrderBy is stable, so items with equal keys keep their input order.
-            var itemsSortedThenByValues =
+            return
                 items
                     .OrderBy(checkFolder => m_displayFoldersFirst(checkFolder))
                     .ThenBy(m_sortByActionMap[sortBy])
                     .ToList();
-
-            return itemsSortedThenByValues;
         }
 
         public List<IItem> SortDescending(IEnumerable<IItem> items, SortBy sortBy)
@@ -87,13 +85,11 @@ namespace Engage.ViewModels.Data
                 return new List<IItem>(items);
 
             // The folder grouping stays ascending. Only the second key is reversed.
-            var itemsSortedThenByValues =
+            return
                 items
                     .OrderBy(checkFolder => m_displayFoldersFirst(checkFolder))
                     .ThenByDescending(m_sortByActionMap[sortBy])
                     .ToList();
-
-            return itemsSortedThenByValues;
         }
 
         /// <summary>
@@ -105,13 +101,11 @@ namespace Engage.ViewModels.Data
             if (!m_sortByActionMap.ContainsKey(sortBy))
                 return new List<ItemViewModel>(items);
 
-            var itemsSortedThenByValues =
+            return
                 items
                     .OrderBy(itemVm => m_displayFoldersFirst(itemVm.GetItem()))
                     .ThenBy(itemVm => m_sortByActionMap[sortBy](itemVm.GetItem()))
                     .ToList();
-
-            return itemsSortedThenByValues;
         }
 
         public List<ItemViewModel> SortDescending(IEnumerable<ItemViewModel> items, SortBy sortBy)
@@ -119,13 +113,11 @@ namespace Engage.ViewModels.Data
             if (!m_sortByActionMap.ContainsKey(sortBy))
                 return new List<ItemViewModel>(items);
 
-            var itemsSortedThenByValues =
+            return
                 items
                     .OrderBy(itemVm => m_displayFoldersFirst(itemVm.GetItem()))
                     .ThenByDescending(itemVm => m_sortByActionMap[sortBy](itemVm.GetItem()))
                     .ToList();
-
-            return itemsSortedThenByValues;
         }
 
         private string GetCachedDisplayName(IItem item)

@@ -65,8 +65,7 @@ namespace Engage.ViewModels.Fields
             {
                 if (m_webRWResult != null)
                 {
-                    SyncStringMap headers = toSyncStringMap(value);
-                    m_webRWResult.setResponseHeaders(headers);
+                    m_webRWResult.setResponseHeaders(toSyncStringMap(value));
                 }
             }
         }
@@ -81,8 +80,7 @@ namespace Engage.ViewModels.Fields
             {
                 if (m_webRWResult != null)
                 {
-                    SyncStringMap headers = toSyncStringMap(value);
-                    m_webRWResult.setCookies(headers);
+                    m_webRWResult.setCookies(toSyncStringMap(value));
                 }
             }
         }
