@@ -22,9 +22,9 @@ namespace Galsarel.General
             
             // Cancelling the token makes Task.Delay finish as cancelled, and ContinueWith still
             // runs; a cancelled delay leaves the window open, otherwise it closes if still loaded.
-            Task.Delay((int)timeout.TotalMilliseconds, cts.Token).ContinueWith(_ =>
+            Task.Delay((int)timeout.TotalMilliseconds, cts.Token).ContinueWith(task =>
             {
-                if (_.IsCanceled)
+                if (task.IsCanceled)
                     return;
                 // The continuation runs on a pool thread, so the window is only touched through
                 // its dispatcher.

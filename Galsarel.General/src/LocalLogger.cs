@@ -44,12 +44,12 @@ namespace Galsarel.General
         {
             // Held in a local so Close runs on the writer that was read, even if LogStream changes
             // meanwhile.
-            var strLog = LogStream;
-            if (strLog != null)
+            var writer = LogStream;
+            if (writer != null)
             {
                 // Stream references cannot be lock()ed, don't care if it has been set to null since last check
                 LogStream = null;
-                strLog.Close();
+                writer.Close();
             }
         }
 

@@ -622,7 +622,7 @@ namespace Galsarel.General.Configuration
             try
             {
                 byte[] keyArray;
-                byte[] toEncryptArray = Convert.FromBase64String(toDecrypt);
+                byte[] toDecryptArray = Convert.FromBase64String(toDecrypt);
                 MD5CryptoServiceProvider hashmd5 = new MD5CryptoServiceProvider();
                 keyArray = hashmd5.ComputeHash(UTF8Encoding.UTF8.GetBytes(_initialKey));
                 hashmd5.Clear();
@@ -632,7 +632,7 @@ namespace Galsarel.General.Configuration
                 tdes.Mode = CipherMode.ECB;
                 tdes.Padding = PaddingMode.PKCS7;
 
-                byte[] resultArray = tdes.CreateDecryptor().TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+                byte[] resultArray = tdes.CreateDecryptor().TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
                 tdes.Clear();
                 string result = UTF8Encoding.UTF8.GetString(resultArray);
 

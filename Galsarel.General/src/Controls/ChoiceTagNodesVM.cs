@@ -58,7 +58,7 @@ namespace Galsarel.General.Controls
         {
             // Dispose removes this handler. A new delegate for the same target and method compares
             // equal, so the -= there matches this +=.
-            m_ChoiceTags.CollectionChanged += new NotifyCollectionChangedEventHandler(m_Tags_CollectionChanged);
+            m_ChoiceTags.CollectionChanged += new NotifyCollectionChangedEventHandler(ChoiceTags_CollectionChanged);
         }
         ~ChoiceTagNodesVM()
         {
@@ -67,7 +67,7 @@ namespace Galsarel.General.Controls
 
         public void Dispose()
         {
-            m_ChoiceTags.CollectionChanged -= new NotifyCollectionChangedEventHandler(m_Tags_CollectionChanged);
+            m_ChoiceTags.CollectionChanged -= new NotifyCollectionChangedEventHandler(ChoiceTags_CollectionChanged);
         }
 
         public System.Collections.IList Values
@@ -101,7 +101,7 @@ namespace Galsarel.General.Controls
         /// it. Remove unhooks and drops it. Reset unhooks every displayed node. Replace and Move
         /// are not handled.
         /// </summary>
-        void m_Tags_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        void ChoiceTags_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             switch (e.Action)
             {
@@ -235,7 +235,7 @@ namespace Galsarel.General.Controls
         {
             get
             {
-                return new SimpleCommand((object e) => { OnTagAreaClickedC(e); });
+                return new SimpleCommand((object e) => { OnTagAreaClicked(e); });
             }
         }
 
@@ -243,7 +243,7 @@ namespace Galsarel.General.Controls
         /// Returns early while Ctrl or Shift is held, so clicks during a multi-selection keep it. A
         /// plain left click on the tag area clears the selection.
         /// </summary>
-        public void OnTagAreaClickedC(object re)
+        public void OnTagAreaClicked(object re)
         {
             // ignore tag control events when multiselecting
             if ((Keyboard.Modifiers & (ModifierKeys.Control | ModifierKeys.Shift)) != 0) return;
@@ -270,9 +270,9 @@ namespace Galsarel.General.Controls
             }
         }
 
-        public void Add(string name, bool isEnabledForTagging, object node, ChoiceNode parent = null)
+        public void Add(string name, bool isEnabledForTagging, object content, ChoiceNode parent = null)
         {
-            Add(new ChoiceNode(name, isEnabledForTagging, node, parent));
+            Add(new ChoiceNode(name, isEnabledForTagging, content, parent));
         }
 
         /// <summary>
@@ -317,9 +317,9 @@ namespace Galsarel.General.Controls
 
         public void Clear(bool isDisposing = false)
         {
-            var x = m_ChoiceTags.Where(a => a == null);
+            var nullTags = m_ChoiceTags.Where(a => a == null);
             m_ChoiceTags.Clear(isDisposing);
-            if (!isDisposing) m_ChoiceTags.Add(x);
+            if (!isDisposing) m_ChoiceTags.Add(nullTags);
         }
 
         public void SelectAll()
@@ -371,7 +371,7 @@ namespace Galsarel.General.Controls
 
         /// <summary>
         /// Flags are reset before removal so a re-added node carries no old state. The Remove case
-        /// of m_Tags_CollectionChanged takes it off DisplayList.
+        /// of ChoiceTags_CollectionChanged takes it off DisplayList.
         /// </summary>
         public void DeleteTag(ChoiceTagNode node)
         {

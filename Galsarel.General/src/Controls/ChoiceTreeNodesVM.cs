@@ -212,12 +212,12 @@ namespace Galsarel.General.Controls
         }
 
 
-        private void OnTreeNodeExpanded(object re)
+        private void OnTreeNodeExpanded(object args)
         {
             // The parameter is expected to be the tree's routed changed-value arguments. Any other
             // argument, or a NewValue that is not a ChoiceTreeNode, is ignored; the collapse and
             // selection handlers below follow the same rule.
-            var ev = re as RoutedPropertyChangedEventArgs<Object>;
+            var ev = args as RoutedPropertyChangedEventArgs<Object>;
             if (ev != null && ev.NewValue is ChoiceTreeNode)
             {
                 var item = ev.NewValue as ChoiceTreeNode;
@@ -242,9 +242,9 @@ namespace Galsarel.General.Controls
         }
 
 
-        private void OnTreeNodeCollapsed(object re)
+        private void OnTreeNodeCollapsed(object args)
         {
-            var ev = re as RoutedPropertyChangedEventArgs<Object>;
+            var ev = args as RoutedPropertyChangedEventArgs<Object>;
             if (ev != null && ev.NewValue is ChoiceTreeNode)
             {
                 var item = ev.NewValue as ChoiceTreeNode;
@@ -269,9 +269,9 @@ namespace Galsarel.General.Controls
             }
         }
 
-        private void OnTreeNodeSelected(object re)
+        private void OnTreeNodeSelected(object args)
         {
-            var ev = re as RoutedPropertyChangedEventArgs<Object>;
+            var ev = args as RoutedPropertyChangedEventArgs<Object>;
             if (ev != null && ev.NewValue is ChoiceTreeNode)
             {
                 var item = ev.NewValue as ChoiceTreeNode;
@@ -297,11 +297,11 @@ namespace Galsarel.General.Controls
         /// </summary>
         /// <param name="name"></param>
         /// <param name="isEnabledForTagging"></param>
-        /// <param name="node"></param>
+        /// <param name="content"></param>
         /// <param name="parent"></param>
-        public void Add(string name, bool isEnabledForTagging, object node, ChoiceNode parent = null)
+        public void Add(string name, bool isEnabledForTagging, object content, ChoiceNode parent = null)
         {
-            Add(new ChoiceTreeNode(name, isEnabledForTagging, node, parent));
+            Add(new ChoiceTreeNode(name, isEnabledForTagging, content, parent));
         }
 
         /// <summary>

@@ -832,12 +832,12 @@ namespace Galsarel.General.Controls
         {
             lock (m_treeLock)
             {
-                Dictionary<Guid, LocationTagData> tminus = m_Tree;
+                Dictionary<Guid, LocationTagData> tree = m_Tree;
                 m_Tree = null;
 
                 #region Build Tree
 
-                List<LocationTagData> items = tminus.Values.ToList<LocationTagData>();
+                List<LocationTagData> items = tree.Values.ToList<LocationTagData>();
 
                 LTDComparer comparator = new LTDComparer();
                 items.Sort(comparator);
@@ -869,20 +869,20 @@ namespace Galsarel.General.Controls
                     // A node is linked only when its parent is in the tree. A node whose parent is
                     // missing stays unattached and can appear only at the top level as a stream or
                     // the Root. The node with ID Guid.Empty is never attached to a parent.
-                    if (tminus.ContainsKey(litem.ContentItem.ParentID) &&
+                    if (tree.ContainsKey(litem.ContentItem.ParentID) &&
                         litem.ContentItem.ID != Guid.Empty)
                     {
-                        LocationTagData tnode = tminus[litem.ContentItem.ParentID];
-                        if (!tnode.Children.Contains(litem))
+                        LocationTagData parentNode = tree[litem.ContentItem.ParentID];
+                        if (!parentNode.Children.Contains(litem))
                         {
-                            tnode.Children.Add(litem);
+                            parentNode.Children.Add(litem);
                         }
 
-                        if (!tnode.VisibleChildren.Contains(litem))
+                        if (!parentNode.VisibleChildren.Contains(litem))
                         {
                             Application.Current.Dispatcher.Invoke(new Action(() =>
                             {
-                                tnode.VisibleChildren.Add(litem);
+                                parentNode.VisibleChildren.Add(litem);
                             }));
                         }
                     }
@@ -899,7 +899,7 @@ namespace Galsarel.General.Controls
                     }
                 }
 
-                Tree = tminus;
+                Tree = tree;
 
                 #endregion 
             }
@@ -1126,27 +1126,27 @@ namespace Galsarel.General.Controls
         /// </summary>
         private void ExpandBranch(LocationTagData litem)
         {
-            LocationTagData lbase = litem;
+            LocationTagData node = litem;
 
             // The target one is set to not expanded
             // This is so the user can see the folders within the target
-            lbase.IsFiltered = true;
-            lbase.IsExpanded = false;
+            node.IsFiltered = true;
+            node.IsExpanded = false;
 
-            if( m_Tree.ContainsKey(lbase.ContentItem.ParentID) )
+            if( m_Tree.ContainsKey(node.ContentItem.ParentID) )
             {
-                lbase = m_Tree[lbase.ContentItem.ParentID];
+                node = m_Tree[node.ContentItem.ParentID];
                 do
                 {
                     // If any of the nodes parents contain the matching name
                     // or are considered filtered themselves
                     // Expand them as well
-                    lbase.IsFiltered = true;
-                    lbase.IsExpanded = true;
-                    if( !m_Tree.ContainsKey(lbase.ContentItem.ParentID) )
+                    node.IsFiltered = true;
+                    node.IsExpanded = true;
+                    if( !m_Tree.ContainsKey(node.ContentItem.ParentID) )
                         break;
-                    lbase = m_Tree[lbase.ContentItem.ParentID];
-                } while (lbase.ContentItem.ID != Guid.Empty);
+                    node = m_Tree[node.ContentItem.ParentID];
+                } while (node.ContentItem.ID != Guid.Empty);
             }
         }
 
@@ -1357,21 +1357,21 @@ namespace Galsarel.General.Controls
         /// only swaps ContentItem, so its expansion and selection are kept. A relink happens only
         /// when a node was added.
         /// </summary>
-        private void ReplaceItems(System.Collections.IList list1, System.Collections.IList list2)
+        private void ReplaceItems(System.Collections.IList oldItems, System.Collections.IList newItems)
         {
             bool shouldRelink = false;
 
-            for (int i = 0; i < list1.Count; i++)
+            for (int i = 0; i < oldItems.Count; i++)
             {
-                var citem1 = list1[i] as IContentItem;
-                var citem2 = list2[i] as IContentItem;
-                if (m_Tree.ContainsKey(citem1.ID))
+                var oldItem = oldItems[i] as IContentItem;
+                var newItem = newItems[i] as IContentItem;
+                if (m_Tree.ContainsKey(oldItem.ID))
                 {
-                    m_Tree[citem1.ID].ContentItem = citem2;
+                    m_Tree[oldItem.ID].ContentItem = newItem;
                 }
                 else
                 {
-                    this.AddItem(citem2);
+                    this.AddItem(newItem);
                     shouldRelink = true;
                 }
             }
@@ -1501,7 +1501,7 @@ namespace Galsarel.General.Controls
         /// navigation. This happens even while filtering, because it comes before the m_filtering
         /// check.
         /// </summary>
-        public void OnSelected(object re)
+        public void OnSelected(object args)
         {
             this.DiscoverySearchResults.Clear();
 
@@ -1514,7 +1514,7 @@ namespace Galsarel.General.Controls
 
             if (!m_filtering)
             {
-                var e = re as System.Windows.RoutedPropertyChangedEventArgs<Object>;
+                var e = args as System.Windows.RoutedPropertyChangedEventArgs<Object>;
                 if ((e != null) &&
                         (e.NewValue != null) && e.NewValue is LocationTagData)
                 {
@@ -1624,19 +1624,19 @@ namespace Galsarel.General.Controls
         /// empty text, which resets the tree once the debounce expires. The field is written
         /// directly so OnPropertyChanged is not re-entered.
         /// </summary>
-        private void OnSearchTextChanged(object re)
+        private void OnSearchTextChanged(object args)
         {
             string text = "";
-            if (re != null)
+            if (args != null)
             {
-                if (re is System.Windows.Controls.TextChangedEventArgs)
+                if (args is System.Windows.Controls.TextChangedEventArgs)
                 {
-                    var e = re as System.Windows.Controls.TextChangedEventArgs;
+                    var e = args as System.Windows.Controls.TextChangedEventArgs;
                     text = (e.Source as TextBox).Text;
                 }
-                else if (re is string)
+                else if (args is string)
                 {
-                    var e = re as string;
+                    var e = args as string;
                     text = e;
                 }
             }

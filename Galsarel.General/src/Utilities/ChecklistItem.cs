@@ -33,7 +33,7 @@ namespace Galsarel.General.Utilities
             }
         }
 
-        bool _isChecked;
+        bool _isSelected;
         /// <summary>
         /// Whether this item should be selected within the listbox
         /// </summary>
@@ -41,11 +41,11 @@ namespace Galsarel.General.Utilities
         {
             get
             {
-                return _isChecked;
+                return _isSelected;
             }
             set
             {
-                _isChecked = value;
+                _isSelected = value;
                 OnPropertyChanged("IsSelected");
             }
         }
