@@ -6,7 +6,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Threading;
-using Viewmsgr = Galsarel.General.Messenger;
+using Galsarel.General.Messenger;
 namespace Galsarel.General.Controls
 {
     /// <summary>
@@ -20,7 +20,7 @@ namespace Galsarel.General.Controls
             // The list is built before registering, so it is populated before any StreamAdded
             // message arrives. The dispatcher passed in is the constructing thread's.
             BuildStreamList();
-            Viewmsgr.ViewMessenger.Register(Viewmsgr.ViewTarget.StreamPicker, MessageReceived, Dispatcher.CurrentDispatcher, new Viewmsgr.ViewMessage[] { Viewmsgr.ViewMessage.StreamAdded });
+            ViewMessenger.Register(ViewTarget.StreamPicker, MessageReceived, Dispatcher.CurrentDispatcher, new ViewMessage[] { ViewMessage.StreamAdded });
         }
         protected void OnPropertyChanged(string propertyName){if(PropertyChanged != null){ PropertyChanged(this,new PropertyChangedEventArgs(propertyName));}}
         public event PropertyChangedEventHandler PropertyChanged;
@@ -78,12 +78,12 @@ namespace Galsarel.General.Controls
         /// Items added here are appended to the existing collection without re-sorting, so new
         /// streams appear after the sorted ones.
         /// </summary>
-        private void MessageReceived(object sender, Viewmsgr.ViewMessageEventArgs e)
+        private void MessageReceived(object sender, ViewMessageEventArgs e)
         {
-            Viewmsgr.ViewMessage msg = e.Message;
+            ViewMessage msg = e.Message;
             switch (msg)
             {
-                case Viewmsgr.ViewMessage.StreamAdded:
+                case ViewMessage.StreamAdded:
                     foreach (IContentItem item in ContentManager.Instance.Items)
                     {
                         if (!item.Attributes.ContainsType(AttributeTypes.Filter) && !item.IsInvisible)
