@@ -353,10 +353,9 @@ namespace Galsarel.General.Controls
             foreach (var tag in Tags)
             {
                 if (tag == null) continue;
-                var item = tag as ChoiceTagNode;
-                if (item.IsTagSelected || item.IsTagDeleted)
+                if (tag.IsTagSelected || tag.IsTagDeleted)
                 {
-                    selectedTags.Add(item);
+                    selectedTags.Add(tag);
                 }
             }
 
