@@ -287,28 +287,23 @@ namespace Galsarel.General.Configuration
             switch (setting.Type)
             {
                 case "System.Boolean":
-                    LocalSettingBoolConstraint bc = new LocalSettingBoolConstraint();
-                    bc.Check(setting);
+                    new LocalSettingBoolConstraint().Check(setting);
                     break;
 
                 case "System.Int32":
-                    LocalSettingIntConstraint ic = new LocalSettingIntConstraint();
-                    ic.Check(setting);
+                    new LocalSettingIntConstraint().Check(setting);
                     break;
 
                 case "System.Int64":
-                    LocalSettingLongConstraint lc = new LocalSettingLongConstraint();
-                    lc.Check(setting);
+                    new LocalSettingLongConstraint().Check(setting);
                     break;
 
                 case "System.Double":
-                    LocalSettingIntConstraint dc = new LocalSettingIntConstraint();
-                    dc.Check(setting);
+                    new LocalSettingIntConstraint().Check(setting);
                     break;
 
                 case "System.String":
-                    LocalSettingIntConstraint sc = new LocalSettingIntConstraint();
-                    sc.Check(setting);
+                    new LocalSettingIntConstraint().Check(setting);
                     break;
             }
         }

@@ -265,8 +265,7 @@ namespace Galsarel.General.Controls
                 m_ChoiceTags.Add(node as ChoiceTagNode, true);
             else
             {
-                ChoiceTagNode chnode = new ChoiceTagNode(node);
-                m_ChoiceTags.Add(chnode, true);
+                m_ChoiceTags.Add(new ChoiceTagNode(node), true);
             }
         }
 

@@ -518,7 +518,6 @@ namespace Galsarel.General.Controls
             this.RebuildAndSort();
 
             CurrentFilter = text;
-            int dex = 0;
             foreach (ChoiceTreeNode node in m_Tree)
             {
                 // Matching nodes are expanded and all others get Expand false, so a new search
@@ -529,8 +528,6 @@ namespace Galsarel.General.Controls
                 {
                     m_FilterCount++;
                 }
-
-                dex++;
             }
 
             SetCursor();

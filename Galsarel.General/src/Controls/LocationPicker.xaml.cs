@@ -1614,9 +1614,7 @@ namespace Galsarel.General.Controls
                 currentNode = m_Tree[parentID];
             } while (currentNode.ContentItem.ID != Guid.Empty);                      
             
-            string path = string.Join("/", pathSegments.ToArray());
-
-            return path;         
+            return string.Join("/", pathSegments.ToArray());
         }
         
         /// <summary>
@@ -1636,8 +1634,7 @@ namespace Galsarel.General.Controls
                 }
                 else if (args is string)
                 {
-                    var e = args as string;
-                    text = e;
+                    text = args as string;
                 }
             }
 

@@ -50,9 +50,8 @@ namespace Galsarel.General.Controls
                 }
             }
             ResetSelection();
-            ObservableCollection<IContentItem> streams = Streams;
             // Replacing the collection with a sorted copy makes the Streams setter raise a change.
-            Streams = new ObservableCollection<IContentItem>(streams.OrderBy(c => c.Name));
+            Streams = new ObservableCollection<IContentItem>(Streams.OrderBy(c => c.Name));
         }
         #endregion
         #region Add item to the collection underneath
