@@ -11,20 +11,12 @@ namespace Galsarel.General
     /// <summary>
     /// Process-wide logger. Creating it hooks the AppDomain exception events, so first use of
     /// Instance starts error capture. Lines are written only after LogStream is set and DebugFilter
-    /// has LoggingEnabledFlag.
+    /// has LoggingIsActive.
     /// </summary>
     public class LocalLogger
     {
         static LocalLogger m_instance = new LocalLogger();
         public static LocalLogger Instance { get { return m_instance; } }
-
-        /// <summary>
-        /// The top bits of DebugFilter are switches, not tags: bit 62 turns output on, and bits 61
-        /// and 60 add level and tag prefixes. Bit 63 (long.MinValue) marks untagged calls.
-        /// </summary>
-        private const long LoggingEnabledFlag = 0x4000000000000000L;
-        private const long LoggingWithLevelFlag = 0x2000000000000000L;
-        private const long LoggingWithTagsFlag = 0x1000000000000000L;
 
         private readonly object m_writeLock = new object();
 
@@ -63,9 +55,9 @@ namespace Galsarel.General
 
         public void Debug(string message, params object[] args)
         {
-            // long.MinValue sets only the sign bit. WriteDebug always ORs that bit into the
+            // DebugTags.Any sets only the top bit. WriteDebug always ORs that bit into the
             // filter, so untagged calls pass whenever logging is enabled.
-            Debug(unchecked((DebugTags)long.MinValue), message, args);
+            Debug(DebugTags.Any, message, args);
         }
 
         public void Debug(DebugTags tags, string message, params object[] args)
@@ -80,7 +72,7 @@ namespace Galsarel.General
 
         public void Info(string message, params object[] args)
         {
-            Info(unchecked((DebugTags)long.MinValue), message, args);
+            Info(DebugTags.Any, message, args);
         }
 
         public void Info(DebugTags tags, string message, params object[] args)
@@ -90,7 +82,7 @@ namespace Galsarel.General
 
         public void Warn(string message, params object[] args)
         {
-            Warn(unchecked((DebugTags)long.MinValue), message, args);
+            Warn(DebugTags.Any, message, args);
         }
         public void Warn(DebugTags tags, string message, params object[] args)
         {
@@ -99,12 +91,12 @@ namespace Galsarel.General
 
         public void Warn(Exception ex, string message, params object[] args)
         {
-            WriteDebug(unchecked((DebugTags)long.MinValue), EventLogEntryType.Warning, ex, message, args);
+            WriteDebug(DebugTags.Any, EventLogEntryType.Warning, ex, message, args);
         }
 
         public void Error(string message, params object[] args)
         {
-            Error(unchecked((DebugTags)long.MinValue), message, args);
+            Error(DebugTags.Any, message, args);
         }
         public void Error(DebugTags tags, string message, params object[] args)
         {
@@ -112,7 +104,7 @@ namespace Galsarel.General
         }
         public void Error(Exception ex, string message, params object[] args)
         {
-            Error(unchecked((DebugTags)long.MinValue), ex, message, args);
+            Error(DebugTags.Any, ex, message, args);
         }
 
         public void Error(DebugTags tags, Exception ex, string message, params object[] args)
@@ -124,8 +116,8 @@ namespace Galsarel.General
         {
             // Example: with filter 0x4000000000000001, tags 0x1 pass, tags 0x2 are dropped, and
             // untagged calls pass. Without bit 62 nothing is written.
-            DebugTags dbgTag = (DebugTags)(((long)DebugFilter) | long.MinValue);
-            if (((dbgTag & tags) != 0) && (((long)DebugFilter & LoggingEnabledFlag) != 0))
+            DebugTags dbgTag = DebugFilter | DebugTags.Any;
+            if (((dbgTag & tags) != 0) && (((long)DebugFilter & (long)DebugTags.LoggingIsActive) != 0))
             {
                 String strMsg = "";
                 if (ex == null)
@@ -203,8 +195,8 @@ namespace Galsarel.General
                 // format, or a null args array, falls to the catch, which returns the message
                 // without timestamp or prefixes.
                 return marker +
-                    (((long)DebugFilter & LoggingWithLevelFlag) != 0 ? "[" + level.ToString() + "] " : "") +
-                    (((long)DebugFilter & LoggingWithTagsFlag) != 0 ? "[" + tags.ToString() + "] " : "") +
+                    (((long)DebugFilter & (long)DebugTags.ShowLevels) != 0 ? "[" + level.ToString() + "] " : "") +
+                    (((long)DebugFilter & (long)DebugTags.ShowTags) != 0 ? "[" + tags.ToString() + "] " : "") +
                     (args.Length == 0 ? message : String.Format(message, args));
             }
             catch (Exception)
