@@ -15,7 +15,7 @@ namespace Galsarel.Outlook.Interfaces
         
         List<INotificationPane> Panes { get; }
 
-        void Add(INotificationPane panel);
+        void Add(INotificationPane pane);
         
         bool Contains(PaneType type);
 

@@ -18,10 +18,10 @@ namespace Galsarel.Notifications
             get { return Panes.FirstOrDefault(pane => pane.Type == type); }
         }
 
-        public void Add(INotificationPane panel)
+        public void Add(INotificationPane pane)
         {
-            Remove(panel.Type);
-            Panes.Add(panel);
+            Remove(pane.Type);
+            Panes.Add(pane);
         }
 
         public bool Contains(PaneType type)
