@@ -697,8 +697,7 @@ namespace Galsarel.Outlook.UI.Upload
         {
             if (locationPicker.Selection != null)
             {
-                Gesture pinGesture = new Gesture(Gesture.EngageGesture.Picker, EngageGestureMetric.None);
-                LoggingManager.Instance.Gesture(pinGesture);
+                LoggingManager.Instance.Gesture(new Gesture(Gesture.EngageGesture.Picker, EngageGestureMetric.None));
 
                 ViewMessenger.Broadcast(ViewMessage.PinLocation, locationPicker.Selection);
             }
