@@ -355,11 +355,10 @@ namespace Galsarel.Diagnostics.Client
         {
             get
             {
-                string element1 = String.Empty;
                 string[] gestureParts = _gesture.Split("/".ToCharArray());
                 if (gestureParts.Count() == 3)
                     return gestureParts[0];
-                return element1;
+                return String.Empty;
             }
         }
         /// <summary>
@@ -369,11 +368,10 @@ namespace Galsarel.Diagnostics.Client
         {
             get
             {
-                string element2 = String.Empty;
                 string[] gestureParts = _gesture.Split("/".ToCharArray());
                 if (gestureParts.Count() == 3)
                     return gestureParts[1];
-                return element2;
+                return String.Empty;
             }
         }
         /// <summary>
@@ -384,11 +382,10 @@ namespace Galsarel.Diagnostics.Client
         {
             get
             {
-                string element3 = String.Empty;
                 string[] gestureParts = _gesture.Split("/".ToCharArray());
                 if (gestureParts.Count() == 3)
                     return gestureParts[2];
-                return element3;
+                return String.Empty;
             }
         }
 #endregion

@@ -68,8 +68,7 @@ namespace Galsarel.Diagnostics.Client
             bool wow64Present = Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess;
             string dotNetVersion = string.Format(".NET CLR {0}", Environment.Version.ToString());
 
-            var ua = string.Format("{0}/{1} ({2}; {3}{4})", Product.ProductName, Product.ProductVersion, osVersion, dotNetVersion, wow64Present ? "; WOW64" : "");
-            return ua;
+            return string.Format("{0}/{1} ({2}; {3}{4})", Product.ProductName, Product.ProductVersion, osVersion, dotNetVersion, wow64Present ? "; WOW64" : "");
         }
 
         /// <summary>
@@ -305,8 +304,7 @@ namespace Galsarel.Diagnostics.Client
             /// <returns></returns>
             private string GenerateUID()
             {
-                string uid = string.Concat(Environment.UserName, Environment.UserDomainName, Environment.SystemDirectory, Environment.OSVersion, Environment.MachineName).GetHashCode().ToString();
-                return uid;
+                return string.Concat(Environment.UserName, Environment.UserDomainName, Environment.SystemDirectory, Environment.OSVersion, Environment.MachineName).GetHashCode().ToString();
             }
 
             /// <summary>

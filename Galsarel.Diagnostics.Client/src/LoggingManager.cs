@@ -294,13 +294,11 @@ namespace Galsarel.Diagnostics.Client
                 DateTime time = DateTime.Now;
                 // Example: "|2024/01/02 03:04:05.0600| [Error] [ALWAYS] text", where each bracket
                 // part appears only if its flag is set in DebugFilter.
-                string value =
+                return
                     time.ToString("|yyyy/MM/dd HH:mm:ss.ffff| ") +
                     (((DebugFilter & DebugTags.VERBOSITY) != 0) ? "[" + level.ToString() + "] " : "") +
                     (((DebugFilter & DebugTags.CHANNEL) != 0) ? "[" + tags.ToString() + "] " : "") +
                     ((args.Length == 0) ? message : string.Format(message, args));
-
-                return value;
             }
             catch (Exception)
             {
