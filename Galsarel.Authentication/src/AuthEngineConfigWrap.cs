@@ -73,7 +73,7 @@ namespace Galsarel.Authentication
         /// <summary>
         /// Native log callback; messages are dropped when no managed logger is set.
         /// </summary>
-        unsafe static void MyCppLoggerCallback(Galsarel.Auth.GalsarelAuthLogLevel level, SByte* message)
+        unsafe static void NativeLoggerCallback(Galsarel.Auth.GalsarelAuthLogLevel level, SByte* message)
         {
             if (_loggerCallback != null)
             {
