@@ -30,12 +30,11 @@ namespace Galsarel.Authentication
 
         public static void SetLogLevel(GalsarelAuthLogLevel level)
         {
-            // Converts by numeric value, so both enums must keep the same values.
-            AuthEngineConfig.SetLogLevel((Galsarel.Auth.GalsarelAuthLogLevel)level);
+            AuthEngineConfig.SetLogLevel(level);
         }
         public static GalsarelAuthLogLevel GetLogLevel()
         {
-            return (GalsarelAuthLogLevel)AuthEngineConfig.GetLogLevel();
+            return AuthEngineConfig.GetLogLevel();
         }
 
         /// <summary>
@@ -78,7 +77,7 @@ namespace Galsarel.Authentication
             if (_loggerCallback != null)
             {
                 string str = Marshal.PtrToStringAnsi((System.IntPtr)message);
-                _loggerCallback((GalsarelAuthLogLevel)level, str);
+                _loggerCallback(level, str);
             }
         }
     }
