@@ -16,8 +16,7 @@ namespace Galsarel.Authentication
             SByte* sbyte_ptr = (SByte*)csharp_str.ToPointer();
             AuthEngineConfig.SetProxy(sbyte_ptr);
 
-            IntPtr temp_ptr = new IntPtr(sbyte_ptr);
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(temp_ptr);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(new IntPtr(sbyte_ptr));
         }
 
         /// <summary>
@@ -47,8 +46,7 @@ namespace Galsarel.Authentication
             SByte* sbyte_ptr = (SByte*)csharp_str.ToPointer();
             AuthEngineConfig.SetTempLogDir(sbyte_ptr);
 
-            IntPtr temp_ptr = new IntPtr(sbyte_ptr);
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(temp_ptr);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(new IntPtr(sbyte_ptr));
         }
 
         unsafe public static string GetTempLogDir()
@@ -76,8 +74,7 @@ namespace Galsarel.Authentication
         {
             if (_loggerCallback != null)
             {
-                string str = Marshal.PtrToStringAnsi((System.IntPtr)message);
-                _loggerCallback(level, str);
+                _loggerCallback(level, Marshal.PtrToStringAnsi((System.IntPtr)message));
             }
         }
     }

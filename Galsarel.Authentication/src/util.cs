@@ -62,9 +62,7 @@ namespace Galsarel.Authentication
 
             // Reads up to the first zero byte, so in_str must be zero-terminated within the
             // buffer.
-            string temp_str = new string(in_str);
-
-            str_builder.Append(temp_str);
+            str_builder.Append(new string(in_str));
         }
 
         public static DateTime UnixTimeStampToDateTime(double unixTimeStamp)
@@ -101,8 +99,7 @@ namespace Galsarel.Authentication
             UInt64 unix_time_stamp = (UInt64)Cookie.expiryEpoch(auth_engine_cookie);
             if (unix_time_stamp > 0)
             {
-                DateTime temp_time_stamp = UnixTimeStampToDateTime(Galsarel.Auth.Cookie.expiryEpoch(auth_engine_cookie));
-                dot_net_cookie.Expires = temp_time_stamp;
+                dot_net_cookie.Expires = UnixTimeStampToDateTime(Galsarel.Auth.Cookie.expiryEpoch(auth_engine_cookie));
             }
         }
     }
