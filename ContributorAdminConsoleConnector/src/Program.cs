@@ -297,17 +297,8 @@ namespace ContributorAdminConsoleConnector
 
                     // The client item carries the full URL whether or not a site name is present;
                     // any resulting exception gives a null result.
-                    if (String.IsNullOrEmpty(siteName))
-                    {
-                        // If they didn't specify, just use the top-level site.
-                        newClientItem = GetNewClientItem(protocol, server, port, siteCollection, path);
-                        newClientItem.Url = url;
-                    }
-                    else
-                    {
-                        newClientItem = GetNewClientItem(protocol, server, port, siteCollection, path);
-                        newClientItem.Url = url;
-                    }
+                    newClientItem = GetNewClientItem(protocol, server, port, siteCollection, path);
+                    newClientItem.Url = url;
 
                     connector.Resolve(newClientItem, true);
                     iAdministrativeSiteClientItem = newClientItem;
