@@ -29,7 +29,12 @@ namespace Outlook.StandIn
             ? List.FirstOrDefault(x => string.Equals(_nameOf?.Invoke(x), name, StringComparison.OrdinalIgnoreCase))
             : List[Convert.ToInt32(Index) - 1];
 
-        public IEnumerator GetEnumerator() => List.ToList().GetEnumerator();
+        /// <summary>A copy taken under the list's lock: Outlook serves its collections on its own thread, one call at a time.</summary>
+        public IEnumerator GetEnumerator()
+        {
+            lock (List)
+                return List.ToList().GetEnumerator();
+        }
 
         internal static Exception NotFound(string what) => new COMException(what + " could not be found.", unchecked((int)0x8004010F));
     }
@@ -812,16 +817,15 @@ namespace Outlook.StandIn
         public OutlookInspector Show(object item)
         {
             var inspector = For(item);
-            if (!List.Contains(inspector))
+            bool opened;
+            lock (List)
             {
-                List.Add(inspector);
-                NewInspector?.Invoke(inspector);
-            }
-            else
-            {
+                opened = !List.Contains(inspector);
                 List.Remove(inspector);
                 List.Add(inspector);
             }
+            if (opened)
+                NewInspector?.Invoke(inspector);
             return inspector;
         }
 
@@ -833,7 +837,8 @@ namespace Outlook.StandIn
 
         internal void Remove(OutlookInspector inspector)
         {
-            List.Remove(inspector);
+            lock (List)
+                List.Remove(inspector);
             _made.Remove(inspector.CurrentItem);
         }
     }
