@@ -493,17 +493,17 @@ namespace ContributorAdminConsoleConnector.Classes
 
                                     // Peel off any leading spaces, leading backslashes or leading forward slashes.
                                     string moduleUrl = x["ows_" + favoriteSiteRefField].TrimStart(" /\\".ToCharArray());
-                                    if (!moduleUrl.StartsWith("http://", StringComparison.InvariantCultureIgnoreCase) &&
-                                        !moduleUrl.StartsWith("https://", StringComparison.InvariantCultureIgnoreCase))
-                                    {
-                                        moduleUrl = "http://" + moduleUrl;
-                                    }
 
                                     // "#" is a delimiter on Foundation List view to mark a favorite/folder subsite relation.
                                     int lastFieldDelim = moduleUrl.IndexOf("#");
                                     if (lastFieldDelim > -1 && lastFieldDelim < moduleUrl.Length - 1)
                                     {
                                         moduleUrl = moduleUrl.Substring(lastFieldDelim + 1);
+                                    }
+                                    if (!moduleUrl.StartsWith("http://", StringComparison.InvariantCultureIgnoreCase) &&
+                                        !moduleUrl.StartsWith("https://", StringComparison.InvariantCultureIgnoreCase))
+                                    {
+                                        moduleUrl = "http://" + moduleUrl;
                                     }
 
                                     string favoriteRelativePath = x["ows_" + favoriteRelativePathField];
