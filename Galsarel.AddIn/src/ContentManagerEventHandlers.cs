@@ -270,13 +270,13 @@ namespace Galsarel.AddIn
 
 
                                 // An item already indexed under the folder's store id is replaced
-                                // only when the incoming folder is not virtual, so a virtual
-                                // stream entry is never overwritten by a real one.
+                                // only when the incoming folder is virtual, so a virtual stream
+                                // entry is never overwritten by a real one.
                                 if (!ContentManager.Instance.Contains(folder.StoreItemID))
                                 {
                                     ContentManager.Instance.Add(item);
                                 }
-                                else if (!folder.IsVirtual) //if it exists in the ContentManager as a virtual folder (stream) and the incomming block of stream is all real (not virtual) - ignore the incoming. 
+                                else if (folder.IsVirtual) //if it exists in the ContentManager as a virtual folder (stream) and the incomming block of stream is all real (not virtual) - ignore the incoming. 
                                 {
                                     ContentManager.Instance[folder.StoreItemID] = item;
                                 }
