@@ -983,14 +983,14 @@ namespace Galsarel.AddIn
 
                                     if (hvsaItem.containsKey("pidl"))
                                     {
-                                        // This branch runs only when the Hermes store object is
-                                        // itself a TItem. Nothing is removed for any other store
-                                        // type.
-                                        if (citem[StorageTypes.Hermes] is TItem)
+                                        // This branch runs only when the Hermes store item's
+                                        // StoreItem is a TItem. Nothing is removed for any other
+                                        // store item.
+                                        if ((citem[StorageTypes.Hermes] as ISyncEngineItem).StoreItem is TItem)
                                         {
                                             LoggingManager.Instance.Error("Souce system durable id {0}", hvsaItem.getItem("pidl").std_str());
 
-                                            TItem itm = citem[StorageTypes.Hermes] as TItem;
+                                            TItem itm = (citem[StorageTypes.Hermes] as ISyncEngineItem).StoreItem as TItem;
                                             LoggingManager.Instance.Error("Souce system durable id {0}", itm.Field.getProperties().containsKey("durableidstr") ? itm.Field.getProperties().getItem("durableidstr").std_str() : "NO ID");
                                             // When the item has no "durableidstr", the comparison
                                             // is against "NO ID", so a pidl of "NO ID" would also
