@@ -746,7 +746,7 @@ namespace Galsarel.Hermes.SyncConflicts
                     // is.
                     if (!String.IsNullOrEmpty(m_NewName))
                     {
-                        m_conflict.renameOriginalItem(new SyncString(m_NewName));
+                        m_conflict.renameConflictingItem(new SyncString(m_NewName));
                         ret = true;
                     }
                     break;
@@ -754,7 +754,7 @@ namespace Galsarel.Hermes.SyncConflicts
                 case ConflictResolution.RenameLocalItem:
                     if (!String.IsNullOrEmpty(m_NewName))
                     {
-                        m_conflict.renameConflictingItem(new SyncString(m_NewName));
+                        m_conflict.renameOriginalItem(new SyncString(m_NewName));
                         ret = true;
                     }
                     break;
