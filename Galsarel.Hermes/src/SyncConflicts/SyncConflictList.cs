@@ -58,6 +58,8 @@ namespace Galsarel.Hermes.SyncConflicts
                 m_conflicts[key]=value;
                 m_observable.Remove(oldConflict);
                 m_observable.Add(value);
+                oldConflict.StateChanged -= conflict_StateChanged;
+                value.StateChanged += conflict_StateChanged;
 
                 if (CollectionChanged != null)
                 {
@@ -93,8 +95,10 @@ namespace Galsarel.Hermes.SyncConflicts
 
         public void Add(int key, IEnumerable<SyncConflict> conflicts)
         {
-            // Each conflict is kept under its own ID, as Remove(SyncConflict) finds it.
-            foreach (SyncConflict conflict in conflicts)
+            // Each conflict is kept under its own ID, as Remove(SyncConflict) finds it. The
+            // sequence is read once, so listeners get the very conflicts that were kept.
+            List<SyncConflict> added = conflicts.ToList();
+            foreach (SyncConflict conflict in added)
             {
                 m_conflicts.Add(conflict.ID, conflict);
                 m_observable.Add(conflict);
@@ -105,7 +109,7 @@ namespace Galsarel.Hermes.SyncConflicts
             // One CollectionChanged and one status update cover the whole batch.
             if (CollectionChanged != null)
             {
-                CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, conflicts));
+                CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, added));
             }
 
             UpdateStatus();
