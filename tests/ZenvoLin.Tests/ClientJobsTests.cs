@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reactive.Linq;
@@ -38,6 +39,14 @@ namespace ZenvoLin.Tests
         {
             public string Address;
             public override void visitStringField(IStringField field) { field.getRWField().setValue(new SyncString(Address)); }
+        }
+
+        /// <summary>Notes the engine stand-in's warning that an observer kept its thread (where a real engine hangs).</summary>
+        private class EngineKeptListener : TraceListener
+        {
+            public bool Kept;
+            public override void Write(string message) { Kept |= message.Contains("keeps the engine's thread"); }
+            public override void WriteLine(string message) { Write(message); }
         }
 
         private readonly string m_folder = Path.Combine(Path.GetTempPath(), "zenvolin-tests-" + Guid.NewGuid().ToString("N"));
@@ -197,6 +206,26 @@ namespace ZenvoLin.Tests
             var docs = tops.Single(i => i.getId() == ids["Docs"]);
             Assert.Equal(new[] { ids["Sub"], ids["a.txt"] }.OrderBy(i => i), Wait(stream.getChildren(docs, consultant, m_items)).Select(i => i.getId()).OrderBy(i => i));
             Assert.Empty(Wait(stream.getChildren(tops.Single(i => i.getId() == ids["Notes.txt"]), consultant, m_items)));
+        }
+
+        [Fact]
+        public void ChildrenAskedWhileTheEngineTellsComeAfterward()
+        {
+            var account = AddAccount();
+            var ids = AddTree(account);
+            var stream = account.getDefaultItemStream();
+            var site = Wait(stream.getTopLevelItems(m_items)).Single();
+            var kept = new EngineKeptListener();
+            Trace.Listeners.Add(kept);
+            var children = new TaskCompletionSource<Task<IEnumerable<IItem>>>();
+            // An observer asks for a folder's children as the engine tells it the folder's level.
+            using (m_items.Take<IItemsGet>(1).Subscribe(get => children.SetResult(stream.getChildren(get.Items.Single(i => i.getId() == ids["Docs"]), m_hermes.getBehaviorConsultant(), m_items))))
+            {
+                Wait(stream.getChildren(site, m_hermes.getBehaviorConsultant(), m_items));
+                Assert.Equal(new[] { ids["Sub"], ids["a.txt"] }.OrderBy(i => i), Wait(Wait(children.Task)).Select(i => i.getId()).OrderBy(i => i));
+            }
+            Trace.Listeners.Remove(kept);
+            Assert.False(kept.Kept, "getChildren kept the engine's thread");
         }
 
         [Fact]

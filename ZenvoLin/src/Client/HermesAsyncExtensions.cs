@@ -291,9 +291,6 @@ namespace ZenvoLin.Client
                                         .Take(1).ToTask();
 
                 stream.getChildItems(children);
-                // This blocks the calling thread until the children reply arrives. If the reply
-                // comes on this same thread, it never returns.
-                task.Wait();
                 // Get tasks will need to have a subscription to handle testing the child to see if it belongs to this parent
                 return (await task).Items;
             }
@@ -319,19 +316,18 @@ namespace ZenvoLin.Client
             SupportsHavePredefinedViews testForPredefinedViews = consultant.supportsHavePredefinedViews(item);
             if (testForPredefinedViews.first)
             {
-                // The filters read opSource.Task.Result, so they need the operation id before any
-                // message is checked. A matching message that arrives before SetResult would block
-                // inside the filter.
+                // Each message is checked against the operation id once it is known, so a reply
+                // raised during getPredefinedViews, before SetResult, waits for it instead of
+                // blocking the thread that raised it.
                 var opSource = new TaskCompletionSource<IOperation>();
                 var task = Observable.Merge(
-                        itemObserver.Where<IItemPredefinedViewsGet>(get => get.Operation != null && get.Operation.getId() == opSource.Task.Result.getId())
-                            .Select(msg => new Tuple<IView, IEnumerable<IView>>(msg.DefaultView, msg.Views)),
-                        itemObserver.Where<IItemPredefinedViewsError>(err => err.Operation != null && err.Operation.getId() == opSource.Task.Result.getId())
-                            .Select(err => (Tuple<IView, IEnumerable<IView>>)null)
+                        itemObserver.Where<IItemPredefinedViewsGet>(get => get.Operation != null)
+                            .SelectMany(get => opSource.Task.ToObservable().Where(op => get.Operation.getId() == op.getId()), (msg, op) => new Tuple<IView, IEnumerable<IView>>(msg.DefaultView, msg.Views)),
+                        itemObserver.Where<IItemPredefinedViewsError>(err => err.Operation != null)
+                            .SelectMany(err => opSource.Task.ToObservable().Where(op => err.Operation.getId() == op.getId()), (err, op) => (Tuple<IView, IEnumerable<IView>>)null)
                     ).FirstAsync().ToTask();
 
-                // SetResult runs after the subscription, so the operation id is available when the
-                // engine's reply is checked against it.
+                // SetResult runs after the subscription, so no reply is missed.
                 opSource.SetResult(testForPredefinedViews.second.getPredefinedViews());
                 return await task;
             }
