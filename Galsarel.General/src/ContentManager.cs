@@ -276,9 +276,11 @@ namespace Galsarel.General
         public bool TryGet(object id, StorageTypes type, ref IStorageItem item)
         {
             bool found = false;
-            if (Contains(id, type))
+            // The type is looked for in the item this[id] gives, the link's target for a link.
+            IContentItem citem = null;
+            if (TryGet(id, ref citem) && citem != null && citem.Contains(type))
             {
-                item = this[id, type];
+                item = citem[type];
                 found = true;
             }
             return found;
@@ -323,9 +325,9 @@ namespace Galsarel.General
                     var thisFolderID = this[parentId].ID; // could be root account or folder
                     // Distinct is needed because one item appears under its own id and each store
                     // id. Every item that is not a folder, account, stream or root is removed,
-                    // whatever folder it sits under. Values is a snapshot, so removing during the
-                    // loop is allowed.
-                    foreach (var item in m_items.Values.Where(x => x.IsFolder == false && x.IsAccount == false && x.IsStream == false && x.IsRoot == false).Distinct())
+                    // unless it sits directly under this folder. Values is a snapshot, so removing
+                    // during the loop is allowed.
+                    foreach (var item in m_items.Values.Where(x => x.IsFolder == false && x.IsAccount == false && x.IsStream == false && x.IsRoot == false && x.ParentID != thisFolderID).Distinct())
                     {
                         Remove(item);
                     }

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using Galsarel.General;
 using Galsarel.General.Content.Attributes;
 using Galsarel.General.Controls;
+using Galsarel.General.Interfaces.Enums;
 using Galsarel.General.Messenger;
 using Galsarel.General.Utilities;
 using Xunit;
@@ -56,6 +57,8 @@ namespace General.Tests
                 Assert.Same(folder, Content[42]);
                 Assert.Same(folder, Content[link.ID]);
                 Assert.Null(Content[dangling.ID]);
+                Galsarel.General.Interfaces.IStorageItem store = null;
+                Assert.False(Content.TryGet(dangling.ID, StorageTypes.SyncEngine, ref store));
                 Assert.Same(link, Content.Add(new TestItem { Name = "Docs link", Attributes = { new LinkAttribute { LinkID = folder.ID } } }));
                 Assert.Equal(new[] { link }, Content.GetLinks(folder.ID, "Docs link"));
 
@@ -109,6 +112,23 @@ namespace General.Tests
             tags[quarterly].DeleteCommand.Execute(null);
             Assert.Equal(new[] { "Reports" }, tags.Values.Cast<ChoiceNode>().Select(n => n.Name));
             Assert.Equal(new[] { reports.ID }, tags.DisplayList.Select(n => n.ID));
+        }
+
+        [Fact]
+        public void DocumentsNotUnderTheShownFolderAreDropped()
+        {
+            var docs = Register("Docs");
+            var other = Register("Other");
+            var kept = new TestItem { Name = "a.txt", ParentID = docs.ID };
+            var dropped = new TestItem { Name = "b.txt", ParentID = other.ID };
+            Content.Add(kept);
+            Content.Add(dropped);
+            Content.FreezeDocumentCollection = false;
+
+            Content.RemoveDocumentItemsNotUnderFolder(docs.ID);
+            Assert.True(Content.Contains(kept.ID));
+            Assert.False(Content.Contains(dropped.ID));
+            Assert.True(Content.Contains(other.ID));
         }
 
         [Fact]
