@@ -147,6 +147,14 @@ namespace General.Tests
 
             vm.Value = new DateTime(2024, 5, 2, 18, 45, 0);
             Assert.Equal(new[] { 6, 45, 1 }, new[] { vm.Hours, vm.Minutes, vm.AmPm });
+
+            // A change of clock keeps the time chosen.
+            vm.Use24HourClock = true;
+            vm.Minutes = 50;
+            Assert.Equal(new DateTime(2024, 5, 2, 18, 50, 0), vm.Value);
+            vm.Use24HourClock = false;
+            vm.Minutes = 55;
+            Assert.Equal(new DateTime(2024, 5, 2, 18, 55, 0), vm.Value);
         }
 
         [Fact]

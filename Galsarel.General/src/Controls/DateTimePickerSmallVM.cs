@@ -148,10 +148,12 @@ namespace Galsarel.General.Controls
                     this.m_Use24HourClock = value;
                     OnPropertyChanged("Use24HourClock");
 
-                    // Only the hour and AM/PM lists are rebuilt; the current Hours and AmPm are
-                    // not converted. Hours 3 with AmPm 1 stays Hours 3 in 24-hour mode, and the
-                    // next rebuild of Value gives 03:xx rather than 15:xx.
+                    // The hour and AM/PM lists are rebuilt, and a chosen Value is split again
+                    // for the new mode: 15:xx is Hours 3 with AmPm 1 in 12-hour mode and Hours
+                    // 15 in 24-hour mode.
                     this.CreateDisplayLists();
+                    if (m_Value != null)
+                        OnPropertyChanged("Value");
                 }
             }
         }
