@@ -41,7 +41,7 @@ namespace Direct.Tests
                 {
                     Assert.NotNull(SharePointDirect.Instance); // registers it for messages, as the add-in's start does
                     ViewMessenger.Broadcast(ViewMessage.EvaluateDocuments, new SearchCommandArgs { SearchJobId = "j1", SiteUrl = site,
-                        LocationUrl = site + "/Docs", SearchValue = "plan", PageNumber = 1 }, ViewTarget.SharePointDirect);
+                        LocationUrl = site + "/Docs", SearchValue = "plan #2 R&D's", PageNumber = 1 }, ViewTarget.SharePointDirect);
 
                     NewSearchResultArgs result;
                     Assert.True(results.TryTake(out result, 10000));
@@ -56,7 +56,7 @@ namespace Direct.Tests
                 }
 
                 var search = fixture.Server.Requests.Single(r => r.PathAndQuery.Contains("/_api/search/query"));
-                Assert.Contains("rowlimit=30&startrow=30&querytext='plan IsDocument:true Path:\"" + site + "/Docs\"'", search.PathAndQuery);
+                Assert.Contains("rowlimit=30&startrow=30&querytext='plan #2 R&D''s IsDocument:true Path:\"" + site + "/Docs\"'", search.PathAndQuery);
                 Assert.Equal("application/json;odata=verbose", search.Headers["Accept"]);
                 Assert.Equal("0xD1,14 Dec 2026", search.Headers["X-RequestDigest"]);
                 Assert.Contains("FedAuth=abc", search.Headers["Cookie"]);

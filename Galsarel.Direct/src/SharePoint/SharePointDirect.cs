@@ -211,7 +211,8 @@ namespace Galsarel.Direct.SharePoint
             var locationType = isLocationSearch
                 ? "IsDocument:false"
                 : "IsDocument:true";
-            var searchUrl = string.Format("{0}/_api/search/query?rowlimit={2}&startrow={3}&querytext='{1} {4} Path:\"{5}\"'", siteUrl, query, maxResultCount.ToString(), startRow.ToString(), locationType, locationUrl);
+            // The user's text is an OData string (a quote doubled) carried in the query string.
+            var searchUrl = string.Format("{0}/_api/search/query?rowlimit={2}&startrow={3}&querytext='{1} {4} Path:\"{5}\"'", siteUrl, Uri.EscapeDataString((query ?? string.Empty).Replace("'", "''")), maxResultCount.ToString(), startRow.ToString(), locationType, locationUrl);
             var retryTimes = 5;
             bool isTimeout = false;
             var currFormDigestVal = String.Empty;
