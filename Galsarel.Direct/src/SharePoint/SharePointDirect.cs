@@ -599,7 +599,7 @@ namespace Galsarel.Direct.SharePoint
         /// <summary>
         /// This sends a HEAD request to the site. A MicrosoftSharePointTeamServices header whose
         /// value starts with "14" marks a 2010 server, and a missing header or any other failure
-        /// means "not 2010". Timeouts are retried with no limit.
+        /// means "not 2010". A request that times out is sent at most five times.
         /// </summary>
         private bool IsSharePoint2010(string siteUrl)
         {
@@ -611,6 +611,7 @@ namespace Galsarel.Direct.SharePoint
             }
             bool isRetry;
             bool isSp2010 = false;
+            var retryTimes = 5;
             //
             // Retry till we get value for "MicrosoftSharePointTeamServices" under Response Header (versus timeout issue)
             //
@@ -696,7 +697,7 @@ namespace Galsarel.Direct.SharePoint
                                                             ex.StackTrace.ToString()));
                     isSp2010 = false;
                 }
-            } while (isRetry == true);
+            } while ((--retryTimes) > 0 && isRetry == true);
             return isSp2010;
         }
 
@@ -808,14 +809,15 @@ namespace Galsarel.Direct.SharePoint
 
         /// <summary>
         /// This posts an empty body to /_api/contextinfo and returns the FormDigestValue from the
-        /// data services XML namespace. Any failure other than a timeout returns an empty string.
-        /// Timeouts are retried with no limit.
+        /// data services XML namespace. Any failure returns an empty string. A request that times
+        /// out is sent at most five times.
         /// </summary>
         public string GetFormDigestValue(string siteUrl)
         {
             var _formDigestValue = string.Empty;
             var context_info_url = string.Format("{0}/_api/contextinfo", siteUrl);
             bool isTimeout = false;
+            var retryTimes = 5;
             do
             {
                 isTimeout = false;
@@ -889,7 +891,7 @@ namespace Galsarel.Direct.SharePoint
                 {
                     LoggingManager.Instance.Error(string.Format("{0} for siteUrl {1} threw WebException-StackTrace:\n{2}", "GetFormDigestValue", siteUrl, ex.StackTrace.ToString()));
                 }
-            } while (isTimeout == true);
+            } while ((--retryTimes) > 0 && isTimeout == true);
             return _formDigestValue;
         }
 
