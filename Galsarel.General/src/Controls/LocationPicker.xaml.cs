@@ -980,8 +980,9 @@ namespace Galsarel.General.Controls
                         foreach (LocationTagData item in tStreams)
                         {
                             // Only the first child is checked. If it is the placeholder, the
-                            // stream stays collapsed, and otherwise it is shown expanded.
-                            item.IsExpanded = item.Children.First() is LocationTagDataDummy ? false : true;
+                            // stream stays collapsed, and otherwise (or with no child at all) it
+                            // is shown expanded.
+                            item.IsExpanded = item.Children.FirstOrDefault() is LocationTagDataDummy ? false : true;
                             tVisible.Add(item);
                             if (!m_visibleIndex.ContainsKey(item.ContentItem.ID))
                             {
