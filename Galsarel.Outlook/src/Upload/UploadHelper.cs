@@ -91,6 +91,11 @@ namespace Galsarel.Outlook.Upload
                     {
                         uploadItem.FilePath = SaveToTempLocation(item, batchId.ToString(), ref filename);
                     }
+                    // An item whose copy could not be written (the error is logged) is not queued.
+                    if (!File.Exists(uploadItem.FilePath))
+                    {
+                        continue;
+                    }
                     PSTDocument document = new PSTDocument { StoreItemID = itemId, StoreParentID = sourceFolder.StoreItemID, Name = filename };
                     ContentItem contentItem = new ContentItem
                     {
@@ -412,8 +417,8 @@ namespace Galsarel.Outlook.Upload
             {
                 Directory.SetCurrentDirectory(currentFolder);
             }
-            // The path is returned even when the save failed and was only logged. Callers can get
-            // a path to a file that does not exist.
+            // The path is returned even when the save failed and was only logged, so the file
+            // may not exist; AddUpload then skips the item.
             return Path.Combine(tempFolderPath, validSuggestedFilename);
         }
 
@@ -485,7 +490,7 @@ namespace Galsarel.Outlook.Upload
                 Directory.SetCurrentDirectory(currentFolder);
             }
             // As with the plain save, the PDF path is returned even if the Word export was skipped
-            // or threw.
+            // or threw, and AddUpload skips the item.
             return outputFilePath;
         }
 
