@@ -256,16 +256,21 @@ namespace Galsarel.General.Configuration
 
             lock (fileLocker)
             {
-                if (File.Exists(filename))
-                    File.Delete(filename);
-
                 try
                 {
-                    using (ZipArchive storage = ZipFile.Open(filename, ZipArchiveMode.Create))
+                    // The settings are written beside the old file, which is replaced only once
+                    // the new one is whole, so a failed write keeps the settings saved before.
+                    string newFilename = filename + ".new";
+                    File.Delete(newFilename);
+                    using (ZipArchive storage = ZipFile.Open(newFilename, ZipArchiveMode.Create))
                     {
                         var stream = storage.CreateEntry("LocalSettings.xml").Open();
                         _settings.WriteXml(stream);
                     }
+
+                    if (File.Exists(filename))
+                        File.Delete(filename);
+                    File.Move(newFilename, filename);
                 }
                 catch (Exception ex)
                 {
