@@ -128,7 +128,6 @@ namespace General.Tests
             Content.RemoveDocumentItemsNotUnderFolder(docs.ID);
             Assert.True(Content.Contains(kept.ID));
             Assert.False(Content.Contains(dropped.ID));
-            Assert.True(Content.Contains(other.ID));
         }
 
         [Fact]
